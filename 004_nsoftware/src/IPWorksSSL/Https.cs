@@ -1,0 +1,1586 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using nsoftware.IPWorksSSL;
+using nsoftware.core;
+using nsoftware.core.j2cs;
+
+namespace nsoftware.IPWorksSSL {
+	public class Https : System.ComponentModel.Component, ips62c18bq, ips62c18b5, ips62c18b7 {
+		internal ips62c18a9 obj;
+		public class CookieNameIndexer {
+			private ips62c18a9 obj;
+			internal CookieNameIndexer(object obj) { 
+				this.obj = (ips62c18a9) obj;
+			}
+
+			public string this[int index] {
+				get {
+					try {
+						return ips62c18c.k(obj.ar(index));
+					} catch (ips62c18b e) {
+						throw new IPWorksSSLHttpsException(e);
+					}
+				}
+				set {
+					try {
+						obj.f6(index, ips62c18c.c(value));
+					} catch (ips62c18b e) { 
+						throw new IPWorksSSLHttpsException(e);
+					}
+				}
+			}
+		}
+		private CookieNameIndexer _CookieName;
+		public Https.CookieNameIndexer CookieName {
+			get {
+				return _CookieName;
+			}
+			set {
+				_CookieName = value;
+			}
+		}
+
+		public class CookieValueIndexer {
+			private ips62c18a9 obj;
+			internal CookieValueIndexer(object obj) { 
+				this.obj = (ips62c18a9) obj;
+			}
+
+			public string this[int index] {
+				get {
+					try {
+						return ips62c18c.k(obj.am(index));
+					} catch (ips62c18b e) {
+						throw new IPWorksSSLHttpsException(e);
+					}
+				}
+				set {
+					try {
+						obj.f5(index, ips62c18c.c(value));
+					} catch (ips62c18b e) { 
+						throw new IPWorksSSLHttpsException(e);
+					}
+				}
+			}
+		}
+		private CookieValueIndexer _CookieValue;
+		public Https.CookieValueIndexer CookieValue {
+			get {
+				return _CookieValue;
+			}
+			set {
+				_CookieValue = value;
+			}
+		}
+
+
+		#region Event Declarations
+		public delegate void OnConnectedHandler(object sender, HttpsConnectedEventArgs e);
+		public delegate void OnConnectionStatusHandler(object sender, HttpsConnectionStatusEventArgs e);
+		public delegate void OnDisconnectedHandler(object sender, HttpsDisconnectedEventArgs e);
+		public delegate void OnEndTransferHandler(object sender, HttpsEndTransferEventArgs e);
+		public delegate void OnErrorHandler(object sender, HttpsErrorEventArgs e);
+		public delegate void OnHeaderHandler(object sender, HttpsHeaderEventArgs e);
+		public delegate void OnRedirectHandler(object sender, HttpsRedirectEventArgs e);
+		public delegate void OnSetCookieHandler(object sender, HttpsSetCookieEventArgs e);
+		public delegate void OnSSLServerAuthenticationHandler(object sender, HttpsSSLServerAuthenticationEventArgs e);
+		public delegate void OnSSLStatusHandler(object sender, HttpsSSLStatusEventArgs e);
+		public delegate void OnStartTransferHandler(object sender, HttpsStartTransferEventArgs e);
+		public delegate void OnStatusHandler(object sender, HttpsStatusEventArgs e);
+		public delegate void OnTransferHandler(object sender, HttpsTransferEventArgs e);
+		#endregion
+
+		#region Constructors
+		public Https() : this(null, null) { }
+		public Https(System.ComponentModel.IContainer container) : this(container, null) { }
+
+		public Https(string initstr) : this(null, initstr) { }
+
+		private static readonly Object licenseManagerLock = new Object();
+		/// <summary>
+		/// Sets every default through the same setters the properties use, so each start value
+		/// matches its DefaultValue attribute: Accept, AuthScheme 0, the firewall fields,
+		/// FollowRedirects 0, LocalFile, Password, the proxy fields with ProxyPort 80, Range, the
+		/// certificate store fields, Timeout 60, URL and User.
+		/// </summary>
+		public Https(System.ComponentModel.IContainer container, string initstr) {
+			string runtimeLicense = initstr;
+			// If any setter below throws ips62c18b, the rest are skipped and the exception is
+			// swallowed. The instance is still built and the license call after this block still
+			// runs.
+			try {
+				// The component is passed twice, presumably once for each of the callback
+				// interfaces it implements, so obj can raise the event methods below on this
+				// instance.
+				obj = new ips62c18a9(this, this);
+				// Both indexers wrap the same obj, so cookie names and values read and write one
+				// shared store rather than a copy.
+				CookieName = new CookieNameIndexer(obj);
+				CookieValue = new CookieValueIndexer(obj);
+				// Sets Accept to empty, through the same setter as the Accept property.
+				this.obj.be(ips62c18c.c(""));
+				this.obj.an(0);
+				this.obj.b7(ips62c18c.c(""));
+				this.obj.b4(ips62c18c.c(""));
+				this.obj.ax(0);
+				this.obj.aw(0);
+				this.obj.b5(ips62c18c.c(""));
+				this.obj.ae(0);
+				this.obj.b1(ips62c18c.c(""));
+				this.obj.br(ips62c18c.c(""));
+				this.obj.bb(ips62c18c.c(""));
+				// Sets ProxyPort to 80, matching the DefaultValue attribute on ProxyPort.
+				this.obj.@as(80);
+				this.obj.bi(ips62c18c.c(""));
+				this.obj.aj(0);
+				this.obj.bg(ips62c18c.c(""));
+				this.obj.bz(ips62c18c.c(""));
+				// Sets the initial SSLCertStore bytes. The literal goes through ips62c18j.b before
+				// it is stored, unlike the byte conversion the SSLCertStore string property uses.
+				this.obj.r(ips62c18j.b(ips62c18c.c("MY")));
+				this.obj.b9(ips62c18c.c(""));
+				this.obj.av(0);
+				this.obj.t(ips62c18c.c(""));
+				// Sets Timeout to 60, matching the DefaultValue attribute on Timeout.
+				this.obj.ak(60);
+				this.obj.bc(ips62c18c.c(""));
+				this.obj.bo(ips62c18c.c(""));
+			}
+			catch (ips62c18b) {
+			}
+			// A null initstr is passed on as an empty string, so the call with 18 and this type
+			// always happens exactly once per construction.
+			if (runtimeLicense != null) {
+				ips62c18b3.x(18, typeof(Https), runtimeLicense);
+			}
+			else {
+				ips62c18b3.x(18, typeof(Https), "");
+			}
+		}
+
+		/// <summary>
+		/// Any exception from the base lookup becomes null. As written, the base lookup itself
+		/// always returns null.
+		/// </summary>
+		static object GetHttpContext() {
+			try {
+				return GetHttpContextBase();
+			}
+			catch {
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Any exception from the base check becomes false. As written, the base check itself
+		/// always returns false.
+		/// </summary>
+		static bool FromLocalHost() {
+			try {
+				return FromLocalHostBase();
+			}
+			catch {
+				return false;
+			}
+		}
+
+		static object GetHttpContextBase() {
+			object ctx = null;
+			return ctx;
+		}
+
+		static bool FromLocalHostBase() {
+			bool fromLocalhost = false;
+			return fromLocalhost;
+		}
+		#endregion
+
+		#region Dispose
+		private void MyDispose() {
+			this.obj.Dispose();
+		}
+
+		/// <summary>
+		/// base.Dispose sits in finally, so the component container is still released when
+		/// obj.Dispose throws. obj is disposed whether disposing is true or false.
+		/// </summary>
+		protected override void Dispose(bool disposing) {
+			try {
+				MyDispose();
+			}
+			finally {
+				base.Dispose(disposing);
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// Reads always return an empty string, and assigned values are discarded.
+		/// </summary>
+		public string About {
+			get {
+				string s = "";
+				return s;
+			}
+			set {
+			}
+		}
+
+		#region Events
+
+		private OnConnectedHandler connectedHandler;
+		private OnConnectionStatusHandler connectionStatusHandler;
+		private OnDisconnectedHandler disconnectedHandler;
+		private OnEndTransferHandler endTransferHandler;
+		private OnErrorHandler errorHandler;
+		private OnHeaderHandler headerHandler;
+		private OnRedirectHandler redirectHandler;
+		private OnSetCookieHandler setCookieHandler;
+		private OnSSLServerAuthenticationHandler sslServerAuthenticationHandler;
+		private OnSSLStatusHandler sslStatusHandler;
+		private OnStartTransferHandler startTransferHandler;
+		private OnStatusHandler statusHandler;
+		private OnTransferHandler transferHandler;
+		/// <summary>
+		/// Synchronized on an instance accessor locks this Https object, so adding and removing
+		/// handlers on any event is serialized with other locks taken on the instance.
+		/// </summary>
+		public event OnConnectedHandler OnConnected {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				connectedHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				connectedHandler -= value;
+			}
+		}
+
+		public event OnConnectionStatusHandler OnConnectionStatus {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				connectionStatusHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				connectionStatusHandler -= value;
+			}
+		}
+
+		public event OnDisconnectedHandler OnDisconnected {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				disconnectedHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				disconnectedHandler -= value;
+			}
+		}
+
+		public event OnEndTransferHandler OnEndTransfer {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				endTransferHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				endTransferHandler -= value;
+			}
+		}
+
+		public event OnErrorHandler OnError {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				errorHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				errorHandler -= value;
+			}
+		}
+
+		public event OnHeaderHandler OnHeader {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				headerHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				headerHandler -= value;
+			}
+		}
+
+		public event OnRedirectHandler OnRedirect {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				redirectHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				redirectHandler -= value;
+			}
+		}
+
+		public event OnSetCookieHandler OnSetCookie {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				setCookieHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				setCookieHandler -= value;
+			}
+		}
+
+		public event OnSSLServerAuthenticationHandler OnSSLServerAuthentication {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				sslServerAuthenticationHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				sslServerAuthenticationHandler -= value;
+			}
+		}
+
+		public event OnSSLStatusHandler OnSSLStatus {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				sslStatusHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				sslStatusHandler -= value;
+			}
+		}
+
+		public event OnStartTransferHandler OnStartTransfer {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				startTransferHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				startTransferHandler -= value;
+			}
+		}
+
+		public event OnStatusHandler OnStatus {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				statusHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				statusHandler -= value;
+			}
+		}
+
+		public event OnTransferHandler OnTransfer {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				transferHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				transferHandler -= value;
+			}
+		}
+		/// <summary>
+		/// Called by obj. With no subscriber it returns before building event args or converting
+		/// strings.
+		/// </summary>
+		void ips62c18b5.g(int statusCode, ips62c18c description) {
+			if (connectedHandler == null) {
+				return;
+			}
+			HttpsConnectedEventArgs e = new HttpsConnectedEventArgs();
+			e._StatusCode = (Int32) statusCode;
+			e._Description = (string) ips62c18c.k(description);
+			try {
+				connectedHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// Overload of g told apart from the Connected callback only by its leading ips62c18c
+		/// argument, so changing parameter types can reroute events.
+		/// </summary>
+		void ips62c18b5.g(ips62c18c connectionEvent, int statusCode, ips62c18c description) {
+			if (connectionStatusHandler == null) {
+				return;
+			}
+			HttpsConnectionStatusEventArgs e = new HttpsConnectionStatusEventArgs();
+			e._ConnectionEvent = (string) ips62c18c.k(connectionEvent);
+			e._StatusCode = (Int32) statusCode;
+			e._Description = (string) ips62c18c.k(description);
+			try {
+				connectionStatusHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		void ips62c18b5.h(int statusCode, ips62c18c description) {
+			if (disconnectedHandler == null) {
+				return;
+			}
+			HttpsDisconnectedEventArgs e = new HttpsDisconnectedEventArgs();
+			e._StatusCode = (Int32) statusCode;
+			e._Description = (string) ips62c18c.k(description);
+			try {
+				disconnectedHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// Single int overload of g is EndTransfer; the single int overload of h is StartTransfer.
+		/// Keep the two distinct.
+		/// </summary>
+		void ips62c18b5.g(int direction) {
+			if (endTransferHandler == null) {
+				return;
+			}
+			HttpsEndTransferEventArgs e = new HttpsEndTransferEventArgs();
+			e._Direction = (Int32) direction;
+			try {
+				endTransferHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		void ips62c18b5.i(int errorCode, ips62c18c description) {
+			if (errorHandler == null) {
+				return;
+			}
+			HttpsErrorEventArgs e = new HttpsErrorEventArgs();
+			e._ErrorCode = (Int32) errorCode;
+			e._Description = (string) ips62c18c.k(description);
+			try {
+				errorHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		void ips62c18b5.g(ips62c18c field, ips62c18c value) {
+			if (headerHandler == null) {
+				return;
+			}
+			HttpsHeaderEventArgs e = new HttpsHeaderEventArgs();
+			e._Field = (string) ips62c18c.k(field);
+			e._Value = (string) ips62c18c.k(value);
+			try {
+				headerHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// accept is a one-element array used as an in/out flag. The handler sees the incoming
+		/// value and may change e.Accept.
+		/// </summary>
+		void ips62c18b5.g(ips62c18c location, bool[] accept) {
+			if (redirectHandler == null) {
+				// With no handler the array is left untouched, so obj's own starting value decides
+				// whether to follow the redirect.
+				return;
+			}
+			HttpsRedirectEventArgs e = new HttpsRedirectEventArgs();
+			e._Location = (string) ips62c18c.k(location);
+			e._Accept = (Boolean) accept[0];
+			try {
+				redirectHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+			// Written back even when a handler exception was swallowed, so whatever Accept held
+			// when the handler threw takes effect.
+			accept[0] = (bool) e._Accept;
+
+		}
+
+		void ips62c18b5.g(ips62c18c name, ips62c18c value, ips62c18c expires, ips62c18c domain, ips62c18c path, bool secure) {
+			if (setCookieHandler == null) {
+				return;
+			}
+			HttpsSetCookieEventArgs e = new HttpsSetCookieEventArgs();
+			e._Name = (string) ips62c18c.k(name);
+			e._Value = (string) ips62c18c.k(value);
+			e._Expires = (string) ips62c18c.k(expires);
+			e._Domain = (string) ips62c18c.k(domain);
+			e._Path = (string) ips62c18c.k(path);
+			e._Secure = (Boolean) secure;
+			try {
+				setCookieHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// Same in/out accept pattern as the redirect callback. A handler that sets Accept true
+		/// overrides the certificate status passed in, and with no handler obj's value stands.
+		/// </summary>
+		void ips62c18b7.ba(byte[] certEncoded, ips62c18c certSubject, ips62c18c certIssuer, ips62c18c status, bool[] accept) {
+			if (sslServerAuthenticationHandler == null) {
+				return;
+			}
+			HttpsSSLServerAuthenticationEventArgs e = new HttpsSSLServerAuthenticationEventArgs();
+			// The certificate bytes are handed to the handler as the same array obj passed, not a
+			// copy, so changes made by the handler are visible to the caller.
+			e._CertEncodedB = (byte[]) certEncoded;
+			e._CertSubject = (string) ips62c18c.k(certSubject);
+			e._CertIssuer = (string) ips62c18c.k(certIssuer);
+			e._Status = (string) ips62c18c.k(status);
+			e._Accept = (Boolean) accept[0];
+			try {
+				sslServerAuthenticationHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+			// Written back after the handler even if its exception was swallowed.
+			accept[0] = (bool) e._Accept;
+
+		}
+
+		void ips62c18b7.a9(ips62c18c message) {
+			if (sslStatusHandler == null) {
+				return;
+			}
+			HttpsSSLStatusEventArgs e = new HttpsSSLStatusEventArgs();
+			e._Message = (string) ips62c18c.k(message);
+			try {
+				sslStatusHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		void ips62c18b5.h(int direction) {
+			if (startTransferHandler == null) {
+				return;
+			}
+			HttpsStartTransferEventArgs e = new HttpsStartTransferEventArgs();
+			e._Direction = (Int32) direction;
+			try {
+				startTransferHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		void ips62c18b5.h(ips62c18c HTTPVersion, int statusCode, ips62c18c description) {
+			if (statusHandler == null) {
+				return;
+			}
+			HttpsStatusEventArgs e = new HttpsStatusEventArgs();
+			e._HTTPVersion = (string) ips62c18c.k(HTTPVersion);
+			e._StatusCode = (Int32) statusCode;
+			e._Description = (string) ips62c18c.k(description);
+			try {
+				statusHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// text reaches the handler as the same array obj passed; a handler that keeps it should
+		/// copy it.
+		/// </summary>
+		void ips62c18b5.g(int direction, long bytesTransferred, byte[] text) {
+			if (transferHandler == null) {
+				return;
+			}
+			HttpsTransferEventArgs e = new HttpsTransferEventArgs();
+			e._Direction = (Int32) direction;
+			e._BytesTransferred = (long) bytesTransferred;
+			e._TextB = (byte[]) text;
+			try {
+				transferHandler(this, e);
+			} catch (Exception _ex) {
+				ips62c18b ex = new ips62c18b(_ex);
+				if (!obj.eu()) {
+					throw ex;
+				}
+			}
+
+		}
+
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// Property getters call obj without a try, so only setters translate ips62c18b into
+		/// IPWorksSSLHttpsException.
+		/// </summary>
+		[DefaultValueAttribute("")]
+		public string Accept {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dn());
+				return s;
+			}
+			set {
+				try {
+					this.obj.be(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string AttachedFile {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dy());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b2(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string Authorization {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c4());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bv(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public HttpsAuthSchemes AuthScheme {
+			get {
+				HttpsAuthSchemes n = (HttpsAuthSchemes) this.obj.dc();
+				return n;
+			}
+			set {
+				try {
+					this.obj.an((int) value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(false)]
+		public bool Connected {
+			get {
+				bool b = (bool) this.obj.eb();
+				return b;
+			}
+			set {
+				try {
+					this.obj.e(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string ContentType {
+			get {
+				string s = (string) ips62c18c.k(this.obj.@do());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bh(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Its setter goes through obj.ao, so CookieCount can be assigned directly as well as read.
+		/// Valid indexes for CookieName and CookieValue depend on it.
+		/// </summary>
+		[DefaultValueAttribute(0)]
+		public int CookieCount {
+			get {
+				int i = (int) this.obj.cv();
+				return i;
+			}
+			set {
+				try {
+					this.obj.ao(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+		[DefaultValueAttribute("")]
+		public string FirewallHost {
+			get {
+				string s = (string) ips62c18c.k(this.obj.ed());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b7(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string FirewallPassword {
+			get {
+				string s = (string) ips62c18c.k(this.obj.em());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b4(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public int FirewallPort {
+			get {
+				int i = (int) this.obj.ej();
+				return i;
+			}
+			set {
+				try {
+					this.obj.ax(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public HttpsFirewallTypes FirewallType {
+			get {
+				HttpsFirewallTypes n = (HttpsFirewallTypes) this.obj.en();
+				return n;
+			}
+			set {
+				try {
+					this.obj.aw((int) value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string FirewallUser {
+			get {
+				string s = (string) ips62c18c.k(this.obj.d3());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b5(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public HttpsFollowRedirects FollowRedirects {
+			get {
+				HttpsFollowRedirects n = (HttpsFollowRedirects) this.obj.c9();
+				return n;
+			}
+			set {
+				try {
+					this.obj.ae((int) value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string From {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dh());
+				return s;
+			}
+			set {
+				try {
+					this.obj.a8(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string HTTPMethod {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dl());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bj(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Read-only; no setter, so the state can only change through obj.
+		/// </summary>
+		[DefaultValueAttribute(true)]
+		public bool Idle {
+			get {
+				bool b = (bool) this.obj.cp();
+				return b;
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string IfModifiedSince {
+			get {
+				string s = (string) ips62c18c.k(this.obj.ct());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bd(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string LocalFile {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dx());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b1(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string LocalHost {
+			get {
+				string s = (string) ips62c18c.k(this.obj.d4());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b6(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string OtherHeaders {
+			get {
+				string s = (string) ips62c18c.k(this.obj.cu());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bq(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string Password {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dp());
+				return s;
+			}
+			set {
+				try {
+					this.obj.br(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// PostDataB and PostData share one store: setting either replaces the other, with
+		/// ips62c18o handling the string and byte conversion.
+		/// </summary>
+		public byte[] PostDataB {
+			get {
+				byte[] a = (byte[]) this.obj.cr();
+				return a;
+			}
+			set {
+				try {
+					this.obj.y(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		public string PostData {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.cr());
+				return s;
+			}
+			set {
+				try {
+					this.obj.y(ips62c18o.a(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+		/// <summary>
+		/// Sets the post data from a slice of value. With offset 2 and length 3 only value[2] to
+		/// value[4] are used; how a range beyond the array is handled is left to obj.e1.
+		/// </summary>
+		public void SetPostData(byte[] value, int offset, int length) {
+			try {
+				obj.e1(value, offset, length);
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+		[DefaultValueAttribute("")]
+		public string Pragma {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dr());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bp(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string ProxyAuthorization {
+			get {
+				string s = (string) ips62c18c.k(this.obj.cx());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bk(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string ProxyPassword {
+			get {
+				string s = (string) ips62c18c.k(this.obj.cy());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bb(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(80)]
+		public int ProxyPort {
+			get {
+				int i = (int) this.obj.c8();
+				return i;
+			}
+			set {
+				try {
+					this.obj.@as(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string ProxyServer {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dk());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bi(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public HttpsProxySSLs ProxySSL {
+			get {
+				HttpsProxySSLs n = (HttpsProxySSLs) this.obj.da();
+				return n;
+			}
+			set {
+				try {
+					this.obj.aj((int) value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string ProxyUser {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c2());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bg(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string Range {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c6());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bz(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string Referer {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c7());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bt(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The bytes and string forms share one value through obj.d0 and obj.ac, like PostData.
+		/// </summary>
+		public byte[] SSLAcceptServerCertB {
+			get {
+				byte[] a = (byte[]) this.obj.d0();
+				return a;
+			}
+			set {
+				try {
+					this.obj.ac(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		public string SSLAcceptServerCert {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.d0());
+				return s;
+			}
+			set {
+				try {
+					this.obj.ac(ips62c18o.a(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+		/// <summary>
+		/// Slice setter for the accepted server certificate, same offset and length rule as
+		/// SetPostData.
+		/// </summary>
+		public void SetSSLAcceptServerCert(byte[] value, int offset, int length) {
+			try {
+				obj.e4(value, offset, length);
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+		public byte[] SSLCertEncodedB {
+			get {
+				byte[] a = (byte[]) this.obj.d6();
+				return a;
+			}
+			set {
+				try {
+					this.obj.aa(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		public string SSLCertEncoded {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.d6());
+				return s;
+			}
+			set {
+				try {
+					this.obj.aa(ips62c18o.a(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+		/// <summary>
+		/// Slice setter for SSLCertEncoded, same offset and length rule as SetPostData.
+		/// </summary>
+		public void SetSSLCertEncoded(byte[] value, int offset, int length) {
+			try {
+				obj.e2(value, offset, length);
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+		/// <summary>
+		/// SSLCertStore and SSLCertStoreB share the value set in the constructor. The string form
+		/// converts through ips62c18o, not through the call used for the initial value.
+		/// </summary>
+		public byte[] SSLCertStoreB {
+			get {
+				byte[] a = (byte[]) this.obj.s();
+				return a;
+			}
+			set {
+				try {
+					this.obj.r(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		public string SSLCertStore {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.s());
+				return s;
+			}
+			set {
+				try {
+					this.obj.r(ips62c18o.a(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+		/// <summary>
+		/// Slice setter for SSLCertStore, same offset and length rule as SetPostData.
+		/// </summary>
+		public void SetSSLCertStore(byte[] value, int offset, int length) {
+			try {
+				obj.e3(value, offset, length);
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+		[DefaultValueAttribute("")]
+		public string SSLCertStorePassword {
+			get {
+				string s = (string) ips62c18c.k(this.obj.ab());
+				return s;
+			}
+			set {
+				try {
+					this.obj.b9(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(0)]
+		public HttpsSSLCertStoreTypes SSLCertStoreType {
+			get {
+				// Read through obj.aa() with no arguments; the byte[] overload of aa sets
+				// SSLCertEncoded, so keep the two calls apart.
+				HttpsSSLCertStoreTypes n = (HttpsSSLCertStoreTypes) this.obj.aa();
+				return n;
+			}
+			set {
+				try {
+					this.obj.av((int) value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string SSLCertSubject {
+			get {
+				string s = (string) ips62c18c.k(this.obj.u());
+				return s;
+			}
+			set {
+				try {
+					this.obj.t(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Read-only; there is no setter for the server certificate.
+		/// </summary>
+		public byte[] SSLServerCertB {
+			get {
+				byte[] a = (byte[]) this.obj.ec();
+				return a;
+			}
+		}
+
+		public string SSLServerCert {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.ec());
+				return s;
+			}
+		}
+		[DefaultValueAttribute("")]
+		public string SSLServerCertStatus {
+			get {
+				string s = (string) ips62c18c.k(this.obj.d9());
+				return s;
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string StatusLine {
+			get {
+				string s = (string) ips62c18c.k(this.obj.cw());
+				return s;
+			}
+		}
+
+		[DefaultValueAttribute(60)]
+		public int Timeout {
+			get {
+				int i = (int) this.obj.al();
+				return i;
+			}
+			set {
+				try {
+					this.obj.ak(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Read-only; the string form converts the same bytes through ips62c18o.b.
+		/// </summary>
+		public byte[] TransferredDataB {
+			get {
+				byte[] a = (byte[]) this.obj.de();
+				return a;
+			}
+		}
+
+		public string TransferredData {
+			get {
+				string s = ips62c18o.b((byte[]) this.obj.de());
+				return s;
+			}
+		}
+		[DefaultValueAttribute("")]
+		public string TransferredHeaders {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dt());
+				return s;
+			}
+		}
+
+		/// <summary>
+		/// URL is set to empty in the constructor. URLScheme, URLServer, URLPort and URLPath use
+		/// their own setters, and their defaults 443 and "https" are not set by the constructor.
+		/// </summary>
+		[DefaultValueAttribute("")]
+		public string URL {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c0());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bc(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string URLPath {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dd());
+				return s;
+			}
+			set {
+				try {
+					this.obj.a7(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute(443)]
+		public int URLPort {
+			get {
+				int i = (int) this.obj.dg();
+				return i;
+			}
+			set {
+				try {
+					this.obj.ah(value);
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("https")]
+		public string URLScheme {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dq());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bs(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string URLServer {
+			get {
+				string s = (string) ips62c18c.k(this.obj.dj());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bu(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		[DefaultValueAttribute("")]
+		public string User {
+			get {
+				string s = (string) ips62c18c.k(this.obj.c5());
+				return s;
+			}
+			set {
+				try {
+					this.obj.bo(ips62c18c.c(value));
+				} catch (ips62c18b e) { 
+					throw new IPWorksSSLHttpsException(e);
+				}
+			}
+		}
+
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Passes the configuration string to obj and returns obj's reply string. ips62c18b errors
+		/// surface as IPWorksSSLHttpsException, as in every method below.
+		/// </summary>
+		public string Config(string configurationString) {
+			try {
+				return ips62c18c.k(this.obj.cc(ips62c18c.c(configurationString)));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void AddCookie(string cookieName, string cookieValue) {
+			try {
+				this.obj.v(ips62c18c.c(cookieName), ips62c18c.c(cookieValue));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void DoEvents() {
+			try {
+				this.obj.ep();
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		/// <summary>
+		/// The URL is passed straight to obj. Get, Head, Post and Put differ only in which obj call
+		/// they make.
+		/// </summary>
+		public void Get(string URL) {
+			try {
+				this.obj.bw(ips62c18c.c(URL));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void Head(string URL) {
+			try {
+				this.obj.bx(ips62c18c.c(URL));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void Interrupt() {
+			try {
+				this.obj.cs();
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void Post(string URL) {
+			try {
+				this.obj.b0(ips62c18c.c(URL));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		public void Put(string URL) {
+			try {
+				this.obj.ba(ips62c18c.c(URL));
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		/// <summary>
+		/// Runs through obj.cq; which request fields it resets is decided there.
+		/// </summary>
+		public void ResetHeaders() {
+			try {
+				this.obj.cq();
+			} catch (ips62c18b e) { 
+				throw new IPWorksSSLHttpsException(e);
+			}
+		}
+
+		#endregion
+
+
+	}
+
+
+}

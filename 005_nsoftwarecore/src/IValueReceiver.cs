@@ -1,0 +1,10 @@
+using nsoftware.core.j2cs;
+
+namespace nsoftware.core {
+    /// <summary>
+    /// With no access modifier, this interface defaults to internal visibility.
+    /// </summary>
+    interface IValueReceiver {
+        void Receive(ips62c11a A_0);
+    }
+}

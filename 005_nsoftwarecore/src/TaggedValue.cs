@@ -1,0 +1,9 @@
+namespace nsoftware.core {
+	internal struct TaggedValue {
+        /// <summary>
+        /// Tag is unsigned, so a negative tag cannot be stored.
+        /// </summary>
+        internal uint Tag;
+        internal ips62c11a3 Value;
+    }
+}

@@ -1,0 +1,1794 @@
+using nsoftware.core.j2cs;
+using System;
+using System.Threading;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using nsoftware.core;
+
+namespace nsoftware.core {
+	internal class ips62c51ay : ips62c51v, ips62c51ac, ips62c51ai, ips62c51bd, ips62c51ce, ips62c51cf {
+		private static byte AddrTypeIPv4;
+		private static byte AddrTypeDomain;
+		private static nsoftware.core.j2cs.ips62c51l HttpProtocol;
+		private static nsoftware.core.j2cs.ips62c51l[] Socks5Errors;
+		private static nsoftware.core.j2cs.ips62c51l[] Socks4Errors;
+		private int waitMode;
+		private bool lineMode;
+		private int remotePort;
+		private int boundPort;
+		private nsoftware.core.j2cs.ips62c51l replyAddress;
+		protected internal ips62c51bu jc;
+		private int firewallPort;
+		private byte[] httpStatusLine;
+		private ips62c51b1 dispatcher;
+		private bool statusFromMainThread;
+		internal unsafe ips62c51x* jp;
+		internal int jw;
+		private System.AsyncCallback handshakeCallback;
+		private ips62c51ac handshakeOwner;
+		private ips62c51ai sslListener;
+		private ips62c51a1 eventSink;
+		private int state = 0;
+		private int socks5Step = 0;
+		private bool acceptData = true;
+		private byte[] eol = ips62c51an.b;
+		private int maxLineLength = 2048;
+		private nsoftware.core.j2cs.ips62c51l remoteHost = ips62c51an.d;
+		private nsoftware.core.j2cs.ips62c51l boundHost = ips62c51an.d;
+		private int firewallType = 0;
+		private nsoftware.core.j2cs.ips62c51l firewallHost = ips62c51an.d;
+		private nsoftware.core.j2cs.ips62c51l firewallUser = ips62c51an.d;
+		private nsoftware.core.j2cs.ips62c51l firewallPassword = ips62c51an.d;
+		private nsoftware.core.j2cs.ips62c51l firewallAuth = ips62c51an.d;
+		private byte[] proxyHeaders = ips62c51an.b;
+		private ips62c51b lineBuffer = new ips62c51b();
+		private bool firewallListener = false;
+		private bool synchronizeEvents = false;
+		internal string jl = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal string jm = "My";
+		internal string jn = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal int jo = 0;
+		private ips62c51a6 certStore = new ips62c51a6();
+		internal byte[] jr = ips62c51an.b;
+		internal byte[] js = ips62c51an.b;
+		internal string jt = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal int ju = 255;
+		internal int jv = 40;
+		internal string jx = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		protected internal int ka = 0;
+		private int sslStartMode = 3;
+		protected internal int kc = 3;
+		private bool sslClientMode = true;
+		internal nsoftware.core.j2cs.ips62c51l az = ips62c51an.d;
+		public ips62c51ay(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
+			if (owner is ips62c51a1) {
+				eventSink = ((ips62c51a1) owner);
+			}
+			dispatcher = new ips62c51b1(this);
+			handshakeCallback = new System.AsyncCallback(OnHandshakeCompleted);
+			if (owner is ips62c51ai) {
+				sslListener = ((ips62c51ai) owner);
+				sslStartMode = 0;
+			}
+			jc = new ips62c51ak(this, socket, lockObject);
+		}
+		/// <summary>
+		/// Reads or writes a named setting. option.b() true means a read. Unknown names go to the
+		/// base class.
+		/// </summary>
+		protected internal override nsoftware.core.j2cs.ips62c51l bj(ips62c51as option)
+{
+			nsoftware.core.j2cs.ips62c51l result;
+			if (option.a(nsoftware.core.j2cs.ips62c51l.d("FirewallListener"))) {
+				if (!option.b()) {
+					c(option.e());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ea());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("TcpNoDelay"))) {
+				if (!option.b()) {
+					d(option.e());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + eh());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("InBufferSize"))) {
+				if (!option.b()) {
+					cd(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + d7());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("OutBufferSize"))) {
+				if (!option.b()) {
+					cc(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ei());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("MaxLineLength"))) {
+				if (!option.b()) {
+					b7(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ek());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SocketHandle"))) {
+				if (!option.b()) {
+					ey(option.d());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + d9());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SynchronizeEvents"))) {
+				if (!option.b()) {
+					synchronizeEvents = option.e();
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + synchronizeEvents);
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("hf13FireConnectionStatusFromMainThread"))) {
+				if (!option.b()) {
+					statusFromMainThread = option.e();
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + statusFromMainThread);
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("LocalHost"))) {
+				if (!option.b()) {
+					bc(option.g());
+					result = ips62c51an.d;
+				} else {
+					result = d6();
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("HF12FireFromMasterThread"))) {
+				if (!option.b()) {
+					j(option.e());
+					result = ips62c51an.d;
+				} else {
+					result = ips62c51an.d;
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("MustUseThreadPool"))) {
+				if (!option.b()) {
+					jc.an = option.e();
+					result = ips62c51an.d;
+				} else {
+					result = ips62c51an.d;
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SocketTraceParams"))) {
+				if (!option.b()) {
+					SetSocketTraceParams(nsoftware.core.j2cs.ips62c51l.l(option.g()));
+					result = ips62c51an.d;
+				} else {
+					result = ips62c51an.d;
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLProvider"))) {
+				if (!option.b()) {
+					ag(option.d());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.k(ips62c51an.d, ai());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLCipherStrength"))) {
+				if (!option.b()) {
+					aj(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ak());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLEnabledProtocols"))) {
+				if (!option.b()) {
+					al(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + am());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLSecurityFlags"))) {
+				if (!option.b()) {
+					an(option.c());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ao());
+				}
+			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLClientMode"))) {
+				if (!option.b()) {
+					g(option.e());
+					result = ips62c51an.d;
+				} else {
+					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + af());
+				}
+			} else {
+				result = base.bj(option);
+			}
+			return result;
+		}
+		internal void da() {
+ 			base.da();
+			if (base.f == null) {
+				dispatcher.d();
+			}
+		}
+		/// <summary>
+		/// Once the event thread finishes waiting, it flushes pending I/O and dispatcher calls,
+		/// then rethrows any recorded error.
+		/// </summary>
+		internal override void ae(int timeout)
+{
+			try {
+				base.ae(timeout);
+			} finally {
+				if (System.Threading.Thread.CurrentThread == base.f) {
+					jc.cx();
+					dispatcher.d();
+					if (base.a != null) {
+						throw base.a;
+					}
+				}
+			}
+		}
+		public bool en() {
+			bool result = lineMode;
+			return result;
+		}
+		public void f(bool value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				lineMode = value;
+				if (state == 2) {
+					jc.a(value);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public void c(bool value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallListener = value;
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public bool ea() {
+			bool result = firewallListener;
+			return result;
+		}
+		private void SetSocketTraceParams(string parameters) {
+			jc.ci(parameters);
+		}
+		public void b6(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 1 || state == 2) {
+					throw new ips62c51bh(212);
+				}
+				sslStartMode = value;
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int eg() {
+			int result = sslStartMode;
+			return result;
+		}
+		/// <summary>
+		/// A start mode of 0 is treated as 1 here, so this instance always negotiates as if that
+		/// mode were set.
+		/// </summary>
+		internal virtual void r() {
+			kc = sslStartMode == 0 ? 1 : sslStartMode;
+		}
+		public bool af() {
+			bool result = sslClientMode;
+			return result;
+		}
+		public void g(bool value)
+{
+			sslClientMode = value;
+		}
+		public void ag(nsoftware.core.j2cs.ips62c51l value)
+{
+			// "*" chooses the default Windows security provider name.
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				jx = nsoftware.core.j2cs.ips62c51l.l(ips62c51aj.u(value));
+				if (jx.Equals("*")) {
+					jx = "Microsoft Unified Security Protocol Provider";
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public nsoftware.core.j2cs.ips62c51l ai() {
+			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jx);
+			return result;
+		}
+		public void af(byte[] value)
+{
+			jr = ips62c51aj.j(value);
+		}
+		public void e5(byte[] buffer, int offset, int length)
+{
+			jr = ips62c51aj.an(buffer, offset, length);
+		}
+		public byte[] d2() {
+			byte[] result = jr;
+			return result;
+		}
+		private void SetServerCertEncoded(byte[] value)
+{
+			js = value;
+		}
+		public byte[] ee() {
+			byte[] result = js;
+			return result;
+		}
+		private void SetServerCertStatus(nsoftware.core.j2cs.ips62c51l value)
+{
+			jt = nsoftware.core.j2cs.ips62c51l.l(value);
+		}
+		public nsoftware.core.j2cs.ips62c51l eb() {
+			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jt);
+			return result;
+		}
+		public void aj(int value)
+{
+			jv = value;
+		}
+		public int ak() {
+			int result = jv;
+			return result;
+		}
+		public void al(int value)
+{
+			ju = value;
+		}
+		public int am() {
+			int result = ju;
+			return result;
+		}
+		public void an(int value)
+{
+			jw = value;
+		}
+		public int ao() {
+			int result = jw;
+			return result;
+		}
+		public bool ap() {
+			bool result = false;
+			return result;
+		}
+		/// <summary>
+		/// Replaces the held certificate context. The old one is freed and a duplicate of the new
+		/// one is kept. The subject text is refreshed, and stays empty if the name cannot be
+		/// formatted.
+		/// </summary>
+		public unsafe void bh(object context)
+{
+			jl = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+			if (jp != null) {
+				ips62c51a6.CertFreeCertificateContext((System.IntPtr)(void*) jp);
+			}
+			jp = (ips62c51x*)(context == null ? null : (void *) (System.IntPtr) ips62c51a6.CertDuplicateCertificateContext((System.IntPtr) context));
+			if (jp != null) {
+				char[] name = new char[1001];
+				{
+					fixed (char *namePtr = &name[0]) {
+						// The 1001-character buffer limits the subject string. The flags select
+						// the string format used by CertNameToStr.
+						if (ips62c51a6.CertNameToStr((*jp).a, ref (*((*jp).d)).g, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
+							jl = new string(namePtr);
+						}
+					}
+				}
+			}
+		}
+		public unsafe object bi() {
+			object result = (System.IntPtr)(void*) jp;
+			return result;
+		}
+		public void aq(byte[] value)
+{
+			be(ips62c51aj.e(value));
+		}
+		public void e4(byte[] buffer, int offset, int length)
+{
+			be(ips62c51aj.am(buffer, offset, length));
+		}
+		/// <summary>
+		/// Changing the store reloads the certificate selection from the current jl subject in that
+		/// store.
+		/// </summary>
+		public void be(nsoftware.core.j2cs.ips62c51l value)
+{
+			jm = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
+			certStore.k(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+		}
+		public byte[] ar() {
+			byte[] result = ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.d(jm));
+			return result;
+		}
+		public void bf(nsoftware.core.j2cs.ips62c51l value)
+{
+			jn = nsoftware.core.j2cs.ips62c51l.l(value);
+		}
+		public nsoftware.core.j2cs.ips62c51l bg() {
+			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jn);
+			return result;
+		}
+		public void b8(int value)
+{
+			jo = value;
+		}
+		public int bf() {
+			int result = jo;
+			return result;
+		}
+		/// <summary>
+		/// Changing the subject reselects the certificate from the current store.
+		/// </summary>
+		public void @as(nsoftware.core.j2cs.ips62c51l value)
+{
+			jl = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
+			certStore.k(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+		}
+		public nsoftware.core.j2cs.ips62c51l at() {
+			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jl);
+			return result;
+		}
+		public byte[] d8() {
+			ips62c51cm certificate;
+			byte[] encoded;
+			if (bi() != null) {
+				certificate = new ips62c51cm(null, ((ips62c51an)this).s);
+				certificate.ey(bi());
+				encoded = certificate.ct();
+			} else {
+				encoded = ips62c51an.b;
+			}
+			return encoded;
+		}
+		public void ad(byte[] value)
+{
+			if (value != null) {
+				e3(value, 0, value.Length);
+			} else {
+				bh(null);
+			}
+		}
+		public void e3(byte[] buffer, int offset, int length)
+{
+			if (buffer != null) {
+				ips62c51cm certificate = new ips62c51cm(null, ((ips62c51an)this).s);
+				certificate.e3(buffer, offset, length);
+				bh(certificate.co());
+			} else {
+				bh(null);
+			}
+		}
+		public void ey(object handle)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state != 0) {
+					throw new ips62c51bh(211);
+				}
+				jc.ey(handle);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public object d9() {
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				return state == 2 ? jc.cr() : null;
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public nsoftware.core.j2cs.ips62c51l ef() {
+			nsoftware.core.j2cs.ips62c51l result = firewallHost;
+			return result;
+		}
+		public void bd(nsoftware.core.j2cs.ips62c51l value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallHost = value != null ? value : ips62c51an.d;
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int el() {
+			int result = firewallPort;
+			return result;
+		}
+		public void ca(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallPort = value;
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int ep() {
+			int result = firewallType;
+			return result;
+		}
+		/// <summary>
+		/// Setting the type also gives a default proxy port when none is set: 80 for type 1 (HTTP),
+		/// and 1080 for the other types.
+		/// </summary>
+		public void b9(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallType = value;
+					if (firewallPort == 0) {
+						firewallPort = value == 1 ? 80 : 1080;
+					}
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// Precomputes the base64 "user:password" for the HTTP Proxy-authorization header. It is
+		/// empty when both are empty.
+		/// </summary>
+		private void UpdateFirewallAuth() {
+			if (firewallUser.p() == 0 && firewallPassword.p() == 0) {
+				firewallAuth = ips62c51an.d;
+			} else {
+				ips62c51ci encoder = new ips62c51ci(null, new object());
+				encoder.k = 1;
+				encoder.ab(ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(firewallUser, nsoftware.core.j2cs.ips62c51l.d(":")), firewallPassword)));
+				try {
+					encoder.bn(4);
+				} catch (ips62c51f) {
+				}
+				firewallAuth = ips62c51aj.d(encoder.cu());
+			}
+		}
+		public nsoftware.core.j2cs.ips62c51l d5() {
+			nsoftware.core.j2cs.ips62c51l result = firewallUser;
+			return result;
+		}
+		public void bb(nsoftware.core.j2cs.ips62c51l value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallUser = value != null ? value : ips62c51an.d;
+					UpdateFirewallAuth();
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public nsoftware.core.j2cs.ips62c51l eo() {
+			nsoftware.core.j2cs.ips62c51l result = firewallPassword;
+			return result;
+		}
+		public void ba(nsoftware.core.j2cs.ips62c51l value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					firewallPassword = value != null ? value : ips62c51an.d;
+					UpdateFirewallAuth();
+				} else {
+					throw new ips62c51bh(211);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public void bc(nsoftware.core.j2cs.ips62c51l value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					jc.cg(nsoftware.core.j2cs.ips62c51l.l(ips62c51aj.u(value)));
+				} else {
+					throw new ips62c51bh(1119);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// While connected, the proxy-reported bound address is preferred when there is one.
+		/// Otherwise the local socket address is used.
+		/// </summary>
+		public nsoftware.core.j2cs.ips62c51l d6() {
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				return state == 2 && boundHost.p() > 0 ? boundHost : jc.cp();
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public void a9(nsoftware.core.j2cs.ips62c51l value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					remoteHost = ips62c51aj.u(value);
+				} else {
+					throw new ips62c51bh(101);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public nsoftware.core.j2cs.ips62c51l au() {
+			nsoftware.core.j2cs.ips62c51l result = remoteHost;
+			return result;
+		}
+		public void cb(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (state == 0 || state == 3) {
+					remotePort = value;
+				} else {
+					throw new ips62c51bh(100);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int ej() {
+			int result = remotePort;
+			return result;
+		}
+		private void ResetEventThread() {
+			cx();
+			if (synchronizeEvents) {
+				e9(Thread.CurrentThread);
+			}
+			ka = 0;
+		}
+		/// <summary>
+		/// Public connect and disconnect. With a timeout set (base.c &gt; 0) and no event thread
+		/// yet, the caller's thread becomes the event thread for the call. It is reset afterwards.
+		/// </summary>
+		public void e(bool connect)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				// resetThread is true only when a timeout is set and base.e is 0.
+				bool resetThread = base.c > 0 && base.e == 0;
+				if (connect) {
+					if (state == 1) {
+						throw new ips62c51bh(1105);
+					}
+					if (state == 2) {
+						throw new ips62c51bh(104);
+					}
+					if (resetThread) {
+						ResetEventThread();
+					} else {
+						ka = 0;
+					}
+				}
+				try {
+					e1(connect, base.c != 0 ? true : false);
+				} finally {
+					if (resetThread) {
+						base.e = 0;
+						if (synchronizeEvents) {
+							da();
+						}
+					}
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// Starts connecting to the proxy when firewallType is set, or directly to the remote host.
+		/// When wait is true, it pumps events until the state leaves its starting value.
+		/// </summary>
+		internal void e1(bool connect, bool wait)
+{
+			if (connect) {
+				r();
+				if (firewallType != 0) {
+					jc.ch(nsoftware.core.j2cs.ips62c51l.l(firewallHost));
+					jc.bn(firewallPort);
+				} else {
+					jc.ch(nsoftware.core.j2cs.ips62c51l.l(remoteHost));
+					jc.bn(remotePort);
+				}
+				state = 1;
+				s(null);
+				jc.c(true);
+			} else if (state == 0) {
+				jc.e1(false, false);
+				return;
+			} else {
+				state = 3;
+				if (acceptData) {
+					jc.cx();
+				}
+			}
+			waitMode = wait ? 1 : 2;
+			// The loop ends when the connect or disconnect changes state, for example 1 becomes 2
+			// or 0, or 3 becomes 0.
+			int startState = state;
+			try {
+				jc.e1(connect, wait);
+			} catch (ips62c51f ex) {
+				state = 0;
+				throw ex;
+			}
+			if (waitMode == 1)
+{
+				while (startState == state) {
+					try {
+						er();
+					} catch (ips62c51f ex) {
+						state = 0;
+						jc.e1(false, false);
+						throw ex;
+					}
+				}
+			}
+		}
+		public bool ed() {
+			bool result = state == 2;
+			return result;
+		}
+		public void h(bool value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				acceptData = value;
+				if (state == 2) {
+					jc.c(value);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public bool d4() {
+			bool result = acceptData;
+			return result;
+		}
+		public void ae(byte[] value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				eol = ips62c51aj.j(value);
+				if (state == 2) {
+					jc.ad(eol);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// Receiving is paused while the line settings change, so no data is framed with a mix of
+		/// old and new settings. The old accept setting is then restored.
+		/// </summary>
+		public void aa(byte[] lineEnd, int maxLength, bool mode)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				bool wasAccepting = d4();
+				h(false);
+				ae(lineEnd);
+				b7(maxLength);
+				f(mode);
+				h(wasAccepting);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public byte[] ec() {
+			byte[] result = eol;
+			return result;
+		}
+		/// <summary>
+		/// Sends the data in chunks of at most chunkSize bytes. The state is checked before each
+		/// chunk, so a drop mid-send raises an error instead of writing to a closed socket.
+		/// </summary>
+		internal void e6(byte[] buffer, int offset, int length, int flags, int chunkSize)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				while (length > 0) {
+					if (state != 2) {
+						throw new ips62c51bh(1117);
+					}
+					int count = length > chunkSize ? chunkSize : length;
+					jc.z(buffer, offset, count, flags);
+					offset += count;
+					length -= count;
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		internal void ck(byte[] buffer, int flags) {
+			e6(buffer, 0, buffer.Length, flags, 65536);
+		}
+		internal void y(byte[] buffer, int offset, int length, int flags) {
+			e6(buffer, offset, length, flags, 65536);
+		}
+		public void b7(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				maxLineLength = value;
+				if (state == 2) {
+					jc.bl(value);
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int ek() {
+			int result = maxLineLength;
+			return result;
+		}
+		public void d(bool value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				jc.b(value);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public bool eh() {
+			bool result = jc.cq();
+			return result;
+		}
+		public virtual void cd(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				jc.bk(value);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int d7() {
+			int result = jc.c0();
+			return result;
+		}
+		public virtual void cc(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				jc.bm(value);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public int ei() {
+			int result = jc.ct();
+			return result;
+		}
+		public override void av(int value)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				base.c = value;
+				nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		public override int aw() {
+			int result = base.c;
+			return result;
+		}
+		/// <summary>
+		/// Builds an HTTP/1.0 CONNECT request for remoteHost:remotePort, adding a basic
+		/// Proxy-authorization header only when firewallAuth is non-empty. Any proxyHeaders go out
+		/// next, then a final terminator.
+		/// </summary>
+		private void SendHttpConnect() {
+			nsoftware.core.j2cs.ips62c51l request = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("CONNECT "), remoteHost), nsoftware.core.j2cs.ips62c51l.d(":"))) + remotePort + " "), HttpProtocol), ips62c51an.g), firewallAuth.p() > 0 ? nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Proxy-authorization: basic "), firewallAuth), ips62c51an.g) : ips62c51an.d);
+			jc.ac(ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.d(request.ToString())));
+			if (proxyHeaders.Length > 0) {
+				jc.ac(proxyHeaders);
+			}
+			jc.ac(ips62c51an.hd);
+		}
+		/// <summary>
+		/// Collects the proxy's status line, which may arrive over several partial chunks, then
+		/// waits for the empty line that ends the reply headers before judging the status.
+		/// </summary>
+		private void ProcessHttpTunnelReply(byte[] data, bool complete)
+{
+			if (httpStatusLine == null) {
+				if (complete) {
+					int length = data.Length;
+					// A trailing carriage return is cut so the stored status line holds only its
+					// text.
+					if (data[data.Length - 1] == '\r') {
+						length--;
+						httpStatusLine = lineBuffer.c(data, 0, length).y();
+					} else {
+						httpStatusLine = lineBuffer.u() == 0 ? data : lineBuffer.r(data).y();
+					}
+				} else {
+					lineBuffer.r(data);
+				}
+			} else if (complete) {
+				// An empty line, or one that starts with a carriage return, ends the headers. Only
+				// then is the status code read.
+				if (data.Length == 0 || data[0] == '\r') {
+					try {
+						// Index 9 is the first digit of the status code in "HTTP/1.x NNN". For
+						// example, "HTTP/1.0 200 OK" has '2' there. A too-short line throws, and
+						// the catch below turns that into the same firewall error.
+						if (httpStatusLine[9] == '2') {
+							CompleteConnection();
+						} else if (httpStatusLine[9] == '4') {
+							throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+						}
+					} catch (System.Exception) {
+						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// SOCKS4 carries only an IPv4 address, so a host name is resolved locally first.
+		/// remoteHost is overwritten with the resolved address.
+		/// </summary>
+		private void SendSocks4Connect() {
+			byte[] address = EncodeAddress(remoteHost);
+			if (address[0] != AddrTypeIPv4) {
+				try {
+					remoteHost = nsoftware.core.j2cs.ips62c51l.d(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.ips62c51l.l(remoteHost)).AddressList[0].ToString());
+					address = EncodeAddress(remoteHost);
+				} catch (System.Exception) {
+					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Only resolved ip addresses are accepted."));
+				}
+			}
+			byte[] user = ips62c51aj.t(firewallUser);
+			// Layout: version 4, command 1 (connect), big-endian port, four address bytes, the
+			// user id, and a NUL terminator. That is 9 bytes plus the user id.
+			byte[] request = new byte[user.Length + 9];
+			request[0] = 4;
+			request[1] = 1;
+			// The port is split big-endian. For example, 8080 (0x1F90) becomes 0x1F then 0x90.
+			request[2] = (byte) (remotePort >> 8);
+			request[3] = (byte) (remotePort & 0xff);
+			// Offset 1 skips the address-type byte that EncodeAddress puts first.
+			nsoftware.core.j2cs.ips62c51j.b(address, 1, request, 4, 4);
+			nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 8, user.Length);
+			request[request.Length - 1] = 0;
+			jc.ac(request);
+		}
+		private void ProcessSocks4Reply(byte[] data, bool complete)
+{
+			// In a SOCKS4 reply, byte 1 is the status, and 90 means granted. Codes 91 to 93 index
+			// Socks4Errors after subtracting 90.
+			if (data[1] == 90) {
+				CompleteConnection();
+			} else {
+				nsoftware.core.j2cs.ips62c51l message;
+				try {
+					// Codes outside the table throw an index or null error, which falls through to
+					// the "<not known>" text.
+					message = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(data[1] + ": "), Socks4Errors[data[1] - 90]);
+				} catch (System.Exception) {
+					message = nsoftware.core.j2cs.ips62c51l.d(data[1] + ": <not known>");
+				}
+				throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), message), nsoftware.core.j2cs.ips62c51l.d(".")));
+			}
+		}
+		/// <summary>
+		/// Tries plain SOCKS4 first. If local resolution fails (error 118), it switches to the
+		/// SOCKS4a form, which lets the proxy resolve the name.
+		/// </summary>
+		private void SendSocks4aConnect() {
+			try {
+				SendSocks4Connect();
+			} catch (ips62c51f ex) {
+				if (ex.b() == 118) {
+					byte[] user = ips62c51aj.t(firewallUser);
+					byte[] address = EncodeAddress(remoteHost);
+					int addressLength = address.Length;
+					// The request size is 8 header bytes, the user id, a NUL, the host name
+					// without its 2-byte type and length prefix, and a final NUL.
+					byte[] request = new byte[8 + user.Length + 1 + (addressLength - 2) + 1];
+					request[0] = 4;
+					request[1] = 1;
+					request[2] = (byte) (remotePort >> 8);
+					request[3] = (byte) (remotePort & 0xff);
+					request[4] = request[5] = request[6] = 0;
+					request[7] = 1;
+					nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 8, user.Length);
+					request[8 + user.Length] = 0;
+					nsoftware.core.j2cs.ips62c51j.b(address, 2, request, 9 + user.Length, addressLength - 2);
+					request[request.Length - 1] = 0;
+					jc.ac(request);
+				} else {
+					throw ex;
+				}
+			}
+		}
+		/// <summary>
+		/// Offers two methods, 0 (no authentication) and 2 (user name and password). The server's
+		/// choice picks the next step in ProcessSocks5Reply.
+		/// </summary>
+		private void SendSocks5Greeting() {
+			byte[] greeting = new byte[4];
+			greeting[0] = 5;
+			greeting[1] = 2;
+			greeting[2] = 0;
+			greeting[3] = 2;
+			jc.ac(greeting);
+		}
+		/// <summary>
+		/// Username and password subnegotiation, version 1. Each field has a one-byte length
+		/// prefix, so only the low 8 bits of a length over 255 survive the cast.
+		/// </summary>
+		private void SendSocks5Auth() {
+			byte[] user = ips62c51aj.t(firewallUser);
+			byte[] password = ips62c51aj.t(firewallPassword);
+			byte[] request = new byte[3 + user.Length + password.Length];
+			request[0] = 1;
+			request[1] = (byte) user.Length;
+			nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 2, user.Length);
+			request[2 + user.Length] = (byte) password.Length;
+			nsoftware.core.j2cs.ips62c51j.b(password, 0, request, 3 + user.Length, password.Length);
+			jc.ac(request);
+		}
+		/// <summary>
+		/// Returns either {type IPv4, four octets} or {type domain, length, name bytes}.
+		/// </summary>
+		private byte[] EncodeAddress(nsoftware.core.j2cs.ips62c51l host)
+{
+			// Splits the host on dots and parses each part as a byte.
+			nsoftware.core.j2cs.ips62c51c parts = new nsoftware.core.j2cs.ips62c51c(host, nsoftware.core.j2cs.ips62c51l.d("."));
+			byte[] encoded = new byte[5];
+			encoded[0] = AddrTypeIPv4;
+			int index = 1;
+			while (parts.e()) {
+				try {
+					// More than four parts, or any part that is not a number, sets the sentinel 6,
+					// meaning treat the host as a domain name.
+					if (index > 4) {
+						index = 6;
+						break;
+					}
+					// The byte cast keeps only the low 8 bits, so "300" is stored as 44.
+					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.ips62c51l.l(parts.d()));
+				} catch (System.FormatException) {
+					index = 6;
+				}
+			}
+			// An index of 1 means no parts were found, as with an empty host, so the host is sent
+			// as a domain name.
+			if (index == 1 || index == 6) {
+				// The byte cast keeps only the low 8 bits of the length, so a name longer than 255
+				// is cut short.
+				byte hostLength = (byte) host.p();
+				encoded = new byte[hostLength + 2];
+				encoded[0] = AddrTypeDomain;
+				encoded[1] = hostLength;
+				nsoftware.core.j2cs.ips62c51j.b(ips62c51aj.t(host), 0, encoded, 2, hostLength);
+			}
+			return encoded;
+		}
+		/// <summary>
+		/// Sends a SOCKS5 BIND when acting as a firewall listener, and a CONNECT otherwise. In the
+		/// BIND case the bound and remote endpoints are cleared so the two BIND replies can fill
+		/// them in order.
+		/// </summary>
+		private void SendSocks5Request() {
+			replyAddress = null;
+			// Reads the fixed 5-byte reply prefix first: version, status, reserved, address type,
+			// and the first address byte. The rest of the length depends on the address type.
+			jc.bl(5);
+			if (firewallListener) {
+				boundHost = ips62c51an.d;
+				boundPort = 0;
+				remoteHost = ips62c51an.d;
+				remotePort = 0;
+				SendSocks5Bind();
+			} else {
+				SendSocks5Connect();
+			}
+		}
+		/// <summary>
+		/// Layout: version 5, command 1 (connect), reserved 0, the encoded address, then the
+		/// big-endian port.
+		/// </summary>
+		private void SendSocks5Connect() {
+			byte[] address = EncodeAddress(remoteHost);
+			int addressLength = address.Length;
+			byte[] request = new byte[addressLength + 5];
+			request[0] = 5;
+			request[1] = 1;
+			request[2] = 0;
+			nsoftware.core.j2cs.ips62c51j.b(address, 0, request, 3, addressLength);
+			request[3 + addressLength] = (byte) (remotePort >> 8);
+			request[4 + addressLength] = (byte) (remotePort & 0xff);
+			jc.ac(request);
+		}
+		/// <summary>
+		/// A BIND request with an empty address and port 0.
+		/// </summary>
+		private void SendSocks5Bind() {
+			byte[] address = EncodeAddress(ips62c51an.d);
+			int addressLength = address.Length;
+			byte[] request = new byte[addressLength + 5];
+			request[0] = 5;
+			request[1] = 2;
+			request[2] = 0;
+			nsoftware.core.j2cs.ips62c51j.b(address, 0, request, 3, addressLength);
+			request[3 + addressLength] = 0;
+			request[4 + addressLength] = 0;
+			jc.ac(request);
+		}
+		/// <summary>
+		/// Uses the address type and the first address byte, both already read, to set how many
+		/// bytes remain: the rest of the address plus 2 port bytes. Examples: IPv4 has 3 more bytes
+		/// plus 2, which is 5. IPv6 has 15 plus 2, which is 17. A domain has its length (firstByte)
+		/// plus 2.
+		/// </summary>
+		private void ReadSocks5AddressHeader(byte addressType, byte firstByte)
+{
+			int remaining;
+			nsoftware.core.j2cs.ips62c51l prefix;
+			switch (addressType) {
+			case 1:
+				prefix = nsoftware.core.j2cs.ips62c51l.d((firstByte & 0xff) + ".");
+				remaining = 5;
+				break;
+			case 3:
+				prefix = ips62c51an.d;
+				// The cast to byte wraps for names of 254 or 255 bytes.
+				remaining = (byte) (firstByte + 2);
+				break;
+			case 4:
+				prefix = nsoftware.core.j2cs.ips62c51l.k(ips62c51aj.o(firstByte), nsoftware.core.j2cs.ips62c51l.d(":"));
+				remaining = 17;
+				break;
+			default:
+				throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+			}
+			// The reply address is only kept for BIND. When replyAddress stays null,
+			// ReadSocks5Address just completes the connection.
+			if (firewallListener) {
+				replyAddress = prefix;
+			}
+			socks5Step = 4;
+			jc.bl(remaining);
+		}
+		/// <summary>
+		/// The first BIND reply gives the proxy's listening endpoint (boundHost/boundPort) and
+		/// waits for a second reply. The second gives the peer that connected, which then completes
+		/// the connection.
+		/// </summary>
+		private void ReadSocks5Address(byte[] data)
+{
+			if (replyAddress == null) {
+				CompleteConnection();
+			} else {
+				int port;
+				try {
+					int portOffset;
+					// A prefix ending in "." means IPv4: three octets remain and the port starts
+					// at offset 3.
+					if (replyAddress.e(".")) {
+						portOffset = 3;
+						object[] octets = new object[5];
+						octets[0] = data[0] & 0xff;
+						octets[1] = ".";
+						octets[2] = data[1] & 0xff;
+						octets[3] = ".";
+						octets[4] = data[2] & 0xff;
+						replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, nsoftware.core.j2cs.ips62c51l.d(System.String.Concat(octets)));
+					} else if (replyAddress.p() == 0) {
+						portOffset = data.Length - 2;
+						replyAddress = ips62c51aj.al(data, 0, portOffset);
+					} else {
+						// Anything else is IPv6: 15 more bytes are appended, joined by ':', and
+						// the port starts at offset 15.
+						portOffset = 0;
+						for (; portOffset < 15; portOffset++) {
+							replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, ips62c51aj.o(data[portOffset]));
+							if (portOffset < 14) {
+								replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, nsoftware.core.j2cs.ips62c51l.d(":"));
+							}
+						}
+					}
+					port = (data[portOffset] & 0xff) << 8 | data[portOffset + 1] & 0xff;
+				} catch (System.Exception) {
+					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+				}
+				if (boundHost.p() == 0) {
+					boundHost = replyAddress;
+					boundPort = port;
+					// Stays at step 3 so the second BIND reply is parsed like the first one.
+					socks5Step = 3;
+				} else {
+					remoteHost = replyAddress;
+					remotePort = port;
+					CompleteConnection();
+				}
+				replyAddress = null;
+			}
+		}
+		private void ProcessSocks5Reply(byte[] data, bool complete)
+{
+			// SOCKS5 steps: 1 is the method choice, 2 is the authentication result, 3 is the
+			// request reply header, and 4 is the rest of the address and port.
+			switch (socks5Step) {
+			case 1:
+				// Method 2 was chosen, so credentials are sent. Method 0 goes straight to the
+				// request. 255 means no offered method was accepted.
+				if (data[1] == 2) {
+					socks5Step = 2;
+					SendSocks5Auth();
+				} else if (data[1] == 0) {
+					socks5Step = 3;
+					SendSocks5Request();
+				} else {
+					if (data[1] == 255) {
+						socks5Step = 0;
+						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Authentication method not accepted by server."));
+					} else {
+						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Authentication method not accepted by server."));
+					}
+				}
+				break;
+			case 2:
+				if (data[1] == 0) {
+					socks5Step = 3;
+					SendSocks5Request();
+				} else {
+					socks5Step = 0;
+					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. User "), firewallUser), nsoftware.core.j2cs.ips62c51l.d(" not accepted.")));
+				}
+				break;
+			case 3:
+				if (data[1] == 0) {
+					ReadSocks5AddressHeader(data[3], data[4]);
+				} else {
+					nsoftware.core.j2cs.ips62c51l message;
+					try {
+						// Reply codes 1 to 8 index Socks5Errors. Higher codes fall to "Unassigned"
+						// through the catch.
+						message = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(data[1] + ": "), Socks5Errors[data[1]]);
+					} catch (System.Exception) {
+						message = nsoftware.core.j2cs.ips62c51l.d(data[1] + ": Unassigned");
+					}
+					socks5Step = 0;
+					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error."), message), nsoftware.core.j2cs.ips62c51l.d(".")));
+				}
+				break;
+			case 4:
+				ReadSocks5Address(data);
+				break;
+			}
+		}
+		/// <summary>
+		/// Runs when the TCP connect finishes. On success it starts the proxy handshake that
+		/// matches firewallType, or completes directly when no proxy is used. On failure it reports
+		/// the error and ends the connect.
+		/// </summary>
+		internal void r(ips62c51f error)
+{
+			if (error != null) {
+				fl(nsoftware.core.j2cs.ips62c51l.d("Connection status"), error);
+				s(error);
+				q(base.a);
+			} else {
+				if (firewallType != 0) {
+					fl(nsoftware.core.j2cs.ips62c51l.d("Firewall connection status"), null);
+				}
+				try {
+					switch (firewallType) {
+					case 0:
+						CompleteConnection();
+						break;
+					case 1:
+						// The HTTP proxy reply is read line by line. Old partial data is cleared
+						// so a reused instance starts with a fresh status line.
+						jc.ad(ips62c51an.j);
+						lineBuffer.v();
+						httpStatusLine = null;
+						SendHttpConnect();
+						break;
+					case 2:
+						// A SOCKS4 reply is always 8 bytes.
+						jc.bl(8);
+						SendSocks4Connect();
+						break;
+					case 4:
+						jc.bl(8);
+						SendSocks4aConnect();
+						break;
+					case 3:
+						socks5Step = 1;
+						// The SOCKS5 method reply is 2 bytes: version and chosen method.
+						jc.bl(2);
+						SendSocks5Greeting();
+						break;
+					}
+				} catch (ips62c51f ex) {
+					s(ex);
+					if (waitMode == 1) {
+						state = 0;
+					}
+					try {
+						jc.e1(false, false);
+					} catch (ips62c51f) {
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// Incoming data. Once connected, it goes to the host. Before that, it feeds the proxy or
+		/// SSL negotiation.
+		/// </summary>
+		internal void fz(byte[] data, bool complete)
+{
+			if (base.a != null)
+{
+			} else if (state == 2) {
+				// When az is null, the first connected chunk is stored in az and receiving is
+				// paused, instead of the chunk being passed on.
+				if (az == null) {
+					az = he.l(data);
+					h(false);
+				} else {
+					a0(data, complete);
+				}
+			} else {
+				try {
+					// ka of 2 means the protocol exchange driven by fd is in progress. Any reply
+					// it produces is sent, and a true result moves on to CompleteConnection.
+					if (ka == 2) {
+						byte[][] reply = new byte[1][];
+						bool done = fd(data, complete, reply);
+						if (reply[0] != null) {
+							jc.ac(reply[0]);
+						}
+						if (done) {
+							CompleteConnection();
+						}
+						return;
+					}
+					switch (firewallType) {
+					case 0:
+						// With no proxy, data can arrive before the connection is marked ready.
+						// This waits in 100 ms steps until state becomes 2, then passes the data
+						// on. It stops if the stream is replaced or the connection is closing.
+						object stream = jc.cs();
+						while (stream == jc.cs() && state != 3) {
+							nsoftware.core.j2cs.ips62c51d.a(((ips62c51an)this).s, 100);
+							if (state == 2) {
+								fz(data, complete);
+								break;
+							}
+						}
+						break;
+					case 1:
+						ProcessHttpTunnelReply(data, complete);
+						break;
+					case 2:
+					case 4:
+						ProcessSocks4Reply(data, complete);
+						break;
+					case 3:
+						ProcessSocks5Reply(data, complete);
+						break;
+					}
+				} catch (ips62c51f ex) {
+					s(ex);
+					if (waitMode == 1) {
+						state = 0;
+					}
+					try {
+						jc.e1(false, false);
+					} catch (ips62c51f) {
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// Called when the socket closes. A close while still connecting is reported as a failed
+		/// connect, with a generic error if none was recorded. Otherwise it is reported as a
+		/// disconnect.
+		/// </summary>
+		internal void p(ips62c51f error)
+{
+			if (error != null) {
+				s(error);
+			}
+			if (state == 1) {
+				q(base.a == null ? new ips62c51f() : base.a);
+			} else if (state != 0) {
+				o(base.a);
+			}
+		}
+		internal void n(ips62c51f error)
+{
+			if (state == 2) {
+				bq(error);
+			}
+		}
+		internal void em() {
+			if (state == 2)
+{
+				t();
+			}
+		}
+		/// <summary>
+		/// Default: no extra negotiation is needed, and the exchange is done at once. Subclasses
+		/// override this to drive ka state 2.
+		/// </summary>
+		internal virtual bool fd(byte[] data, bool complete, byte[][] reply) {
+			bool result = true;
+			return result;
+		}
+		/// <summary>
+		/// Wraps the current stream in the SSL stream and waits for the handshake, unless the
+		/// stream is already SSL. Returns true only if the SSL stream is still the active stream
+		/// afterwards.
+		/// </summary>
+		private bool StartSsl(bool noTimeout)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				if (jc.kf != null && jc.kf.a()) {
+					return true;
+				}
+				state = 1;
+				ips62c51bs stream = jc.cs();
+				if (stream is ips62c51m) {
+					return true;
+				}
+				if (handshakeOwner == null) {
+					handshakeOwner = this;
+				}
+				ips62c51m sslStream = new ips62c51m(stream, handshakeOwner, this, ((ips62c51an)this).s);
+				sslStream.af(new ips62c51bq(this));
+				if (eq()) {
+					sslStream.ab(this);
+				}
+				jc.e2(sslStream);
+				try {
+					sslStream.ba(null, handshakeCallback, sslStream);
+				} catch (System.Exception ex) {
+					throw new ips62c51f(ex);
+				}
+				// With noTimeout, the 20000 ms limit is skipped. Every call shown here passes
+				// true.
+				long started = noTimeout ? 0 : nsoftware.core.j2cs.ips62c51j.a();
+				// OnHandshakeCompleted, through ff, sets ka to 3. er() pumps events until then.
+				while (ka != 3) {
+					if (!noTimeout && nsoftware.core.j2cs.ips62c51j.a() - started > 20000) {
+						throw new ips62c51f(201);
+					}
+					er();
+				}
+				state = 2;
+				object current = jc.cs();
+				// The active stream may be wrapped, so it is unwrapped before being compared with
+				// sslStream.
+				if (current is ips62c51p) {
+					current = ((ips62c51p) current).ln;
+				}
+				return sslStream == current;
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// Runs on the async callback thread. It ends the handshake, records any failure, and hands
+		/// the result to ff, which moves it to the event thread when needed. It then wakes waiters.
+		/// </summary>
+		private void OnHandshakeCompleted(System.IAsyncResult asyncResult)
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				ips62c51m sslStream = (ips62c51m) asyncResult.AsyncState;
+				object handle = sslStream.lj;
+				try {
+					sslStream.b(asyncResult);
+				} catch (System.Exception ex) {
+					s(new ips62c51f(ex));
+				}
+				ff(base.a, handle, sslStream);
+				nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		/// <summary>
+		/// Ends the proxy stage. Depending on kc (3 means no SSL, 1 means implicit SSL, 2 means
+		/// explicit), it may start SSL before the connection is reported as ready.
+		/// </summary>
+		private void CompleteConnection()
+{
+			fl(nsoftware.core.j2cs.ips62c51l.d("Plain connection status"), null);
+			try {
+				// Receiving is paused while the SSL or line settings change, so no data is handled
+				// with the old settings.
+				jc.c(false);
+				bool ready = true;
+				switch (kc)
+{
+				case 3:
+					break;
+				case 1:
+					ready = StartSsl(true);
+					break;
+				case 2:
+					switch (ka)
+{
+					case 0:
+						break;
+					case 1:
+						// Explicit mode first runs the ka 2 exchange (see fd) and returns. SSL
+						// starts later, when that exchange completes.
+						ka = 2;
+						jc.ad(ips62c51an.hd);
+						jc.c(true);
+						return;
+					case 2:
+						ready = StartSsl(true);
+						break;
+					}
+					break;
+				}
+				if (ready) {
+					// Line settings are applied before the connected event fires, so the first
+					// data is already framed.
+					jc.aa(eol, maxLineLength, acceptData);
+					q(null);
+					h(acceptData);
+				}
+			} catch (ips62c51f ex) {
+				s(ex);
+				q(ex);
+				try {
+					jc.e1(false, false);
+				} catch (ips62c51f) {
+				}
+			}
+		}
+		/// <summary>
+		/// Wakes the event thread, then blocks until the dispatcher has run the queued call or an
+		/// error is recorded.
+		/// </summary>
+		internal void d3()
+{
+			nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
+			while (base.a == null && !dispatcher.c()) {
+				nsoftware.core.j2cs.ips62c51d.a(((ips62c51an)this).s, 100);
+			}
+		}
+		internal override void ax()
+{
+			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			try {
+				base.ax();
+				try {
+					e1(false, false);
+				} catch (ips62c51f) {
+				}
+			} finally {
+				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+			}
+		}
+		internal override void be(bool disposing)
+{
+			base.be(disposing);
+			bh(null);
+		}
+		internal void bg(nsoftware.core.j2cs.ips62c51l message)
+{
+			// Calls made off the event thread are queued to the dispatcher and waited on, so host
+			// callbacks always run on that thread.
+			if (base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.h(message);
+				d3();
+			} else {
+				a5(message);
+			}
+		}
+		public virtual void a5(nsoftware.core.j2cs.ips62c51l message) {
+			if (sslListener != null) {
+				sslListener.a5(message);
+			}
+		}
+		internal void fv(byte[] certEncoded, nsoftware.core.j2cs.ips62c51l certSubject, nsoftware.core.j2cs.ips62c51l certIssuer, nsoftware.core.j2cs.ips62c51l status, bool[] accept)
+{
+			if (base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.g(certEncoded, certSubject, certIssuer, status, accept);
+				d3();
+			} else {
+				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.ips62c51l.l(certSubject), nsoftware.core.j2cs.ips62c51l.l(certIssuer), nsoftware.core.j2cs.ips62c51l.l(status), accept);
+			}
+		}
+		private void FireServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept)
+{
+			// A server certificate is pre-accepted when it matches the configured jr bytes. The
+			// host handler can still change the decision.
+			if (!accept[0]) {
+				accept[0] = jr.Length != 0 ? ips62c51aj.r(jr, certEncoded) : false;
+			}
+			a6(certEncoded, nsoftware.core.j2cs.ips62c51l.d(certSubject), nsoftware.core.j2cs.ips62c51l.d(certIssuer), nsoftware.core.j2cs.ips62c51l.d(status), accept);
+			// Server certificate details are kept only when the certificate was accepted.
+			if (accept[0]) {
+				SetServerCertEncoded(certEncoded);
+				SetServerCertStatus(nsoftware.core.j2cs.ips62c51l.d(status));
+			}
+		}
+		public virtual void a6(byte[] certEncoded, nsoftware.core.j2cs.ips62c51l certSubject, nsoftware.core.j2cs.ips62c51l certIssuer, nsoftware.core.j2cs.ips62c51l status, bool[] accept) {
+			if (sslListener != null) {
+				sslListener.a6(certEncoded, certSubject, certIssuer, status, accept);
+			}
+		}
+		internal void ff(ips62c51f error, object handle, object stream)
+{
+			if (base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.f(error, handle, stream);
+				d3();
+			} else {
+				// Results for a socket handle that is no longer current are ignored.
+				if (jc.cr() == handle) {
+					if (error != null) {
+						s(error);
+					}
+					fl(nsoftware.core.j2cs.ips62c51l.d("SSL connection status"), base.a);
+					if (base.a == null) {
+						ips62c51bs sslStream = (ips62c51bs) stream;
+						// On success, the SSL stream becomes the active stream. On failure, the
+						// connection is closed. In both cases ka is set to 3 so the StartSsl wait
+						// ends.
+						jc.bj(sslStream, false);
+						jc.cl(sslStream);
+						jc.ks = true;
+						jc.cv();
+					} else {
+						try {
+							e1(false, false);
+						} catch (ips62c51f) {
+						}
+					}
+					ka = 3;
+				}
+			}
+		}
+		public void fl(nsoftware.core.j2cs.ips62c51l description, ips62c51f error)
+{
+			if (statusFromMainThread && base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.e(description, error);
+				d3();
+			} else if (error == null) {
+				bn(description, 0, nsoftware.core.j2cs.ips62c51l.d("OK"), ips62c51an.d);
+			} else {
+				bn(description, error.b(), error.a9(), ips62c51an.d);
+			}
+		}
+		public virtual void q(ips62c51f error)
+{
+			if (base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.a(error);
+				d3();
+			} else {
+				// The connected event also sets the state: 2 on success, 0 on failure.
+				state = error == null ? 2 : 0;
+				if (error != null) {
+					bm(error.b(), error.a9());
+				} else {
+					bm(0, nsoftware.core.j2cs.ips62c51l.d("OK"));
+				}
+			}
+		}
+		public virtual void o(ips62c51f error)
+{
+			if (base.f != null && Thread.CurrentThread != base.f) {
+				dispatcher.b(error);
+				d3();
+			} else {
+				state = 0;
+				if (error != null) {
+					bp(error.b(), error.a9());
+				} else {
+					bp(0, nsoftware.core.j2cs.ips62c51l.d("OK"));
+				}
+			}
+		}
+		public virtual void bm(int code, nsoftware.core.j2cs.ips62c51l description)
+{
+			if (eventSink != null) {
+				eventSink.l(code, description);
+			}
+		}
+		public virtual void bn(nsoftware.core.j2cs.ips62c51l connectionEvent, int code, nsoftware.core.j2cs.ips62c51l description, nsoftware.core.j2cs.ips62c51l extra)
+{
+			if (eventSink != null) {
+				eventSink.l(connectionEvent, code, description);
+			}
+		}
+		public virtual void a0(byte[] data, bool complete)
+{
+			if (eventSink != null) {
+				eventSink.l(data, complete);
+			}
+		}
+		public virtual void s(int code, byte[] data) {
+		}
+		public virtual void bq(ips62c51f error)
+{
+			if (eventSink != null) {
+				eventSink.n(error.b(), error.a9());
+			}
+		}
+		public virtual void t()
+{
+			if (eventSink != null) {
+				eventSink.l();
+			}
+		}
+		public virtual void bp(int code, nsoftware.core.j2cs.ips62c51l description)
+{
+			if (eventSink != null) {
+				eventSink.m(code, description);
+			}
+		}
+		static ips62c51ay() {
+			AddrTypeIPv4 = 1;
+			AddrTypeDomain = 3;
+			HttpProtocol = nsoftware.core.j2cs.ips62c51l.d("HTTP/1.0");
+			Socks5Errors = new nsoftware.core.j2cs.ips62c51l[] {
+				ips62c51an.d,
+				nsoftware.core.j2cs.ips62c51l.d("General SOCKS server failure."),
+				nsoftware.core.j2cs.ips62c51l.d("Connection not allowed by ruleset."),
+				nsoftware.core.j2cs.ips62c51l.d("Network unreachable."),
+				nsoftware.core.j2cs.ips62c51l.d("Host unreachable."),
+				nsoftware.core.j2cs.ips62c51l.d("Connection refused."),
+				nsoftware.core.j2cs.ips62c51l.d("TTL expired."),
+				nsoftware.core.j2cs.ips62c51l.d("Command not supported."),
+				nsoftware.core.j2cs.ips62c51l.d("Address type not supported.")
+			};
+			Socks4Errors = new nsoftware.core.j2cs.ips62c51l[] {
+				ips62c51an.d,
+				nsoftware.core.j2cs.ips62c51l.d("Request rejected or failed."),
+				nsoftware.core.j2cs.ips62c51l.d("Request rejected because SOCKS server cannot connect to identd on the client."),
+				nsoftware.core.j2cs.ips62c51l.d("Request rejected because the client program and identd report different user-ids.")
+			};
+		}
+	}
+}
