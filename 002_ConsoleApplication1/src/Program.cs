@@ -13,6 +13,7 @@ namespace ConsoleApplication1
         /// <summary>
         /// Field order and count follow the native SHELLEXECUTEEX layout that ShellExecuteEx reads.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         private class SHELLEXECUTEEX
         {
             public uint cbSize;
