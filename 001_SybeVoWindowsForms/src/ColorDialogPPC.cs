@@ -70,7 +70,7 @@ namespace SybeVo.Windows.Forms {
       // DummyBox receives the key input for the palette.
       this.DummyBox.Parent = this;
       this.CustomPalette.Parent = this;
-      this.DummyBox.Visible = false;
+      this.DummyBox.Bounds = Rectangle.Empty;
       this.DummyBox.KeyDown += new KeyEventHandler( DummyBox_KeyDown );
       this.DummyBox.LostFocus += new EventHandler( DummyBox_LostFocus );
       this.DummyBox.GotFocus += new EventHandler( DummyBox_GotFocus );

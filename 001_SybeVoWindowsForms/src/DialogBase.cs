@@ -15,13 +15,18 @@ namespace SybeVo.Windows.Forms {
 		protected Size LogicalPixel;
 
     /// <summary>
-    /// Every layout size in the derived dialogs is multiplied by this factor, so it must be at
-    /// least 1 before layout runs or controls collapse to zero size.
+    /// Every layout size in the derived dialogs is multiplied by this factor: 1 at 96 dpi, 2 at
+    /// 192 dpi.
     /// </summary>
     protected int DisplayExpand;
 
     protected int ToolBarHeight;
 		#endregion
+
+    public DialogBase() {
+      LogicalPixel = new Size(GetLogicalPixelX(), GetLogicalPixelY());
+      DisplayExpand = LogicalPixel.Width / 96;
+    }
 
 		
 		#region DllImport

@@ -1,10 +1,37 @@
 /* Stand-in for coredll, the Windows CE system library of the device: only the calls that the
-   project makes, on this machine. Mono reaches it through the dllmap in each assembly's .config. */
+   project makes, on this machine. Mono reaches it through the dllmap in each assembly's .config.
+   The device's values come from the environment: COREDLL_PLATFORM (PocketPC), COREDLL_DPI (96)
+   and COREDLL_OEMINFO (Mono). */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+
+static const char *setting(const char *name, const char *otherwise)
+{
+    const char *value = getenv(name);
+    return value != NULL && *value ? value : otherwise;
+}
+
+int GetDeviceCaps(void *hdc, int index)
+{
+    return index == 88 || index == 90 ? atoi(setting("COREDLL_DPI", "96")) : 0;   /* LOGPIXELSX/Y */
+}
+
+/* SPI_GETPLATFORMTYPE (0x101) and SPI_GETOEMINFO (0x102): the text as UTF-16, cut to the buffer,
+   whose size is in characters for the one and in bytes for the other. */
+int SystemParametersInfo(unsigned action, unsigned size, uint16_t *buffer, unsigned winIni)
+{
+    const char *text;
+    if (action == 0x101) text = setting("COREDLL_PLATFORM", "PocketPC");
+    else if (action == 0x102) { text = setting("COREDLL_OEMINFO", "Mono"); size /= 2; }
+    else return 0;
+    unsigned i = 0;
+    for (; text[i] && i + 1 < size; i++) buffer[i] = (unsigned char)text[i];
+    buffer[i] = 0;
+    return 1;
+}
 
 void *LocalAlloc(int flags, int size)
 {

@@ -28,6 +28,8 @@ namespace SybeVo.Windows.Forms.Palette
 			this.Width = size.Width;
 			this.Height = size.Height;
 			this.ForeColor = foreColor;
+			// The cells take no focus: the dialog (or its key box) keeps it and moves the cell focus.
+			SetStyle(ControlStyles.Selectable, false);
 		}
 		public int Index
 		{

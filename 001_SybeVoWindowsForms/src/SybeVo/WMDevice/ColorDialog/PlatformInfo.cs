@@ -15,7 +15,7 @@ namespace SybeVo.WMDevice.ColorDialog
         [DllImport("CoreDll.dll", EntryPoint = "SystemParametersInfo")]
 		internal static extern bool SystemParametersInfo(uint uiAction, uint uiParam, byte[] pvParam, uint fWinIni);
     
-        [DllImport("CoreDll.dll", EntryPoint = "SystemParametersInfo")]
+        [DllImport("CoreDll.dll", EntryPoint = "SystemParametersInfo", CharSet = CharSet.Unicode)]
         internal static extern bool SystemParametersInfo(uint uiAction, uint uiParam, StringBuilder pvParam, uint fWinIni);
         
 		/// <summary>
