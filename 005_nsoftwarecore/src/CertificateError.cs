@@ -4,85 +4,85 @@ namespace nsoftware.core
 	/// Certificate error whose text is chosen from its code on first request, unless a message was
 	/// passed in.
 	/// </summary>
-	internal class CertificateError:ips62c11bt
+	internal class CertificateError:ips62c51f
 	{
-		internal CertificateError(int code,nsoftware.core.j2cs.ips62c11a message):base(code,message)
+		internal CertificateError(int code,nsoftware.core.j2cs.ips62c51l message):base(code,message)
 		{
 		}
 		
 		/// <summary>
 		/// With no message given, ae picks the text from the code.
 		/// </summary>
-		internal CertificateError(int code):base(code,(nsoftware.core.j2cs.ips62c11a) null)
+		internal CertificateError(int code):base(code,(nsoftware.core.j2cs.ips62c51l) null)
 		{
 		}
 		
-		public override nsoftware.core.j2cs.ips62c11a ae()
+		public override nsoftware.core.j2cs.ips62c51l a9()
 		{
-			// A message already set is returned as is; the switch runs only while ge is still
+			// A message already set is returned as is; the switch runs only while message is still
 			// null.
-			if (this.ge == null)
+			if (this.message == null)
 			{
-				switch (this.gd)
+				switch (this.code)
 				{
 					
 					case 10270: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10271: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("The certificate store could not be opened.");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate store could not be opened.");
 						break;
 					
 					case 10272: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("The certificate could not be found.");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate could not be found.");
 						break;
 					
 					case 10273: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10274: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("Can't get certificate chain");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("Can't get certificate chain");
 						break;
 					
 					case 10275: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10276: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10283: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10284: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10279: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("to implement");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
 						break;
 					
 					case 10280: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("The certificate could not be decoded");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate could not be decoded");
 						break;
 					
 					case 10281: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("Cannot find the security provider.");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("Cannot find the security provider.");
 						break;
 					
-					// Other codes go to the base; its return value is dropped, and ge is read
+					// Other codes go to the base; its return value is dropped, and message is read
 					// afterwards.
 					default: 
-						base.ae();
+						base.a9();
 						break;
 					}
 			}
-			nsoftware.core.j2cs.ips62c11a result;
-			result = this.ge;
+			nsoftware.core.j2cs.ips62c51l result;
+			result = this.message;
 			return result;
 		}
 	}

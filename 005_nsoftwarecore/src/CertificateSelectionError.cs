@@ -5,27 +5,27 @@ namespace nsoftware.core
 	/// </summary>
 	internal class CertificateSelectionError:CertificateError
 	{
-		internal CertificateSelectionError(int code,nsoftware.core.j2cs.ips62c11a message):base(code,message)
+		internal CertificateSelectionError(int code,nsoftware.core.j2cs.ips62c51l message):base(code,message)
 		{
 		}
 		
-		public override nsoftware.core.j2cs.ips62c11a ae()
+		public override nsoftware.core.j2cs.ips62c51l a9()
 		{
-			if (this.ge == null)
+			if (this.message == null)
 			{
-				switch (this.gd)
+				switch (this.code)
 				{
 					
 					case 10144: 
-						this.ge = nsoftware.core.j2cs.ips62c11a.c("No certificate selected.  Please select a certificate first.");
+						this.message = nsoftware.core.j2cs.ips62c51l.d("No certificate selected.  Please select a certificate first.");
 						break;
 					
 					default: 
-						base.ae();
+						base.a9();
 						break;
 					}
 			}
-			return this.ge;
+			return this.message;
 		}
 	}
 }

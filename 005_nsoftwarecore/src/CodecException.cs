@@ -2,51 +2,51 @@ using nsoftware.core.j2cs;
 
 namespace nsoftware.core
 {
-    internal class CodecException : ips62c11bt
+    internal class CodecException : ips62c51f
     {
         /// <summary>
         /// No message is given here; ae supplies text for the known codes.
         /// </summary>
-        internal CodecException(int id) : base(id, (ips62c11a)null)
+        internal CodecException(int id) : base(id, (ips62c51l)null)
         {
         }
 
-        public override ips62c11a ae()
+        public override ips62c51l a9()
         {
-            // Once this.ge is set, later calls skip the switch and reuse it.
-            if (this.ge == null)
+            // Once this.message is set, later calls skip the switch and reuse it.
+            if (this.message == null)
             {
-                switch (this.gd) {
+                switch (this.code) {
 
                     case 445: {
-                        this.ge = ips62c11a.c("Error encoding.");
+                        this.message = ips62c51l.d("Error encoding.");
                         break;
                     }
 
                     case 446: {
-                        this.ge = ips62c11a.c("Error decoding.");
+                        this.message = ips62c51l.d("Error decoding.");
                         break;
                     }
 
                     case 447: {
-                        this.ge = ips62c11a.c("No more data.");
+                        this.message = ips62c51l.d("No more data.");
                         break;
                     }
 
                     case 305: {
-                        this.ge = ips62c11a.c("Unsupported version.");
+                        this.message = ips62c51l.d("Unsupported version.");
                         break;
                     }
 
 
                     // Codes without text here are left to base.ae.
                     default: {
-                        base.ae();
+                        base.a9();
                         break;
                     }
                 }
             }
-            ips62c11a retVal = this.ge;
+            ips62c51l retVal = this.message;
             return retVal;
         }
     }

@@ -6,7 +6,7 @@ namespace nsoftware.core
   internal struct EntryTable
 	{
 		internal int Count;
-		internal ips62c11av Kind;
+		internal TrustStatus Kind;
 		internal int Capacity;
 		/// <summary>
 		/// Double pointer: each element points to a separate TableEntry record.

@@ -6,8 +6,8 @@ namespace nsoftware.core
     /// <summary>
     /// These unmanaged pointers mean the struct is usable only from unsafe code.
     /// </summary>
-    internal unsafe ips62c11ba* Data;
-    internal ips62c11av Kind;
+    internal unsafe ips62c51x* Data;
+    internal TrustStatus Kind;
     internal unsafe void* State;
   }
 }

@@ -4,6 +4,6 @@ namespace nsoftware.core {
         /// Tag is unsigned, so a negative tag cannot be stored.
         /// </summary>
         internal uint Tag;
-        internal ips62c11a3 Value;
+        internal EnhancedKeyUsage Value;
     }
 }

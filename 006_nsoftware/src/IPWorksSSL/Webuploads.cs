@@ -338,7 +338,7 @@ namespace nsoftware.core {
     internal unsafe EntryNodeList** Lists;
   }
 
-  internal struct EntryTable {
+  internal struct CredentialTable {
     internal uint Flags;
     internal uint EntryCount;
     internal unsafe NativeEntry** Entries;

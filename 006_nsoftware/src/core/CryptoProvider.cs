@@ -420,7 +420,7 @@ namespace nsoftware.core {
 			IntPtr handle = OpenStore(store, settings.bf(), j2cs.ips62c51l.l(settings.bg()), readOnly);
 			// A store that fails to open raises error 10271.
 			if (handle == IntPtr.Zero) {
-				throw new ips62c51az(10271);
+				throw new CertificateError(10271);
 			}
 			ad(settings, handle, ref subject);
 		}

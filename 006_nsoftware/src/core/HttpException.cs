@@ -2,9 +2,9 @@ using nsoftware.core.j2cs;
 
 namespace nsoftware.core
 {
-	internal class HttpException : CoreException
+	internal class HttpException : ips62c51f
 	{
-		internal HttpException(int code, JString message):base(code, message)
+		internal HttpException(int code, ips62c51l message):base(code, message)
 		{
 		}
 
@@ -12,12 +12,12 @@ namespace nsoftware.core
 		/// <summary>
 		/// A null message lets GetMessage pick the text by code.
 		/// </summary>
-		internal HttpException(int code):base(code, (JString)null)
+		internal HttpException(int code):base(code, (ips62c51l)null)
 		{
 		}
 
 
-		public override JString GetMessage()
+		public override ips62c51l a9()
 		{
 			// Text is filled in only when none was given, so a constructor message always wins and
 			// built text is kept for later calls.
@@ -26,26 +26,26 @@ namespace nsoftware.core
 				switch (code)
 				{
 					case 151:
-						message = JString.ValueOf("HTTP protocol error.");
+						message = ips62c51l.d("HTTP protocol error.");
 						break;
 					case 152:
-						message = JString.ValueOf("No server specified in URL.");
+						message = ips62c51l.d("No server specified in URL.");
 						break;
 					case 153:
-						message = JString.ValueOf("Specified URLScheme is invalid.");
+						message = ips62c51l.d("Specified URLScheme is invalid.");
 						break;
 					case 143:
-						message = JString.ValueOf("Busy performing other action.");
+						message = ips62c51l.d("Busy performing other action.");
 						break;
 					case 155:
-						message = JString.ValueOf("Range operation is not supported by server. Set range to empty to retrieve the entire page.");
+						message = ips62c51l.d("Range operation is not supported by server. Set range to empty to retrieve the entire page.");
 						break;
 					case 156:
-						message = JString.ValueOf("Invalid cookie index.");
+						message = ips62c51l.d("Invalid cookie index.");
 						break;
 					case 154:
 					default:
-						base.GetMessage();
+						base.a9();
 						break;
 				}
 			}

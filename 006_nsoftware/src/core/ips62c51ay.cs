@@ -48,7 +48,7 @@ namespace nsoftware.core {
 		internal string jm = "My";
 		internal string jn = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
 		internal int jo = 0;
-		private ips62c51a6 certStore = new ips62c51a6();
+		private CryptoProvider certStore = new CryptoProvider();
 		internal byte[] jr = ips62c51an.b;
 		internal byte[] js = ips62c51an.b;
 		internal string jt = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
@@ -376,16 +376,16 @@ namespace nsoftware.core {
 {
 			jl = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
 			if (jp != null) {
-				ips62c51a6.CertFreeCertificateContext((System.IntPtr)(void*) jp);
+				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) jp);
 			}
-			jp = (ips62c51x*)(context == null ? null : (void *) (System.IntPtr) ips62c51a6.CertDuplicateCertificateContext((System.IntPtr) context));
+			jp = (ips62c51x*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
 			if (jp != null) {
 				char[] name = new char[1001];
 				{
 					fixed (char *namePtr = &name[0]) {
 						// The 1001-character buffer limits the subject string. The flags select
 						// the string format used by CertNameToStr.
-						if (ips62c51a6.CertNameToStr((*jp).a, ref (*((*jp).d)).g, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
+						if (CryptoProvider.CertNameToStr((*jp).a, ref (*((*jp).d)).g, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
 							jl = new string(namePtr);
 						}
 					}
@@ -411,7 +411,7 @@ namespace nsoftware.core {
 		public void be(nsoftware.core.j2cs.ips62c51l value)
 {
 			jm = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
-			certStore.k(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
 		}
 		public byte[] ar() {
 			byte[] result = ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.d(jm));
@@ -439,7 +439,7 @@ namespace nsoftware.core {
 		public void @as(nsoftware.core.j2cs.ips62c51l value)
 {
 			jl = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
-			certStore.k(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
 		}
 		public nsoftware.core.j2cs.ips62c51l at() {
 			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jl);

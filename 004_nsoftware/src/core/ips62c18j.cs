@@ -1,0 +1,12 @@
+using nsoftware.core.j2cs;
+
+namespace nsoftware.core {
+	/// <summary>
+	/// The bytes of a library string.
+	/// </summary>
+	internal static class ips62c18j {
+		internal static byte[] b(ips62c51l text) {
+			return text.r();
+		}
+	}
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Text;
+using nsoftware.core.j2cs;
+
+namespace nsoftware.core {
+  /// <summary>
+  /// Conversions between text and bytes: UTF-8 text, hex, base64 and PEM bodies.
+  /// </summary>
+  internal static class ips62c51aj {
+    // The DER bytes of a PEM block with that label, of base64 text, or of DER bytes as they are.
+    internal static byte[] ad(byte[] data, ips62c51l label) {
+      return CryptoProvider.DecodePem(data, null, ips62c51l.l(label));
+    }
+
+    // A name as a null-terminated character array for the system calls.
+    internal static char[] af(string name) {
+      return (name + "\0").ToCharArray();
+    }
+
+    internal static ips62c51l al(byte[] data, int offset, int length) {
+      return e(an(data, offset, length));
+    }
+
+    internal static ips62c51l am(byte[] data, int offset, int length) {
+      return e(an(data, offset, length));
+    }
+
+    internal static byte[] an(byte[] data, int offset, int length) {
+      byte[] part = new byte[length];
+      Array.Copy(data, offset, part, 0, length);
+      return part;
+    }
+
+    // The first count bytes written in hex in data[offset..offset+length).
+    internal static byte[] b(int count, byte[] data, int offset, int length) {
+      byte[] bytes = new byte[count];
+      for (int i = 0; i < count && 2 * i + 1 < length; i++) {
+        bytes[i] = Convert.ToByte(Encoding.ASCII.GetString(data, offset + 2 * i, 2), 16);
+      }
+      return bytes;
+    }
+
+    internal static ips62c51l d(byte[] data) {
+      return ips62c51l.d(Encoding.ASCII.GetString(data));
+    }
+
+    internal static ips62c51l e(byte[] data) {
+      return ips62c51l.d(Encoding.UTF8.GetString(data));
+    }
+
+    // True for bytes that are not base64 text (letters, digits, + / = and white space).
+    internal static bool f(byte[] data) {
+      foreach (byte c in data) {
+        if (!(char.IsLetterOrDigit((char)c) && c < 128 || c == '+' || c == '/' || c == '=' || char.IsWhiteSpace((char)c))) return true;
+      }
+      return false;
+    }
+
+    // The text of a reply line, empty when there is none.
+    internal static ips62c51l h(byte[] data) {
+      return data == null ? ips62c51an.d : e(data);
+    }
+
+    // Base64 text to bytes; white space is skipped.
+    internal static byte[] i(byte[] data) {
+      StringBuilder text = new StringBuilder();
+      foreach (byte c in data) {
+        if (!char.IsWhiteSpace((char)c)) text.Append((char)c);
+      }
+      try {
+        return Convert.FromBase64String(text.ToString());
+      } catch (FormatException) {
+        throw new CodecException(446);
+      }
+    }
+
+    // A copy of the bytes; none gives an empty array.
+    internal static byte[] j(byte[] data) {
+      return data == null ? ips62c51an.b : (byte[])data.Clone();
+    }
+
+    internal static ips62c51l o(byte value) {
+      return ips62c51l.d(value.ToString("x2"));
+    }
+
+    internal static bool r(byte[] first, byte[] second) {
+      if (first.Length != second.Length) return false;
+      for (int i = 0; i < first.Length; i++) {
+        if (first[i] != second[i]) return false;
+      }
+      return true;
+    }
+
+    internal static byte[] s(ips62c51l text) {
+      return t(text);
+    }
+
+    internal static byte[] t(ips62c51l text) {
+      return text.r();
+    }
+
+    internal static ips62c51l u(ips62c51l text) {
+      return text == null ? ips62c51an.d : ips62c51l.d(ips62c51l.l(text).Trim());
+    }
+  }
+}

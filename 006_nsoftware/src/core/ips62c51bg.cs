@@ -1,0 +1,47 @@
+using System.Security.Cryptography;
+
+namespace nsoftware.core {
+  /// <summary>
+  /// A block cipher: a sets the mode, g the padding, and ad gives the decrypting transform for a
+  /// key and an IV.
+  /// </summary>
+  internal abstract class ips62c51bg {
+    private readonly SymmetricAlgorithm cipher;
+
+    protected ips62c51bg(SymmetricAlgorithm cipher) {
+      this.cipher = cipher;
+    }
+
+    internal void a(CipherMode mode) {
+      cipher.Mode = (System.Security.Cryptography.CipherMode)mode;
+    }
+
+    internal void g(PaddingMode padding) {
+      cipher.Padding = (System.Security.Cryptography.PaddingMode)padding;
+    }
+
+    internal ips62c51bv ad(byte[] key, byte[] iv) {
+      return new Transform(cipher.CreateDecryptor(key, iv));
+    }
+
+    private sealed class Transform : ips62c51bv {
+      private readonly ICryptoTransform transform;
+
+      internal Transform(ICryptoTransform transform) {
+        this.transform = transform;
+      }
+
+      public int bk(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
+        return transform.TransformBlock(input, inputOffset, inputCount, output, outputOffset);
+      }
+
+      public byte[] bl(byte[] input, int inputOffset, int inputCount) {
+        return transform.TransformFinalBlock(input, inputOffset, inputCount);
+      }
+
+      public void Dispose() {
+        transform.Dispose();
+      }
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using nsoftware.core.j2cs;
+
+namespace nsoftware.core {
+  /// <summary>
+  /// The certificate store settings: its type and its password.
+  /// </summary>
+  internal interface ips62c51cf {
+    int bf();
+    ips62c51l bg();
+  }
+}

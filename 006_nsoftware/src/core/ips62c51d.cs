@@ -1,0 +1,11 @@
+using nsoftware.core.j2cs;
+
+namespace nsoftware.core {
+  /// <summary>
+  /// A file that could not be read; the message is the system's.
+  /// </summary>
+  internal class ips62c51d : ips62c51f {
+    internal ips62c51d(int code, ips62c51l message) : base(code, message) {
+    }
+  }
+}

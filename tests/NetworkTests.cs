@@ -1,0 +1,91 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using nsoftware.core;
+using nsoftware.core.j2cs;
+using nsoftware.IPWorksSSL;
+using Xunit;
+
+// The network library (parts 003 to 006) as one assembly. Behind the licence check the engine is
+// built the way the Https constructor builds it.
+public class NetworkTests
+{
+    static string Text(ips62c51f error)
+    {
+        return ips62c51l.l(error.a9());
+    }
+
+    [Fact]
+    public void HttpsRefusesWithoutALicence()
+    {
+        Assert.Throws<LicenseException>(() => new Https());
+        Assert.Throws<LicenseException>(() => new Https("any runtime licence"));
+    }
+
+    [Fact]
+    public void ErrorsGiveTheTextOfTheirCode()
+    {
+        ips62c18a9 engine = new ips62c18a9(null, new object());
+        Assert.Equal("Invalid cookie index.", Text(Assert.Throws<HttpException>(() => engine.ar(0))));
+        Assert.Equal("Error decoding.", Text(Assert.Throws<CodecException>(() => ips62c51aj.i(new byte[] { (byte)'!' }))));
+        Assert.Equal("The certificate could not be found.", Text(new CertificateError(10272)));
+        Assert.Equal("No certificate selected.  Please select a certificate first.", Text(new CertificateSelectionError(10144, null)));
+        Assert.Equal("The certificate could not be found.", Text(new CertificateSelectionError(10272, null)));   // the base class's code
+        Assert.Equal("Request queue is full.", Text(new ipw61c15l(131)));
+        Assert.Equal("Not connected.", Text(new ips62c51bh(1117)));
+        Assert.Equal("Timeout.", Text(new HttpException(201)));       // a transport code through the base
+        Assert.Equal("Error 154.", Text(new HttpException(154)));     // a code with no text
+        Assert.Equal("Proxy refused.", Text(new HttpException(151, ips62c51l.d("Proxy refused."))));   // a text given
+    }
+
+    [Fact]
+    public void ConfigWritesAndReadsTheTransportSettings()
+    {
+        ips62c18a9 engine = new ips62c18a9(null, new object());
+        Assert.Equal("2048", ips62c51l.l(engine.cc(ips62c51l.d("MaxLineLength"))));
+        engine.cc(ips62c51l.d("MaxLineLength=100"));
+        Assert.Equal("100", ips62c51l.l(engine.cc(ips62c51l.d("maxlinelength"))));
+        engine.cc(ips62c51l.d("AbsoluteTimeout=true"));
+        Assert.Equal("True", ips62c51l.l(engine.cc(ips62c51l.d("AbsoluteTimeout"))));
+        engine.cc(ips62c51l.d("GuiAvailable=false"));
+        Assert.Equal("False", ips62c51l.l(engine.cc(ips62c51l.d("GuiAvailable"))));
+        engine.ak(30);
+        Assert.Equal(30, engine.al());
+        Assert.Throws<ips62c51f>(() => engine.cc(ips62c51l.d("NoSuchSetting")));
+    }
+
+    static string OpenSsl(string arguments, string directory)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("openssl", arguments) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = directory };
+        using (Process openssl = Process.Start(start))
+        {
+            string output = openssl.StandardOutput.ReadToEnd();
+            openssl.WaitForExit();
+            Assert.Equal(0, openssl.ExitCode);
+            return output;
+        }
+    }
+
+    [Theory]
+    [InlineData("", null)]
+    [InlineData("-des3 -passout pass:secret", "secret")]
+    public void PemRsaKeysParseToTheirModulus(string encryption, string password)
+    {
+        string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        OpenSsl("genrsa -traditional " + encryption + " -out key.pem 1024", directory);
+        string modulus = OpenSsl("rsa -in key.pem -modulus -noout" + (password != null ? " -passin pass:" + password : ""), directory).Trim();
+        byte[] pem = File.ReadAllBytes(Path.Combine(directory, "key.pem"));
+
+        ips62c51al key = CryptoProvider.ParseRsaPrivateKey(pem, password);
+        Assert.Equal(modulus, "Modulus=" + BitConverter.ToString(key.b).Replace("-", ""));
+        Assert.Equal(65537u, key.a);
+
+        if (password != null)
+        {
+            ips62c51f error = Assert.ThrowsAny<ips62c51f>(() => CryptoProvider.ParseRsaPrivateKey(pem, "wrong"));
+            Assert.Equal(10280, error.b());
+            Assert.StartsWith("Error parsing PEM ASN.1 structure", Text(error));
+        }
+    }
+}
