@@ -36,9 +36,9 @@ namespace nsoftware.core {
 		public void Dispose() {
 		}
 
-		// True when an error thrown by an event handler is to be ignored.
+		// An error thrown by an event handler is ignored when no call is running to take it.
 		internal bool eu() {
-			return false;
+			return !busy;
 		}
 
 		#region Request settings
@@ -225,23 +225,283 @@ namespace nsoftware.core {
 		}
 		#endregion
 
-		#region Requests (the issue "Https over plain HTTP")
-		internal void bw(ips62c51l url) { throw new NotImplementedException(); }
-		internal void bx(ips62c51l url) { throw new NotImplementedException(); }
-		internal void b0(ips62c51l url) { throw new NotImplementedException(); }
-		internal void ba(ips62c51l url) { throw new NotImplementedException(); }
-		internal void cs() { throw new NotImplementedException(); }
-		internal void ep() { throw new NotImplementedException(); }
-		internal void e(bool value) { throw new NotImplementedException(); }
+		#region Requests
+		internal void bw(ips62c51l url) { Request("GET", url); }
+		internal void bx(ips62c51l url) { Request("HEAD", url); }
+		internal void b0(ips62c51l url) { Request("POST", url); }
+		internal void ba(ips62c51l url) { Request("PUT", url); }
 
-		void ips62c51a1.l(int statusCode, ips62c51l description) { throw new NotImplementedException(); }
-		void ips62c51a1.l(ips62c51l connectionEvent, int statusCode, ips62c51l description) { throw new NotImplementedException(); }
-		void ips62c51a1.l(byte[] text, bool endOfLine) { throw new NotImplementedException(); }
-		void ips62c51a1.m(int statusCode, ips62c51l description) { throw new NotImplementedException(); }
-		void ips62c51a1.n(int errorCode, ips62c51l description) { throw new NotImplementedException(); }
-		void ips62c51a1.l() { throw new NotImplementedException(); }
-		void ips62c51ai.a5(ips62c51l message) { throw new NotImplementedException(); }
-		void ips62c51ai.a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { throw new NotImplementedException(); }
+		// Interrupt: the request in progress ends with error 301 and the connection is closed.
+		internal void cs() {
+			if (busy) transport.ax();
+		}
+
+		internal void ep() {
+			transport.eu();
+		}
+
+		// Connected: connects to the server of the URL, or disconnects.
+		internal void e(bool value) {
+			if (value) {
+				transport.b6(Secure() ? 1 : 3);
+				transport.a9(urlServer);
+				transport.cb(urlPort);
+			}
+			transport.e(value);
+		}
+
+		private bool Secure() {
+			return string.Equals(ips62c51l.l(urlScheme), "https", StringComparison.OrdinalIgnoreCase);
+		}
+
+		// Sends the request to the server (or the proxy) and waits, within Timeout, until the
+		// response has come in; the connection is closed after it.
+		private void Request(string method, ips62c51l url) {
+			if (busy) throw new HttpException(143);
+			if (url != null && url.p() > 0) bc(url);
+			if (urlServer.p() == 0) throw new HttpException(152);
+			string scheme = ips62c51l.l(urlScheme).ToLowerInvariant();
+			if (scheme != "http" && scheme != "https") throw new HttpException(153);
+			if (httpMethod.p() > 0) method = ips62c51l.l(httpMethod);
+			byte[] body = attachedFile.p() > 0 ? System.IO.File.ReadAllBytes(ips62c51l.l(attachedFile)) : postData;
+			busy = true;
+			j2cs.ips62c51d.d(((ips62c51an)transport).s);
+			try {
+				transport.cx();
+				Start(method == "HEAD");
+				bool proxy = proxyServer.p() > 0;
+				transport.b6(Secure() ? 1 : 3);
+				transport.a9(proxy ? proxyServer : urlServer);
+				transport.cb(proxy ? proxyPort : urlPort);
+				transport.e(true);
+				while (!transport.ed()) transport.er();
+				transport.ck(RequestHead(method, proxy, body.Length), 0);
+				if (body.Length > 0) {
+					events.h(0);
+					transport.ck(body, 0);
+					events.g(0, body.Length, body);
+					events.g(0);
+				}
+				while (phase != Done) {
+					if (closed) {
+						if (phase != Body || contentLength >= 0 || chunked) throw new HttpException(151);
+						Finish();
+						break;
+					}
+					transport.er();
+				}
+				if (statusCode >= 400) throw new HttpException(statusCode, ips62c51l.d(statusDescription));
+				if (range.p() > 0 && statusCode == 200) throw new HttpException(155);
+			} catch (Exception) {
+				try { transport.e1(false, false); } catch (ips62c51f) { }
+				throw;
+			} finally {
+				CloseLocalFile();
+				try {
+					if (transport.ed()) transport.e(false);
+				} finally {
+					busy = false;
+					j2cs.ips62c51d.c(((ips62c51an)transport).s);
+				}
+			}
+		}
+
+		private byte[] RequestHead(string method, bool proxy, int bodyLength) {
+			System.Text.StringBuilder head = new System.Text.StringBuilder();
+			string port = urlPort == DefaultPort(ips62c51l.l(urlScheme)) ? "" : ":" + urlPort;
+			head.Append(method).Append(' ').Append(proxy ? ips62c51l.l(c0()) : (urlPath.p() > 0 ? ips62c51l.l(urlPath) : "/")).Append(" HTTP/1.1\r\n");
+			head.Append("Host: ").Append(ips62c51l.l(urlServer)).Append(port).Append("\r\n");
+			Header(head, "Accept", accept);
+			Header(head, "Authorization", authorization);
+			Header(head, "From", from);
+			Header(head, "If-Modified-Since", ifModifiedSince);
+			Header(head, "Pragma", pragma);
+			if (range.p() > 0) Header(head, "Range", ips62c51l.d("bytes=" + ips62c51l.l(range)));
+			Header(head, "Referer", referer);
+			if (bodyLength > 0 || method == "POST" || method == "PUT") {
+				Header(head, "Content-Type", contentType);
+				head.Append("Content-Length: ").Append(bodyLength).Append("\r\n");
+			}
+			string other = ips62c51l.l(otherHeaders);
+			if (other.Length > 0) head.Append(other.TrimEnd('\r', '\n')).Append("\r\n");
+			head.Append("Connection: close\r\n\r\n");
+			return System.Text.Encoding.UTF8.GetBytes(head.ToString());
+		}
+
+		private static void Header(System.Text.StringBuilder head, string name, ips62c51l value) {
+			if (value != null && value.p() > 0) head.Append(name).Append(": ").Append(ips62c51l.l(value)).Append("\r\n");
+		}
 		#endregion
+
+		#region Response
+		private const int StatusLine = 0, Headers = 1, Body = 2, Done = 3;
+		private int phase = Done;
+		private bool headOnly, closed, chunked;
+		private long contentLength, chunkLeft, received;
+		private int statusCode;
+		private string statusDescription;
+		private readonly ips62c51b input = new ips62c51b();
+		private readonly ips62c51b data = new ips62c51b();
+		private System.Text.StringBuilder headers = new System.Text.StringBuilder();
+		private System.IO.Stream localStream;
+
+		private void Start(bool head) {
+			headOnly = head;
+			phase = StatusLine;
+			closed = false;
+			input.v();
+			data.v();
+			headers = new System.Text.StringBuilder();
+			statusLine = transferredHeaders = ips62c51an.d;
+			transferredData = ips62c51an.b;
+			statusCode = 0;
+		}
+
+		// Reads what came in: the status line, the headers, then the body by its length, in
+		// chunks, or up to the close.
+		private void Parse() {
+			while (phase != Done) {
+				if (phase == StatusLine || phase == Headers || chunked && chunkLeft <= 0) {
+					byte[] bytes = input.y();
+					int end = ips62c51b.h(bytes, ips62c51an.j);
+					if (end < 0) return;
+					string line = System.Text.Encoding.UTF8.GetString(bytes, 0, end).TrimEnd('\r');
+					Consume(end + 1);
+					if (phase == Body) Chunk(line);
+					else Line(line);
+				} else {
+					byte[] bytes = input.y();
+					long wanted = chunked ? chunkLeft : contentLength >= 0 ? contentLength - received : bytes.Length;
+					int count = (int)Math.Min(wanted, bytes.Length);
+					if (count == 0 && wanted > 0) return;
+					byte[] part = ips62c51aj.an(bytes, 0, count);
+					Consume(count);
+					if (count > 0) Received(part);
+					if (chunked) {
+						chunkLeft -= count;
+						if (chunkLeft == 0) chunkLeft = -2;   // the CRLF after the chunk
+					} else if (contentLength >= 0 && received == contentLength) {
+						Finish();
+					} else {
+						return;
+					}
+				}
+			}
+		}
+
+		private void Line(string line) {
+			if (phase == StatusLine) {
+				if (line.Length == 0) return;
+				string[] parts = line.Split(new char[] { ' ' }, 3);
+				if (parts.Length < 2 || !int.TryParse(parts[1], out statusCode)) throw new HttpException(151);
+				statusDescription = parts.Length > 2 ? parts[2] : "";
+				statusLine = ips62c51l.d(line);
+				phase = Headers;
+				events.h(ips62c51l.d(parts[0]), statusCode, ips62c51l.d(statusDescription));
+				return;
+			}
+			if (line.Length > 0) {
+				int colon = line.IndexOf(':');
+				string field = colon < 0 ? line : line.Substring(0, colon).Trim();
+				string value = colon < 0 ? "" : line.Substring(colon + 1).Trim();
+				headers.Append(line).Append("\r\n");
+				transferredHeaders = ips62c51l.d(headers.ToString());
+				if (string.Equals(field, "Content-Length", StringComparison.OrdinalIgnoreCase)) long.TryParse(value, out contentLength);
+				if (string.Equals(field, "Transfer-Encoding", StringComparison.OrdinalIgnoreCase) && value.ToLowerInvariant().Contains("chunked")) chunked = true;
+				events.g(ips62c51l.d(field), ips62c51l.d(value));
+				return;
+			}
+			if (statusCode / 100 == 1) {
+				phase = StatusLine;
+				return;
+			}
+			phase = Body;
+			received = 0;
+			if (localFile.p() > 0) localStream = System.IO.File.Create(ips62c51l.l(localFile));
+			events.h(1);
+			if (headOnly || statusCode == 204 || statusCode == 304) {
+				Finish();
+			} else if (chunked) {
+				chunkLeft = 0;
+			} else if (contentLength == 0) {
+				Finish();
+			}
+		}
+
+		// A chunk size line (or, after the last chunk, a trailer line).
+		private void Chunk(string line) {
+			if (chunkLeft == -2) {
+				chunkLeft = 0;
+				return;
+			}
+			if (chunkLeft == -1) {
+				if (line.Length == 0) Finish();
+				return;
+			}
+			int semicolon = line.IndexOf(';');
+			long size;
+			if (!long.TryParse(semicolon < 0 ? line.Trim() : line.Substring(0, semicolon).Trim(), System.Globalization.NumberStyles.HexNumber, null, out size)) throw new HttpException(151);
+			chunkLeft = size == 0 ? -1 : size;
+		}
+
+		private void Received(byte[] part) {
+			received += part.Length;
+			if (localStream != null) localStream.Write(part, 0, part.Length);
+			else data.r(part);
+			transferredData = data.y();
+			events.g(1, received, part);
+		}
+
+		private void Finish() {
+			phase = Done;
+			CloseLocalFile();
+			events.g(1);
+		}
+
+		private void CloseLocalFile() {
+			if (localStream != null) {
+				localStream.Close();
+				localStream = null;
+			}
+		}
+
+		private void Consume(int count) {
+			byte[] rest = input.b(count, input.u());
+			input.p(rest);
+		}
+		#endregion
+
+		#region Transport events
+		void ips62c51a1.l(int statusCode, ips62c51l description) { Fire(() => events.g(statusCode, description)); }
+		void ips62c51a1.l(ips62c51l connectionEvent, int statusCode, ips62c51l description) { Fire(() => events.g(connectionEvent, statusCode, description)); }
+
+		void ips62c51a1.l(byte[] text, bool endOfLine) {
+			input.r(text);
+			Fire(Parse);
+		}
+
+		void ips62c51a1.m(int statusCode, ips62c51l description) {
+			closed = true;
+			Fire(() => events.h(statusCode, description));
+		}
+
+		void ips62c51a1.n(int errorCode, ips62c51l description) { Fire(() => events.i(errorCode, description)); }
+		void ips62c51a1.l() { }
+		void ips62c51ai.a5(ips62c51l message) { Fire(() => sslEvents.a5(message)); }
+		void ips62c51ai.a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { Fire(() => sslEvents.a6(certEncoded, certSubject, certIssuer, status, accept)); }
+
+		// Runs an event or a step of the response on the transport's thread; an error there is
+		// kept for the request that waits for it.
+		private void Fire(Action action) {
+			try {
+				action();
+			} catch (ips62c51f e) {
+				transport.s(e);
+			} catch (Exception e) {
+				transport.s(new ips62c51f(e));
+			}
+		}
+		#endregion
+
 	}
 }

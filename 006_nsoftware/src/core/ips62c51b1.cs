@@ -1,25 +1,52 @@
 using System;
+using System.Collections;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
   /// <summary>
-  /// Runs the transport's events on the component's event thread (the issue "Https over plain
-  /// HTTP").
+  /// Runs the transport's events on the component's event thread: the socket's thread queues
+  /// them here and waits (c) until the event thread has run them (d).
   /// </summary>
   internal class ips62c51b1 {
     private readonly ips62c51ay owner;
+    private readonly Queue queue = new Queue();
 
     internal ips62c51b1(ips62c51ay owner) {
       this.owner = owner;
     }
 
-    internal void a(ips62c51f error) { throw new NotImplementedException(); }
-    internal void b(ips62c51f error) { throw new NotImplementedException(); }
-    internal bool c() { throw new NotImplementedException(); }
-    internal void d() { throw new NotImplementedException(); }
-    internal void e(ips62c51l description, ips62c51f error) { throw new NotImplementedException(); }
-    internal void f(ips62c51f error, object handle, object stream) { throw new NotImplementedException(); }
-    internal void g(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { throw new NotImplementedException(); }
-    internal void h(ips62c51l message) { throw new NotImplementedException(); }
+    internal void a(ips62c51f error) { Add(() => owner.q(error)); }
+    internal void b(ips62c51f error) { Add(() => owner.o(error)); }
+    internal void e(ips62c51l description, ips62c51f error) { Add(() => owner.fl(description, error)); }
+    internal void f(ips62c51f error, object handle, object stream) { Add(() => owner.ff(error, handle, stream)); }
+    internal void g(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { Add(() => owner.fv(certEncoded, certSubject, certIssuer, status, accept)); }
+    internal void h(ips62c51l message) { Add(() => owner.bg(message)); }
+
+    // True when every queued event has run.
+    internal bool c() {
+      lock (queue) {
+        return queue.Count == 0;
+      }
+    }
+
+    internal void d() {
+      while (true) {
+        Action next;
+        lock (queue) {
+          if (queue.Count == 0) return;
+          next = (Action)queue.Peek();
+        }
+        next();
+        lock (queue) {
+          queue.Dequeue();
+        }
+      }
+    }
+
+    private void Add(Action action) {
+      lock (queue) {
+        queue.Enqueue(action);
+      }
+    }
   }
 }

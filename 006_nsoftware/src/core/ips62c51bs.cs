@@ -1,10 +1,14 @@
-using System;
-using nsoftware.core.j2cs;
+using System.IO;
 
 namespace nsoftware.core {
   /// <summary>
-  /// A stream of the transport: the socket's or the SSL stream over it.
+  /// A stream of the transport: the socket's, or an SSL stream over it.
   /// </summary>
-  internal abstract class ips62c51bs {
+  internal class ips62c51bs {
+    internal readonly Stream stream;
+
+    internal ips62c51bs(Stream stream) {
+      this.stream = stream;
+    }
   }
 }

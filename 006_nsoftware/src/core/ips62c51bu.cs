@@ -1,42 +1,204 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
   /// <summary>
-  /// The socket of the transport: connect, receive in lines or records, send (the issue "Https
-  /// over plain HTTP").
+  /// The socket of the transport. It connects to the host and port it is given, reads on a
+  /// thread of its own and hands the owner what it reads: lines ending in the EOL bytes (longer
+  /// ones cut at the maximum length, as incomplete parts) or, with no EOL, pieces of at most that
+  /// length. Receiving can be paused. The owner hears of the connection (r), of data (fz), of its
+  /// end (p) and that it is ready to send (em), each under the owner's lock.
   /// </summary>
   internal abstract class ips62c51bu {
     internal bool an;
     internal bool ks;
     internal ips62c51m kf;
 
-    internal void a(bool value) { throw new NotImplementedException(); }
-    internal void aa(byte[] lineEnd, int maxLength, bool acceptData) { throw new NotImplementedException(); }
-    internal void ac(byte[] data) { throw new NotImplementedException(); }
-    internal void ad(byte[] lineEnd) { throw new NotImplementedException(); }
-    internal void b(bool value) { throw new NotImplementedException(); }
-    internal void bj(ips62c51bs stream, bool value) { throw new NotImplementedException(); }
-    internal void bk(int value) { throw new NotImplementedException(); }
-    internal void bl(int recordSize) { throw new NotImplementedException(); }
-    internal void bm(int value) { throw new NotImplementedException(); }
-    internal void bn(int port) { throw new NotImplementedException(); }
-    internal void c(bool value) { throw new NotImplementedException(); }
-    internal int c0() { throw new NotImplementedException(); }
-    internal void cg(string host) { throw new NotImplementedException(); }
-    internal void ch(string host) { throw new NotImplementedException(); }
-    internal void ci(string parameters) { throw new NotImplementedException(); }
-    internal void cl(ips62c51bs stream) { throw new NotImplementedException(); }
-    internal ips62c51l cp() { throw new NotImplementedException(); }
-    internal bool cq() { throw new NotImplementedException(); }
-    internal object cr() { throw new NotImplementedException(); }
-    internal ips62c51bs cs() { throw new NotImplementedException(); }
-    internal int ct() { throw new NotImplementedException(); }
-    internal void cv() { throw new NotImplementedException(); }
-    internal void cx() { throw new NotImplementedException(); }
-    internal void e1(bool connect, bool wait) { throw new NotImplementedException(); }
-    internal void e2(ips62c51bs stream) { throw new NotImplementedException(); }
-    internal void ey(object handle) { throw new NotImplementedException(); }
-    internal void z(byte[] buffer, int offset, int length, int flags) { throw new NotImplementedException(); }
+    private readonly ips62c51ay owner;
+    private readonly object lockObject;
+    private Socket socket;
+    private ips62c51bs current;
+    private string host = "", localHost = "", traceParameters = "";
+    private int port;
+    private bool noDelay;
+    private int inBufferSize = 65536, outBufferSize = 65536;
+    private byte[] eol = ips62c51an.b;
+    private int maxLength = 2048;
+    private bool accept = true, lineMode;
+    private byte[] pending = ips62c51an.b;
+    private bool closing;
+
+    protected ips62c51bu(ips62c51ay owner, Socket socket, object lockObject) {
+      this.owner = owner;
+      this.socket = socket;
+      this.lockObject = lockObject;
+    }
+
+    internal void a(bool value) { lineMode = value; }
+    internal void ad(byte[] lineEnd) { eol = ips62c51aj.j(lineEnd); }
+    internal void bl(int length) { maxLength = length; }
+    internal void aa(byte[] lineEnd, int length, bool acceptData) {
+      ad(lineEnd);
+      bl(length);
+      c(acceptData);
+    }
+
+    // Receiving on or off; what came in meanwhile is handed on when it is turned on again.
+    internal void c(bool value) {
+      accept = value;
+      if (value) cx();
+    }
+
+    internal void b(bool value) {
+      noDelay = value;
+      if (socket != null) socket.NoDelay = value;
+    }
+    internal bool cq() { return noDelay; }
+    internal void bk(int size) { inBufferSize = size; }
+    internal int c0() { return inBufferSize; }
+    internal void bm(int size) { outBufferSize = size; }
+    internal int ct() { return outBufferSize; }
+    internal void ch(string value) { host = value; }
+    internal void bn(int value) { port = value; }
+    internal void cg(string value) { localHost = value; }
+    internal void ci(string parameters) { traceParameters = parameters; }
+
+    // The local address: of the connection when there is one, else the one set.
+    internal ips62c51l cp() {
+      Socket connected = socket;
+      return ips62c51l.d(connected != null && connected.Connected ? ((IPEndPoint)connected.LocalEndPoint).Address.ToString() : localHost);
+    }
+
+    internal object cr() { return socket; }
+    internal ips62c51bs cs() { return current; }
+    internal void e2(ips62c51bs stream) { current = stream; }
+    internal void cl(ips62c51bs stream) { current = stream; }
+    internal void bj(ips62c51bs stream, bool value) { current = stream; }
+    internal void cv() { }
+
+    // A socket that is already connected, from SocketHandle.
+    internal void ey(object handle) { socket = (Socket)handle; }
+
+    internal void ac(byte[] data) { z(data, 0, data.Length, 0); }
+
+    internal void z(byte[] buffer, int offset, int length, int flags) {
+      try {
+        current.stream.Write(buffer, offset, length);
+      } catch (Exception e) {
+        throw new ips62c51f(e);
+      }
+    }
+
+    // Connects (on a thread of its own) or closes.
+    internal void e1(bool connect, bool wait) {
+      if (!connect) {
+        Socket open = socket;
+        closing = true;
+        if (open != null) {
+          try { open.Shutdown(SocketShutdown.Both); } catch (Exception) { }
+          open.Close();
+        }
+        return;
+      }
+      closing = false;
+      pending = ips62c51an.b;
+      Start(Connect);
+    }
+
+    private void Start(ThreadStart work) {
+      if (an) {
+        ThreadPool.QueueUserWorkItem(delegate { work(); });
+      } else {
+        new Thread(work) { IsBackground = true }.Start();
+      }
+    }
+
+    private void Connect() {
+      ips62c51f error = null;
+      try {
+        if (socket == null || !socket.Connected) {
+          IPAddress address = Array.Find(Dns.GetHostAddresses(host), a => a.AddressFamily == AddressFamily.InterNetwork) ?? Dns.GetHostAddresses(host)[0];
+          socket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+          socket.NoDelay = noDelay;
+          socket.ReceiveBufferSize = inBufferSize;
+          socket.SendBufferSize = outBufferSize;
+          if (localHost.Length > 0) socket.Bind(new IPEndPoint(IPAddress.Parse(localHost), 0));
+          socket.Connect(address, port);
+        }
+        current = new ips62c51bs(new NetworkStream(socket, true));
+      } catch (Exception e) {
+        socket = null;
+        error = new ips62c51f(e);
+      }
+      lock (lockObject) {
+        owner.r(error);
+        if (error == null) owner.em();
+        Monitor.PulseAll(lockObject);
+      }
+      if (error == null) Read();
+    }
+
+    private void Read() {
+      byte[] buffer = new byte[inBufferSize];
+      ips62c51f error = null;
+      try {
+        int count;
+        while ((count = current.stream.Read(buffer, 0, buffer.Length)) > 0) {
+          lock (lockObject) {
+            byte[] joined = new byte[pending.Length + count];
+            Array.Copy(pending, joined, pending.Length);
+            Array.Copy(buffer, 0, joined, pending.Length, count);
+            pending = joined;
+            owner.ce(count);
+            cx();
+            Monitor.PulseAll(lockObject);
+          }
+        }
+      } catch (Exception e) {
+        if (!closing) error = new ips62c51f(e);
+      }
+      lock (lockObject) {
+        if (accept) {
+          cx();
+          if (pending.Length > 0) Hand(pending.Length, 0, false);
+        }
+        Socket open = socket;
+        socket = null;
+        if (open != null) open.Close();
+        owner.p(error);
+        Monitor.PulseAll(lockObject);
+      }
+    }
+
+    // Hands on what has come in while receiving is on: whole lines, parts of lines over the
+    // maximum length, or (with no EOL) pieces of at most that length.
+    internal void cx() {
+      while (accept && pending.Length > 0) {
+        if (eol.Length > 0) {
+          int end = ips62c51b.h(pending, eol);
+          if (end >= 0 && end <= maxLength) {
+            Hand(end, eol.Length, true);
+          } else if (pending.Length >= maxLength) {
+            Hand(maxLength, 0, false);
+          } else {
+            return;
+          }
+        } else {
+          Hand(Math.Min(pending.Length, maxLength > 0 ? maxLength : pending.Length), 0, true);
+        }
+      }
+    }
+
+    private void Hand(int length, int skip, bool complete) {
+      byte[] data = new byte[length];
+      Array.Copy(pending, data, length);
+      byte[] rest = new byte[pending.Length - length - skip];
+      Array.Copy(pending, length + skip, rest, 0, rest.Length);
+      pending = rest;
+      owner.fz(data, complete);
+    }
   }
 }

@@ -8,7 +8,7 @@ namespace nsoftware.core {
   internal class ips62c51m : ips62c51bs {
     internal object lj;
 
-    internal ips62c51m(ips62c51bs stream, ips62c51ac owner, ips62c51ay transport, object lockObject) {
+    internal ips62c51m(ips62c51bs stream, ips62c51ac owner, ips62c51ay transport, object lockObject) : base(null) {
     }
 
     internal bool a() { throw new NotImplementedException(); }

@@ -7,5 +7,9 @@ namespace nsoftware.core {
   /// </summary>
   internal class ips62c51p : ips62c51bs {
     internal object ln;
+
+    internal ips62c51p(ips62c51bs inner) : base(inner.stream) {
+      ln = inner;
+    }
   }
 }

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using nsoftware.core;
+using nsoftware.core.j2cs;
+
+// A small server on 127.0.0.1 for the tests: it reads each request (head and Content-Length body)
+// and writes what the handler makes of it, then closes the connection.
+class HttpServer : IDisposable
+{
+    readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    public readonly List<string> Requests = new List<string>();
+
+    public HttpServer(Func<string, byte[]> handler)
+    {
+        listener.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        string request = ReadRequest(stream);
+                        lock (Requests) Requests.Add(request);
+                        byte[] response = handler(request);
+                        if (response != null) stream.Write(response, 0, response.Length);
+                        else Thread.Sleep(3000);
+                    }
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+    }
+
+    public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+    public string Url => "http://127.0.0.1:" + Port;
+
+    public static string ReadRequest(NetworkStream stream)
+    {
+        List<byte> head = new List<byte>();
+        while (!Encoding.ASCII.GetString(head.ToArray()).EndsWith("\r\n\r\n")) head.Add((byte)stream.ReadByte());
+        string text = Encoding.ASCII.GetString(head.ToArray());
+        string length = text.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase));
+        byte[] body = new byte[length == null ? 0 : int.Parse(length.Substring(15))];
+        for (int read = 0; read < body.Length; ) read += stream.Read(body, read, body.Length - read);
+        return text + Encoding.UTF8.GetString(body);
+    }
+
+    public static byte[] Response(string head, string body)
+    {
+        return Encoding.UTF8.GetBytes(head + "\r\n\r\n" + body);
+    }
+
+    public void Dispose()
+    {
+        listener.Stop();
+    }
+}
+
+// Records the events of the Https engine, as the component would raise them.
+class EventSink : ips62c18b5, ips62c51ai
+{
+    public readonly List<string> Events = new List<string>();
+    public Func<string, bool> RedirectAnswer;
+
+    void Add(string e) { lock (Events) Events.Add(e); }
+    static string S(ips62c51l s) => ips62c51l.l(s);
+
+    public void g(int statusCode, ips62c51l description) => Add("Connected " + statusCode);
+    public void g(ips62c51l connectionEvent, int statusCode, ips62c51l description) => Add("ConnectionStatus " + S(connectionEvent));
+    public void h(int statusCode, ips62c51l description) => Add("Disconnected " + statusCode);
+    public void g(int direction) => Add("EndTransfer " + direction);
+    public void i(int errorCode, ips62c51l description) => Add("Error " + errorCode);
+    public void g(ips62c51l field, ips62c51l value) => Add("Header " + S(field) + ": " + S(value));
+    public void g(ips62c51l location, bool[] accept)
+    {
+        if (RedirectAnswer != null) accept[0] = RedirectAnswer(S(location));
+        Add("Redirect " + S(location) + " " + accept[0]);
+    }
+    public void g(ips62c51l name, ips62c51l value, ips62c51l expires, ips62c51l domain, ips62c51l path, bool secure) => Add("SetCookie " + S(name) + "=" + S(value) + ";" + S(expires) + ";" + S(domain) + ";" + S(path) + ";" + secure);
+    public void h(int direction) => Add("StartTransfer " + direction);
+    public void h(ips62c51l httpVersion, int statusCode, ips62c51l description) => Add("Status " + S(httpVersion) + " " + statusCode + " " + S(description));
+    public void g(int direction, long bytesTransferred, byte[] text) => Add("Transfer " + direction + " " + bytesTransferred);
+    public void a5(ips62c51l message) => Add("SSLStatus " + S(message));
+    public void a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) => Add("SSLServerAuthentication " + S(certSubject));
+
+    // The engine as the Https constructor builds it, with this sink for its events.
+    public ips62c18a9 Engine()
+    {
+        ips62c18a9 engine = new ips62c18a9(this, this);
+        engine.ak(60);
+        return engine;
+    }
+}
