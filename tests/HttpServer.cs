@@ -99,3 +99,74 @@ class EventSink : ips62c18b5, ips62c51ai
         return engine;
     }
 }
+
+// A firewall on 127.0.0.1 for the tests: an HTTP CONNECT proxy ("tunnel"), a SOCKS4 (with 4a) or a
+// SOCKS5 server. It reads the client's side of the exchange, answers it (or refuses), records
+// what it was asked, and then relays the connection to the target port.
+class FirewallServer : IDisposable
+{
+    readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    public string Asked = "";
+
+    public FirewallServer(string kind, int target, bool refuse = false)
+    {
+        listener.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                NetworkStream s = client.GetStream();
+                Func<int, byte[]> read = n => { byte[] b = new byte[n]; for (int r = 0; r < n; ) r += s.Read(b, r, n - r); return b; };
+                Func<string> readString = () => { List<byte> b = new List<byte>(); int c; while ((c = s.ReadByte()) > 0) b.Add((byte)c); return Encoding.ASCII.GetString(b.ToArray()); };
+                Action<byte[]> write = b => s.Write(b, 0, b.Length);
+                if (kind == "tunnel")
+                {
+                    Asked = HttpServer.ReadRequest(s);
+                    write(Encoding.ASCII.GetBytes(refuse ? "HTTP/1.0 407 Proxy Authentication Required\r\n\r\n" : "HTTP/1.0 200 Connection established\r\n\r\n"));
+                }
+                else if (kind == "socks4")
+                {
+                    byte[] head = read(8);
+                    Asked = head[1] + " " + (head[2] << 8 | head[3]) + " " + string.Join(".", head.Skip(4)) + " " + readString();
+                    if (head[4] == 0 && head[7] != 0) Asked += " " + readString();
+                    write(new byte[] { 0, (byte)(refuse ? 91 : 90), 0, 0, 0, 0, 0, 0 });
+                }
+                else
+                {
+                    byte[] greeting = read(2);
+                    byte[] methods = read(greeting[1]);
+                    bool password = methods.Contains((byte)2) && kind == "socks5 password";
+                    write(new byte[] { 5, (byte)(password ? 2 : 0) });
+                    if (password)
+                    {
+                        read(1);
+                        string user = Encoding.ASCII.GetString(read(read(1)[0]));
+                        string pass = Encoding.ASCII.GetString(read(read(1)[0]));
+                        Asked = user + ":" + pass + " ";
+                        write(new byte[] { 1, (byte)(refuse ? 1 : 0) });
+                    }
+                    byte[] request = read(4);
+                    byte[] address = request[3] == 1 ? read(4) : read(read(1)[0]);
+                    byte[] port = read(2);
+                    Asked += (request[3] == 1 ? string.Join(".", address) : Encoding.ASCII.GetString(address)) + ":" + (port[0] << 8 | port[1]);
+                    write(new byte[] { 5, 0, 0, 1, 127, 0, 0, 1, port[0], port[1] });
+                }
+                if (refuse) { client.Close(); return; }
+                TcpClient server = new TcpClient("127.0.0.1", target);
+                NetworkStream t = server.GetStream();
+                new Thread(() => { try { s.CopyTo(t); } catch (Exception) { } }) { IsBackground = true }.Start();
+                try { t.CopyTo(s); } catch (Exception) { }
+                client.Close();
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+    }
+
+    public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+    public void Dispose()
+    {
+        listener.Stop();
+    }
+}

@@ -348,7 +348,8 @@ namespace nsoftware.core {
 		private void Start(bool head) {
 			headOnly = head;
 			phase = StatusLine;
-			closed = false;
+			closed = chunked = false;
+			contentLength = -1;
 			input.v();
 			data.v();
 			headers = new System.Text.StringBuilder();

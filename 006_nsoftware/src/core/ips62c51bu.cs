@@ -10,7 +10,7 @@ namespace nsoftware.core {
   /// thread of its own and hands the owner what it reads: lines ending in the EOL bytes (longer
   /// ones cut at the maximum length, as incomplete parts) or, with no EOL, pieces of at most that
   /// length. Receiving can be paused. The owner hears of the connection (r), of data (fz), of its
-  /// end (p) and that it is ready to send (em), each under the owner's lock.
+  /// end (p), of an error (n) and that it is ready to send (em), each under the owner's lock.
   /// </summary>
   internal abstract class ips62c51bu {
     internal bool an;
@@ -168,6 +168,7 @@ namespace nsoftware.core {
         Socket open = socket;
         socket = null;
         if (open != null) open.Close();
+        if (error != null) owner.n(error);
         owner.p(error);
         Monitor.PulseAll(lockObject);
       }
