@@ -197,3 +197,164 @@ public class HttpRequestTests
         }
     }
 }
+
+public class HttpSessionTests
+{
+    static ips62c51l L(string s) => ips62c51l.d(s);
+    static string S(ips62c51l s) => ips62c51l.l(s);
+    static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
+    static string Header(string request, string name) => request.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
+    static string Md5(string text) => BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
+
+    [Fact]
+    public void CookiesGoOutAndSetCookieReportsTheirParts()
+    {
+        using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nSet-Cookie: session=abc; Expires=Wed, 21 Oct 2037 07:28:00 GMT; Domain=example.test; Path=/app; Secure; HttpOnly\r\nContent-Length: 0", "")))
+        {
+            EventSink sink = new EventSink();
+            ips62c18a9 engine = sink.Engine();
+            engine.v(L("a"), L("1"));
+            engine.v(L("b"), L("2"));
+            engine.f5(1, L("3"));
+            engine.bw(L(server.Url));
+            Assert.Equal("a=1; b=3", Header(server.Requests[0], "Cookie"));
+            Assert.Contains("SetCookie session=abc;Wed, 21 Oct 2037 07:28:00 GMT;example.test;/app;True", sink.Events);
+
+            engine.ao(1);
+            Assert.Equal(1, engine.cv());
+            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.ar(1)).b());
+            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.f6(-1, L("x"))).b());
+        }
+    }
+
+    // /a redirects to /b (302), /b to /c (303), /c answers; /other redirects to an https URL.
+    static HttpServer Redirects()
+    {
+        return new HttpServer(r =>
+        {
+            string path = r.Split(' ')[1];
+            if (path == "/a") return HttpServer.Response("HTTP/1.1 302 Found\r\nLocation: /b\r\nContent-Length: 5", "moved");
+            if (path == "/b") return HttpServer.Response("HTTP/1.1 303 See Other\r\nLocation: c\r\nContent-Length: 0", "");
+            if (path == "/other") return HttpServer.Response("HTTP/1.1 301 Moved\r\nLocation: https://127.0.0.1:1/\r\nContent-Length: 0", "");
+            return HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: " + r.Split(' ')[0].Length, r.Split(' ')[0]);
+        });
+    }
+
+    [Fact]
+    public void RedirectsAreFollowedAsFollowRedirectsAndTheHandlerSay()
+    {
+        using (HttpServer server = Redirects())
+        {
+            EventSink sink = new EventSink();
+            ips62c18a9 engine = sink.Engine();
+            engine.ae(1);   // frAlways
+            engine.y(System.Text.Encoding.UTF8.GetBytes("x=1"));
+            engine.b0(L(server.Url + "/a"));
+            Assert.Equal("GET", Data(engine));      // the POST became a GET after the 302
+            Assert.Equal(server.Url + "/c", S(engine.c0()));
+            Assert.Equal(new[] { "Redirect " + server.Url + "/b True", "Redirect " + server.Url + "/c True" }, sink.Events.Where(e => e.StartsWith("Redirect")));
+
+            engine.ae(0);   // frNever: the redirect ends the request
+            engine.bw(L(server.Url + "/a"));
+            Assert.Equal("HTTP/1.1 302 Found", S(engine.cw()));
+            Assert.Equal("moved", Data(engine));
+
+            sink.RedirectAnswer = location => true;   // the handler overrides frNever
+            engine.bw(L(server.Url + "/a"));
+            Assert.Equal("GET", Data(engine));
+
+            sink.RedirectAnswer = null;
+            engine.ae(2);   // frSameScheme: not to https
+            engine.bw(L(server.Url + "/other"));
+            Assert.Equal("HTTP/1.1 301 Moved", S(engine.cw()));
+            Assert.Equal("Redirect https://127.0.0.1:1/ False", sink.Events.Last(e => e.StartsWith("Redirect")));
+        }
+    }
+
+    // Answers 200 to a request whose Digest answer (RFC 2617, qop auth) is right for user "user"
+    // with password "secret", and 401 with a challenge to any other.
+    static HttpServer DigestServer()
+    {
+        return new HttpServer(r =>
+        {
+            string answer = Header(r, "Authorization");
+            if (answer != null)
+            {
+                var p = System.Text.RegularExpressions.Regex.Matches(answer, "(\\w+)=\"?([^\",]*)\"?").Cast<System.Text.RegularExpressions.Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+                string ha1 = Md5("user:test realm:secret"), ha2 = Md5("GET:" + p["uri"]);
+                if (p["nonce"] == "n0nce" && p["opaque"] == "0paque" && p["response"] == Md5(ha1 + ":n0nce:" + p["nc"] + ":" + p["cnonce"] + ":auth:" + ha2))
+                    return HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 2", "in");
+            }
+            return HttpServer.Response("HTTP/1.1 401 Unauthorized\r\nWWW-Authenticate: Digest realm=\"test realm\", qop=\"auth\", nonce=\"n0nce\", opaque=\"0paque\"\r\nContent-Length: 0", "");
+        });
+    }
+
+    [Theory]
+    [InlineData("secret", 200)]
+    [InlineData("wrong", 401)]
+    public void DigestAuthenticationAnswersTheChallenge(string password, int status)
+    {
+        using (HttpServer server = DigestServer())
+        {
+            ips62c18a9 engine = new EventSink().Engine();
+            engine.bo(L("user"));
+            engine.br(L(password));
+            engine.an(1);   // authDigest
+            if (status == 200) engine.bw(L(server.Url + "/private"));
+            else Assert.Equal(401, Assert.Throws<HttpException>(() => engine.bw(L(server.Url + "/private"))).b());
+            Assert.Equal(status, int.Parse(S(engine.cw()).Split(' ')[1]));
+            Assert.Equal(2, server.Requests.Count);
+        }
+    }
+
+    [Fact]
+    public void DigestAnswerMatchesTheRfcExample()
+    {
+        // RFC 2617 section 3.5: Mufasa, "Circle Of Life", GET /dir/index.html, client nonce 0a4f113b.
+        ips62c18a9 engine = new EventSink().Engine();
+        engine.bc(L("http://www.nowhere.org/dir/index.html"));
+        engine.bo(L("Mufasa"));
+        engine.br(L("Circle Of Life"));
+        string answer = engine.Digest("GET", "Digest realm=\"testrealm@host.com\", qop=\"auth,auth-int\", nonce=\"dcd98b7102dd2f0e8b11d0f600bfb0c093\", opaque=\"5ccc069c403ebaf9f0171e9517f40e41\"", "0a4f113b");
+        Assert.Contains("response=\"6629fae49393a05397450978507c4ef1\"", answer);
+        Assert.Contains("opaque=\"5ccc069c403ebaf9f0171e9517f40e41\"", answer);
+    }
+
+    [Fact]
+    public void BasicAuthenticationAndAuthorizationByHand()
+    {
+        using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 0", "")))
+        {
+            ips62c18a9 engine = new EventSink().Engine();
+            engine.bo(L("user"));
+            engine.br(L("secret"));
+            engine.bw(L(server.Url));
+            Assert.Equal("Basic dXNlcjpzZWNyZXQ=", Header(server.Requests[0], "Authorization"));
+            engine.bv(L("Token t"));
+            engine.bw(L(server.Url));
+            Assert.Equal("Token t", Header(server.Requests[1], "Authorization"));
+        }
+    }
+
+    [Fact]
+    public void RequestsGoThroughTheProxyWithItsCredentials()
+    {
+        using (HttpServer proxy = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 2", "ok")))
+        {
+            ips62c18a9 engine = new EventSink().Engine();
+            engine.bi(L("127.0.0.1"));
+            engine.@as(proxy.Port);
+            engine.bw(L("http://target.test:8080/page"));
+            Assert.StartsWith("GET http://target.test:8080/page HTTP/1.1\r\nHost: target.test:8080\r\n", proxy.Requests[0]);
+            Assert.Null(Header(proxy.Requests[0], "Proxy-Authorization"));
+
+            engine.bg(L("puser"));
+            engine.bb(L("ppass"));
+            engine.bw(L("http://target.test/"));
+            Assert.Equal("Basic cHVzZXI6cHBhc3M=", Header(proxy.Requests[1], "Proxy-Authorization"));
+            engine.bk(L("Custom x"));
+            engine.bw(L("http://target.test/"));
+            Assert.Equal("Custom x", Header(proxy.Requests[2], "Proxy-Authorization"));
+        }
+    }
+}

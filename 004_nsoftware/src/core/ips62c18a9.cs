@@ -255,40 +255,40 @@ namespace nsoftware.core {
 		}
 
 		// Sends the request to the server (or the proxy) and waits, within Timeout, until the
-		// response has come in; the connection is closed after it.
+		// response has come in; the connection is closed after each response. A Digest challenge
+		// is answered once, and a redirect is followed when FollowRedirects and the Redirect
+		// event accept it.
 		private void Request(string method, ips62c51l url) {
 			if (busy) throw new HttpException(143);
 			if (url != null && url.p() > 0) bc(url);
-			if (urlServer.p() == 0) throw new HttpException(152);
-			string scheme = ips62c51l.l(urlScheme).ToLowerInvariant();
-			if (scheme != "http" && scheme != "https") throw new HttpException(153);
 			if (httpMethod.p() > 0) method = ips62c51l.l(httpMethod);
 			byte[] body = attachedFile.p() > 0 ? System.IO.File.ReadAllBytes(ips62c51l.l(attachedFile)) : postData;
 			busy = true;
 			j2cs.ips62c51d.d(((ips62c51an)transport).s);
 			try {
 				transport.cx();
-				Start(method == "HEAD");
-				bool proxy = proxyServer.p() > 0;
-				transport.b6(Secure() ? 1 : 3);
-				transport.a9(proxy ? proxyServer : urlServer);
-				transport.cb(proxy ? proxyPort : urlPort);
-				transport.e(true);
-				while (!transport.ed()) transport.er();
-				transport.ck(RequestHead(method, proxy, body.Length), 0);
-				if (body.Length > 0) {
-					events.h(0);
-					transport.ck(body, 0);
-					events.g(0, body.Length, body);
-					events.g(0);
-				}
-				while (phase != Done) {
-					if (closed) {
-						if (phase != Body || contentLength >= 0 || chunked) throw new HttpException(151);
-						Finish();
-						break;
+				string digest = null;
+				while (true) {
+					Exchange(method, body, digest);
+					if (statusCode == 401 && authScheme == 1 && digest == null && challenge != null && user.p() > 0 && authorization.p() == 0) {
+						digest = Digest(method, challenge, Guid.NewGuid().ToString("N").Substring(0, 16));
+						continue;
 					}
-					transport.er();
+					if (statusCode / 100 == 3 && location != null) {
+						string target = Resolve(location);
+						bool[] accept = { followRedirects == 1 || followRedirects == 2 && target.StartsWith(ips62c51l.l(urlScheme) + "://", StringComparison.OrdinalIgnoreCase) };
+						events.g(ips62c51l.d(target), accept);
+						if (accept[0]) {
+							bc(ips62c51l.d(target));
+							if ((statusCode == 302 || statusCode == 303) && method == "POST") {
+								method = "GET";
+								body = ips62c51an.b;
+							}
+							digest = null;
+							continue;
+						}
+					}
+					break;
 				}
 				if (statusCode >= 400) throw new HttpException(statusCode, ips62c51l.d(statusDescription));
 				if (range.p() > 0 && statusCode == 200) throw new HttpException(155);
@@ -297,22 +297,101 @@ namespace nsoftware.core {
 				throw;
 			} finally {
 				CloseLocalFile();
-				try {
-					if (transport.ed()) transport.e(false);
-				} finally {
-					busy = false;
-					j2cs.ips62c51d.c(((ips62c51an)transport).s);
-				}
+				busy = false;
+				j2cs.ips62c51d.c(((ips62c51an)transport).s);
 			}
 		}
 
-		private byte[] RequestHead(string method, bool proxy, int bodyLength) {
+		private void Exchange(string method, byte[] body, string digest) {
+			if (urlServer.p() == 0) throw new HttpException(152);
+			string scheme = ips62c51l.l(urlScheme).ToLowerInvariant();
+			if (scheme != "http" && scheme != "https") throw new HttpException(153);
+			Start(method == "HEAD");
+			bool proxy = proxyServer.p() > 0;
+			transport.b6(Secure() ? 1 : 3);
+			transport.a9(proxy ? proxyServer : urlServer);
+			transport.cb(proxy ? proxyPort : urlPort);
+			transport.e(true);
+			while (!transport.ed()) transport.er();
+			transport.ck(RequestHead(method, proxy, body.Length, digest), 0);
+			if (body.Length > 0) {
+				events.h(0);
+				transport.ck(body, 0);
+				events.g(0, body.Length, body);
+				events.g(0);
+			}
+			while (phase != Done) {
+				if (closed) {
+					if (phase != Body || contentLength >= 0 || chunked) throw new HttpException(151);
+					Finish();
+					break;
+				}
+				transport.er();
+			}
+			if (transport.ed()) transport.e(false);
+		}
+
+		// The Location of a redirect as an absolute URL.
+		private string Resolve(string target) {
+			if (target.IndexOf("://", StringComparison.Ordinal) >= 0) return target;
+			string url = ips62c51l.l(c0());
+			string root = url.Substring(0, url.Length - urlPath.p());
+			if (target.StartsWith("/")) return root + target;
+			string path = ips62c51l.l(urlPath);
+			return root + path.Substring(0, path.LastIndexOf('/') + 1) + target;
+		}
+
+		// The answer to a Digest challenge (RFC 2617): MD5 of user, realm and password, of method
+		// and URI, and of both with the nonce (and, for qop auth, the count and a client nonce).
+		internal string Digest(string method, string digestChallenge, string cnonce) {
+			System.Collections.Generic.Dictionary<string, string> parts = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			foreach (System.Text.RegularExpressions.Match part in System.Text.RegularExpressions.Regex.Matches(digestChallenge, "(\\w+)=(?:\"([^\"]*)\"|([^,\\s]*))")) {
+				parts[part.Groups[1].Value] = part.Groups[2].Success ? part.Groups[2].Value : part.Groups[3].Value;
+			}
+			string realm, nonce, qop, opaque;
+			parts.TryGetValue("realm", out realm);
+			parts.TryGetValue("nonce", out nonce);
+			parts.TryGetValue("qop", out qop);
+			parts.TryGetValue("opaque", out opaque);
+			string uri = urlPath.p() > 0 ? ips62c51l.l(urlPath) : "/";
+			string ha1 = Md5(ips62c51l.l(user) + ":" + realm + ":" + ips62c51l.l(password));
+			string ha2 = Md5(method + ":" + uri);
+			bool auth = qop != null && Array.IndexOf(qop.Split(','), "auth") >= 0;
+			string response = auth ? Md5(ha1 + ":" + nonce + ":00000001:" + cnonce + ":auth:" + ha2) : Md5(ha1 + ":" + nonce + ":" + ha2);
+			return "Digest username=\"" + ips62c51l.l(user) + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + uri + "\", response=\"" + response + "\""
+				+ (opaque != null ? ", opaque=\"" + opaque + "\"" : "") + (auth ? ", qop=auth, nc=00000001, cnonce=\"" + cnonce + "\"" : "");
+		}
+
+		private static string Md5(string text) {
+			ips62c51a md5 = new ips62c51a();
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+			md5.u();
+			md5.bl(bytes, 0, bytes.Length);
+			return BitConverter.ToString(md5.e()).Replace("-", "").ToLowerInvariant();
+		}
+
+		// user:password in base64, for Basic authorization.
+		private static string Basic(ips62c51l name, ips62c51l secret) {
+			ips62c51ci encoder = new ips62c51ci(null, new object());
+			encoder.k = 1;
+			encoder.ab(ips62c51aj.t(ips62c51l.k(ips62c51l.k(name, ips62c51l.d(":")), secret)));
+			encoder.bn(4);
+			return "Basic " + ips62c51l.l(ips62c51aj.d(encoder.cu()));
+		}
+
+		private byte[] RequestHead(string method, bool proxy, int bodyLength, string digest) {
 			System.Text.StringBuilder head = new System.Text.StringBuilder();
 			string port = urlPort == DefaultPort(ips62c51l.l(urlScheme)) ? "" : ":" + urlPort;
 			head.Append(method).Append(' ').Append(proxy ? ips62c51l.l(c0()) : (urlPath.p() > 0 ? ips62c51l.l(urlPath) : "/")).Append(" HTTP/1.1\r\n");
 			head.Append("Host: ").Append(ips62c51l.l(urlServer)).Append(port).Append("\r\n");
 			Header(head, "Accept", accept);
-			Header(head, "Authorization", authorization);
+			Header(head, "Authorization", authorization.p() > 0 ? authorization : digest != null ? ips62c51l.d(digest) : user.p() > 0 && authScheme == 0 ? ips62c51l.d(Basic(user, password)) : null);
+			if (proxy) Header(head, "Proxy-Authorization", proxyAuthorization.p() > 0 ? proxyAuthorization : proxyUser.p() > 0 ? ips62c51l.d(Basic(proxyUser, proxyPassword)) : null);
+			if (cookieNames.Count > 0) {
+				string[] cookies = new string[cookieNames.Count];
+				for (int i = 0; i < cookies.Length; i++) cookies[i] = ips62c51l.l((ips62c51l)cookieNames[i]) + "=" + ips62c51l.l((ips62c51l)cookieValues[i]);
+				Header(head, "Cookie", ips62c51l.d(string.Join("; ", cookies)));
+			}
 			Header(head, "From", from);
 			Header(head, "If-Modified-Since", ifModifiedSince);
 			Header(head, "Pragma", pragma);
@@ -339,7 +418,7 @@ namespace nsoftware.core {
 		private bool headOnly, closed, chunked;
 		private long contentLength, chunkLeft, received;
 		private int statusCode;
-		private string statusDescription;
+		private string statusDescription, location, challenge;
 		private readonly ips62c51b input = new ips62c51b();
 		private readonly ips62c51b data = new ips62c51b();
 		private System.Text.StringBuilder headers = new System.Text.StringBuilder();
@@ -356,6 +435,7 @@ namespace nsoftware.core {
 			statusLine = transferredHeaders = ips62c51an.d;
 			transferredData = ips62c51an.b;
 			statusCode = 0;
+			location = challenge = null;
 		}
 
 		// Reads what came in: the status line, the headers, then the body by its length, in
@@ -390,6 +470,24 @@ namespace nsoftware.core {
 			}
 		}
 
+		// name=value; Expires=...; Domain=...; Path=...; Secure
+		private void SetCookie(string cookie) {
+			string[] parts = cookie.Split(';');
+			int equals = parts[0].IndexOf('=');
+			string expires = "", domain = "", path = "";
+			bool secure = false;
+			for (int i = 1; i < parts.Length; i++) {
+				string[] attribute = parts[i].Split(new char[] { '=' }, 2);
+				string name = attribute[0].Trim().ToLowerInvariant(), value = attribute.Length > 1 ? attribute[1].Trim() : "";
+				if (name == "expires") expires = value;
+				else if (name == "domain") domain = value;
+				else if (name == "path") path = value;
+				else if (name == "secure") secure = true;
+			}
+			events.g(ips62c51l.d((equals < 0 ? parts[0] : parts[0].Substring(0, equals)).Trim()), ips62c51l.d(equals < 0 ? "" : parts[0].Substring(equals + 1).Trim()),
+				ips62c51l.d(expires), ips62c51l.d(domain), ips62c51l.d(path), secure);
+		}
+
 		private void Line(string line) {
 			if (phase == StatusLine) {
 				if (line.Length == 0) return;
@@ -409,7 +507,10 @@ namespace nsoftware.core {
 				transferredHeaders = ips62c51l.d(headers.ToString());
 				if (string.Equals(field, "Content-Length", StringComparison.OrdinalIgnoreCase)) long.TryParse(value, out contentLength);
 				if (string.Equals(field, "Transfer-Encoding", StringComparison.OrdinalIgnoreCase) && value.ToLowerInvariant().Contains("chunked")) chunked = true;
+				if (string.Equals(field, "Location", StringComparison.OrdinalIgnoreCase)) location = value;
+				if (string.Equals(field, "WWW-Authenticate", StringComparison.OrdinalIgnoreCase) && value.StartsWith("Digest", StringComparison.OrdinalIgnoreCase)) challenge = value;
 				events.g(ips62c51l.d(field), ips62c51l.d(value));
+				if (string.Equals(field, "Set-Cookie", StringComparison.OrdinalIgnoreCase)) SetCookie(value);
 				return;
 			}
 			if (statusCode / 100 == 1) {
