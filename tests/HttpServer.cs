@@ -89,7 +89,12 @@ class EventSink : ips62c18b5, ips62c51ai
     public void h(ips62c51l httpVersion, int statusCode, ips62c51l description) => Add("Status " + S(httpVersion) + " " + statusCode + " " + S(description));
     public void g(int direction, long bytesTransferred, byte[] text) => Add("Transfer " + direction + " " + bytesTransferred);
     public void a5(ips62c51l message) => Add("SSLStatus " + S(message));
-    public void a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) => Add("SSLServerAuthentication " + S(certSubject));
+    public Func<string, bool> ServerAnswer;
+    public void a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept)
+    {
+        if (ServerAnswer != null) accept[0] = ServerAnswer(S(status));
+        Add("SSLServerAuthentication " + S(certSubject) + " " + accept[0]);
+    }
 
     // The engine as the Https constructor builds it, with this sink for its events.
     public ips62c18a9 Engine()
@@ -168,5 +173,46 @@ class FirewallServer : IDisposable
     public void Dispose()
     {
         listener.Stop();
+    }
+}
+
+// openssl s_server on 127.0.0.1 with a self-signed certificate for "localhost" that it makes;
+// -www answers each GET with a status page. More options (such as -Verify 1) can be given.
+class TlsServer : IDisposable
+{
+    public readonly string Directory = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).FullName;
+    public readonly int Port;
+    readonly System.Diagnostics.Process server;
+
+    public TlsServer(string options = "")
+    {
+        Run("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=localhost");
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        Port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("openssl", "s_server -accept 127.0.0.1:" + Port + " -cert cert.pem -key key.pem -www -quiet " + options)
+            { UseShellExecute = false, WorkingDirectory = Directory, RedirectStandardOutput = true, RedirectStandardInput = true });
+        for (int i = 0; i < 50; i++)
+        {
+            try { new TcpClient("127.0.0.1", Port).Close(); return; } catch (SocketException) { Thread.Sleep(100); }
+        }
+    }
+
+    public string Url => "https://localhost:" + Port + "/";
+    public byte[] Certificate => Convert.FromBase64String(string.Concat(System.IO.File.ReadAllLines(System.IO.Path.Combine(Directory, "cert.pem")).Where(l => !l.StartsWith("-----"))));
+
+    public void Run(string arguments)
+    {
+        using (var openssl = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("openssl", arguments) { UseShellExecute = false, WorkingDirectory = Directory, RedirectStandardError = true }))
+        {
+            openssl.StandardError.ReadToEnd();
+            openssl.WaitForExit();
+        }
+    }
+
+    public void Dispose()
+    {
+        try { server.Kill(); } catch (Exception) { }
     }
 }

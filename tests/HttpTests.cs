@@ -358,3 +358,59 @@ public class HttpSessionTests
         }
     }
 }
+
+public class HttpsTests
+{
+    static ips62c51l L(string s) => ips62c51l.d(s);
+    static string S(ips62c51l s) => ips62c51l.l(s);
+    static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
+
+    [Fact]
+    public void GetOverSslOnceTheServerCertificateIsAccepted()
+    {
+        using (TlsServer server = new TlsServer())
+        {
+            EventSink sink = new EventSink { ServerAnswer = status => true };
+            ips62c18a9 engine = sink.Engine();
+            engine.bw(L(server.Url));
+            Assert.StartsWith("<HTML>", Data(engine));
+            Assert.Contains("SSLServerAuthentication CN=localhost True", sink.Events);
+            Assert.Contains(sink.Events, e => e.StartsWith("SSLStatus Connected with Tls"));
+            Assert.Equal(server.Certificate, engine.ec());
+            Assert.Equal("The certificate chain is not trusted.", S(engine.d9()));
+        }
+    }
+
+    [Fact]
+    public void AnUntrustedCertificateIsRefusedUnlessSslAcceptServerCertNamesIt()
+    {
+        using (TlsServer server = new TlsServer())
+        {
+            EventSink sink = new EventSink();
+            ips62c18a9 engine = sink.Engine();
+            Assert.ThrowsAny<ips62c51f>(() => engine.bw(L(server.Url)));
+            Assert.Contains("SSLServerAuthentication CN=localhost False", sink.Events);
+            Assert.False(engine.eb());
+
+            engine.ac(server.Certificate);
+            engine.bw(L(server.Url));
+            Assert.StartsWith("<HTML>", Data(engine));
+        }
+    }
+
+    [Fact]
+    public void HttpsThroughAProxyGoesInATunnel()
+    {
+        using (TlsServer server = new TlsServer())
+        using (FirewallServer proxy = new FirewallServer("tunnel", server.Port))
+        {
+            ips62c18a9 engine = new EventSink { ServerAnswer = status => true }.Engine();
+            engine.bi(L("127.0.0.1"));
+            engine.@as(proxy.Port);
+            engine.bw(L(server.Url));
+            Assert.StartsWith("<HTML>", Data(engine));
+            Assert.StartsWith("CONNECT localhost:" + server.Port + " HTTP/1.0\r\n", proxy.Asked);
+            Assert.Equal(0, engine.en());   // the component's own firewall setting is back
+        }
+    }
+}

@@ -265,6 +265,7 @@ namespace nsoftware.core {
 			byte[] body = attachedFile.p() > 0 ? System.IO.File.ReadAllBytes(ips62c51l.l(attachedFile)) : postData;
 			busy = true;
 			j2cs.ips62c51d.d(((ips62c51an)transport).s);
+			firewall = Tuple.Create(transport.ep(), transport.ef(), transport.el(), transport.d5(), transport.eo());
 			try {
 				transport.cx();
 				string digest = null;
@@ -297,6 +298,7 @@ namespace nsoftware.core {
 				throw;
 			} finally {
 				CloseLocalFile();
+				Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
 				busy = false;
 				j2cs.ips62c51d.c(((ips62c51an)transport).s);
 			}
@@ -307,10 +309,15 @@ namespace nsoftware.core {
 			string scheme = ips62c51l.l(urlScheme).ToLowerInvariant();
 			if (scheme != "http" && scheme != "https") throw new HttpException(153);
 			Start(method == "HEAD");
-			bool proxy = proxyServer.p() > 0;
-			transport.b6(Secure() ? 1 : 3);
+			// Through the proxy an https request (or any, with ProxySSL psTunnel) goes in a CONNECT
+			// tunnel; otherwise the proxy gets the whole URL, over SSL with ProxySSL psAlways.
+			bool tunnel = proxyServer.p() > 0 && (proxySSL == 3 || proxySSL == 0 && Secure());
+			bool proxy = proxyServer.p() > 0 && !tunnel;
+			transport.b6((proxy ? proxySSL == 1 : Secure()) ? 1 : 3);
 			transport.a9(proxy ? proxyServer : urlServer);
 			transport.cb(proxy ? proxyPort : urlPort);
+			if (tunnel) Firewall(1, proxyServer, proxyPort, proxyUser, proxyPassword);
+			else Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
 			transport.e(true);
 			while (!transport.ed()) transport.er();
 			transport.ck(RequestHead(method, proxy, body.Length, digest), 0);
@@ -329,6 +336,17 @@ namespace nsoftware.core {
 				transport.er();
 			}
 			if (transport.ed()) transport.e(false);
+		}
+
+		// The firewall settings of the component, while a request may put a tunnel in their place.
+		private Tuple<int, ips62c51l, int, ips62c51l, ips62c51l> firewall;
+
+		private void Firewall(int type, ips62c51l host, int port, ips62c51l name, ips62c51l secret) {
+			transport.b9(type);
+			transport.bd(host);
+			transport.ca(port);
+			transport.bb(name);
+			transport.ba(secret);
 		}
 
 		// The Location of a redirect as an absolute URL.

@@ -1,15 +1,28 @@
-using System;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
   /// <summary>
-  /// The certificate checks of an SSL stream, answered by the transport.
+  /// The check of a server certificate, answered by the transport: its SSLServerAuthentication
+  /// with the certificate, its subject, its issuer and a status text, and SSLAcceptServerCert.
   /// </summary>
   internal class ips62c51bq {
     private readonly ips62c51ay owner;
 
     internal ips62c51bq(ips62c51ay owner) {
       this.owner = owner;
+    }
+
+    internal bool a(X509Certificate certificate, SslPolicyErrors errors) {
+      string status = errors == SslPolicyErrors.None ? "OK" : "";
+      if ((errors & SslPolicyErrors.RemoteCertificateChainErrors) != 0) status += "The certificate chain is not trusted. ";
+      if ((errors & SslPolicyErrors.RemoteCertificateNameMismatch) != 0) status += "The certificate name does not match the server. ";
+      bool[] accept = { errors == SslPolicyErrors.None };
+      lock (((ips62c51an)owner).s) {
+        owner.fv(certificate.GetRawCertData(), ips62c51l.d(certificate.Subject), ips62c51l.d(certificate.Issuer), ips62c51l.d(status.Trim()), accept);
+      }
+      return accept[0];
     }
   }
 }

@@ -5,7 +5,7 @@ namespace nsoftware.core {
   /// A stream of the transport: the socket's, or an SSL stream over it.
   /// </summary>
   internal class ips62c51bs {
-    internal readonly Stream stream;
+    internal Stream stream;
 
     internal ips62c51bs(Stream stream) {
       this.stream = stream;

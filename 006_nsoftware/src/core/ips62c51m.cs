@@ -1,20 +1,57 @@
 using System;
+using System.Net.Security;
+using System.Security.Authentication;
+using System.Security.Cryptography.X509Certificates;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
   /// <summary>
-  /// The SSL stream over the transport's stream (the issue "Https over SSL").
+  /// The SSL stream over the transport's stream (System.Net.Security.SslStream as a client). The
+  /// server's certificate is put to the checks (af); the transport given to ab hears how the
+  /// handshake ended.
   /// </summary>
   internal class ips62c51m : ips62c51bs {
     internal object lj;
 
-    internal ips62c51m(ips62c51bs stream, ips62c51ac owner, ips62c51ay transport, object lockObject) : base(null) {
+    private readonly ips62c51ay transport;
+    private ips62c51bq checks;
+    private ips62c51ay progress;
+
+    internal ips62c51m(ips62c51bs inner, ips62c51ac owner, ips62c51ay transport, object lockObject) : base(null) {
+      this.transport = transport;
+      lj = transport.jc.cr();
+      stream = new SslStream(inner.stream, false, Validate);
     }
 
-    internal bool a() { throw new NotImplementedException(); }
-    internal void af(ips62c51bq checks) { throw new NotImplementedException(); }
-    internal void ab(ips62c51ay transport) { throw new NotImplementedException(); }
-    internal IAsyncResult ba(object state, AsyncCallback callback, object asyncState) { throw new NotImplementedException(); }
-    internal void b(IAsyncResult result) { throw new NotImplementedException(); }
+    private SslStream Ssl {
+      get { return (SslStream)stream; }
+    }
+
+    internal bool a() {
+      return Ssl.IsAuthenticated;
+    }
+
+    internal void af(ips62c51bq value) {
+      checks = value;
+    }
+
+    internal void ab(ips62c51ay value) {
+      progress = value;
+    }
+
+    internal IAsyncResult ba(object state, AsyncCallback callback, object asyncState) {
+      return Ssl.BeginAuthenticateAsClient(ips62c51l.l(transport.au()), new X509CertificateCollection(), SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
+    }
+
+    internal void b(IAsyncResult result) {
+      Ssl.EndAuthenticateAsClient(result);
+      if (progress != null) {
+        progress.bg(ips62c51l.d("Connected with " + Ssl.SslProtocol + ", " + Ssl.CipherAlgorithm + " " + Ssl.CipherStrength + " bits."));
+      }
+    }
+
+    private bool Validate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors) {
+      return checks != null && certificate != null && checks.a(certificate, errors);
+    }
   }
 }
