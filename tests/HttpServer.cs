@@ -67,10 +67,11 @@ class HttpServer : IDisposable
 // Records the events of the Https engine, as the component would raise them.
 class EventSink : ips62c18b5, ips62c51ai
 {
-    public readonly List<string> Events = new List<string>();
+    readonly List<string> events = new List<string>();
+    public string[] Events { get { lock (events) return events.ToArray(); } }
     public Func<string, bool> RedirectAnswer;
 
-    void Add(string e) { lock (Events) Events.Add(e); }
+    void Add(string e) { lock (events) events.Add(e); }
     static string S(ips62c51l s) => ips62c51l.l(s);
 
     public void g(int statusCode, ips62c51l description) => Add("Connected " + statusCode);

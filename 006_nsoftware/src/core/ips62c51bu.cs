@@ -20,7 +20,11 @@ namespace nsoftware.core {
     private readonly ips62c51ay owner;
     private readonly object lockObject;
     private Socket socket;
-    private ips62c51bs current;
+    // The current stream of each connection: the socket's, or the SSL stream put over it.
+    private sealed class Link {
+      internal ips62c51bs current;
+    }
+    private Link link = new Link();
     private string host = "", localHost = "", traceParameters = "";
     private int port;
     private bool noDelay;
@@ -29,7 +33,9 @@ namespace nsoftware.core {
     private int maxLength = 2048;
     private bool accept = true, lineMode;
     private byte[] pending = ips62c51an.b;
-    private bool closing;
+    // Each connection has a number; a reader whose connection was closed here, or that a newer
+    // connection replaced, reports no error, and the replaced one reports nothing.
+    private int generation, closed = -1;
 
     protected ips62c51bu(ips62c51ay owner, Socket socket, object lockObject) {
       this.owner = owner;
@@ -73,10 +79,10 @@ namespace nsoftware.core {
     }
 
     internal object cr() { return socket; }
-    internal ips62c51bs cs() { return current; }
-    internal void e2(ips62c51bs stream) { current = stream; }
-    internal void cl(ips62c51bs stream) { current = stream; }
-    internal void bj(ips62c51bs stream, bool value) { current = stream; }
+    internal ips62c51bs cs() { return link.current; }
+    internal void e2(ips62c51bs stream) { link.current = stream; }
+    internal void cl(ips62c51bs stream) { link.current = stream; }
+    internal void bj(ips62c51bs stream, bool value) { link.current = stream; }
     internal void cv() { }
 
     // A socket that is already connected, from SocketHandle.
@@ -86,7 +92,7 @@ namespace nsoftware.core {
 
     internal void z(byte[] buffer, int offset, int length, int flags) {
       try {
-        current.stream.Write(buffer, offset, length);
+        link.current.stream.Write(buffer, offset, length);
       } catch (Exception e) {
         throw new ips62c51f(e);
       }
@@ -96,16 +102,17 @@ namespace nsoftware.core {
     internal void e1(bool connect, bool wait) {
       if (!connect) {
         Socket open = socket;
-        closing = true;
+        closed = generation;
         if (open != null) {
           try { open.Shutdown(SocketShutdown.Both); } catch (Exception) { }
           open.Close();
         }
         return;
       }
-      closing = false;
+      int mine = ++generation;
+      Link own = link = new Link();
       pending = ips62c51an.b;
-      Start(Connect);
+      Start(() => Connect(mine, own));
     }
 
     private void Start(ThreadStart work) {
@@ -116,7 +123,7 @@ namespace nsoftware.core {
       }
     }
 
-    private void Connect() {
+    private void Connect(int mine, Link own) {
       ips62c51f error = null;
       try {
         if (socket == null || !socket.Connected) {
@@ -128,25 +135,27 @@ namespace nsoftware.core {
           if (localHost.Length > 0) socket.Bind(new IPEndPoint(IPAddress.Parse(localHost), 0));
           socket.Connect(address, port);
         }
-        current = new ips62c51bs(new NetworkStream(socket, true));
+        own.current = new ips62c51bs(new NetworkStream(socket, true));
       } catch (Exception e) {
         socket = null;
         error = new ips62c51f(e);
       }
       lock (lockObject) {
+        if (mine != generation) return;
         owner.r(error);
         if (error == null) owner.em();
         Monitor.PulseAll(lockObject);
       }
-      if (error == null) Read();
+      if (error == null) Read(mine, own);
     }
 
-    private void Read() {
+    // Reads the connection's current stream: the socket's, or the SSL stream put over it.
+    private void Read(int mine, Link own) {
       byte[] buffer = new byte[inBufferSize];
       ips62c51f error = null;
       try {
         int count;
-        while ((count = current.stream.Read(buffer, 0, buffer.Length)) > 0) {
+        while ((count = own.current.stream.Read(buffer, 0, buffer.Length)) > 0) {
           lock (lockObject) {
             byte[] joined = new byte[pending.Length + count];
             Array.Copy(pending, joined, pending.Length);
@@ -158,9 +167,10 @@ namespace nsoftware.core {
           }
         }
       } catch (Exception e) {
-        if (!closing) error = new ips62c51f(e);
+        if (closed != mine) error = new ips62c51f(e);
       }
       lock (lockObject) {
+        if (mine != generation) return;
         if (accept) {
           cx();
           if (pending.Length > 0) Hand(pending.Length, 0, false);
