@@ -188,6 +188,12 @@ class TlsServer : IDisposable
     public TlsServer(string options = "")
     {
         Run("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=localhost");
+        if (options.Contains("client.pem"))
+        {
+            // A client's key, encrypted in the traditional PEM form with "secret", and its certificate.
+            Run("genrsa -traditional -des3 -passout pass:secret -out client-key.pem 2048");
+            Run("req -new -x509 -key client-key.pem -passin pass:secret -out client.pem -days 1 -subj /CN=client/O=Tests");
+        }
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         Port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -201,7 +207,9 @@ class TlsServer : IDisposable
     }
 
     public string Url => "https://localhost:" + Port + "/";
-    public byte[] Certificate => Convert.FromBase64String(string.Concat(System.IO.File.ReadAllLines(System.IO.Path.Combine(Directory, "cert.pem")).Where(l => !l.StartsWith("-----"))));
+    public byte[] Certificate => Der("cert.pem");
+    public byte[] Der(string pem) => Convert.FromBase64String(string.Concat(System.IO.File.ReadAllLines(System.IO.Path.Combine(Directory, pem)).Where(l => !l.StartsWith("-----"))));
+    public byte[] Bytes(string file) => System.IO.File.ReadAllBytes(System.IO.Path.Combine(Directory, file));
 
     public void Run(string arguments)
     {

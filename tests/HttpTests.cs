@@ -414,3 +414,74 @@ public class HttpsTests
         }
     }
 }
+
+public class ClientCertificateTests
+{
+    static ips62c51l L(string s) => ips62c51l.d(s);
+    static string S(ips62c51l s) => ips62c51l.l(s);
+
+    // An engine whose certificate store is the client's PEM key (key, then certificate).
+    static ips62c18a9 PemKey(TlsServer server, string password)
+    {
+        ips62c18a9 engine = new EventSink { ServerAnswer = status => true }.Engine();
+        engine.av(4);   // sstPEMKey
+        engine.r(server.Bytes("client-key.pem").Concat(server.Bytes("client.pem")).ToArray());
+        engine.b9(L(password));
+        return engine;
+    }
+
+    [Fact]
+    public void TheServerSeesTheCertificateChosenFromThePemKeyStore()
+    {
+        using (TlsServer server = new TlsServer("-Verify 1 -CAfile client.pem"))
+        {
+            ips62c18a9 engine = PemKey(server, "secret");
+            engine.t(L("CN=client"));
+            Assert.Equal("CN=client, O=Tests", S(engine.u()));
+            Assert.Equal(server.Der("client.pem"), engine.d6());
+            engine.bw(L(server.Url));
+            Assert.Contains("Subject: CN=client, O=Tests", System.Text.Encoding.UTF8.GetString(engine.de()));
+        }
+    }
+
+    [Fact]
+    public void PemKeyStoreErrors()
+    {
+        using (TlsServer server = new TlsServer("-CAfile client.pem"))
+        {
+            ips62c51f wrong = Assert.ThrowsAny<ips62c51f>(() => PemKey(server, "wrong").t(L("CN=client")));
+            Assert.Equal(10280, wrong.b());
+            CertificateError missing = Assert.Throws<CertificateError>(() => PemKey(server, "secret").t(L("CN=nobody")));
+            Assert.Equal("The certificate could not be found.", S(missing.a9()));
+        }
+    }
+
+    [Theory]
+    [InlineData(2)]   // sstPFXFile
+    [InlineData(3)]   // sstPFXBlob
+    public void PfxStoresGiveTheirCertificate(int type)
+    {
+        using (TlsServer server = new TlsServer("-CAfile client.pem"))
+        {
+            server.Run("pkcs12 -export -in client.pem -inkey client-key.pem -passin pass:secret -passout pass:pfx -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -out client.pfx");
+            ips62c18a9 engine = new EventSink().Engine();
+            engine.av(type);
+            engine.r(type == 2 ? System.Text.Encoding.UTF8.GetBytes(Path.Combine(server.Directory, "client.pfx")) : server.Bytes("client.pfx"));
+            engine.b9(L("pfx"));
+            engine.t(L("client"));
+            Assert.Equal("CN=client, O=Tests", S(engine.u()));
+        }
+    }
+
+    [Fact]
+    public void SslCertSubjectIsReadFromSslCertEncoded()
+    {
+        using (TlsServer server = new TlsServer("-CAfile client.pem"))
+        {
+            ips62c18a9 engine = new EventSink().Engine();
+            engine.aa(server.Bytes("client.pem"));
+            Assert.Equal("CN=client, O=Tests", S(engine.u()));
+            Assert.Equal(server.Der("client.pem"), engine.d6());
+        }
+    }
+}

@@ -44,6 +44,39 @@ void *LocalFree(void *mem)
     return NULL;
 }
 
+/* The CryptoAPI calls of the PEM key store: a context per key container and the import of an
+   RSA private key blob (PRIVATEKEYBLOB, version 2, "RSA2"), which is checked and kept. */
+typedef struct { char container[256]; uint8_t *key; int keyLength; } PROVIDER;
+
+int CryptAcquireContextW(PROVIDER **provider, const char *container, const char *name, unsigned type, unsigned flags)
+{
+    *provider = calloc(1, sizeof(PROVIDER));
+    if (container != NULL) strncpy((*provider)->container, container, sizeof (*provider)->container - 1);
+    return 1;
+}
+
+int CryptReleaseContext(PROVIDER *provider, unsigned flags)
+{
+    free(provider);
+    return 1;
+}
+
+int CryptImportKey(PROVIDER *provider, const uint8_t *data, int length, void *publicKey, unsigned flags, uint8_t **key)
+{
+    if (provider == NULL || length < 20 || data[0] != 7 || data[1] != 2 || memcmp(data + 8, "RSA2", 4) != 0) return 0;
+    uint32_t bits = data[12] | data[13] << 8 | data[14] << 16 | (uint32_t)data[15] << 24;
+    if ((uint32_t)length < 20 + bits / 8 * 2 + bits / 16 * 5) return 0;
+    *key = malloc(length);
+    memcpy(*key, data, length);
+    return 1;
+}
+
+int CryptDestroyKey(uint8_t *key)
+{
+    free(key);
+    return 1;
+}
+
 /* The SHELLEXECUTEINFO block, laid out as this machine lays out the native fields. */
 typedef struct {
     uint32_t cbSize, fMask;

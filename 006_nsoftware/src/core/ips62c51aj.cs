@@ -4,9 +4,12 @@ using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
   /// <summary>
-  /// Conversions between text and bytes: UTF-8 text, hex, base64 and PEM bodies.
+  /// Conversions between text and bytes: text one byte a character (ISO-8859-1, so that any
+  /// bytes, a PFX blob among them, survive the way through a string), hex, base64 and PEM bodies.
   /// </summary>
   internal static class ips62c51aj {
+    internal static readonly Encoding Bytes = Encoding.GetEncoding(28591);
+
     // The DER bytes of a PEM block with that label, of base64 text, or of DER bytes as they are.
     internal static byte[] ad(byte[] data, ips62c51l label) {
       return CryptoProvider.DecodePem(data, null, ips62c51l.l(label));
@@ -45,7 +48,7 @@ namespace nsoftware.core {
     }
 
     internal static ips62c51l e(byte[] data) {
-      return ips62c51l.d(Encoding.UTF8.GetString(data));
+      return ips62c51l.d(Bytes.GetString(data));
     }
 
     // True for bytes that are not base64 text (letters, digits, + / = and white space).

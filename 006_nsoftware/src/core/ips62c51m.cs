@@ -8,7 +8,7 @@ namespace nsoftware.core {
   /// <summary>
   /// The SSL stream over the transport's stream (System.Net.Security.SslStream as a client). The
   /// server's certificate is put to the checks (af); the transport given to ab hears how the
-  /// handshake ended.
+  /// handshake ended; the transport's certificate is the client's.
   /// </summary>
   internal class ips62c51m : ips62c51bs {
     internal object lj;
@@ -39,8 +39,19 @@ namespace nsoftware.core {
       progress = value;
     }
 
+    // Starts the handshake; the transport's certificate, with its private key where a store
+    // of CryptoProvider gave one, is offered when the server asks for a client certificate.
     internal IAsyncResult ba(object state, AsyncCallback callback, object asyncState) {
-      return Ssl.BeginAuthenticateAsClient(ips62c51l.l(transport.au()), new X509CertificateCollection(), SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
+      X509CertificateCollection certificates = new X509CertificateCollection();
+      byte[] der = transport.d8();
+      if (der.Length > 0) {
+        X509Certificate2 withKey;
+        lock (CryptoProvider.PrivateKeys) {
+          CryptoProvider.PrivateKeys.TryGetValue(Convert.ToBase64String(der), out withKey);
+        }
+        certificates.Add(withKey != null ? withKey : new X509Certificate2(der));
+      }
+      return Ssl.BeginAuthenticateAsClient(ips62c51l.l(transport.au()), certificates, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
     }
 
     internal void b(IAsyncResult result) {

@@ -1,5 +1,3 @@
-using System.Text;
-
 namespace nsoftware.core.j2cs {
   /// <summary>
   /// The library's string: an immutable wrapper over System.String; a null string stays null.
@@ -32,9 +30,9 @@ namespace nsoftware.core.j2cs {
       return value.Length;
     }
 
-    // The bytes of the text (UTF-8), as the library sends and stores it.
+    // The bytes of the text, one a character, as the library sends and stores it.
     internal byte[] r() {
-      return Encoding.UTF8.GetBytes(value);
+      return ips62c51aj.Bytes.GetBytes(value);
     }
 
     public override string ToString() {
