@@ -33,7 +33,9 @@ namespace nsoftware.core {
 			transport = new ips62c51ay(this, null, lockObject);
 		}
 
+		// Closes the connection and frees the transport's certificate.
 		public void Dispose() {
+			transport.be(true);
 		}
 
 		// An error thrown by an event handler is ignored when no call is running to take it.

@@ -83,7 +83,8 @@ namespace nsoftware.core {
     internal void e2(ips62c51bs stream) { link.current = stream; }
     internal void cl(ips62c51bs stream) { link.current = stream; }
     internal void bj(ips62c51bs stream, bool value) { link.current = stream; }
-    internal void cv() { }
+    // After the SSL stream took over: hands on what came in meanwhile.
+    internal void cv() { cx(); }
 
     // A socket that is already connected, from SocketHandle.
     internal void ey(object handle) { socket = (Socket)handle; }

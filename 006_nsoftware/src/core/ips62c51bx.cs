@@ -1,9 +1,6 @@
-using System;
-using nsoftware.core.j2cs;
-
 namespace nsoftware.core {
   /// <summary>
-  /// The worker of a component's event thread (the issue "Https over plain HTTP").
+  /// The worker of a component's event thread; ips62c51v keeps a field of this type.
   /// </summary>
   internal class ips62c51bx {
   }
