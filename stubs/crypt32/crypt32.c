@@ -1,8 +1,8 @@
 /* Stand-in for crypt32, the Windows certificate API: only the calls that the network library's
    certificate jobs reach, doing the plain minimum. A certificate context is made over the DER
    bytes with its issuer and subject names located; names are formatted as X.500 strings; stores
-   are in memory (a system store opens empty). PFX stores are refused here: the library reads
-   PFX files itself. Mono reaches it through the dllmap in network.dll.config. */
+   are in memory (a system store opens empty). Mono reaches it through the dllmap in
+   network.dll.config. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -182,10 +182,5 @@ void *CertFindCertificateInStore(STORE *store, int encoding, int flags, int type
             if (!text[t]) return CertDuplicateCertificateContext(context);
         }
     }
-    return NULL;
-}
-
-void *PFXImportCertStore(const void *pfx, const uint16_t *password, uint32_t flags)
-{
     return NULL;
 }
