@@ -10,7 +10,7 @@ namespace nsoftware.core
 
 
 		/// <summary>
-		/// A null message lets GetMessage pick the text by code.
+		/// A null message lets a9 pick the text by code.
 		/// </summary>
 		internal HttpException(int code):base(code, (ips62c51l)null)
 		{
