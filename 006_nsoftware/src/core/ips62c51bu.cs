@@ -31,7 +31,7 @@ namespace nsoftware.core {
     private int inBufferSize = 65536, outBufferSize = 65536;
     private byte[] eol = ips62c51an.b;
     private int maxLength = 2048;
-    private bool accept = true, lineMode;
+    private bool accept = true;
     private byte[] pending = ips62c51an.b;
     // Each connection has a number; a reader whose connection was closed here, or that a newer
     // connection replaced, reports no error, and the replaced one reports nothing.
@@ -43,7 +43,8 @@ namespace nsoftware.core {
       this.lockObject = lockObject;
     }
 
-    internal void a(bool value) { lineMode = value; }
+    // Line mode: lines are cut wherever an EOL is set, so the mode itself keeps nothing here.
+    internal void a(bool value) { }
     internal void ad(byte[] lineEnd) { eol = ips62c51aj.j(lineEnd); }
     internal void bl(int length) { maxLength = length; }
     internal void aa(byte[] lineEnd, int length, bool acceptData) {
