@@ -227,7 +227,8 @@ public class HttpSessionTests
         }
     }
 
-    // /a redirects to /b (302), /b to /c (303), /c answers; /other redirects to an https URL.
+    // /a redirects to /b (302), /b to /c (303), /c answers; /other redirects to an https URL, and
+    // /dir/go?to=page&back=/x to the relative "page".
     static HttpServer Redirects()
     {
         return new HttpServer(r =>
@@ -235,6 +236,7 @@ public class HttpSessionTests
             string path = r.Split(' ')[1];
             if (path == "/a") return HttpServer.Response("HTTP/1.1 302 Found\r\nLocation: /b\r\nContent-Length: 5", "moved");
             if (path == "/b") return HttpServer.Response("HTTP/1.1 303 See Other\r\nLocation: c\r\nContent-Length: 0", "");
+            if (path == "/dir/go?to=page&back=/x") return HttpServer.Response("HTTP/1.1 302 Found\r\nLocation: page\r\nContent-Length: 0", "");
             if (path == "/other") return HttpServer.Response("HTTP/1.1 301 Moved\r\nLocation: https://127.0.0.1:1/\r\nContent-Length: 0", "");
             return HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: " + r.Split(' ')[0].Length, r.Split(' ')[0]);
         });
@@ -253,6 +255,8 @@ public class HttpSessionTests
             Assert.Equal("GET", Data(engine));      // the POST became a GET after the 302
             Assert.Equal(server.Url + "/c", S(engine.c0()));
             Assert.Equal(new[] { "Redirect " + server.Url + "/b True", "Redirect " + server.Url + "/c True" }, sink.Events.Where(e => e.StartsWith("Redirect")));
+            engine.bw(L(server.Url + "/dir/go?to=page&back=/x"));
+            Assert.Equal(server.Url + "/dir/page", S(engine.c0()));   // relative to the path, not the query
 
             engine.ae(0);   // frNever: the redirect ends the request
             engine.bw(L(server.Url + "/a"));

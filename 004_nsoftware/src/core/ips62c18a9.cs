@@ -357,7 +357,7 @@ namespace nsoftware.core {
 			string url = ips62c51l.l(c0());
 			string root = url.Substring(0, url.Length - urlPath.p());
 			if (target.StartsWith("/")) return root + target;
-			string path = ips62c51l.l(urlPath);
+			string path = ips62c51l.l(urlPath).Split('?')[0];
 			return root + path.Substring(0, path.LastIndexOf('/') + 1) + target;
 		}
 
