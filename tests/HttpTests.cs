@@ -130,6 +130,10 @@ public class HttpRequestTests
             Assert.Equal(153, Assert.Throws<HttpException>(() => engine.bw(L("ftp://127.0.0.1/"))).b());
             Assert.Equal(152, Assert.Throws<HttpException>(() => new EventSink().Engine().bw(L(""))).b());
 
+            EventSink refused = new EventSink();     // a socket error keeps its number (10061 refused)
+            Assert.Equal(10061, Assert.ThrowsAny<ips62c51f>(() => refused.Engine().bw(L("http://127.0.0.1:1/"))).b());
+            Assert.Contains("Connected 10061", refused.Events);
+
             engine.ak(1);
             Assert.Equal(201, Assert.ThrowsAny<ips62c51f>(() => engine.bw(L(silent.Url))).b());
 

@@ -22,10 +22,11 @@ namespace nsoftware.core {
       this.message = message;
     }
 
-    // An error raised by other code (an event handler, the system) keeps its text.
+    // An error raised by other code (an event handler, the system) keeps its text, and a system
+    // socket error its number.
     internal ips62c51f(Exception inner) : base(inner.Message, inner) {
       ips62c51f error = inner as ips62c51f;
-      code = error != null ? error.code : 0;
+      code = error != null ? error.code : (inner.GetBaseException() as System.Net.Sockets.SocketException)?.ErrorCode ?? 0;
       message = error != null ? error.a9() : ips62c51l.d(inner.Message);
     }
 
