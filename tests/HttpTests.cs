@@ -403,6 +403,10 @@ public class HttpsTests
             engine.ac(server.Certificate);
             engine.bw(L(server.Url));
             Assert.StartsWith("<HTML>", Data(engine));
+
+            engine.ac(server.Bytes("cert.pem"));   // the PEM text, as the string form of the property carries it
+            engine.bw(L(server.Url));
+            Assert.StartsWith("<HTML>", Data(engine));
         }
     }
 

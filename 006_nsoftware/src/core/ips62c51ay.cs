@@ -1642,10 +1642,10 @@ namespace nsoftware.core {
 		}
 		private void FireServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept)
 {
-			// A server certificate is pre-accepted when it matches the configured jr bytes. The
+			// A server certificate is pre-accepted when it matches jr, in DER, base64 or PEM. The
 			// host handler can still change the decision.
 			if (!accept[0]) {
-				accept[0] = jr.Length != 0 ? ips62c51aj.r(jr, certEncoded) : false;
+				accept[0] = jr.Length != 0 ? ips62c51aj.r(ips62c51aj.ad(jr, nsoftware.core.j2cs.ips62c51l.d("CERTIFICATE")), certEncoded) : false;
 			}
 			a6(certEncoded, nsoftware.core.j2cs.ips62c51l.d(certSubject), nsoftware.core.j2cs.ips62c51l.d(certIssuer), nsoftware.core.j2cs.ips62c51l.d(status), accept);
 			// Server certificate details are kept only when the certificate was accepted.
