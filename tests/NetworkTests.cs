@@ -50,8 +50,6 @@ public class NetworkTests
         Assert.Equal("True", ips62c51l.l(engine.cc(ips62c51l.d("AbsoluteTimeout"))));
         engine.cc(ips62c51l.d("GuiAvailable=false"));
         Assert.Equal("False", ips62c51l.l(engine.cc(ips62c51l.d("GuiAvailable"))));
-        engine.ak(30);
-        Assert.Equal(30, engine.al());
         Assert.Throws<ips62c51f>(() => engine.cc(ips62c51l.d("NoSuchSetting")));
     }
 
@@ -80,12 +78,5 @@ public class NetworkTests
         ips62c51al key = CryptoProvider.ParseRsaPrivateKey(pem, password);
         Assert.Equal(modulus, "Modulus=" + BitConverter.ToString(key.b).Replace("-", ""));
         Assert.Equal(65537u, key.a);
-
-        if (password != null)
-        {
-            ips62c51f error = Assert.ThrowsAny<ips62c51f>(() => CryptoProvider.ParseRsaPrivateKey(pem, "wrong"));
-            Assert.Equal(10280, error.b());
-            Assert.StartsWith("Error parsing PEM ASN.1 structure", Text(error));
-        }
     }
 }

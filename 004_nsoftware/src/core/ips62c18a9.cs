@@ -363,7 +363,7 @@ namespace nsoftware.core {
 
 		// The answer to a Digest challenge (RFC 2617): MD5 of user, realm and password, of method
 		// and URI, and of both with the nonce (and, for qop auth, the count and a client nonce).
-		internal string Digest(string method, string digestChallenge, string cnonce) {
+		private string Digest(string method, string digestChallenge, string cnonce) {
 			System.Collections.Generic.Dictionary<string, string> parts = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			foreach (System.Text.RegularExpressions.Match part in System.Text.RegularExpressions.Regex.Matches(digestChallenge, "(\\w+)=(?:\"([^\"]*)\"|([^,\\s]*))")) {
 				parts[part.Groups[1].Value] = part.Groups[2].Success ? part.Groups[2].Value : part.Groups[3].Value;
