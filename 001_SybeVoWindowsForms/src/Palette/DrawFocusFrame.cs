@@ -30,7 +30,7 @@ namespace SybeVo.Windows.Forms.Palette
 		
 		#region IPaletteElementImpl メンバ
 		public void Draw(IPaletteElement element, Graphics g) {
-            Pen pen = new Pen(FrameColor);
+            using (Pen pen = new Pen(FrameColor))
             for (int i = 0; i < Size; i++ )
             {
                 g.DrawRectangle(pen, X + i, Y + i, Width-(i + i), Height-(i + i));

@@ -19,7 +19,7 @@ namespace SybeVo.Windows.Forms.Palette {
 
 		#region IPaletteElementImpl メンバ
 		public void Draw(IPaletteElement element, Graphics g)	{
-			g.FillRectangle(new SolidBrush(BackColor), 0, 0, element.Width, element.Height);
+			using (SolidBrush brush = new SolidBrush(BackColor)) g.FillRectangle(brush, 0, 0, element.Width, element.Height);
 		}
 
         #endregion

@@ -31,12 +31,12 @@ namespace SybeVo.Windows.Forms.Palette {
 
 		public void Draw(IPaletteElement element, Graphics g) {
 
-			g.FillRectangle(new SolidBrush(element.ForeColor), X, Y, Width, Height);
+			using (SolidBrush brush = new SolidBrush(element.ForeColor)) g.FillRectangle(brush, X, Y, Width, Height);
 
             Color empty = Color.Empty;
             if (empty.Equals(BorderColor) == false)
             {
-                Pen pen = new Pen(BorderColor);
+                using (Pen pen = new Pen(BorderColor))
                 for (int i = 0; i < BorderSize; i++)
                 {
                     // Each pass moves one pixel inward on every side, so a border of size n takes

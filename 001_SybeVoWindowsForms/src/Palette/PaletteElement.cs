@@ -148,7 +148,7 @@ namespace SybeVo.Windows.Forms.Palette
 			{
 				GotFocusDrawer[i].Draw(this, myGraphic);
 			}
-			CreateGraphics().DrawImage(b,0,0);
+			using (Graphics screen = CreateGraphics()) screen.DrawImage(b,0,0);
 			b.Dispose();
 			myGraphic.Dispose();
 			// Paints any pending invalidated regions now instead of waiting for the message loop.
@@ -162,7 +162,7 @@ namespace SybeVo.Windows.Forms.Palette
 			{
 				LostFocusDrawer[i].Draw(this, myGraphic);
 			}
-			CreateGraphics().DrawImage(b,0,0);
+			using (Graphics screen = CreateGraphics()) screen.DrawImage(b,0,0);
 			b.Dispose();
 			myGraphic.Dispose();
 			this.Update();
