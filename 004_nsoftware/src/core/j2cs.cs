@@ -96,10 +96,10 @@ namespace nsoftware.core {
   }
 
   /// <summary>
-  /// Pack=1 removes padding between fields and Size=512 fixes the total, so the struct is always
-  /// 512 bytes whatever the field widths.
+  /// The fields keep their natural alignment, as in the native key provider record, so Params
+  /// starts on a pointer boundary in a 64-bit process; Size=512 makes the struct at least 512 bytes.
   /// </summary>
-  [StructLayout(LayoutKind.Sequential, Pack=1, Size=512)]
+  [StructLayout(LayoutKind.Sequential, Size=512)]
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
   internal struct ips62c51ba {
