@@ -126,10 +126,10 @@ class FirewallServer : IDisposable
                 Func<int, byte[]> read = n => { byte[] b = new byte[n]; for (int r = 0; r < n; ) r += s.Read(b, r, n - r); return b; };
                 Func<string> readString = () => { List<byte> b = new List<byte>(); int c; while ((c = s.ReadByte()) > 0) b.Add((byte)c); return Encoding.ASCII.GetString(b.ToArray()); };
                 Action<byte[]> write = b => s.Write(b, 0, b.Length);
-                if (kind == "tunnel")
+                if (kind.StartsWith("tunnel"))
                 {
                     Asked = HttpServer.ReadRequest(s);
-                    write(Encoding.ASCII.GetBytes(refuse ? "HTTP/1.0 407 Proxy Authentication Required\r\n\r\n" : "HTTP/1.0 200 Connection established\r\n\r\n"));
+                    write(Encoding.ASCII.GetBytes(!refuse ? "HTTP/1.0 200 Connection established\r\n\r\n" : kind == "tunnel" ? "HTTP/1.0 407 Proxy Authentication Required\r\n\r\n" : "HTTP/1.0 502 Bad Gateway\r\n\r\n"));
                 }
                 else if (kind == "socks4")
                 {

@@ -188,6 +188,7 @@ public class HttpRequestTests
 
     [Theory]
     [InlineData(1, "tunnel", "Firewall error. HTTP/1.0 407 Proxy Authentication Required.")]
+    [InlineData(1, "tunnel 502", "Firewall error. HTTP/1.0 502 Bad Gateway.")]
     [InlineData(2, "socks4", "Firewall error. 91: ")]
     [InlineData(3, "socks5 password", "Firewall error. User user not accepted.")]
     public void AFirewallRefusalIsError118(int type, string kind, string message)

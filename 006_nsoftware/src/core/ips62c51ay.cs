@@ -953,7 +953,7 @@ namespace nsoftware.core {
 						// the catch below turns that into the same firewall error.
 						if (httpStatusLine[9] == '2') {
 							CompleteConnection();
-						} else if (httpStatusLine[9] == '4') {
+						} else {
 							throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
 						}
 					} catch (System.Exception) {
@@ -1573,7 +1573,7 @@ namespace nsoftware.core {
 				if (ready) {
 					// Line settings are applied before the connected event fires, so the first
 					// data is already framed.
-					jc.aa(eol, maxLineLength, acceptData);
+					jc.aa(eol, maxLineLength, lineMode);
 					q(null);
 					h(acceptData);
 				}

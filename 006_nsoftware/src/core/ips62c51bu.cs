@@ -47,10 +47,10 @@ namespace nsoftware.core {
     internal void a(bool value) { }
     internal void ad(byte[] lineEnd) { eol = ips62c51aj.j(lineEnd); }
     internal void bl(int length) { maxLength = length; }
-    internal void aa(byte[] lineEnd, int length, bool acceptData) {
+    internal void aa(byte[] lineEnd, int length, bool lineMode) {
       ad(lineEnd);
       bl(length);
-      c(acceptData);
+      a(lineMode);
     }
 
     // Receiving on or off; what came in meanwhile is handed on when it is turned on again.
