@@ -17,17 +17,17 @@ namespace nsoftware.core {
 		}
 
 		/// <summary>
-		/// Each handle is zeroed after freeing, so calling Release again or from the finalizer does
-		/// nothing more.
+		/// The key is destroyed before the context it belongs to is released. Each handle is zeroed
+		/// after freeing, so calling Release again or from the finalizer does nothing more.
 		/// </summary>
 		internal void Release() {
-			if (provHandle != IntPtr.Zero) {
-				CryptoProvider.CryptReleaseContext(provHandle, 0);
-				provHandle = IntPtr.Zero;
-			}
 			if (keyHandle != IntPtr.Zero) {
 				CryptoProvider.CryptDestroyKey(keyHandle);
 				keyHandle = IntPtr.Zero;
+			}
+			if (provHandle != IntPtr.Zero) {
+				CryptoProvider.CryptReleaseContext(provHandle, 0);
+				provHandle = IntPtr.Zero;
 			}
 		}
 

@@ -1,8 +1,9 @@
 namespace nsoftware.core {
 	using System;
+	using System.Runtime.InteropServices;
 	/// <summary>
-	/// The blob points into buffer only while the buffer is pinned inside Allocate; after that the
-	/// GC may move the array and leave the pointer stale.
+	/// The blob points into buffer, which stays pinned from Allocate until the next Allocate or
+	/// until the blob is collected, so native code can use the pointer after Allocate returns.
 	/// </summary>
 	class DataBlob {
 		internal DataBlob() {
@@ -11,13 +12,16 @@ namespace nsoftware.core {
 			blob.a = 0;
 		}
 
-		internal unsafe void Allocate(int size) {
+		~DataBlob() {
+			if (pin.IsAllocated) pin.Free();
+		}
+
+		internal void Allocate(int size) {
+			if (pin.IsAllocated) pin.Free();
 			buffer = new byte[size];
-			// Allocate(0) throws, because an empty array has no element 0 to pin.
-			fixed (byte* pbuff = &buffer[0]) {
-				blob.b = (IntPtr) pbuff;
-				blob.a = size;
-			}
+			pin = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+			blob.b = pin.AddrOfPinnedObject();
+			blob.a = size;
 		}
 
 		internal ips62c51br GetBlob() {
@@ -29,6 +33,7 @@ namespace nsoftware.core {
 
 		// data
 		private byte[] buffer = new byte[0];
+		private GCHandle pin;
 	}
 
 }
