@@ -71,7 +71,7 @@ namespace ConsoleApplication1
                 String filename = System.IO.Path.GetDirectoryName(
                         System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
 
-                string pathname = filename + @"\\RalmeviaIM.exe";
+                string pathname = filename + @"\RalmeviaIM.exe";
                 // The buffer holds the UTF-16 path plus a two-byte terminator, e.g. a 20-character
                 // path needs 20*2+2 = 42 bytes.
                 int size = pathname.Length * 2 + 2;

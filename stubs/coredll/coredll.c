@@ -121,11 +121,9 @@ int ShellExecuteEx(SHELLEXECUTEINFO *info)
         return 1;
     }
     const char *from = strncmp(name, "file:", 5) == 0 ? name + 5 : name;
+    while (from[0] == '/' && from[1] == '/') from++;
     char *path = malloc(strlen(from) + 1), *p = path;
-    for (; *from; from++) {
-        char c = *from == '\\' ? '/' : *from;
-        if (c != '/' || p == path || p[-1] != '/') *p++ = c;
-    }
+    for (; *from; from++) *p++ = *from == '\\' ? '/' : *from;
     *p = 0;
     printf("ShellExecuteEx: opening %s\n", path);
     fflush(stdout);
