@@ -3,7 +3,7 @@ namespace nsoftware.core {
 	using System.Runtime.InteropServices;
 	/// <summary>
 	/// The blob points into buffer, which stays pinned from Allocate until the next Allocate or
-	/// until the blob is collected, so native code can use the pointer after Allocate returns.
+	/// until this DataBlob is finalized, so native code can use the pointer after Allocate returns.
 	/// </summary>
 	class DataBlob {
 		internal DataBlob() {
