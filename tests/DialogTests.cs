@@ -11,7 +11,7 @@ using SybeVo.WMDevice.ColorDialog;
 using ColorDialog = SybeVo.Windows.Forms.ColorDialog;
 using Xunit;
 
-// The colour-dialog library (part 001): its factories' dialogs shown under Xvfb and answered from
+// The colour-dialog library: its factories' dialogs shown under Xvfb and answered from
 // the keyboard and the menu bar, on the device settings of the coredll stand-in.
 [Collection("dialogs")]
 public class DialogTests : IDisposable

@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-// The launcher (part 002) as a user starts it: mono launcher.exe, with the .NET CF value names in a
+// The launcher as a user starts it: mono launcher.exe, with the .NET CF value names in a
 // registry of the test's own and the Yes/No box answered from the keyboard.
 public class LauncherTests
 {

@@ -7,7 +7,7 @@ using nsoftware.core.j2cs;
 using nsoftware.IPWorksSSL;
 using Xunit;
 
-// The network library (parts 003 to 006) as one assembly. Behind the licence check the engine is
+// The network library as one assembly. Behind the licence check the engine is
 // built the way the Https constructor builds it.
 public class NetworkTests
 {

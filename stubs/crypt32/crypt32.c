@@ -1,5 +1,5 @@
 /* Stand-in for crypt32, the Windows certificate API: only the calls that the network library's
-   certificate jobs reach, doing the plain minimum. A certificate context is made over the DER
+   certificate code reaches, doing the plain minimum. A certificate context is made over the DER
    bytes with its issuer and subject names located; names are formatted as X.500 strings; stores
    are in memory (a system store opens empty). Mono reaches it through the dllmap in
    network.dll.config. */
