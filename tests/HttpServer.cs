@@ -65,33 +65,33 @@ class HttpServer : IDisposable
 }
 
 // Records the events of the Https engine, as the component would raise them.
-class EventSink : ips62c18b5, ips62c51ai
+class EventSink : IHttpEvents, ISecureEvents
 {
     readonly List<string> events = new List<string>();
     public string[] Events { get { lock (events) return events.ToArray(); } }
     public Func<string, bool> RedirectAnswer;
 
     void Add(string e) { lock (events) events.Add(e); }
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static string S(JString s) => JString.ToString(s);
 
-    public void g(int statusCode, ips62c51l description) => Add("Connected " + statusCode);
-    public void g(ips62c51l connectionEvent, int statusCode, ips62c51l description) => Add("ConnectionStatus " + S(connectionEvent));
-    public void h(int statusCode, ips62c51l description) => Add("Disconnected " + statusCode);
-    public void g(int direction) => Add("EndTransfer " + direction);
-    public void i(int errorCode, ips62c51l description) => Add("Error " + errorCode);
-    public void g(ips62c51l field, ips62c51l value) => Add("Header " + S(field) + ": " + S(value));
-    public void g(ips62c51l location, bool[] accept)
+    public void OnConnected(int statusCode, JString description) => Add("Connected " + statusCode);
+    public void OnConnectionStatus(JString connectionEvent, int statusCode, JString description) => Add("ConnectionStatus " + S(connectionEvent));
+    public void OnDisconnected(int statusCode, JString description) => Add("Disconnected " + statusCode);
+    public void OnEndTransfer(int direction) => Add("EndTransfer " + direction);
+    public void OnError(int errorCode, JString description) => Add("Error " + errorCode);
+    public void OnHeader(JString field, JString value) => Add("Header " + S(field) + ": " + S(value));
+    public void OnRedirect(JString location, bool[] accept)
     {
         if (RedirectAnswer != null) accept[0] = RedirectAnswer(S(location));
         Add("Redirect " + S(location) + " " + accept[0]);
     }
-    public void g(ips62c51l name, ips62c51l value, ips62c51l expires, ips62c51l domain, ips62c51l path, bool secure) => Add("SetCookie " + S(name) + "=" + S(value) + ";" + S(expires) + ";" + S(domain) + ";" + S(path) + ";" + secure);
-    public void h(int direction) => Add("StartTransfer " + direction);
-    public void h(ips62c51l httpVersion, int statusCode, ips62c51l description) => Add("Status " + S(httpVersion) + " " + statusCode + " " + S(description));
-    public void g(int direction, long bytesTransferred, byte[] text) => Add("Transfer " + direction + " " + bytesTransferred);
-    public void a5(ips62c51l message) => Add("SSLStatus " + S(message));
+    public void OnSetCookie(JString name, JString value, JString expires, JString domain, JString path, bool secure) => Add("SetCookie " + S(name) + "=" + S(value) + ";" + S(expires) + ";" + S(domain) + ";" + S(path) + ";" + secure);
+    public void OnStartTransfer(int direction) => Add("StartTransfer " + direction);
+    public void OnStatus(JString httpVersion, int statusCode, JString description) => Add("Status " + S(httpVersion) + " " + statusCode + " " + S(description));
+    public void OnTransfer(int direction, long bytesTransferred, byte[] text) => Add("Transfer " + direction + " " + bytesTransferred);
+    public void OnSSLStatus(JString message) => Add("SSLStatus " + S(message));
     public Func<string, bool> ServerAnswer;
-    public void a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept)
+    public void OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept)
     {
         if (ServerAnswer != null) accept[0] = ServerAnswer(S(status));
         Add("SSLServerAuthentication " + S(certSubject) + " " + accept[0]);

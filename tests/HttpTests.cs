@@ -8,8 +8,8 @@ using Xunit;
 // Https over plain HTTP: the engine behind the licence check against servers on 127.0.0.1.
 public class HttpTests
 {
-    static ips62c51l L(string s) => ips62c51l.d(s);
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static JString L(string s) => JString.ValueOf(s);
+    static string S(JString s) => JString.ToString(s);
 
     [Fact]
     public void GetReturnsStatusHeadersDataAndEventsInOrder()
@@ -31,8 +31,8 @@ public class HttpTests
 
 public class HttpRequestTests
 {
-    static ips62c51l L(string s) => ips62c51l.d(s);
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static JString L(string s) => JString.ValueOf(s);
+    static string S(JString s) => JString.ToString(s);
     static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
 
     // Answers each request with its own method, path, headers and body as the page.
@@ -119,27 +119,27 @@ public class HttpRequestTests
         {
             ips62c18a9 engine = new EventSink().Engine();
             HttpException notFound = Assert.Throws<HttpException>(() => engine.bw(L(missing.Url)));
-            Assert.Equal(404, notFound.b());
-            Assert.Equal("Not Found", S(notFound.a9()));
+            Assert.Equal(404, notFound.GetCode());
+            Assert.Equal("Not Found", S(notFound.GetMessage()));
             Assert.Equal("gone", Data(engine));
 
             engine.bz(L("0-1"));
-            Assert.Equal(155, Assert.Throws<HttpException>(() => engine.bw(L(whole.Url))).b());   // a range the server did not honour
+            Assert.Equal(155, Assert.Throws<HttpException>(() => engine.bw(L(whole.Url))).GetCode());   // a range the server did not honour
             engine.bz(L(""));
 
-            Assert.Equal(153, Assert.Throws<HttpException>(() => engine.bw(L("ftp://127.0.0.1/"))).b());
-            Assert.Equal(152, Assert.Throws<HttpException>(() => new EventSink().Engine().bw(L(""))).b());
+            Assert.Equal(153, Assert.Throws<HttpException>(() => engine.bw(L("ftp://127.0.0.1/"))).GetCode());
+            Assert.Equal(152, Assert.Throws<HttpException>(() => new EventSink().Engine().bw(L(""))).GetCode());
 
             EventSink refused = new EventSink();     // a socket error keeps its number (10061 refused)
-            Assert.Equal(10061, Assert.ThrowsAny<ips62c51f>(() => refused.Engine().bw(L("http://127.0.0.1:1/"))).b());
+            Assert.Equal(10061, Assert.ThrowsAny<CoreException>(() => refused.Engine().bw(L("http://127.0.0.1:1/"))).GetCode());
             Assert.Contains("Connected 10061", refused.Events);
 
             engine.ak(1);
-            Assert.Equal(201, Assert.ThrowsAny<ips62c51f>(() => engine.bw(L(silent.Url))).b());
+            Assert.Equal(201, Assert.ThrowsAny<CoreException>(() => engine.bw(L(silent.Url))).GetCode());
 
             engine.ak(60);
             new System.Threading.Thread(() => { System.Threading.Thread.Sleep(300); engine.cs(); }).Start();
-            Assert.Equal(301, Assert.ThrowsAny<ips62c51f>(() => engine.bw(L(silent.Url))).b());   // Interrupt
+            Assert.Equal(301, Assert.ThrowsAny<CoreException>(() => engine.bw(L(silent.Url))).GetCode());   // Interrupt
             Assert.True(engine.cp());
         }
     }
@@ -196,17 +196,17 @@ public class HttpRequestTests
         using (FirewallServer firewall = new FirewallServer(kind, 0, refuse: true))
         {
             ips62c18a9 engine = Through(type, firewall);
-            ips62c51f error = Assert.ThrowsAny<ips62c51f>(() => engine.bw(L("http://127.0.0.1:1/")));
-            Assert.Equal(118, error.b());
-            Assert.StartsWith(message, S(error.a9()));
+            CoreException error = Assert.ThrowsAny<CoreException>(() => engine.bw(L("http://127.0.0.1:1/")));
+            Assert.Equal(118, error.GetCode());
+            Assert.StartsWith(message, S(error.GetMessage()));
         }
     }
 }
 
 public class HttpSessionTests
 {
-    static ips62c51l L(string s) => ips62c51l.d(s);
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static JString L(string s) => JString.ValueOf(s);
+    static string S(JString s) => JString.ToString(s);
     static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
     static string Header(string request, string name) => request.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
     static string Md5(string text) => BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
@@ -225,7 +225,7 @@ public class HttpSessionTests
             Assert.Equal("a=1; b=3", Header(server.Requests[0], "Cookie"));
             Assert.Contains("SetCookie session=abc;Wed, 21 Oct 2037 07:28:00 GMT;example.test;/app;True", sink.Events);
 
-            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.f6(-1, L("x"))).b());
+            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.f6(-1, L("x"))).GetCode());
         }
     }
 
@@ -307,7 +307,7 @@ public class HttpSessionTests
             engine.br(L(password));
             engine.an(1);   // authDigest
             if (status == 200) engine.bw(L(server.Url + "/private"));
-            else Assert.Equal(401, Assert.Throws<HttpException>(() => engine.bw(L(server.Url + "/private"))).b());
+            else Assert.Equal(401, Assert.Throws<HttpException>(() => engine.bw(L(server.Url + "/private"))).GetCode());
             Assert.Equal(status, int.Parse(S(engine.cw()).Split(' ')[1]));
             Assert.Equal(2, server.Requests.Count);
         }
@@ -354,8 +354,8 @@ public class HttpSessionTests
 
 public class HttpsTests
 {
-    static ips62c51l L(string s) => ips62c51l.d(s);
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static JString L(string s) => JString.ValueOf(s);
+    static string S(JString s) => JString.ToString(s);
     static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
 
     [Fact]
@@ -381,7 +381,7 @@ public class HttpsTests
         {
             EventSink sink = new EventSink();
             ips62c18a9 engine = sink.Engine();
-            Assert.ThrowsAny<ips62c51f>(() => engine.bw(L(server.Url)));
+            Assert.ThrowsAny<CoreException>(() => engine.bw(L(server.Url)));
             Assert.Contains("SSLServerAuthentication CN=localhost False", sink.Events);
             Assert.False(engine.eb());
 
@@ -414,8 +414,8 @@ public class HttpsTests
 
 public class ClientCertificateTests
 {
-    static ips62c51l L(string s) => ips62c51l.d(s);
-    static string S(ips62c51l s) => ips62c51l.l(s);
+    static JString L(string s) => JString.ValueOf(s);
+    static string S(JString s) => JString.ToString(s);
 
     // An engine whose certificate store is the client's PEM key (key, then certificate).
     static ips62c18a9 PemKey(TlsServer server, string password)
@@ -446,10 +446,10 @@ public class ClientCertificateTests
     {
         using (TlsServer server = new TlsServer("-CAfile client.pem"))
         {
-            ips62c51f wrong = Assert.ThrowsAny<ips62c51f>(() => PemKey(server, "wrong").t(L("CN=client")));
-            Assert.Equal(10280, wrong.b());
+            CoreException wrong = Assert.ThrowsAny<CoreException>(() => PemKey(server, "wrong").t(L("CN=client")));
+            Assert.Equal(10280, wrong.GetCode());
             CertificateError missing = Assert.Throws<CertificateError>(() => PemKey(server, "secret").t(L("CN=nobody")));
-            Assert.Equal("The certificate could not be found.", S(missing.a9()));
+            Assert.Equal("The certificate could not be found.", S(missing.GetMessage()));
         }
     }
 

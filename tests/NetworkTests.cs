@@ -11,9 +11,9 @@ using Xunit;
 // built the way the Https constructor builds it.
 public class NetworkTests
 {
-    static string Text(ips62c51f error)
+    static string Text(CoreException error)
     {
-        return ips62c51l.l(error.a9());
+        return JString.ToString(error.GetMessage());
     }
 
     [Fact]
@@ -36,21 +36,21 @@ public class NetworkTests
         Assert.Equal("Not connected.", Text(new ips62c51bh(1117)));
         Assert.Equal("Timeout.", Text(new HttpException(201)));       // a transport code through the base
         Assert.Equal("Error 154.", Text(new HttpException(154)));     // a code with no text
-        Assert.Equal("Proxy refused.", Text(new HttpException(151, ips62c51l.d("Proxy refused."))));   // a text given
+        Assert.Equal("Proxy refused.", Text(new HttpException(151, JString.ValueOf("Proxy refused."))));   // a text given
     }
 
     [Fact]
     public void ConfigWritesAndReadsTheTransportSettings()
     {
         ips62c18a9 engine = new ips62c18a9(null, new object());
-        Assert.Equal("2048", ips62c51l.l(engine.cc(ips62c51l.d("MaxLineLength"))));
-        engine.cc(ips62c51l.d("MaxLineLength=100"));
-        Assert.Equal("100", ips62c51l.l(engine.cc(ips62c51l.d("maxlinelength"))));
-        engine.cc(ips62c51l.d("AbsoluteTimeout=true"));
-        Assert.Equal("True", ips62c51l.l(engine.cc(ips62c51l.d("AbsoluteTimeout"))));
-        engine.cc(ips62c51l.d("GuiAvailable=false"));
-        Assert.Equal("False", ips62c51l.l(engine.cc(ips62c51l.d("GuiAvailable"))));
-        Assert.Throws<ips62c51f>(() => engine.cc(ips62c51l.d("NoSuchSetting")));
+        Assert.Equal("2048", JString.ToString(engine.cc(JString.ValueOf("MaxLineLength"))));
+        engine.cc(JString.ValueOf("MaxLineLength=100"));
+        Assert.Equal("100", JString.ToString(engine.cc(JString.ValueOf("maxlinelength"))));
+        engine.cc(JString.ValueOf("AbsoluteTimeout=true"));
+        Assert.Equal("True", JString.ToString(engine.cc(JString.ValueOf("AbsoluteTimeout"))));
+        engine.cc(JString.ValueOf("GuiAvailable=false"));
+        Assert.Equal("False", JString.ToString(engine.cc(JString.ValueOf("GuiAvailable"))));
+        Assert.Throws<CoreException>(() => engine.cc(JString.ValueOf("NoSuchSetting")));
     }
 
     static string OpenSsl(string arguments, string directory)
@@ -75,8 +75,8 @@ public class NetworkTests
         string modulus = OpenSsl("rsa -in key.pem -modulus -noout" + (password != null ? " -passin pass:" + password : ""), directory).Trim();
         byte[] pem = File.ReadAllBytes(Path.Combine(directory, "key.pem"));
 
-        ips62c51al key = CryptoProvider.ParseRsaPrivateKey(pem, password);
-        Assert.Equal(modulus, "Modulus=" + BitConverter.ToString(key.b).Replace("-", ""));
-        Assert.Equal(65537u, key.a);
+        RsaKeyComponents key = CryptoProvider.ParseRsaPrivateKey(pem, password);
+        Assert.Equal(modulus, "Modulus=" + BitConverter.ToString(key.Modulus).Replace("-", ""));
+        Assert.Equal(65537u, key.PublicExponent);
     }
 }

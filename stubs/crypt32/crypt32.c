@@ -12,7 +12,7 @@ typedef struct { char *pszObjId; BLOB Parameters; } ALGORITHM;
 typedef struct { uint32_t low, high; } FILETIME;
 typedef struct { int32_t cbData; uint8_t *pbData; int32_t cUnusedBits; } BITBLOB;
 typedef struct { ALGORITHM Algorithm; BITBLOB PublicKey; } PUBLICKEYINFO;
-/* The layouts of the library's CertificateInfo and ips62c51x (CERT_INFO, CERT_CONTEXT). */
+/* The layouts of the library's CertificateInfo and CertificateContext (CERT_INFO, CERT_CONTEXT). */
 typedef struct {
     uint32_t dwVersion; BLOB SerialNumber; ALGORITHM SignatureAlgorithm; BLOB Issuer;
     FILETIME NotBefore, NotAfter; BLOB Subject; PUBLICKEYINFO SubjectPublicKeyInfo;

@@ -6,7 +6,7 @@ using nsoftware.core;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.IPWorksSSL {
-	public class Https : System.ComponentModel.Component, ips62c18bq, ips62c18b5, ips62c51ai {
+	public class Https : System.ComponentModel.Component, ips62c18bq, IHttpEvents, ISecureEvents {
 		internal ips62c18a9 obj;
 		public class CookieNameIndexer {
 			private ips62c18a9 obj;
@@ -17,15 +17,15 @@ namespace nsoftware.IPWorksSSL {
 			public string this[int index] {
 				get {
 					try {
-						return ips62c51l.l(obj.ar(index));
-					} catch (ips62c51f e) {
+						return JString.ToString(obj.ar(index));
+					} catch (CoreException e) {
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
 				set {
 					try {
-						obj.f6(index, ips62c51l.d(value));
-					} catch (ips62c51f e) { 
+						obj.f6(index, JString.ValueOf(value));
+					} catch (CoreException e) { 
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
@@ -50,15 +50,15 @@ namespace nsoftware.IPWorksSSL {
 			public string this[int index] {
 				get {
 					try {
-						return ips62c51l.l(obj.am(index));
-					} catch (ips62c51f e) {
+						return JString.ToString(obj.am(index));
+					} catch (CoreException e) {
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
 				set {
 					try {
-						obj.f5(index, ips62c51l.d(value));
-					} catch (ips62c51f e) { 
+						obj.f5(index, JString.ValueOf(value));
+					} catch (CoreException e) { 
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
@@ -106,7 +106,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public Https(System.ComponentModel.IContainer container, string initstr) {
 			string runtimeLicense = initstr;
-			// If any setter below throws ips62c51f, the rest are skipped and the exception is
+			// If any setter below throws CoreException, the rest are skipped and the exception is
 			// swallowed. The instance is still built and the license call after this block still
 			// runs.
 			try {
@@ -119,35 +119,35 @@ namespace nsoftware.IPWorksSSL {
 				CookieName = new CookieNameIndexer(obj);
 				CookieValue = new CookieValueIndexer(obj);
 				// Sets Accept to empty, through the same setter as the Accept property.
-				this.obj.be(ips62c51l.d(""));
+				this.obj.be(JString.ValueOf(""));
 				this.obj.an(0);
-				this.obj.b7(ips62c51l.d(""));
-				this.obj.b4(ips62c51l.d(""));
+				this.obj.b7(JString.ValueOf(""));
+				this.obj.b4(JString.ValueOf(""));
 				this.obj.ax(0);
 				this.obj.aw(0);
-				this.obj.b5(ips62c51l.d(""));
+				this.obj.b5(JString.ValueOf(""));
 				this.obj.ae(0);
-				this.obj.b1(ips62c51l.d(""));
-				this.obj.br(ips62c51l.d(""));
-				this.obj.bb(ips62c51l.d(""));
+				this.obj.b1(JString.ValueOf(""));
+				this.obj.br(JString.ValueOf(""));
+				this.obj.bb(JString.ValueOf(""));
 				// Sets ProxyPort to 80, matching the DefaultValue attribute on ProxyPort.
 				this.obj.@as(80);
-				this.obj.bi(ips62c51l.d(""));
+				this.obj.bi(JString.ValueOf(""));
 				this.obj.aj(0);
-				this.obj.bg(ips62c51l.d(""));
-				this.obj.bz(ips62c51l.d(""));
+				this.obj.bg(JString.ValueOf(""));
+				this.obj.bz(JString.ValueOf(""));
 				// Sets the initial SSLCertStore bytes. The literal goes through ips62c18j.b before
 				// it is stored, unlike the byte conversion the SSLCertStore string property uses.
-				this.obj.r(ips62c18j.b(ips62c51l.d("MY")));
-				this.obj.b9(ips62c51l.d(""));
+				this.obj.r(ips62c18j.b(JString.ValueOf("MY")));
+				this.obj.b9(JString.ValueOf(""));
 				this.obj.av(0);
-				this.obj.t(ips62c51l.d(""));
+				this.obj.t(JString.ValueOf(""));
 				// Sets Timeout to 60, matching the DefaultValue attribute on Timeout.
 				this.obj.ak(60);
-				this.obj.bc(ips62c51l.d(""));
-				this.obj.bo(ips62c51l.d(""));
+				this.obj.bc(JString.ValueOf(""));
+				this.obj.bo(JString.ValueOf(""));
 			}
-			catch (ips62c51f) {
+			catch (CoreException) {
 			}
 			// A null initstr is passed on as an empty string, so the call with 18 and this type
 			// always happens exactly once per construction.
@@ -392,17 +392,17 @@ namespace nsoftware.IPWorksSSL {
 		/// Called by obj. With no subscriber it returns before building event args or converting
 		/// strings.
 		/// </summary>
-		void ips62c18b5.g(int statusCode, ips62c51l description) {
+		void IHttpEvents.OnConnected(int statusCode, JString description) {
 			if (connectedHandler == null) {
 				return;
 			}
 			HttpsConnectedEventArgs e = new HttpsConnectedEventArgs();
 			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) ips62c51l.l(description);
+			e._Description = (string) JString.ToString(description);
 			try {
 				connectedHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -410,22 +410,18 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		/// <summary>
-		/// Overload of g told apart from the Connected callback only by its leading ips62c51l
-		/// argument, so changing parameter types can reroute events.
-		/// </summary>
-		void ips62c18b5.g(ips62c51l connectionEvent, int statusCode, ips62c51l description) {
+		void IHttpEvents.OnConnectionStatus(JString connectionEvent, int statusCode, JString description) {
 			if (connectionStatusHandler == null) {
 				return;
 			}
 			HttpsConnectionStatusEventArgs e = new HttpsConnectionStatusEventArgs();
-			e._ConnectionEvent = (string) ips62c51l.l(connectionEvent);
+			e._ConnectionEvent = (string) JString.ToString(connectionEvent);
 			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) ips62c51l.l(description);
+			e._Description = (string) JString.ToString(description);
 			try {
 				connectionStatusHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -433,17 +429,17 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.h(int statusCode, ips62c51l description) {
+		void IHttpEvents.OnDisconnected(int statusCode, JString description) {
 			if (disconnectedHandler == null) {
 				return;
 			}
 			HttpsDisconnectedEventArgs e = new HttpsDisconnectedEventArgs();
 			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) ips62c51l.l(description);
+			e._Description = (string) JString.ToString(description);
 			try {
 				disconnectedHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -455,7 +451,7 @@ namespace nsoftware.IPWorksSSL {
 		/// Single int overload of g is EndTransfer; the single int overload of h is StartTransfer.
 		/// Keep the two distinct.
 		/// </summary>
-		void ips62c18b5.g(int direction) {
+		void IHttpEvents.OnEndTransfer(int direction) {
 			if (endTransferHandler == null) {
 				return;
 			}
@@ -464,7 +460,7 @@ namespace nsoftware.IPWorksSSL {
 			try {
 				endTransferHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -472,17 +468,17 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.i(int errorCode, ips62c51l description) {
+		void IHttpEvents.OnError(int errorCode, JString description) {
 			if (errorHandler == null) {
 				return;
 			}
 			HttpsErrorEventArgs e = new HttpsErrorEventArgs();
 			e._ErrorCode = (Int32) errorCode;
-			e._Description = (string) ips62c51l.l(description);
+			e._Description = (string) JString.ToString(description);
 			try {
 				errorHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -490,17 +486,17 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.g(ips62c51l field, ips62c51l value) {
+		void IHttpEvents.OnHeader(JString field, JString value) {
 			if (headerHandler == null) {
 				return;
 			}
 			HttpsHeaderEventArgs e = new HttpsHeaderEventArgs();
-			e._Field = (string) ips62c51l.l(field);
-			e._Value = (string) ips62c51l.l(value);
+			e._Field = (string) JString.ToString(field);
+			e._Value = (string) JString.ToString(value);
 			try {
 				headerHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -512,19 +508,19 @@ namespace nsoftware.IPWorksSSL {
 		/// accept is a one-element array used as an in/out flag. The handler sees the incoming
 		/// value and may change e.Accept.
 		/// </summary>
-		void ips62c18b5.g(ips62c51l location, bool[] accept) {
+		void IHttpEvents.OnRedirect(JString location, bool[] accept) {
 			if (redirectHandler == null) {
 				// With no handler the array is left untouched, so obj's own starting value decides
 				// whether to follow the redirect.
 				return;
 			}
 			HttpsRedirectEventArgs e = new HttpsRedirectEventArgs();
-			e._Location = (string) ips62c51l.l(location);
+			e._Location = (string) JString.ToString(location);
 			e._Accept = (Boolean) accept[0];
 			try {
 				redirectHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -535,21 +531,21 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.g(ips62c51l name, ips62c51l value, ips62c51l expires, ips62c51l domain, ips62c51l path, bool secure) {
+		void IHttpEvents.OnSetCookie(JString name, JString value, JString expires, JString domain, JString path, bool secure) {
 			if (setCookieHandler == null) {
 				return;
 			}
 			HttpsSetCookieEventArgs e = new HttpsSetCookieEventArgs();
-			e._Name = (string) ips62c51l.l(name);
-			e._Value = (string) ips62c51l.l(value);
-			e._Expires = (string) ips62c51l.l(expires);
-			e._Domain = (string) ips62c51l.l(domain);
-			e._Path = (string) ips62c51l.l(path);
+			e._Name = (string) JString.ToString(name);
+			e._Value = (string) JString.ToString(value);
+			e._Expires = (string) JString.ToString(expires);
+			e._Domain = (string) JString.ToString(domain);
+			e._Path = (string) JString.ToString(path);
 			e._Secure = (Boolean) secure;
 			try {
 				setCookieHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -561,7 +557,7 @@ namespace nsoftware.IPWorksSSL {
 		/// Same in/out accept pattern as the redirect callback. A handler that sets Accept true
 		/// overrides the certificate status passed in, and with no handler obj's value stands.
 		/// </summary>
-		void ips62c51ai.a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) {
+		void ISecureEvents.OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) {
 			if (sslServerAuthenticationHandler == null) {
 				return;
 			}
@@ -569,14 +565,14 @@ namespace nsoftware.IPWorksSSL {
 			// The certificate bytes are handed to the handler as the same array obj passed, not a
 			// copy, so changes made by the handler are visible to the caller.
 			e._CertEncodedB = (byte[]) certEncoded;
-			e._CertSubject = (string) ips62c51l.l(certSubject);
-			e._CertIssuer = (string) ips62c51l.l(certIssuer);
-			e._Status = (string) ips62c51l.l(status);
+			e._CertSubject = (string) JString.ToString(certSubject);
+			e._CertIssuer = (string) JString.ToString(certIssuer);
+			e._Status = (string) JString.ToString(status);
 			e._Accept = (Boolean) accept[0];
 			try {
 				sslServerAuthenticationHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -586,16 +582,16 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c51ai.a5(ips62c51l message) {
+		void ISecureEvents.OnSSLStatus(JString message) {
 			if (sslStatusHandler == null) {
 				return;
 			}
 			HttpsSSLStatusEventArgs e = new HttpsSSLStatusEventArgs();
-			e._Message = (string) ips62c51l.l(message);
+			e._Message = (string) JString.ToString(message);
 			try {
 				sslStatusHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -603,7 +599,7 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.h(int direction) {
+		void IHttpEvents.OnStartTransfer(int direction) {
 			if (startTransferHandler == null) {
 				return;
 			}
@@ -612,7 +608,7 @@ namespace nsoftware.IPWorksSSL {
 			try {
 				startTransferHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -620,18 +616,18 @@ namespace nsoftware.IPWorksSSL {
 
 		}
 
-		void ips62c18b5.h(ips62c51l HTTPVersion, int statusCode, ips62c51l description) {
+		void IHttpEvents.OnStatus(JString HTTPVersion, int statusCode, JString description) {
 			if (statusHandler == null) {
 				return;
 			}
 			HttpsStatusEventArgs e = new HttpsStatusEventArgs();
-			e._HTTPVersion = (string) ips62c51l.l(HTTPVersion);
+			e._HTTPVersion = (string) JString.ToString(HTTPVersion);
 			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) ips62c51l.l(description);
+			e._Description = (string) JString.ToString(description);
 			try {
 				statusHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -643,7 +639,7 @@ namespace nsoftware.IPWorksSSL {
 		/// text reaches the handler as the same array obj passed; a handler that keeps it should
 		/// copy it.
 		/// </summary>
-		void ips62c18b5.g(int direction, long bytesTransferred, byte[] text) {
+		void IHttpEvents.OnTransfer(int direction, long bytesTransferred, byte[] text) {
 			if (transferHandler == null) {
 				return;
 			}
@@ -654,7 +650,7 @@ namespace nsoftware.IPWorksSSL {
 			try {
 				transferHandler(this, e);
 			} catch (Exception _ex) {
-				ips62c51f ex = new ips62c51f(_ex);
+				CoreException ex = new CoreException(_ex);
 				if (!obj.eu()) {
 					throw ex;
 				}
@@ -666,19 +662,19 @@ namespace nsoftware.IPWorksSSL {
 
 		#region Properties
 		/// <summary>
-		/// Property getters call obj without a try, so only setters translate ips62c51f into
+		/// Property getters call obj without a try, so only setters translate CoreException into
 		/// IPWorksSSLHttpsException.
 		/// </summary>
 		[DefaultValueAttribute("")]
 		public string Accept {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dn());
+				string s = (string) JString.ToString(this.obj.dn());
 				return s;
 			}
 			set {
 				try {
-					this.obj.be(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.be(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -687,13 +683,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string AttachedFile {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dy());
+				string s = (string) JString.ToString(this.obj.dy());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b2(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b2(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -702,13 +698,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Authorization {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c4());
+				string s = (string) JString.ToString(this.obj.c4());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bv(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bv(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -723,7 +719,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.an((int) value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -738,7 +734,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.e(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -747,13 +743,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ContentType {
 			get {
-				string s = (string) ips62c51l.l(this.obj.@do());
+				string s = (string) JString.ToString(this.obj.@do());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bh(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bh(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -772,7 +768,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ao(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -780,13 +776,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallHost {
 			get {
-				string s = (string) ips62c51l.l(this.obj.ed());
+				string s = (string) JString.ToString(this.obj.ed());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b7(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b7(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -795,13 +791,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallPassword {
 			get {
-				string s = (string) ips62c51l.l(this.obj.em());
+				string s = (string) JString.ToString(this.obj.em());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b4(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b4(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -816,7 +812,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ax(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -831,7 +827,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.aw((int) value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -840,13 +836,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallUser {
 			get {
-				string s = (string) ips62c51l.l(this.obj.d3());
+				string s = (string) JString.ToString(this.obj.d3());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b5(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b5(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -861,7 +857,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ae((int) value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -870,13 +866,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string From {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dh());
+				string s = (string) JString.ToString(this.obj.dh());
 				return s;
 			}
 			set {
 				try {
-					this.obj.a8(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.a8(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -885,13 +881,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string HTTPMethod {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dl());
+				string s = (string) JString.ToString(this.obj.dl());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bj(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bj(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -911,13 +907,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string IfModifiedSince {
 			get {
-				string s = (string) ips62c51l.l(this.obj.ct());
+				string s = (string) JString.ToString(this.obj.ct());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bd(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bd(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -926,13 +922,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalFile {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dx());
+				string s = (string) JString.ToString(this.obj.dx());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b1(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b1(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -941,13 +937,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalHost {
 			get {
-				string s = (string) ips62c51l.l(this.obj.d4());
+				string s = (string) JString.ToString(this.obj.d4());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b6(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b6(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -956,13 +952,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string OtherHeaders {
 			get {
-				string s = (string) ips62c51l.l(this.obj.cu());
+				string s = (string) JString.ToString(this.obj.cu());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bq(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bq(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -971,13 +967,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Password {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dp());
+				string s = (string) JString.ToString(this.obj.dp());
 				return s;
 			}
 			set {
 				try {
-					this.obj.br(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.br(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -995,7 +991,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.y(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1009,7 +1005,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.y(ips62c18o.a(value));
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1021,20 +1017,20 @@ namespace nsoftware.IPWorksSSL {
 		public void SetPostData(byte[] value, int offset, int length) {
 			try {
 				obj.e1(value, offset, length);
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string Pragma {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dr());
+				string s = (string) JString.ToString(this.obj.dr());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bp(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bp(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1043,13 +1039,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyAuthorization {
 			get {
-				string s = (string) ips62c51l.l(this.obj.cx());
+				string s = (string) JString.ToString(this.obj.cx());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bk(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bk(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1058,13 +1054,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyPassword {
 			get {
-				string s = (string) ips62c51l.l(this.obj.cy());
+				string s = (string) JString.ToString(this.obj.cy());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bb(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bb(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1079,7 +1075,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.@as(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1088,13 +1084,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyServer {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dk());
+				string s = (string) JString.ToString(this.obj.dk());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bi(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bi(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1109,7 +1105,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.aj((int) value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1118,13 +1114,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyUser {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c2());
+				string s = (string) JString.ToString(this.obj.c2());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bg(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bg(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1133,13 +1129,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Range {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c6());
+				string s = (string) JString.ToString(this.obj.c6());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bz(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bz(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1148,13 +1144,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Referer {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c7());
+				string s = (string) JString.ToString(this.obj.c7());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bt(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bt(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1171,7 +1167,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ac(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1185,7 +1181,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ac(ips62c18o.a(value));
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1197,7 +1193,7 @@ namespace nsoftware.IPWorksSSL {
 		public void SetSSLAcceptServerCert(byte[] value, int offset, int length) {
 			try {
 				obj.e4(value, offset, length);
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1209,7 +1205,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.aa(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1223,7 +1219,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.aa(ips62c18o.a(value));
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1234,7 +1230,7 @@ namespace nsoftware.IPWorksSSL {
 		public void SetSSLCertEncoded(byte[] value, int offset, int length) {
 			try {
 				obj.e2(value, offset, length);
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1250,7 +1246,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.r(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1264,7 +1260,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.r(ips62c18o.a(value));
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1275,20 +1271,20 @@ namespace nsoftware.IPWorksSSL {
 		public void SetSSLCertStore(byte[] value, int offset, int length) {
 			try {
 				obj.e3(value, offset, length);
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string SSLCertStorePassword {
 			get {
-				string s = (string) ips62c51l.l(this.obj.ab());
+				string s = (string) JString.ToString(this.obj.ab());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b9(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.b9(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1305,7 +1301,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.av((int) value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1314,13 +1310,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLCertSubject {
 			get {
-				string s = (string) ips62c51l.l(this.obj.u());
+				string s = (string) JString.ToString(this.obj.u());
 				return s;
 			}
 			set {
 				try {
-					this.obj.t(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.t(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1345,7 +1341,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLServerCertStatus {
 			get {
-				string s = (string) ips62c51l.l(this.obj.d9());
+				string s = (string) JString.ToString(this.obj.d9());
 				return s;
 			}
 		}
@@ -1353,7 +1349,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string StatusLine {
 			get {
-				string s = (string) ips62c51l.l(this.obj.cw());
+				string s = (string) JString.ToString(this.obj.cw());
 				return s;
 			}
 		}
@@ -1367,7 +1363,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ak(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1392,7 +1388,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string TransferredHeaders {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dt());
+				string s = (string) JString.ToString(this.obj.dt());
 				return s;
 			}
 		}
@@ -1404,13 +1400,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URL {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c0());
+				string s = (string) JString.ToString(this.obj.c0());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bc(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bc(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1419,13 +1415,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLPath {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dd());
+				string s = (string) JString.ToString(this.obj.dd());
 				return s;
 			}
 			set {
 				try {
-					this.obj.a7(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.a7(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1440,7 +1436,7 @@ namespace nsoftware.IPWorksSSL {
 			set {
 				try {
 					this.obj.ah(value);
-				} catch (ips62c51f e) { 
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1449,13 +1445,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("https")]
 		public string URLScheme {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dq());
+				string s = (string) JString.ToString(this.obj.dq());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bs(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bs(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1464,13 +1460,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLServer {
 			get {
-				string s = (string) ips62c51l.l(this.obj.dj());
+				string s = (string) JString.ToString(this.obj.dj());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bu(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bu(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1479,13 +1475,13 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string User {
 			get {
-				string s = (string) ips62c51l.l(this.obj.c5());
+				string s = (string) JString.ToString(this.obj.c5());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bo(ips62c51l.d(value));
-				} catch (ips62c51f e) { 
+					this.obj.bo(JString.ValueOf(value));
+				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
 			}
@@ -1495,21 +1491,21 @@ namespace nsoftware.IPWorksSSL {
 
 		#region Methods
 		/// <summary>
-		/// Passes the configuration string to obj and returns obj's reply string. ips62c51f errors
+		/// Passes the configuration string to obj and returns obj's reply string. CoreException errors
 		/// surface as IPWorksSSLHttpsException, as in every method below.
 		/// </summary>
 		public string Config(string configurationString) {
 			try {
-				return ips62c51l.l(this.obj.cc(ips62c51l.d(configurationString)));
-			} catch (ips62c51f e) { 
+				return JString.ToString(this.obj.cc(JString.ValueOf(configurationString)));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 
 		public void AddCookie(string cookieName, string cookieValue) {
 			try {
-				this.obj.v(ips62c51l.d(cookieName), ips62c51l.d(cookieValue));
-			} catch (ips62c51f e) { 
+				this.obj.v(JString.ValueOf(cookieName), JString.ValueOf(cookieValue));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1517,7 +1513,7 @@ namespace nsoftware.IPWorksSSL {
 		public void DoEvents() {
 			try {
 				this.obj.ep();
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1528,16 +1524,16 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public void Get(string URL) {
 			try {
-				this.obj.bw(ips62c51l.d(URL));
-			} catch (ips62c51f e) { 
+				this.obj.bw(JString.ValueOf(URL));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 
 		public void Head(string URL) {
 			try {
-				this.obj.bx(ips62c51l.d(URL));
-			} catch (ips62c51f e) { 
+				this.obj.bx(JString.ValueOf(URL));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1545,23 +1541,23 @@ namespace nsoftware.IPWorksSSL {
 		public void Interrupt() {
 			try {
 				this.obj.cs();
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 
 		public void Post(string URL) {
 			try {
-				this.obj.b0(ips62c51l.d(URL));
-			} catch (ips62c51f e) { 
+				this.obj.b0(JString.ValueOf(URL));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 
 		public void Put(string URL) {
 			try {
-				this.obj.ba(ips62c51l.d(URL));
-			} catch (ips62c51f e) { 
+				this.obj.ba(JString.ValueOf(URL));
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
@@ -1572,7 +1568,7 @@ namespace nsoftware.IPWorksSSL {
 		public void ResetHeaders() {
 			try {
 				this.obj.cq();
-			} catch (ips62c51f e) { 
+			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}

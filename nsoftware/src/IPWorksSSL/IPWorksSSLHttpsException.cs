@@ -9,8 +9,8 @@ namespace nsoftware.IPWorksSSL {
 	public class IPWorksSSLHttpsException : Exception {
 		private readonly int code;
 
-		internal IPWorksSSLHttpsException(ips62c51f error) : base(ips62c51l.l(error.a9()), error) {
-			code = error.b();
+		internal IPWorksSSLHttpsException(CoreException error) : base(JString.ToString(error.GetMessage()), error) {
+			code = error.GetCode();
 		}
 
 		public int Code {

@@ -159,25 +159,25 @@ namespace nsoftware.core {
   /// text).
   /// </summary>
   internal interface ITransferEvents {
-    void OnEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l name, int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnSecondEvent(int code, nsoftware.core.j2cs.ips62c51l text);
+    void OnEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnEvent(nsoftware.core.j2cs.JString name, int code, nsoftware.core.j2cs.JString text);
+    void OnSecondEvent(int code, nsoftware.core.j2cs.JString text);
     void OnEvent();
-    void OnThirdEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l name, nsoftware.core.j2cs.ips62c51l value);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l text, bool[] flags);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l first, nsoftware.core.j2cs.ips62c51l second, nsoftware.core.j2cs.ips62c51l third, nsoftware.core.j2cs.ips62c51l fourth, nsoftware.core.j2cs.ips62c51l fifth, bool flag);
+    void OnThirdEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnEvent(nsoftware.core.j2cs.JString name, nsoftware.core.j2cs.JString value);
+    void OnEvent(nsoftware.core.j2cs.JString text, bool[] flags);
+    void OnEvent(nsoftware.core.j2cs.JString first, nsoftware.core.j2cs.JString second, nsoftware.core.j2cs.JString third, nsoftware.core.j2cs.JString fourth, nsoftware.core.j2cs.JString fifth, bool flag);
     void OnSecondEvent();
     void OnEvent(long amount, byte[] data);
     void OnEvent(int code);
   }
 
   internal interface IStreamEvents {
-    void OnEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l name, int code, nsoftware.core.j2cs.ips62c51l text);
+    void OnEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnEvent(nsoftware.core.j2cs.JString name, int code, nsoftware.core.j2cs.JString text);
     void OnEvent(byte[] data, bool flag);
-    void OnSecondEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnThirdEvent(int code, nsoftware.core.j2cs.ips62c51l text);
+    void OnSecondEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnThirdEvent(int code, nsoftware.core.j2cs.JString text);
     void OnEvent();
   }
 
@@ -209,12 +209,12 @@ namespace nsoftware.core {
   /// Implementers must also supply the IStateHolder members.
   /// </summary>
   internal interface IDataSource : IStateHolder {
-    void SetText(nsoftware.core.j2cs.ips62c51l value);
-    nsoftware.core.j2cs.ips62c51l GetText();
+    void SetText(nsoftware.core.j2cs.JString value);
+    nsoftware.core.j2cs.JString GetText();
     void SetBytes(byte[] value);
     byte[] GetBytes();
-    void SetAltText(nsoftware.core.j2cs.ips62c51l value);
-    nsoftware.core.j2cs.ips62c51l GetAltText();
+    void SetAltText(nsoftware.core.j2cs.JString value);
+    nsoftware.core.j2cs.JString GetAltText();
     void SetFirstValue(int value);
     int GetFirstValue();
     void SetSecondValue(int value);
@@ -227,8 +227,8 @@ namespace nsoftware.core {
   }
 
   internal interface IDataValidator {
-    void Begin(nsoftware.core.j2cs.ips62c51l value);
-    void Check(byte[] data, nsoftware.core.j2cs.ips62c51l first, nsoftware.core.j2cs.ips62c51l second, nsoftware.core.j2cs.ips62c51l third, bool[] result);
+    void Begin(nsoftware.core.j2cs.JString value);
+    void Check(byte[] data, nsoftware.core.j2cs.JString first, nsoftware.core.j2cs.JString second, nsoftware.core.j2cs.JString third, bool[] result);
   }
 
   /// <summary>
@@ -265,7 +265,7 @@ namespace nsoftware.core {
   }
 
   internal interface ITextReceiver {
-    void Receive(nsoftware.core.j2cs.ips62c51l value);
+    void Receive(nsoftware.core.j2cs.JString value);
   }
 
   internal struct BytePointerRef {
@@ -328,7 +328,7 @@ namespace nsoftware.core {
   }
 
   internal interface ITextProvider {
-    nsoftware.core.j2cs.ips62c51l Provide();
+    nsoftware.core.j2cs.JString Provide();
   }
 
   internal struct EntryListSet {
@@ -391,16 +391,16 @@ namespace nsoftware.core {
   }
 
   internal interface IConnectionEvents {
-    void OnEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l name, int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnSecondEvent(int code, nsoftware.core.j2cs.ips62c51l text);
+    void OnEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnEvent(nsoftware.core.j2cs.JString name, int code, nsoftware.core.j2cs.JString text);
+    void OnSecondEvent(int code, nsoftware.core.j2cs.JString text);
     void OnEvent(int code);
-    void OnThirdEvent(int code, nsoftware.core.j2cs.ips62c51l text);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l name, nsoftware.core.j2cs.ips62c51l value);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l text, bool[] flags);
-    void OnEvent(nsoftware.core.j2cs.ips62c51l first, nsoftware.core.j2cs.ips62c51l second, nsoftware.core.j2cs.ips62c51l third, nsoftware.core.j2cs.ips62c51l fourth, nsoftware.core.j2cs.ips62c51l fifth, bool flag);
+    void OnThirdEvent(int code, nsoftware.core.j2cs.JString text);
+    void OnEvent(nsoftware.core.j2cs.JString name, nsoftware.core.j2cs.JString value);
+    void OnEvent(nsoftware.core.j2cs.JString text, bool[] flags);
+    void OnEvent(nsoftware.core.j2cs.JString first, nsoftware.core.j2cs.JString second, nsoftware.core.j2cs.JString third, nsoftware.core.j2cs.JString fourth, nsoftware.core.j2cs.JString fifth, bool flag);
     void OnSecondEvent(int code);
-    void OnSecondEvent(nsoftware.core.j2cs.ips62c51l name, int code, nsoftware.core.j2cs.ips62c51l text);
+    void OnSecondEvent(nsoftware.core.j2cs.JString name, int code, nsoftware.core.j2cs.JString text);
     void OnEvent(int code, long amount, byte[] data);
   }
 
@@ -411,7 +411,7 @@ namespace nsoftware.core {
   internal interface IStateHolder {
     void SetTag(object value);
     object GetTag();
-    nsoftware.core.j2cs.ips62c51l GetValue();
+    nsoftware.core.j2cs.JString GetValue();
     int GetCode();
   }
 

@@ -4,20 +4,20 @@ namespace nsoftware.core
 	/// Certificate error whose text is chosen from its code on first request, unless a message was
 	/// passed in.
 	/// </summary>
-	internal class CertificateError:ips62c51f
+	internal class CertificateError:CoreException
 	{
-		internal CertificateError(int code,nsoftware.core.j2cs.ips62c51l message):base(code,message)
+		internal CertificateError(int code,nsoftware.core.j2cs.JString message):base(code,message)
 		{
 		}
 		
 		/// <summary>
 		/// With no message given, ae picks the text from the code.
 		/// </summary>
-		internal CertificateError(int code):base(code,(nsoftware.core.j2cs.ips62c51l) null)
+		internal CertificateError(int code):base(code,(nsoftware.core.j2cs.JString) null)
 		{
 		}
 		
-		public override nsoftware.core.j2cs.ips62c51l a9()
+		public override nsoftware.core.j2cs.JString GetMessage()
 		{
 			// A message already set is returned as is; the switch runs only while message is still
 			// null.
@@ -27,61 +27,61 @@ namespace nsoftware.core
 				{
 					
 					case 10270: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10271: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate store could not be opened.");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("The certificate store could not be opened.");
 						break;
 					
 					case 10272: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate could not be found.");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("The certificate could not be found.");
 						break;
 					
 					case 10273: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10274: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("Can't get certificate chain");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("Can't get certificate chain");
 						break;
 					
 					case 10275: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10276: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10283: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10284: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10279: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("to implement");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("to implement");
 						break;
 					
 					case 10280: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("The certificate could not be decoded");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("The certificate could not be decoded");
 						break;
 					
 					case 10281: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("Cannot find the security provider.");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("Cannot find the security provider.");
 						break;
 					
 					// Other codes go to the base; its return value is dropped, and message is read
 					// afterwards.
 					default: 
-						base.a9();
+						base.GetMessage();
 						break;
 					}
 			}
-			nsoftware.core.j2cs.ips62c51l result;
+			nsoftware.core.j2cs.JString result;
 			result = this.message;
 			return result;
 		}

@@ -5,11 +5,11 @@ namespace nsoftware.core
 	/// </summary>
 	internal class CertificateSelectionError:CertificateError
 	{
-		internal CertificateSelectionError(int code,nsoftware.core.j2cs.ips62c51l message):base(code,message)
+		internal CertificateSelectionError(int code,nsoftware.core.j2cs.JString message):base(code,message)
 		{
 		}
 		
-		public override nsoftware.core.j2cs.ips62c51l a9()
+		public override nsoftware.core.j2cs.JString GetMessage()
 		{
 			if (this.message == null)
 			{
@@ -17,11 +17,11 @@ namespace nsoftware.core
 				{
 					
 					case 10144: 
-						this.message = nsoftware.core.j2cs.ips62c51l.d("No certificate selected.  Please select a certificate first.");
+						this.message = nsoftware.core.j2cs.JString.ValueOf("No certificate selected.  Please select a certificate first.");
 						break;
 					
 					default: 
-						base.a9();
+						base.GetMessage();
 						break;
 					}
 			}

@@ -2,16 +2,16 @@ using nsoftware.core.j2cs;
 
 namespace nsoftware.core
 {
-    internal class CodecException : ips62c51f
+    internal class CodecException : CoreException
     {
         /// <summary>
         /// No message is given here; ae supplies text for the known codes.
         /// </summary>
-        internal CodecException(int id) : base(id, (ips62c51l)null)
+        internal CodecException(int id) : base(id, (JString)null)
         {
         }
 
-        public override ips62c51l a9()
+        public override JString GetMessage()
         {
             // Once this.message is set, later calls skip the switch and reuse it.
             if (this.message == null)
@@ -19,34 +19,34 @@ namespace nsoftware.core
                 switch (this.code) {
 
                     case 445: {
-                        this.message = ips62c51l.d("Error encoding.");
+                        this.message = JString.ValueOf("Error encoding.");
                         break;
                     }
 
                     case 446: {
-                        this.message = ips62c51l.d("Error decoding.");
+                        this.message = JString.ValueOf("Error decoding.");
                         break;
                     }
 
                     case 447: {
-                        this.message = ips62c51l.d("No more data.");
+                        this.message = JString.ValueOf("No more data.");
                         break;
                     }
 
                     case 305: {
-                        this.message = ips62c51l.d("Unsupported version.");
+                        this.message = JString.ValueOf("Unsupported version.");
                         break;
                     }
 
 
                     // Codes without text here are left to base.ae.
                     default: {
-                        base.a9();
+                        base.GetMessage();
                         break;
                     }
                 }
             }
-            ips62c51l retVal = this.message;
+            JString retVal = this.message;
             return retVal;
         }
     }

@@ -1,9 +1,9 @@
 namespace nsoftware.core {
-    internal class CoreDerived : ips62c51f {
+    internal class CoreDerived : CoreException {
         /// <summary>
-        /// Both arguments go to ips62c51f unchanged; this class adds nothing.
+        /// Both arguments go to CoreException unchanged; this class adds nothing.
         /// </summary>
-        internal CoreDerived(int value, j2cs.ips62c51l context) : base(value, context) {
+        internal CoreDerived(int value, j2cs.JString context) : base(value, context) {
         }
     }
 }

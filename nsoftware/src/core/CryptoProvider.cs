@@ -39,7 +39,7 @@ namespace nsoftware.core {
 			SetStore(IntPtr.Zero, true);
 		}
 
-		internal unsafe void SetCertificate(ref ips62c51x* certContext, byte[] encoded) {
+		internal unsafe void SetCertificate(ref CertificateContext* certContext, byte[] encoded) {
 			// Free the existing cert.
 			if (certContext != null) {
 				// The old context is freed before anything else, so a null or undecodable input
@@ -54,28 +54,28 @@ namespace nsoftware.core {
 
 			// The input may be PEM or raw bytes; der must be non-empty, because indexing der[0]
 			// for the pin throws on an empty array.
-			byte[] der = ips62c51aj.ad(encoded, j2cs.ips62c51l.d("CERTIFICATE"));
+			byte[] der = ips62c51aj.ad(encoded, j2cs.JString.ValueOf("CERTIFICATE"));
 
 			fixed (byte *pder = &der[0]) {
 				// Create a new cert context.
-				certContext = (ips62c51x*) (IntPtr) CertCreateCertificateContext(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, pder, der.Length);
+				certContext = (CertificateContext*) (IntPtr) CertCreateCertificateContext(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, pder, der.Length);
 			}
 
 			// Make sure we actually got a context.
 			if (certContext == null)
-				throw new ips62c51bk(10280, j2cs.ips62c51l.d("The certificate could not be decoded"));
+				throw new ips62c51bk(10280, j2cs.JString.ValueOf("The certificate could not be decoded"));
 		}
 
-		internal static ips62c51al ParseRsaPrivateKey(byte[] key, string password) {
+		internal static RsaKeyComponents ParseRsaPrivateKey(byte[] key, string password) {
 			// Input with no "-----" is taken to be a file path, not key text; an empty array skips
 			// the file branch and goes straight to DecodePem, which returns an empty array.
-			int indexOfDashes = ips62c51b.h(key, ips62c51aj.t(j2cs.ips62c51l.d("-----")));
+			int indexOfDashes = ips62c51b.h(key, ips62c51aj.t(j2cs.JString.ValueOf("-----")));
 			if (key.Length > 0 && indexOfDashes == -1) {
-				if (!File.Exists(j2cs.ips62c51l.l(ips62c51aj.e(key)))) {
+				if (!File.Exists(j2cs.JString.ToString(ips62c51aj.e(key)))) {
 					throw new Exception("Cannot read RSA private key.");
 				}
 
-				FileInfo finfo = new FileInfo(j2cs.ips62c51l.l(ips62c51aj.e(key)));
+				FileInfo finfo = new FileInfo(j2cs.JString.ToString(ips62c51aj.e(key)));
 				byte[] readIn = new byte[finfo.Length];
 				Stream stream = finfo.OpenRead();
 				int tmpread = 0, i = 0;
@@ -93,7 +93,7 @@ namespace nsoftware.core {
 			}
 
 			try {
-				ips62c51ax der = new ips62c51ax(DecodePem(key, j2cs.ips62c51l.d(password), "RSA PRIVATE KEY"));
+				ips62c51ax der = new ips62c51ax(DecodePem(key, j2cs.JString.ValueOf(password), "RSA PRIVATE KEY"));
 
 				// RSAPrivateKey ::= SEQUENCE {
 				//    version           Version,
@@ -110,22 +110,22 @@ namespace nsoftware.core {
 				// Field 0 is the version and is read only to advance past it; fields 1 to 8 follow
 				// the RSAPrivateKey order shown above.
 				der.b(0);
-				return new ips62c51al {
-					b = der.b(1),
-					a = (uint) der.a(2),
-					h = der.b(3),
-					c = der.b(4),
-					d = der.b(5),
-					e = der.b(6),
-					f = der.b(7),
-					g = der.b(8)
+				return new RsaKeyComponents {
+					Modulus = der.b(1),
+					PublicExponent = (uint) der.a(2),
+					PrivateExponent = der.b(3),
+					Prime1 = der.b(4),
+					Prime2 = der.b(5),
+					Exponent1 = der.b(6),
+					Exponent2 = der.b(7),
+					Coefficient = der.b(8)
 				};
 			}
-			catch (ips62c51f er) {
+			catch (CoreException er) {
 				// ASN.1 parse failures are rethrown with the same 10280 load-error code that a bad
 				// certificate uses.
-				string s = string.Format("Error parsing PEM ASN.1 structure: {0}", er.a9());
-				throw new ips62c51bk(10280, j2cs.ips62c51l.d(s));
+				string s = string.Format("Error parsing PEM ASN.1 structure: {0}", er.GetMessage());
+				throw new ips62c51bk(10280, j2cs.JString.ValueOf(s));
 			}
 		}
 
@@ -142,17 +142,17 @@ namespace nsoftware.core {
 		/// a Proc-Type header is present. With no BEGIN marker the body starts at 0; with no END
 		/// marker after it, the body runs to the end of data.
 		/// </summary>
-		internal static byte[] DecodePem(byte[] data, j2cs.ips62c51l password, string label) {
+		internal static byte[] DecodePem(byte[] data, j2cs.JString password, string label) {
 			int load_error = 10280;
 			if (data == null || data.Length == 0)
 				return new byte[0];
-			byte[] BeginTag = ips62c51aj.s(j2cs.ips62c51l.d("-----BEGIN " + label.ToUpper() + "-----"));
-			byte[] EndTag = ips62c51aj.s(j2cs.ips62c51l.d("-----END " + label.ToUpper() + "-----"));
-			byte[] ProcType = ips62c51aj.s(j2cs.ips62c51l.d("Proc-Type:"));
-			byte[] Encrypted = ips62c51aj.s(j2cs.ips62c51l.d("4,ENCRYPTED"));
-			byte[] DEKInfo = ips62c51aj.s(j2cs.ips62c51l.d("DEK-Info:"));
-			byte[] DoubleLineFeed = ips62c51aj.s(j2cs.ips62c51l.d("\r\n\r\n"));
-			byte[] DoubleLineFeedUnix = ips62c51aj.s(j2cs.ips62c51l.d("\n\n"));
+			byte[] BeginTag = ips62c51aj.s(j2cs.JString.ValueOf("-----BEGIN " + label.ToUpper() + "-----"));
+			byte[] EndTag = ips62c51aj.s(j2cs.JString.ValueOf("-----END " + label.ToUpper() + "-----"));
+			byte[] ProcType = ips62c51aj.s(j2cs.JString.ValueOf("Proc-Type:"));
+			byte[] Encrypted = ips62c51aj.s(j2cs.JString.ValueOf("4,ENCRYPTED"));
+			byte[] DEKInfo = ips62c51aj.s(j2cs.JString.ValueOf("DEK-Info:"));
+			byte[] DoubleLineFeed = ips62c51aj.s(j2cs.JString.ValueOf("\r\n\r\n"));
+			byte[] DoubleLineFeedUnix = ips62c51aj.s(j2cs.JString.ValueOf("\n\n"));
 			ips62c51b ContentWhole = new ips62c51b().p(data);
 			int indexOfBeginTag = ContentWhole.s(BeginTag);
 			if (indexOfBeginTag == -1) {
@@ -184,11 +184,11 @@ namespace nsoftware.core {
 					indexOfBeginTag = indexOfBody + DoubleLineFeedUnix.Length;
 				}
 				else {
-					throw new ips62c51bk(load_error, j2cs.ips62c51l.d("Invalid PEM structure."));
+					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid PEM structure."));
 				}
 			}
 
-			ips62c51bv keyCipher = null;
+			ICipherTransform keyCipher = null;
 			// Index scans from here on read data[] directly with no bounds check, so a header cut
 			// off at the end of the data throws IndexOutOfRangeException instead of a load error.
 			if (indexOfProcType >= 0) {
@@ -197,13 +197,13 @@ namespace nsoftware.core {
 
 				indexOfProcType = ContentWhole.e(Encrypted, indexOfProcType);
 				if (indexOfProcType < 0) {
-					throw new ips62c51bk(load_error, j2cs.ips62c51l.d("Invalid Proc-Type header in PEM structure."));
+					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid Proc-Type header in PEM structure."));
 				}
 
 				// Skip to key cipher.
 				indexOfProcType = ContentWhole.e(DEKInfo, indexOfProcType + Encrypted.Length);
 				if (indexOfProcType < 0) {
-					throw new ips62c51bk(load_error, j2cs.ips62c51l.d("Missing DEK-Info header in PEM structure."));
+					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Missing DEK-Info header in PEM structure."));
 				}
 				indexOfProcType += DEKInfo.Length;
 
@@ -218,7 +218,7 @@ namespace nsoftware.core {
 					indexOfProcType++;
 				}
 				if (data[indexOfProcType] != ',') {
-					throw new ips62c51bk(load_error, j2cs.ips62c51l.d("Invalid DEK-Info header in PEM structure."));
+					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid DEK-Info header in PEM structure."));
 				}
 				indexOfProcType++;
 
@@ -241,7 +241,7 @@ namespace nsoftware.core {
 						triDesAlg.a(CipherMode.CBC);
 
 						// Derive key per: http://www.openssl.org/docs/crypto/pem.html#PASS_PHRASE_HANDLING_
-						DeriveKey(j2cs.ips62c51l.l(password), iv, 0, key, null);
+						DeriveKey(j2cs.JString.ToString(password), iv, 0, key, null);
 
 						// Padding is not removed, so any trailing padding bytes stay on the
 						// returned key data.
@@ -251,7 +251,7 @@ namespace nsoftware.core {
 					}
 
 					default:
-						throw new ips62c51bk(load_error, j2cs.ips62c51l.d("Uknown algorithm identifer in PEM structure."));
+						throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Uknown algorithm identifer in PEM structure."));
 				}
 			}
 
@@ -265,7 +265,7 @@ namespace nsoftware.core {
 
 			if (keyCipher != null) {
 				// Decrypts in place over the decoded buffer.
-				keyCipher.bk(data, 0, data.Length, data, 0);
+				keyCipher.TransformBlock(data, 0, data.Length, data, 0);
 			}
 			return data;
 		}
@@ -286,7 +286,7 @@ namespace nsoftware.core {
 			int index = 0;
 			ips62c51co md5 = new ips62c51a();
 			byte[] data0 = null;
-			byte[] passwordBytes = password != null ? ips62c51aj.t(j2cs.ips62c51l.d(password)) : new byte[0];
+			byte[] passwordBytes = password != null ? ips62c51aj.t(j2cs.JString.ValueOf(password)) : new byte[0];
 			int outIndex = 0;
 			// Each round hashes the previous digest, the password and the salt, then fills part1
 			// and then part2. Example: a 24-byte part1 needs two 16-byte MD5 rounds, using 16 + 8
@@ -296,19 +296,19 @@ namespace nsoftware.core {
 				md5.u();
 				// The first round has no earlier digest to prepend.
 				if (outIndex > 0) {
-					md5.bk(data0, 0, data0.Length, data0, 0);
+					md5.TransformBlock(data0, 0, data0.Length, data0, 0);
 				}
-				md5.bk(passwordBytes, 0, passwordBytes.Length, passwordBytes, 0);
+				md5.TransformBlock(passwordBytes, 0, passwordBytes.Length, passwordBytes, 0);
 				if (salt != null) {
-					md5.bk(salt, 0, salt.Length, salt, 0);
+					md5.TransformBlock(salt, 0, salt.Length, salt, 0);
 				}
-				md5.bl(new byte[0], 0, 0);
+				md5.TransformFinalBlock(new byte[0], 0, 0);
 				data0 = md5.e();
 
 				// Final data for output is MD5^n(MD5(password||salt))
 				for (index = 0; index < iterations; index++) {
 					md5.u();
-					md5.bl(data0, 0, data0.Length);
+					md5.TransformFinalBlock(data0, 0, data0.Length);
 					data0 = md5.e();
 				}
 
@@ -337,7 +337,7 @@ namespace nsoftware.core {
 					fs.Read(content, 0, content.Length);
 				}
 				catch (IOException ex) {
-					throw new ips62c51d(305, j2cs.ips62c51l.d(ex.Message));
+					throw new ips62c51d(305, j2cs.JString.ValueOf(ex.Message));
 				}
 			}
 			finally {
@@ -379,11 +379,11 @@ namespace nsoftware.core {
 
 			switch (storeType) {
 				case 0:
-					return OpenUserStore(j2cs.ips62c51l.l(ips62c51aj.e(store)), readOnly);
+					return OpenUserStore(j2cs.JString.ToString(ips62c51aj.e(store)), readOnly);
 				case 1:
-					return OpenMachineStore(j2cs.ips62c51l.l(ips62c51aj.e(store)), readOnly);
+					return OpenMachineStore(j2cs.JString.ToString(ips62c51aj.e(store)), readOnly);
 				case 2:
-					return LoadStoreFromFile(j2cs.ips62c51l.l(ips62c51aj.e(store)), password, readOnly);
+					return LoadStoreFromFile(j2cs.JString.ToString(ips62c51aj.e(store)), password, readOnly);
 				case 3:
 					return b(store, password, readOnly);
 				default:
@@ -408,8 +408,8 @@ namespace nsoftware.core {
 			storeHandle = store;
 		}
 
-		internal void LoadCertificate(ips62c51cf settings, j2cs.ips62c51l store, ref string subject, bool readOnly) {
-			LoadCertificateFromStore(settings, store.r(), ref subject, readOnly);
+		internal void LoadCertificate(ips62c51cf settings, j2cs.JString store, ref string subject, bool readOnly) {
+			LoadCertificateFromStore(settings, store.GetBytes(), ref subject, readOnly);
 		}
 
 		internal void LoadCertificateFromStore(ips62c51cf settings, byte[] store, ref string subject, bool readOnly) {
@@ -417,7 +417,7 @@ namespace nsoftware.core {
 			if (store == null || store.Length == 0 || subject == null || subject.Length == 0)
 				return;
 
-			IntPtr handle = OpenStore(store, settings.bf(), j2cs.ips62c51l.l(settings.bg()), readOnly);
+			IntPtr handle = OpenStore(store, settings.bf(), j2cs.JString.ToString(settings.bg()), readOnly);
 			// A store that fails to open raises error 10271.
 			if (handle == IntPtr.Zero) {
 				throw new CertificateError(10271);

@@ -36,10 +36,10 @@ namespace nsoftware.core {
 		// A PEM key (the text, or a file name): its RSA private key, imported into a key container,
 		// and its certificate, which come first and second.
 		internal IntPtr c(byte[] store, string password, bool readOnly) {
-			if (ips62c51b.h(store, ips62c51aj.t(ips62c51l.d("-----"))) == -1) {
-				store = File.ReadAllBytes(ips62c51l.l(ips62c51aj.e(store)));
+			if (ips62c51b.h(store, ips62c51aj.t(JString.ValueOf("-----"))) == -1) {
+				store = File.ReadAllBytes(JString.ToString(ips62c51aj.e(store)));
 			}
-			ips62c51al key = ParseRsaPrivateKey(store, password);
+			RsaKeyComponents key = ParseRsaPrivateKey(store, password);
 			CspContext container = new CspContext();
 			container.Open(null, "PEM key " + Guid.NewGuid(), 0);
 			container.ImportKey(PrivateKeyBlob(key), 1);
@@ -76,7 +76,7 @@ namespace nsoftware.core {
 			byte[] der = certificate.RawData;
 			fixed (byte* pder = &der[0]) {
 				IntPtr context = CertCreateCertificateContext(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, pder, der.Length);
-				CertAddCertificateContextToStore(store, (ips62c51x*)context, 4, null);
+				CertAddCertificateContextToStore(store, (CertificateContext*)context, 4, null);
 				CertFreeCertificateContext(context);
 			}
 			if (certificate.HasPrivateKey) {
@@ -88,32 +88,32 @@ namespace nsoftware.core {
 
 		// The key as a CryptoAPI PRIVATEKEYBLOB: the headers (RSA2), then the modulus, the primes,
 		// the exponents, the coefficient and the private exponent, each little-endian.
-		private static byte[] PrivateKeyBlob(ips62c51al key) {
-			int size = key.b.Length, half = (size + 1) / 2;
+		private static byte[] PrivateKeyBlob(RsaKeyComponents key) {
+			int size = key.Modulus.Length, half = (size + 1) / 2;
 			MemoryStream blob = new MemoryStream();
 			BinaryWriter writer = new BinaryWriter(blob);
 			writer.Write(new byte[] { 7, 2, 0, 0, 0, 0xa4, 0, 0 });
 			writer.Write(0x32415352);
 			writer.Write(size * 8);
-			writer.Write(key.a);
-			foreach (byte[] part in new[] { Pad(key.b, size), Pad(key.c, half), Pad(key.d, half), Pad(key.e, half), Pad(key.f, half), Pad(key.g, half), Pad(key.h, size) }) {
+			writer.Write(key.PublicExponent);
+			foreach (byte[] part in new[] { Pad(key.Modulus, size), Pad(key.Prime1, half), Pad(key.Prime2, half), Pad(key.Exponent1, half), Pad(key.Exponent2, half), Pad(key.Coefficient, half), Pad(key.PrivateExponent, size) }) {
 				Array.Reverse(part);
 				writer.Write(part);
 			}
 			return blob.ToArray();
 		}
 
-		private static RSAParameters Parameters(ips62c51al key) {
-			int size = key.b.Length, half = (size + 1) / 2;
-			byte[] exponent = BitConverter.GetBytes(key.a);
+		private static RSAParameters Parameters(RsaKeyComponents key) {
+			int size = key.Modulus.Length, half = (size + 1) / 2;
+			byte[] exponent = BitConverter.GetBytes(key.PublicExponent);
 			Array.Reverse(exponent);
 			int zeros = 0;
 			while (zeros < 3 && exponent[zeros] == 0) zeros++;
 			byte[] publicExponent = new byte[4 - zeros];
 			Array.Copy(exponent, zeros, publicExponent, 0, publicExponent.Length);
 			return new RSAParameters {
-				Modulus = key.b, Exponent = publicExponent, D = Pad(key.h, size),
-				P = Pad(key.c, half), Q = Pad(key.d, half), DP = Pad(key.e, half), DQ = Pad(key.f, half), InverseQ = Pad(key.g, half)
+				Modulus = key.Modulus, Exponent = publicExponent, D = Pad(key.PrivateExponent, size),
+				P = Pad(key.Prime1, half), Q = Pad(key.Prime2, half), DP = Pad(key.Exponent1, half), DQ = Pad(key.Exponent2, half), InverseQ = Pad(key.Coefficient, half)
 			};
 		}
 

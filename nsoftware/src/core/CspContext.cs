@@ -53,12 +53,12 @@ namespace nsoftware.core {
 					// not reported at all.
 					if (!CryptoProvider.AcquireContext(ref provHandle, container, provider, providerType, 0x8 | flags)) {
 						string s = string.Format("Could not create new keyset: {0}", CSystem.FormatLastError());
-						throw new CertificateError(10221, j2cs.ips62c51l.d(s));
+						throw new CertificateError(10221, j2cs.JString.ValueOf(s));
 					}
 				}
 				else {
 					string s = string.Format("Could not acquire CSP: {0}", CSystem.FormatLastError());
-					throw new CertificateError(10221, j2cs.ips62c51l.d(s));
+					throw new CertificateError(10221, j2cs.JString.ValueOf(s));
 				}
 			}
 		}

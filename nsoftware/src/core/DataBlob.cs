@@ -7,9 +7,9 @@ namespace nsoftware.core {
 	/// </summary>
 	class DataBlob {
 		internal DataBlob() {
-			blob = new ips62c51br();
-			blob.b = IntPtr.Zero;
-			blob.a = 0;
+			blob = new Blob();
+			blob.Data = IntPtr.Zero;
+			blob.Length = 0;
 		}
 
 		~DataBlob() {
@@ -20,16 +20,16 @@ namespace nsoftware.core {
 			if (pin.IsAllocated) pin.Free();
 			buffer = new byte[size];
 			pin = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-			blob.b = pin.AddrOfPinnedObject();
-			blob.a = size;
+			blob.Data = pin.AddrOfPinnedObject();
+			blob.Length = size;
 		}
 
-		internal ips62c51br GetBlob() {
+		internal Blob GetBlob() {
 			return blob;
 		}
 
 		// attribs
-		private ips62c51br blob;
+		private Blob blob;
 
 		// data
 		private byte[] buffer = new byte[0];

@@ -6,11 +6,11 @@ namespace nsoftware.core {
     /// </summary>
     internal interface IDataHandler
     {
-        void Handle (int A_0, ips62c51l A_1);
-        void Handle (ips62c51l A_0, int A_1, ips62c51l A_2);
+        void Handle (int A_0, JString A_1);
+        void Handle (JString A_0, int A_1, JString A_2);
         void Handle (byte[] A_0, bool A_1);
-        void HandleStart (int A_0, ips62c51l A_1);
-        void HandleEnd (int A_0, ips62c51l A_1);
+        void HandleStart (int A_0, JString A_1);
+        void HandleEnd (int A_0, JString A_1);
         void Handle ();
     }
 }

@@ -4,11 +4,11 @@ namespace nsoftware.core
     /// <summary>
     /// Passes the code and message unchanged to the base and adds nothing else.
     /// </summary>
-    internal class ProtocolException : ips62c51f
+    internal class ProtocolException : CoreException
     {
 
 
-        internal ProtocolException(int id, ips62c51l message) : base(id, message)
+        internal ProtocolException(int id, JString message) : base(id, message)
         {
         }
     }

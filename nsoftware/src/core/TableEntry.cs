@@ -6,7 +6,7 @@ namespace nsoftware.core
     /// <summary>
     /// These unmanaged pointers mean the struct is usable only from unsafe code.
     /// </summary>
-    internal unsafe ips62c51x* Data;
+    internal unsafe CertificateContext* Data;
     internal TrustStatus Kind;
     internal unsafe void* State;
   }

@@ -6,30 +6,30 @@ namespace nsoftware.core {
 	/// <summary>
 	/// The engine of the Https component: its settings, cookies and results, and the requests it
 	/// makes through the transport ips62c51ay, whose owner and event sink it is. The component's
-	/// events go to the owner, which implements ips62c18b5 and ips62c51ai.
+	/// events go to the owner, which implements IHttpEvents and ISecureEvents.
 	/// </summary>
-	internal class ips62c18a9 : IDisposable, ips62c51a1, ips62c51ai {
-		private readonly ips62c18b5 events;
-		private readonly ips62c51ai sslEvents;
+	internal class ips62c18a9 : IDisposable, ISocketEvents, ISecureEvents {
+		private readonly IHttpEvents events;
+		private readonly ISecureEvents sslEvents;
 		private readonly ips62c51ay transport;
 
-		private ips62c51l accept = ips62c51an.d, attachedFile = ips62c51an.d, authorization = ips62c51an.d, contentType = ips62c51an.d;
-		private ips62c51l from = ips62c51an.d, httpMethod = ips62c51an.d, ifModifiedSince = ips62c51an.d, localFile = ips62c51an.d;
-		private ips62c51l otherHeaders = ips62c51an.d, password = ips62c51an.d, pragma = ips62c51an.d, proxyAuthorization = ips62c51an.d;
-		private ips62c51l proxyPassword = ips62c51an.d, proxyServer = ips62c51an.d, proxyUser = ips62c51an.d, range = ips62c51an.d;
-		private ips62c51l referer = ips62c51an.d, user = ips62c51an.d;
-		private ips62c51l urlScheme = ips62c51an.d, urlServer = ips62c51an.d, urlPath = ips62c51an.d;
+		private JString accept = ips62c51an.d, attachedFile = ips62c51an.d, authorization = ips62c51an.d, contentType = ips62c51an.d;
+		private JString from = ips62c51an.d, httpMethod = ips62c51an.d, ifModifiedSince = ips62c51an.d, localFile = ips62c51an.d;
+		private JString otherHeaders = ips62c51an.d, password = ips62c51an.d, pragma = ips62c51an.d, proxyAuthorization = ips62c51an.d;
+		private JString proxyPassword = ips62c51an.d, proxyServer = ips62c51an.d, proxyUser = ips62c51an.d, range = ips62c51an.d;
+		private JString referer = ips62c51an.d, user = ips62c51an.d;
+		private JString urlScheme = ips62c51an.d, urlServer = ips62c51an.d, urlPath = ips62c51an.d;
 		private int urlPort;
 		private int authScheme, followRedirects, proxyPort = 80, proxySSL;
 		private byte[] postData = ips62c51an.b;
 		private readonly ArrayList cookieNames = new ArrayList(), cookieValues = new ArrayList();
-		private ips62c51l statusLine = ips62c51an.d, transferredHeaders = ips62c51an.d;
+		private JString statusLine = ips62c51an.d, transferredHeaders = ips62c51an.d;
 		private byte[] transferredData = ips62c51an.b;
 		private bool busy;
 
 		internal ips62c18a9(object owner, object lockObject) {
-			events = owner as ips62c18b5;
-			sslEvents = owner as ips62c51ai;
+			events = owner as IHttpEvents;
+			sslEvents = owner as ISecureEvents;
 			transport = new ips62c51ay(this, null, lockObject);
 		}
 
@@ -44,34 +44,34 @@ namespace nsoftware.core {
 		}
 
 		#region Request settings
-		internal ips62c51l dn() { return accept; }
-		internal void be(ips62c51l value) { accept = value; }
-		internal ips62c51l dy() { return attachedFile; }
-		internal void b2(ips62c51l value) { attachedFile = value; }
-		internal ips62c51l c4() { return authorization; }
-		internal void bv(ips62c51l value) { authorization = value; }
-		internal ips62c51l @do() { return contentType; }
-		internal void bh(ips62c51l value) { contentType = value; }
-		internal ips62c51l dh() { return from; }
-		internal void a8(ips62c51l value) { from = value; }
-		internal ips62c51l dl() { return httpMethod; }
-		internal void bj(ips62c51l value) { httpMethod = value; }
-		internal ips62c51l ct() { return ifModifiedSince; }
-		internal void bd(ips62c51l value) { ifModifiedSince = value; }
-		internal ips62c51l dx() { return localFile; }
-		internal void b1(ips62c51l value) { localFile = value; }
-		internal ips62c51l cu() { return otherHeaders; }
-		internal void bq(ips62c51l value) { otherHeaders = value; }
-		internal ips62c51l dp() { return password; }
-		internal void br(ips62c51l value) { password = value; }
-		internal ips62c51l dr() { return pragma; }
-		internal void bp(ips62c51l value) { pragma = value; }
-		internal ips62c51l c6() { return range; }
-		internal void bz(ips62c51l value) { range = value; }
-		internal ips62c51l c7() { return referer; }
-		internal void bt(ips62c51l value) { referer = value; }
-		internal ips62c51l c5() { return user; }
-		internal void bo(ips62c51l value) { user = value; }
+		internal JString dn() { return accept; }
+		internal void be(JString value) { accept = value; }
+		internal JString dy() { return attachedFile; }
+		internal void b2(JString value) { attachedFile = value; }
+		internal JString c4() { return authorization; }
+		internal void bv(JString value) { authorization = value; }
+		internal JString @do() { return contentType; }
+		internal void bh(JString value) { contentType = value; }
+		internal JString dh() { return from; }
+		internal void a8(JString value) { from = value; }
+		internal JString dl() { return httpMethod; }
+		internal void bj(JString value) { httpMethod = value; }
+		internal JString ct() { return ifModifiedSince; }
+		internal void bd(JString value) { ifModifiedSince = value; }
+		internal JString dx() { return localFile; }
+		internal void b1(JString value) { localFile = value; }
+		internal JString cu() { return otherHeaders; }
+		internal void bq(JString value) { otherHeaders = value; }
+		internal JString dp() { return password; }
+		internal void br(JString value) { password = value; }
+		internal JString dr() { return pragma; }
+		internal void bp(JString value) { pragma = value; }
+		internal JString c6() { return range; }
+		internal void bz(JString value) { range = value; }
+		internal JString c7() { return referer; }
+		internal void bt(JString value) { referer = value; }
+		internal JString c5() { return user; }
+		internal void bo(JString value) { user = value; }
 		internal int dc() { return authScheme; }
 		internal void an(int value) { authScheme = value; }
 		internal int c9() { return followRedirects; }
@@ -94,15 +94,15 @@ namespace nsoftware.core {
 		#endregion
 
 		#region URL
-		internal ips62c51l c0() {
-			if (urlServer.p() == 0) return ips62c51an.d;
-			string port = urlPort == DefaultPort(ips62c51l.l(urlScheme)) ? "" : ":" + urlPort;
-			return ips62c51l.d(ips62c51l.l(urlScheme) + "://" + ips62c51l.l(urlServer) + port + ips62c51l.l(urlPath));
+		internal JString c0() {
+			if (urlServer.Length() == 0) return ips62c51an.d;
+			string port = urlPort == DefaultPort(JString.ToString(urlScheme)) ? "" : ":" + urlPort;
+			return JString.ValueOf(JString.ToString(urlScheme) + "://" + JString.ToString(urlServer) + port + JString.ToString(urlPath));
 		}
 
 		// scheme://server[:port][/path]; the port defaults to the scheme's and the path to "/".
-		internal void bc(ips62c51l value) {
-			string url = ips62c51l.l(ips62c51aj.u(value));
+		internal void bc(JString value) {
+			string url = JString.ToString(ips62c51aj.u(value));
 			int schemeEnd = url.IndexOf("://", StringComparison.Ordinal);
 			string scheme = schemeEnd < 0 ? "http" : url.Substring(0, schemeEnd).ToLowerInvariant();
 			string rest = schemeEnd < 0 ? url : url.Substring(schemeEnd + 3);
@@ -113,20 +113,20 @@ namespace nsoftware.core {
 			if (colon >= 0 && int.TryParse(host.Substring(colon + 1), out port)) {
 				host = host.Substring(0, colon);
 			}
-			urlScheme = ips62c51l.d(url.Length == 0 ? "" : scheme);
-			urlServer = ips62c51l.d(host);
+			urlScheme = JString.ValueOf(url.Length == 0 ? "" : scheme);
+			urlServer = JString.ValueOf(host);
 			urlPort = url.Length == 0 ? 0 : port;
-			urlPath = ips62c51l.d(pathStart < 0 ? (url.Length == 0 ? "" : "/") : rest.Substring(pathStart));
+			urlPath = JString.ValueOf(pathStart < 0 ? (url.Length == 0 ? "" : "/") : rest.Substring(pathStart));
 		}
 
-		internal ips62c51l dq() { return urlScheme; }
-		internal void bs(ips62c51l value) { urlScheme = value; }
-		internal ips62c51l dj() { return urlServer; }
-		internal void bu(ips62c51l value) { urlServer = value; }
+		internal JString dq() { return urlScheme; }
+		internal void bs(JString value) { urlScheme = value; }
+		internal JString dj() { return urlServer; }
+		internal void bu(JString value) { urlServer = value; }
 		internal int dg() { return urlPort; }
 		internal void ah(int value) { urlPort = value; }
-		internal ips62c51l dd() { return urlPath; }
-		internal void a7(ips62c51l value) { urlPath = value; }
+		internal JString dd() { return urlPath; }
+		internal void a7(JString value) { urlPath = value; }
 
 		private static int DefaultPort(string scheme) {
 			return string.Equals(scheme, "https", StringComparison.OrdinalIgnoreCase) ? 443 : 80;
@@ -148,12 +148,12 @@ namespace nsoftware.core {
 			}
 		}
 
-		internal ips62c51l ar(int index) { return (ips62c51l)cookieNames[CookieIndex(index)]; }
-		internal void f6(int index, ips62c51l value) { cookieNames[CookieIndex(index)] = value; }
-		internal ips62c51l am(int index) { return (ips62c51l)cookieValues[CookieIndex(index)]; }
-		internal void f5(int index, ips62c51l value) { cookieValues[CookieIndex(index)] = value; }
+		internal JString ar(int index) { return (JString)cookieNames[CookieIndex(index)]; }
+		internal void f6(int index, JString value) { cookieNames[CookieIndex(index)] = value; }
+		internal JString am(int index) { return (JString)cookieValues[CookieIndex(index)]; }
+		internal void f5(int index, JString value) { cookieValues[CookieIndex(index)] = value; }
 
-		internal void v(ips62c51l name, ips62c51l value) {
+		internal void v(JString name, JString value) {
 			cookieNames.Add(name);
 			cookieValues.Add(value);
 		}
@@ -165,31 +165,31 @@ namespace nsoftware.core {
 		#endregion
 
 		#region Proxy and firewall
-		internal ips62c51l dk() { return proxyServer; }
-		internal void bi(ips62c51l value) { proxyServer = value; }
+		internal JString dk() { return proxyServer; }
+		internal void bi(JString value) { proxyServer = value; }
 		internal int c8() { return proxyPort; }
 		internal void @as(int value) { proxyPort = value; }
-		internal ips62c51l c2() { return proxyUser; }
-		internal void bg(ips62c51l value) { proxyUser = value; }
-		internal ips62c51l cy() { return proxyPassword; }
-		internal void bb(ips62c51l value) { proxyPassword = value; }
-		internal ips62c51l cx() { return proxyAuthorization; }
-		internal void bk(ips62c51l value) { proxyAuthorization = value; }
+		internal JString c2() { return proxyUser; }
+		internal void bg(JString value) { proxyUser = value; }
+		internal JString cy() { return proxyPassword; }
+		internal void bb(JString value) { proxyPassword = value; }
+		internal JString cx() { return proxyAuthorization; }
+		internal void bk(JString value) { proxyAuthorization = value; }
 		internal int da() { return proxySSL; }
 		internal void aj(int value) { proxySSL = value; }
 
-		internal ips62c51l ed() { return transport.ef(); }
-		internal void b7(ips62c51l value) { transport.bd(value); }
+		internal JString ed() { return transport.ef(); }
+		internal void b7(JString value) { transport.bd(value); }
 		internal int ej() { return transport.el(); }
 		internal void ax(int value) { transport.ca(value); }
 		internal int en() { return transport.ep(); }
 		internal void aw(int value) { transport.b9(value); }
-		internal ips62c51l d3() { return transport.d5(); }
-		internal void b5(ips62c51l value) { transport.bb(value); }
-		internal ips62c51l em() { return transport.eo(); }
-		internal void b4(ips62c51l value) { transport.ba(value); }
-		internal ips62c51l d4() { return transport.d6(); }
-		internal void b6(ips62c51l value) { transport.bc(value); }
+		internal JString d3() { return transport.d5(); }
+		internal void b5(JString value) { transport.bb(value); }
+		internal JString em() { return transport.eo(); }
+		internal void b4(JString value) { transport.ba(value); }
+		internal JString d4() { return transport.d6(); }
+		internal void b6(JString value) { transport.bc(value); }
 		#endregion
 
 		#region SSL settings (kept by the transport)
@@ -204,34 +204,34 @@ namespace nsoftware.core {
 		internal void e3(byte[] value, int offset, int length) { transport.e4(value, offset, length); }
 		internal int aa() { return transport.bf(); }
 		internal void av(int value) { transport.b8(value); }
-		internal ips62c51l ab() { return transport.bg(); }
-		internal void b9(ips62c51l value) { transport.bf(value); }
-		internal ips62c51l u() { return transport.at(); }
-		internal void t(ips62c51l value) { transport.@as(value); }
+		internal JString ab() { return transport.bg(); }
+		internal void b9(JString value) { transport.bf(value); }
+		internal JString u() { return transport.at(); }
+		internal void t(JString value) { transport.@as(value); }
 		internal byte[] ec() { return transport.ee(); }
-		internal ips62c51l d9() { return transport.eb(); }
+		internal JString d9() { return transport.eb(); }
 		#endregion
 
 		#region Results and state
-		internal ips62c51l cw() { return statusLine; }
+		internal JString cw() { return statusLine; }
 		internal byte[] de() { return transferredData; }
-		internal ips62c51l dt() { return transferredHeaders; }
+		internal JString dt() { return transferredHeaders; }
 		internal bool cp() { return !busy; }
 		internal bool eb() { return transport.ed(); }
 
 		// Config: "name=value" sets and "name" reads a setting of the transport.
-		internal ips62c51l cc(ips62c51l configuration) {
-			ips62c51l result = transport.bj(new ips62c51as(configuration));
-			if (result == null) throw new ips62c51f(0, ips62c51l.d("Unknown configuration setting: " + ips62c51l.l(configuration) + "."));
+		internal JString cc(JString configuration) {
+			JString result = transport.bj(new ips62c51as(configuration));
+			if (result == null) throw new CoreException(0, JString.ValueOf("Unknown configuration setting: " + JString.ToString(configuration) + "."));
 			return result;
 		}
 		#endregion
 
 		#region Requests
-		internal void bw(ips62c51l url) { Request("GET", url); }
-		internal void bx(ips62c51l url) { Request("HEAD", url); }
-		internal void b0(ips62c51l url) { Request("POST", url); }
-		internal void ba(ips62c51l url) { Request("PUT", url); }
+		internal void bw(JString url) { Request("GET", url); }
+		internal void bx(JString url) { Request("HEAD", url); }
+		internal void b0(JString url) { Request("POST", url); }
+		internal void ba(JString url) { Request("PUT", url); }
 
 		// Interrupt: the request in progress ends with error 301 and the connection is closed.
 		internal void cs() {
@@ -253,18 +253,18 @@ namespace nsoftware.core {
 		}
 
 		private bool Secure() {
-			return string.Equals(ips62c51l.l(urlScheme), "https", StringComparison.OrdinalIgnoreCase);
+			return string.Equals(JString.ToString(urlScheme), "https", StringComparison.OrdinalIgnoreCase);
 		}
 
 		// Sends the request to the server (or the proxy) and waits, within Timeout, until the
 		// response has come in; the connection is closed after each response. A Digest challenge
 		// is answered once, and a redirect is followed when FollowRedirects and the Redirect
 		// event accept it.
-		private void Request(string method, ips62c51l url) {
+		private void Request(string method, JString url) {
 			if (busy) throw new HttpException(143);
-			if (url != null && url.p() > 0) bc(url);
-			if (httpMethod.p() > 0) method = ips62c51l.l(httpMethod);
-			byte[] body = attachedFile.p() > 0 ? System.IO.File.ReadAllBytes(ips62c51l.l(attachedFile)) : postData;
+			if (url != null && url.Length() > 0) bc(url);
+			if (httpMethod.Length() > 0) method = JString.ToString(httpMethod);
+			byte[] body = attachedFile.Length() > 0 ? System.IO.File.ReadAllBytes(JString.ToString(attachedFile)) : postData;
 			busy = true;
 			j2cs.ips62c51d.d(((ips62c51an)transport).s);
 			firewall = Tuple.Create(transport.ep(), transport.ef(), transport.el(), transport.d5(), transport.eo());
@@ -273,16 +273,16 @@ namespace nsoftware.core {
 				string digest = null;
 				while (true) {
 					Exchange(method, body, digest);
-					if (statusCode == 401 && authScheme == 1 && digest == null && challenge != null && user.p() > 0 && authorization.p() == 0) {
+					if (statusCode == 401 && authScheme == 1 && digest == null && challenge != null && user.Length() > 0 && authorization.Length() == 0) {
 						digest = Digest(method, challenge, Guid.NewGuid().ToString("N").Substring(0, 16));
 						continue;
 					}
 					if (statusCode / 100 == 3 && location != null) {
 						string target = Resolve(location);
-						bool[] accept = { followRedirects == 1 || followRedirects == 2 && target.StartsWith(ips62c51l.l(urlScheme) + "://", StringComparison.OrdinalIgnoreCase) };
-						events.g(ips62c51l.d(target), accept);
+						bool[] accept = { followRedirects == 1 || followRedirects == 2 && target.StartsWith(JString.ToString(urlScheme) + "://", StringComparison.OrdinalIgnoreCase) };
+						events.OnRedirect(JString.ValueOf(target), accept);
 						if (accept[0]) {
-							bc(ips62c51l.d(target));
+							bc(JString.ValueOf(target));
 							if ((statusCode == 302 || statusCode == 303) && method == "POST") {
 								method = "GET";
 								body = ips62c51an.b;
@@ -293,10 +293,10 @@ namespace nsoftware.core {
 					}
 					break;
 				}
-				if (statusCode >= 400) throw new HttpException(statusCode, ips62c51l.d(statusDescription));
-				if (range.p() > 0 && statusCode == 200) throw new HttpException(155);
+				if (statusCode >= 400) throw new HttpException(statusCode, JString.ValueOf(statusDescription));
+				if (range.Length() > 0 && statusCode == 200) throw new HttpException(155);
 			} catch (Exception) {
-				try { transport.e1(false, false); } catch (ips62c51f) { }
+				try { transport.e1(false, false); } catch (CoreException) { }
 				throw;
 			} finally {
 				CloseLocalFile();
@@ -307,14 +307,14 @@ namespace nsoftware.core {
 		}
 
 		private void Exchange(string method, byte[] body, string digest) {
-			if (urlServer.p() == 0) throw new HttpException(152);
-			string scheme = ips62c51l.l(urlScheme).ToLowerInvariant();
+			if (urlServer.Length() == 0) throw new HttpException(152);
+			string scheme = JString.ToString(urlScheme).ToLowerInvariant();
 			if (scheme != "http" && scheme != "https") throw new HttpException(153);
 			Start(method == "HEAD");
 			// Through the proxy an https request (or any, with ProxySSL psTunnel) goes in a CONNECT
 			// tunnel; otherwise the proxy gets the whole URL, over SSL with ProxySSL psAlways.
-			bool tunnel = proxyServer.p() > 0 && (proxySSL == 3 || proxySSL == 0 && Secure());
-			bool proxy = proxyServer.p() > 0 && !tunnel;
+			bool tunnel = proxyServer.Length() > 0 && (proxySSL == 3 || proxySSL == 0 && Secure());
+			bool proxy = proxyServer.Length() > 0 && !tunnel;
 			transport.b6((proxy ? proxySSL == 1 : Secure()) ? 1 : 3);
 			transport.a9(proxy ? proxyServer : urlServer);
 			transport.cb(proxy ? proxyPort : urlPort);
@@ -324,10 +324,10 @@ namespace nsoftware.core {
 			while (!transport.ed()) transport.er();
 			transport.ck(RequestHead(method, proxy, body.Length, digest), 0);
 			if (body.Length > 0) {
-				events.h(0);
+				events.OnStartTransfer(0);
 				transport.ck(body, 0);
-				events.g(0, body.Length, body);
-				events.g(0);
+				events.OnTransfer(0, body.Length, body);
+				events.OnEndTransfer(0);
 			}
 			while (phase != Done) {
 				if (closed) {
@@ -341,9 +341,9 @@ namespace nsoftware.core {
 		}
 
 		// The firewall settings of the component, while a request may put a tunnel in their place.
-		private Tuple<int, ips62c51l, int, ips62c51l, ips62c51l> firewall;
+		private Tuple<int, JString, int, JString, JString> firewall;
 
-		private void Firewall(int type, ips62c51l host, int port, ips62c51l name, ips62c51l secret) {
+		private void Firewall(int type, JString host, int port, JString name, JString secret) {
 			transport.b9(type);
 			transport.bd(host);
 			transport.ca(port);
@@ -354,10 +354,10 @@ namespace nsoftware.core {
 		// The Location of a redirect as an absolute URL.
 		private string Resolve(string target) {
 			if (target.IndexOf("://", StringComparison.Ordinal) >= 0) return target;
-			string url = ips62c51l.l(c0());
-			string root = url.Substring(0, url.Length - urlPath.p());
+			string url = JString.ToString(c0());
+			string root = url.Substring(0, url.Length - urlPath.Length());
 			if (target.StartsWith("/")) return root + target;
-			string path = ips62c51l.l(urlPath).Split('?')[0];
+			string path = JString.ToString(urlPath).Split('?')[0];
 			return root + path.Substring(0, path.LastIndexOf('/') + 1) + target;
 		}
 
@@ -373,12 +373,12 @@ namespace nsoftware.core {
 			parts.TryGetValue("nonce", out nonce);
 			parts.TryGetValue("qop", out qop);
 			parts.TryGetValue("opaque", out opaque);
-			string uri = urlPath.p() > 0 ? ips62c51l.l(urlPath) : "/";
-			string ha1 = Md5(ips62c51l.l(user) + ":" + realm + ":" + ips62c51l.l(password));
+			string uri = urlPath.Length() > 0 ? JString.ToString(urlPath) : "/";
+			string ha1 = Md5(JString.ToString(user) + ":" + realm + ":" + JString.ToString(password));
 			string ha2 = Md5(method + ":" + uri);
 			bool auth = qop != null && Array.IndexOf(qop.Split(','), "auth") >= 0;
 			string response = auth ? Md5(ha1 + ":" + nonce + ":00000001:" + cnonce + ":auth:" + ha2) : Md5(ha1 + ":" + nonce + ":" + ha2);
-			return "Digest username=\"" + ips62c51l.l(user) + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + uri + "\", response=\"" + response + "\""
+			return "Digest username=\"" + JString.ToString(user) + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + uri + "\", response=\"" + response + "\""
 				+ (opaque != null ? ", opaque=\"" + opaque + "\"" : "") + (auth ? ", qop=auth, nc=00000001, cnonce=\"" + cnonce + "\"" : "");
 		}
 
@@ -386,49 +386,49 @@ namespace nsoftware.core {
 			ips62c51a md5 = new ips62c51a();
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
 			md5.u();
-			md5.bl(bytes, 0, bytes.Length);
+			md5.TransformFinalBlock(bytes, 0, bytes.Length);
 			return BitConverter.ToString(md5.e()).Replace("-", "").ToLowerInvariant();
 		}
 
 		// user:password in base64, for Basic authorization.
-		private static string Basic(ips62c51l name, ips62c51l secret) {
+		private static string Basic(JString name, JString secret) {
 			ips62c51ci encoder = new ips62c51ci(null, new object());
 			encoder.k = 1;
-			encoder.ab(ips62c51aj.t(ips62c51l.k(ips62c51l.k(name, ips62c51l.d(":")), secret)));
+			encoder.ab(ips62c51aj.t(JString.Concat(JString.Concat(name, JString.ValueOf(":")), secret)));
 			encoder.bn(4);
-			return "Basic " + ips62c51l.l(ips62c51aj.d(encoder.cu()));
+			return "Basic " + JString.ToString(ips62c51aj.d(encoder.cu()));
 		}
 
 		private byte[] RequestHead(string method, bool proxy, int bodyLength, string digest) {
 			System.Text.StringBuilder head = new System.Text.StringBuilder();
-			string port = urlPort == DefaultPort(ips62c51l.l(urlScheme)) ? "" : ":" + urlPort;
-			head.Append(method).Append(' ').Append(proxy ? ips62c51l.l(c0()) : (urlPath.p() > 0 ? ips62c51l.l(urlPath) : "/")).Append(" HTTP/1.1\r\n");
-			head.Append("Host: ").Append(ips62c51l.l(urlServer)).Append(port).Append("\r\n");
+			string port = urlPort == DefaultPort(JString.ToString(urlScheme)) ? "" : ":" + urlPort;
+			head.Append(method).Append(' ').Append(proxy ? JString.ToString(c0()) : (urlPath.Length() > 0 ? JString.ToString(urlPath) : "/")).Append(" HTTP/1.1\r\n");
+			head.Append("Host: ").Append(JString.ToString(urlServer)).Append(port).Append("\r\n");
 			Header(head, "Accept", accept);
-			Header(head, "Authorization", authorization.p() > 0 ? authorization : digest != null ? ips62c51l.d(digest) : user.p() > 0 && authScheme == 0 ? ips62c51l.d(Basic(user, password)) : null);
-			if (proxy) Header(head, "Proxy-Authorization", proxyAuthorization.p() > 0 ? proxyAuthorization : proxyUser.p() > 0 ? ips62c51l.d(Basic(proxyUser, proxyPassword)) : null);
+			Header(head, "Authorization", authorization.Length() > 0 ? authorization : digest != null ? JString.ValueOf(digest) : user.Length() > 0 && authScheme == 0 ? JString.ValueOf(Basic(user, password)) : null);
+			if (proxy) Header(head, "Proxy-Authorization", proxyAuthorization.Length() > 0 ? proxyAuthorization : proxyUser.Length() > 0 ? JString.ValueOf(Basic(proxyUser, proxyPassword)) : null);
 			if (cookieNames.Count > 0) {
 				string[] cookies = new string[cookieNames.Count];
-				for (int i = 0; i < cookies.Length; i++) cookies[i] = ips62c51l.l((ips62c51l)cookieNames[i]) + "=" + ips62c51l.l((ips62c51l)cookieValues[i]);
-				Header(head, "Cookie", ips62c51l.d(string.Join("; ", cookies)));
+				for (int i = 0; i < cookies.Length; i++) cookies[i] = JString.ToString((JString)cookieNames[i]) + "=" + JString.ToString((JString)cookieValues[i]);
+				Header(head, "Cookie", JString.ValueOf(string.Join("; ", cookies)));
 			}
 			Header(head, "From", from);
 			Header(head, "If-Modified-Since", ifModifiedSince);
 			Header(head, "Pragma", pragma);
-			if (range.p() > 0) Header(head, "Range", ips62c51l.d("bytes=" + ips62c51l.l(range)));
+			if (range.Length() > 0) Header(head, "Range", JString.ValueOf("bytes=" + JString.ToString(range)));
 			Header(head, "Referer", referer);
 			if (bodyLength > 0 || method == "POST" || method == "PUT") {
 				Header(head, "Content-Type", contentType);
 				head.Append("Content-Length: ").Append(bodyLength).Append("\r\n");
 			}
-			string other = ips62c51l.l(otherHeaders);
+			string other = JString.ToString(otherHeaders);
 			if (other.Length > 0) head.Append(other.TrimEnd('\r', '\n')).Append("\r\n");
 			head.Append("Connection: close\r\n\r\n");
 			return System.Text.Encoding.UTF8.GetBytes(head.ToString());
 		}
 
-		private static void Header(System.Text.StringBuilder head, string name, ips62c51l value) {
-			if (value != null && value.p() > 0) head.Append(name).Append(": ").Append(ips62c51l.l(value)).Append("\r\n");
+		private static void Header(System.Text.StringBuilder head, string name, JString value) {
+			if (value != null && value.Length() > 0) head.Append(name).Append(": ").Append(JString.ToString(value)).Append("\r\n");
 		}
 		#endregion
 
@@ -504,8 +504,8 @@ namespace nsoftware.core {
 				else if (name == "path") path = value;
 				else if (name == "secure") secure = true;
 			}
-			events.g(ips62c51l.d((equals < 0 ? parts[0] : parts[0].Substring(0, equals)).Trim()), ips62c51l.d(equals < 0 ? "" : parts[0].Substring(equals + 1).Trim()),
-				ips62c51l.d(expires), ips62c51l.d(domain), ips62c51l.d(path), secure);
+			events.OnSetCookie(JString.ValueOf((equals < 0 ? parts[0] : parts[0].Substring(0, equals)).Trim()), JString.ValueOf(equals < 0 ? "" : parts[0].Substring(equals + 1).Trim()),
+				JString.ValueOf(expires), JString.ValueOf(domain), JString.ValueOf(path), secure);
 		}
 
 		private void Line(string line) {
@@ -514,9 +514,9 @@ namespace nsoftware.core {
 				string[] parts = line.Split(new char[] { ' ' }, 3);
 				if (parts.Length < 2 || !int.TryParse(parts[1], out statusCode)) throw new HttpException(151);
 				statusDescription = parts.Length > 2 ? parts[2] : "";
-				statusLine = ips62c51l.d(line);
+				statusLine = JString.ValueOf(line);
 				phase = Headers;
-				events.h(ips62c51l.d(parts[0]), statusCode, ips62c51l.d(statusDescription));
+				events.OnStatus(JString.ValueOf(parts[0]), statusCode, JString.ValueOf(statusDescription));
 				return;
 			}
 			if (line.Length > 0) {
@@ -524,12 +524,12 @@ namespace nsoftware.core {
 				string field = colon < 0 ? line : line.Substring(0, colon).Trim();
 				string value = colon < 0 ? "" : line.Substring(colon + 1).Trim();
 				headers.Append(line).Append("\r\n");
-				transferredHeaders = ips62c51l.d(headers.ToString());
+				transferredHeaders = JString.ValueOf(headers.ToString());
 				if (string.Equals(field, "Content-Length", StringComparison.OrdinalIgnoreCase)) long.TryParse(value, out contentLength);
 				if (string.Equals(field, "Transfer-Encoding", StringComparison.OrdinalIgnoreCase) && value.ToLowerInvariant().Contains("chunked")) chunked = true;
 				if (string.Equals(field, "Location", StringComparison.OrdinalIgnoreCase)) location = value;
 				if (string.Equals(field, "WWW-Authenticate", StringComparison.OrdinalIgnoreCase) && value.StartsWith("Digest", StringComparison.OrdinalIgnoreCase)) challenge = value;
-				events.g(ips62c51l.d(field), ips62c51l.d(value));
+				events.OnHeader(JString.ValueOf(field), JString.ValueOf(value));
 				if (string.Equals(field, "Set-Cookie", StringComparison.OrdinalIgnoreCase)) SetCookie(value);
 				return;
 			}
@@ -539,8 +539,8 @@ namespace nsoftware.core {
 			}
 			phase = Body;
 			received = 0;
-			if (localFile.p() > 0) localStream = System.IO.File.Create(ips62c51l.l(localFile));
-			events.h(1);
+			if (localFile.Length() > 0) localStream = System.IO.File.Create(JString.ToString(localFile));
+			events.OnStartTransfer(1);
 			if (headOnly || statusCode == 204 || statusCode == 304) {
 				Finish();
 			} else if (chunked) {
@@ -571,13 +571,13 @@ namespace nsoftware.core {
 			if (localStream != null) localStream.Write(part, 0, part.Length);
 			else data.r(part);
 			transferredData = data.y();
-			events.g(1, received, part);
+			events.OnTransfer(1, received, part);
 		}
 
 		private void Finish() {
 			phase = Done;
 			CloseLocalFile();
-			events.g(1);
+			events.OnEndTransfer(1);
 		}
 
 		private void CloseLocalFile() {
@@ -594,33 +594,33 @@ namespace nsoftware.core {
 		#endregion
 
 		#region Transport events
-		void ips62c51a1.l(int statusCode, ips62c51l description) { Fire(() => events.g(statusCode, description)); }
-		void ips62c51a1.l(ips62c51l connectionEvent, int statusCode, ips62c51l description) { Fire(() => events.g(connectionEvent, statusCode, description)); }
+		void ISocketEvents.OnConnected(int statusCode, JString description) { Fire(() => events.OnConnected(statusCode, description)); }
+		void ISocketEvents.OnConnectionStatus(JString connectionEvent, int statusCode, JString description) { Fire(() => events.OnConnectionStatus(connectionEvent, statusCode, description)); }
 
-		void ips62c51a1.l(byte[] text, bool endOfLine) {
+		void ISocketEvents.OnDataIn(byte[] text, bool endOfLine) {
 			input.r(text);
 			Fire(Parse);
 		}
 
-		void ips62c51a1.m(int statusCode, ips62c51l description) {
+		void ISocketEvents.OnDisconnected(int statusCode, JString description) {
 			closed = true;
-			Fire(() => events.h(statusCode, description));
+			Fire(() => events.OnDisconnected(statusCode, description));
 		}
 
-		void ips62c51a1.n(int errorCode, ips62c51l description) { Fire(() => events.i(errorCode, description)); }
-		void ips62c51a1.l() { }
-		void ips62c51ai.a5(ips62c51l message) { Fire(() => sslEvents.a5(message)); }
-		void ips62c51ai.a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { Fire(() => sslEvents.a6(certEncoded, certSubject, certIssuer, status, accept)); }
+		void ISocketEvents.OnError(int errorCode, JString description) { Fire(() => events.OnError(errorCode, description)); }
+		void ISocketEvents.OnReadyToSend() { }
+		void ISecureEvents.OnSSLStatus(JString message) { Fire(() => sslEvents.OnSSLStatus(message)); }
+		void ISecureEvents.OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) { Fire(() => sslEvents.OnSSLServerAuthentication(certEncoded, certSubject, certIssuer, status, accept)); }
 
 		// Runs an event or a step of the response on the transport's thread; an error there is
 		// kept for the request that waits for it.
 		private void Fire(Action action) {
 			try {
 				action();
-			} catch (ips62c51f e) {
+			} catch (CoreException e) {
 				transport.s(e);
 			} catch (Exception e) {
-				transport.s(new ips62c51f(e));
+				transport.s(new CoreException(e));
 			}
 		}
 		#endregion

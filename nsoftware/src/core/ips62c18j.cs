@@ -5,8 +5,8 @@ namespace nsoftware.core {
 	/// The bytes of a library string.
 	/// </summary>
 	internal static class ips62c18j {
-		internal static byte[] b(ips62c51l text) {
-			return text.r();
+		internal static byte[] b(JString text) {
+			return text.GetBytes();
 		}
 	}
 }

@@ -11,8 +11,8 @@ namespace nsoftware.core {
     internal static readonly Encoding Bytes = Encoding.GetEncoding(28591);
 
     // The DER bytes of a PEM block with that label, of base64 text, or of DER bytes as they are.
-    internal static byte[] ad(byte[] data, ips62c51l label) {
-      return CryptoProvider.DecodePem(data, null, ips62c51l.l(label));
+    internal static byte[] ad(byte[] data, JString label) {
+      return CryptoProvider.DecodePem(data, null, JString.ToString(label));
     }
 
     // A name as a null-terminated character array for the system calls.
@@ -20,11 +20,11 @@ namespace nsoftware.core {
       return (name + "\0").ToCharArray();
     }
 
-    internal static ips62c51l al(byte[] data, int offset, int length) {
+    internal static JString al(byte[] data, int offset, int length) {
       return e(an(data, offset, length));
     }
 
-    internal static ips62c51l am(byte[] data, int offset, int length) {
+    internal static JString am(byte[] data, int offset, int length) {
       return e(an(data, offset, length));
     }
 
@@ -43,12 +43,12 @@ namespace nsoftware.core {
       return bytes;
     }
 
-    internal static ips62c51l d(byte[] data) {
-      return ips62c51l.d(Encoding.ASCII.GetString(data));
+    internal static JString d(byte[] data) {
+      return JString.ValueOf(Encoding.ASCII.GetString(data));
     }
 
-    internal static ips62c51l e(byte[] data) {
-      return ips62c51l.d(Bytes.GetString(data));
+    internal static JString e(byte[] data) {
+      return JString.ValueOf(Bytes.GetString(data));
     }
 
     // True for bytes that are not base64 text (letters, digits, + / = and white space).
@@ -60,7 +60,7 @@ namespace nsoftware.core {
     }
 
     // The text of a reply line, empty when there is none.
-    internal static ips62c51l h(byte[] data) {
+    internal static JString h(byte[] data) {
       return data == null ? ips62c51an.d : e(data);
     }
 
@@ -82,8 +82,8 @@ namespace nsoftware.core {
       return data == null ? ips62c51an.b : (byte[])data.Clone();
     }
 
-    internal static ips62c51l o(byte value) {
-      return ips62c51l.d(value.ToString("x2"));
+    internal static JString o(byte value) {
+      return JString.ValueOf(value.ToString("x2"));
     }
 
     internal static bool r(byte[] first, byte[] second) {
@@ -94,16 +94,16 @@ namespace nsoftware.core {
       return true;
     }
 
-    internal static byte[] s(ips62c51l text) {
+    internal static byte[] s(JString text) {
       return t(text);
     }
 
-    internal static byte[] t(ips62c51l text) {
-      return text.r();
+    internal static byte[] t(JString text) {
+      return text.GetBytes();
     }
 
-    internal static ips62c51l u(ips62c51l text) {
-      return text == null ? ips62c51an.d : ips62c51l.d(ips62c51l.l(text).Trim());
+    internal static JString u(JString text) {
+      return text == null ? ips62c51an.d : JString.ValueOf(JString.ToString(text).Trim());
     }
   }
 }

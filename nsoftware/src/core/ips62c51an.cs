@@ -7,8 +7,8 @@ namespace nsoftware.core {
   /// </summary>
   internal class ips62c51an {
     internal static readonly byte[] b = new byte[0];
-    internal static readonly ips62c51l d = ips62c51l.d("");
-    internal static readonly ips62c51l g = ips62c51l.d("\r\n");
+    internal static readonly JString d = JString.ValueOf("");
+    internal static readonly JString g = JString.ValueOf("\r\n");
     internal static readonly byte[] hd = { 13, 10 };
     internal static readonly byte[] j = { 10 };
     internal static readonly TextDecoder he = new TextDecoder();
@@ -20,7 +20,7 @@ namespace nsoftware.core {
     }
 
     // A setting this component does not know gives null, so that the caller can ask the next one.
-    protected internal virtual ips62c51l bj(ips62c51as setting) {
+    protected internal virtual JString bj(ips62c51as setting) {
       return null;
     }
 
@@ -31,7 +31,7 @@ namespace nsoftware.core {
     }
 
     internal sealed class TextDecoder {
-      internal ips62c51l l(byte[] data) {
+      internal JString l(byte[] data) {
         return ips62c51aj.e(data);
       }
     }

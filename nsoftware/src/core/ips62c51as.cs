@@ -10,16 +10,16 @@ namespace nsoftware.core {
     private readonly string name;
     private readonly string value;
 
-    internal ips62c51as(ips62c51l setting) {
-      string text = ips62c51l.l(setting);
+    internal ips62c51as(JString setting) {
+      string text = JString.ToString(setting);
       int equals = text.IndexOf('=');
       name = (equals < 0 ? text : text.Substring(0, equals)).Trim();
       value = equals < 0 ? null : text.Substring(equals + 1);
     }
 
     // Setting names match without regard to case.
-    internal bool a(ips62c51l settingName) {
-      return string.Equals(name, ips62c51l.l(settingName), StringComparison.OrdinalIgnoreCase);
+    internal bool a(JString settingName) {
+      return string.Equals(name, JString.ToString(settingName), StringComparison.OrdinalIgnoreCase);
     }
 
     internal bool b() {
@@ -30,8 +30,8 @@ namespace nsoftware.core {
       return int.Parse(value.Trim());
     }
 
-    internal ips62c51l d() {
-      return ips62c51l.d(value);
+    internal JString d() {
+      return JString.ValueOf(value);
     }
 
     internal bool e() {
@@ -39,8 +39,8 @@ namespace nsoftware.core {
       return text == "1" || string.Equals(text, "true", StringComparison.OrdinalIgnoreCase);
     }
 
-    internal ips62c51l g() {
-      return ips62c51l.d(value.Trim());
+    internal JString g() {
+      return JString.ValueOf(value.Trim());
     }
   }
 }

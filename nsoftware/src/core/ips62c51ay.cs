@@ -6,68 +6,68 @@ using System.Windows.Forms;
 using nsoftware.core;
 
 namespace nsoftware.core {
-	internal class ips62c51ay : ips62c51v, ips62c51ac, ips62c51ai, ips62c51bd, ips62c51ce, ips62c51cf {
+	internal class ips62c51ay : ips62c51v, ips62c51ac, ISecureEvents, ips62c51bd, IStateListener, ips62c51cf {
 		private static byte AddrTypeIPv4;
 		private static byte AddrTypeDomain;
-		private static nsoftware.core.j2cs.ips62c51l HttpProtocol;
-		private static nsoftware.core.j2cs.ips62c51l[] Socks5Errors;
-		private static nsoftware.core.j2cs.ips62c51l[] Socks4Errors;
+		private static nsoftware.core.j2cs.JString HttpProtocol;
+		private static nsoftware.core.j2cs.JString[] Socks5Errors;
+		private static nsoftware.core.j2cs.JString[] Socks4Errors;
 		private int waitMode;
 		private bool lineMode;
 		private int remotePort;
 		private int boundPort;
-		private nsoftware.core.j2cs.ips62c51l replyAddress;
+		private nsoftware.core.j2cs.JString replyAddress;
 		protected internal ips62c51bu jc;
 		private int firewallPort;
 		private byte[] httpStatusLine;
 		private ips62c51b1 dispatcher;
 		private bool statusFromMainThread;
-		internal unsafe ips62c51x* jp;
+		internal unsafe CertificateContext* jp;
 		internal int jw;
 		private System.AsyncCallback handshakeCallback;
 		private ips62c51ac handshakeOwner;
-		private ips62c51ai sslListener;
-		private ips62c51a1 eventSink;
+		private ISecureEvents sslListener;
+		private ISocketEvents eventSink;
 		private int state = 0;
 		private int socks5Step = 0;
 		private bool acceptData = true;
 		private byte[] eol = ips62c51an.b;
 		private int maxLineLength = 2048;
-		private nsoftware.core.j2cs.ips62c51l remoteHost = ips62c51an.d;
-		private nsoftware.core.j2cs.ips62c51l boundHost = ips62c51an.d;
+		private nsoftware.core.j2cs.JString remoteHost = ips62c51an.d;
+		private nsoftware.core.j2cs.JString boundHost = ips62c51an.d;
 		private int firewallType = 0;
-		private nsoftware.core.j2cs.ips62c51l firewallHost = ips62c51an.d;
-		private nsoftware.core.j2cs.ips62c51l firewallUser = ips62c51an.d;
-		private nsoftware.core.j2cs.ips62c51l firewallPassword = ips62c51an.d;
-		private nsoftware.core.j2cs.ips62c51l firewallAuth = ips62c51an.d;
+		private nsoftware.core.j2cs.JString firewallHost = ips62c51an.d;
+		private nsoftware.core.j2cs.JString firewallUser = ips62c51an.d;
+		private nsoftware.core.j2cs.JString firewallPassword = ips62c51an.d;
+		private nsoftware.core.j2cs.JString firewallAuth = ips62c51an.d;
 		private byte[] proxyHeaders = ips62c51an.b;
 		private ips62c51b lineBuffer = new ips62c51b();
 		private bool firewallListener = false;
 		private bool synchronizeEvents = false;
-		internal string jl = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal string jl = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
 		internal string jm = "My";
-		internal string jn = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal string jn = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
 		internal int jo = 0;
 		private CryptoProvider certStore = new CryptoProvider();
 		internal byte[] jr = ips62c51an.b;
 		internal byte[] js = ips62c51an.b;
-		internal string jt = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal string jt = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
 		internal int ju = 255;
 		internal int jv = 40;
-		internal string jx = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+		internal string jx = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
 		protected internal int ka = 0;
 		private int sslStartMode = 3;
 		protected internal int kc = 3;
 		private bool sslClientMode = true;
-		internal nsoftware.core.j2cs.ips62c51l az = ips62c51an.d;
+		internal nsoftware.core.j2cs.JString az = ips62c51an.d;
 		public ips62c51ay(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
-			if (owner is ips62c51a1) {
-				eventSink = ((ips62c51a1) owner);
+			if (owner is ISocketEvents) {
+				eventSink = ((ISocketEvents) owner);
 			}
 			dispatcher = new ips62c51b1(this);
 			handshakeCallback = new System.AsyncCallback(OnHandshakeCompleted);
-			if (owner is ips62c51ai) {
-				sslListener = ((ips62c51ai) owner);
+			if (owner is ISecureEvents) {
+				sslListener = ((ISecureEvents) owner);
 				sslStartMode = 0;
 			}
 			jc = new ips62c51ak(this, socket, lockObject);
@@ -76,127 +76,127 @@ namespace nsoftware.core {
 		/// Reads or writes a named setting. option.b() true means a read. Unknown names go to the
 		/// base class.
 		/// </summary>
-		protected internal override nsoftware.core.j2cs.ips62c51l bj(ips62c51as option)
+		protected internal override nsoftware.core.j2cs.JString bj(ips62c51as option)
 {
-			nsoftware.core.j2cs.ips62c51l result;
-			if (option.a(nsoftware.core.j2cs.ips62c51l.d("FirewallListener"))) {
+			nsoftware.core.j2cs.JString result;
+			if (option.a(nsoftware.core.j2cs.JString.ValueOf("FirewallListener"))) {
 				if (!option.b()) {
 					c(option.e());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ea());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ea());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("TcpNoDelay"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("TcpNoDelay"))) {
 				if (!option.b()) {
 					d(option.e());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + eh());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + eh());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("InBufferSize"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("InBufferSize"))) {
 				if (!option.b()) {
 					cd(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + d7());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + d7());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("OutBufferSize"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("OutBufferSize"))) {
 				if (!option.b()) {
 					cc(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ei());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ei());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("MaxLineLength"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("MaxLineLength"))) {
 				if (!option.b()) {
 					b7(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ek());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ek());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SocketHandle"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SocketHandle"))) {
 				if (!option.b()) {
 					ey(option.d());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + d9());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + d9());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SynchronizeEvents"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SynchronizeEvents"))) {
 				if (!option.b()) {
 					synchronizeEvents = option.e();
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + synchronizeEvents);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + synchronizeEvents);
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("hf13FireConnectionStatusFromMainThread"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
 				if (!option.b()) {
 					statusFromMainThread = option.e();
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + statusFromMainThread);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + statusFromMainThread);
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("LocalHost"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("LocalHost"))) {
 				if (!option.b()) {
 					bc(option.g());
 					result = ips62c51an.d;
 				} else {
 					result = d6();
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("HF12FireFromMasterThread"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("HF12FireFromMasterThread"))) {
 				if (!option.b()) {
 					j(option.e());
 					result = ips62c51an.d;
 				} else {
 					result = ips62c51an.d;
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("MustUseThreadPool"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("MustUseThreadPool"))) {
 				if (!option.b()) {
 					jc.an = option.e();
 					result = ips62c51an.d;
 				} else {
 					result = ips62c51an.d;
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SocketTraceParams"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SocketTraceParams"))) {
 				if (!option.b()) {
-					SetSocketTraceParams(nsoftware.core.j2cs.ips62c51l.l(option.g()));
+					SetSocketTraceParams(nsoftware.core.j2cs.JString.ToString(option.g()));
 					result = ips62c51an.d;
 				} else {
 					result = ips62c51an.d;
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLProvider"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLProvider"))) {
 				if (!option.b()) {
 					ag(option.d());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.k(ips62c51an.d, ai());
+					result = nsoftware.core.j2cs.JString.Concat(ips62c51an.d, ai());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLCipherStrength"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLCipherStrength"))) {
 				if (!option.b()) {
 					aj(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ak());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ak());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLEnabledProtocols"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLEnabledProtocols"))) {
 				if (!option.b()) {
 					al(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + am());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + am());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLSecurityFlags"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLSecurityFlags"))) {
 				if (!option.b()) {
 					an(option.c());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + ao());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ao());
 				}
-			} else if (option.a(nsoftware.core.j2cs.ips62c51l.d("SSLClientMode"))) {
+			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLClientMode"))) {
 				if (!option.b()) {
 					g(option.e());
 					result = ips62c51an.d;
 				} else {
-					result = nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d) + af());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + af());
 				}
 			} else {
 				result = base.bj(option);
@@ -294,12 +294,12 @@ namespace nsoftware.core {
 {
 			sslClientMode = value;
 		}
-		public void ag(nsoftware.core.j2cs.ips62c51l value)
+		public void ag(nsoftware.core.j2cs.JString value)
 {
 			// "*" chooses the default Windows security provider name.
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
-				jx = nsoftware.core.j2cs.ips62c51l.l(ips62c51aj.u(value));
+				jx = nsoftware.core.j2cs.JString.ToString(ips62c51aj.u(value));
 				if (jx.Equals("*")) {
 					jx = "Microsoft Unified Security Protocol Provider";
 				}
@@ -307,8 +307,8 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public nsoftware.core.j2cs.ips62c51l ai() {
-			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jx);
+		public nsoftware.core.j2cs.JString ai() {
+			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jx);
 			return result;
 		}
 		public void af(byte[] value)
@@ -331,12 +331,12 @@ namespace nsoftware.core {
 			byte[] result = js;
 			return result;
 		}
-		private void SetServerCertStatus(nsoftware.core.j2cs.ips62c51l value)
+		private void SetServerCertStatus(nsoftware.core.j2cs.JString value)
 {
-			jt = nsoftware.core.j2cs.ips62c51l.l(value);
+			jt = nsoftware.core.j2cs.JString.ToString(value);
 		}
-		public nsoftware.core.j2cs.ips62c51l eb() {
-			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jt);
+		public nsoftware.core.j2cs.JString eb() {
+			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jt);
 			return result;
 		}
 		public void aj(int value)
@@ -374,18 +374,18 @@ namespace nsoftware.core {
 		/// </summary>
 		public unsafe void bh(object context)
 {
-			jl = nsoftware.core.j2cs.ips62c51l.l(ips62c51an.d);
+			jl = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
 			if (jp != null) {
 				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) jp);
 			}
-			jp = (ips62c51x*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
+			jp = (CertificateContext*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
 			if (jp != null) {
 				char[] name = new char[1001];
 				{
 					fixed (char *namePtr = &name[0]) {
 						// The 1001-character buffer limits the subject string. The flags select
 						// the string format used by CertNameToStr.
-						if (CryptoProvider.CertNameToStr((*jp).a, ref (*((*jp).d)).g, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
+						if (CryptoProvider.CertNameToStr((*jp).EncodingType, ref (*((*jp).Info)).Subject, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
 							jl = new string(namePtr);
 						}
 					}
@@ -408,21 +408,21 @@ namespace nsoftware.core {
 		/// Changing the store reloads the certificate selection from the current jl subject in that
 		/// store.
 		/// </summary>
-		public void be(nsoftware.core.j2cs.ips62c51l value)
+		public void be(nsoftware.core.j2cs.JString value)
 {
-			jm = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
-			certStore.LoadCertificate(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+			jm = nsoftware.core.j2cs.JString.ToString(value == null ? ips62c51an.d : value);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
 		}
 		public byte[] ar() {
-			byte[] result = ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.d(jm));
+			byte[] result = ips62c51aj.t(nsoftware.core.j2cs.JString.ValueOf(jm));
 			return result;
 		}
-		public void bf(nsoftware.core.j2cs.ips62c51l value)
+		public void bf(nsoftware.core.j2cs.JString value)
 {
-			jn = nsoftware.core.j2cs.ips62c51l.l(value);
+			jn = nsoftware.core.j2cs.JString.ToString(value);
 		}
-		public nsoftware.core.j2cs.ips62c51l bg() {
-			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jn);
+		public nsoftware.core.j2cs.JString bg() {
+			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jn);
 			return result;
 		}
 		public void b8(int value)
@@ -436,13 +436,13 @@ namespace nsoftware.core {
 		/// <summary>
 		/// Changing the subject reselects the certificate from the current store.
 		/// </summary>
-		public void @as(nsoftware.core.j2cs.ips62c51l value)
+		public void @as(nsoftware.core.j2cs.JString value)
 {
-			jl = nsoftware.core.j2cs.ips62c51l.l(value == null ? ips62c51an.d : value);
-			certStore.LoadCertificate(this, nsoftware.core.j2cs.ips62c51l.d(jm), ref jl, true);
+			jl = nsoftware.core.j2cs.JString.ToString(value == null ? ips62c51an.d : value);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
 		}
-		public nsoftware.core.j2cs.ips62c51l at() {
-			nsoftware.core.j2cs.ips62c51l result = nsoftware.core.j2cs.ips62c51l.d(jl);
+		public nsoftware.core.j2cs.JString at() {
+			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jl);
 			return result;
 		}
 		public byte[] d8() {
@@ -495,11 +495,11 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public nsoftware.core.j2cs.ips62c51l ef() {
-			nsoftware.core.j2cs.ips62c51l result = firewallHost;
+		public nsoftware.core.j2cs.JString ef() {
+			nsoftware.core.j2cs.JString result = firewallHost;
 			return result;
 		}
-		public void bd(nsoftware.core.j2cs.ips62c51l value)
+		public void bd(nsoftware.core.j2cs.JString value)
 {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
@@ -558,24 +558,24 @@ namespace nsoftware.core {
 		/// empty when both are empty.
 		/// </summary>
 		private void UpdateFirewallAuth() {
-			if (firewallUser.p() == 0 && firewallPassword.p() == 0) {
+			if (firewallUser.Length() == 0 && firewallPassword.Length() == 0) {
 				firewallAuth = ips62c51an.d;
 			} else {
 				ips62c51ci encoder = new ips62c51ci(null, new object());
 				encoder.k = 1;
-				encoder.ab(ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(firewallUser, nsoftware.core.j2cs.ips62c51l.d(":")), firewallPassword)));
+				encoder.ab(ips62c51aj.t(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(firewallUser, nsoftware.core.j2cs.JString.ValueOf(":")), firewallPassword)));
 				try {
 					encoder.bn(4);
-				} catch (ips62c51f) {
+				} catch (CoreException) {
 				}
 				firewallAuth = ips62c51aj.d(encoder.cu());
 			}
 		}
-		public nsoftware.core.j2cs.ips62c51l d5() {
-			nsoftware.core.j2cs.ips62c51l result = firewallUser;
+		public nsoftware.core.j2cs.JString d5() {
+			nsoftware.core.j2cs.JString result = firewallUser;
 			return result;
 		}
-		public void bb(nsoftware.core.j2cs.ips62c51l value)
+		public void bb(nsoftware.core.j2cs.JString value)
 {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
@@ -589,11 +589,11 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public nsoftware.core.j2cs.ips62c51l eo() {
-			nsoftware.core.j2cs.ips62c51l result = firewallPassword;
+		public nsoftware.core.j2cs.JString eo() {
+			nsoftware.core.j2cs.JString result = firewallPassword;
 			return result;
 		}
-		public void ba(nsoftware.core.j2cs.ips62c51l value)
+		public void ba(nsoftware.core.j2cs.JString value)
 {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
@@ -607,12 +607,12 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public void bc(nsoftware.core.j2cs.ips62c51l value)
+		public void bc(nsoftware.core.j2cs.JString value)
 {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
 				if (state == 0 || state == 3) {
-					jc.cg(nsoftware.core.j2cs.ips62c51l.l(ips62c51aj.u(value)));
+					jc.cg(nsoftware.core.j2cs.JString.ToString(ips62c51aj.u(value)));
 				} else {
 					throw new ips62c51bh(1119);
 				}
@@ -624,15 +624,15 @@ namespace nsoftware.core {
 		/// While connected, the proxy-reported bound address is preferred when there is one.
 		/// Otherwise the local socket address is used.
 		/// </summary>
-		public nsoftware.core.j2cs.ips62c51l d6() {
+		public nsoftware.core.j2cs.JString d6() {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
-				return state == 2 && boundHost.p() > 0 ? boundHost : jc.cp();
+				return state == 2 && boundHost.Length() > 0 ? boundHost : jc.cp();
 			} finally {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public void a9(nsoftware.core.j2cs.ips62c51l value)
+		public void a9(nsoftware.core.j2cs.JString value)
 {
 			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
 			try {
@@ -645,8 +645,8 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
 			}
 		}
-		public nsoftware.core.j2cs.ips62c51l au() {
-			nsoftware.core.j2cs.ips62c51l result = remoteHost;
+		public nsoftware.core.j2cs.JString au() {
+			nsoftware.core.j2cs.JString result = remoteHost;
 			return result;
 		}
 		public void cb(int value)
@@ -719,10 +719,10 @@ namespace nsoftware.core {
 			if (connect) {
 				r();
 				if (firewallType != 0) {
-					jc.ch(nsoftware.core.j2cs.ips62c51l.l(firewallHost));
+					jc.ch(nsoftware.core.j2cs.JString.ToString(firewallHost));
 					jc.bn(firewallPort);
 				} else {
-					jc.ch(nsoftware.core.j2cs.ips62c51l.l(remoteHost));
+					jc.ch(nsoftware.core.j2cs.JString.ToString(remoteHost));
 					jc.bn(remotePort);
 				}
 				state = 1;
@@ -743,7 +743,7 @@ namespace nsoftware.core {
 			int startState = state;
 			try {
 				jc.e1(connect, wait);
-			} catch (ips62c51f ex) {
+			} catch (CoreException ex) {
 				state = 0;
 				throw ex;
 			}
@@ -752,7 +752,7 @@ namespace nsoftware.core {
 				while (startState == state) {
 					try {
 						er();
-					} catch (ips62c51f ex) {
+					} catch (CoreException ex) {
 						state = 0;
 						jc.e1(false, false);
 						throw ex;
@@ -916,8 +916,8 @@ namespace nsoftware.core {
 		/// next, then a final terminator.
 		/// </summary>
 		private void SendHttpConnect() {
-			nsoftware.core.j2cs.ips62c51l request = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(nsoftware.core.j2cs.ips62c51l.l(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("CONNECT "), remoteHost), nsoftware.core.j2cs.ips62c51l.d(":"))) + remotePort + " "), HttpProtocol), ips62c51an.g), firewallAuth.p() > 0 ? nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Proxy-authorization: basic "), firewallAuth), ips62c51an.g) : ips62c51an.d);
-			jc.ac(ips62c51aj.t(nsoftware.core.j2cs.ips62c51l.d(request.ToString())));
+			nsoftware.core.j2cs.JString request = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("CONNECT "), remoteHost), nsoftware.core.j2cs.JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ips62c51an.g), firewallAuth.Length() > 0 ? nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ips62c51an.g) : ips62c51an.d);
+			jc.ac(ips62c51aj.t(nsoftware.core.j2cs.JString.ValueOf(request.ToString())));
 			if (proxyHeaders.Length > 0) {
 				jc.ac(proxyHeaders);
 			}
@@ -954,10 +954,10 @@ namespace nsoftware.core {
 						if (httpStatusLine[9] == '2') {
 							CompleteConnection();
 						} else {
-							throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+							throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 						}
 					} catch (System.Exception) {
-						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 					}
 				}
 			}
@@ -970,10 +970,10 @@ namespace nsoftware.core {
 			byte[] address = EncodeAddress(remoteHost);
 			if (address[0] != AddrTypeIPv4) {
 				try {
-					remoteHost = nsoftware.core.j2cs.ips62c51l.d(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.ips62c51l.l(remoteHost)).AddressList[0].ToString());
+					remoteHost = nsoftware.core.j2cs.JString.ValueOf(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.JString.ToString(remoteHost)).AddressList[0].ToString());
 					address = EncodeAddress(remoteHost);
 				} catch (System.Exception) {
-					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Only resolved ip addresses are accepted."));
+					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
 				}
 			}
 			byte[] user = ips62c51aj.t(firewallUser);
@@ -998,15 +998,15 @@ namespace nsoftware.core {
 			if (data[1] == 90) {
 				CompleteConnection();
 			} else {
-				nsoftware.core.j2cs.ips62c51l message;
+				nsoftware.core.j2cs.JString message;
 				try {
 					// Codes outside the table throw an index or null error, which falls through to
 					// the "<not known>" text.
-					message = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(data[1] + ": "), Socks4Errors[data[1] - 90]);
+					message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks4Errors[data[1] - 90]);
 				} catch (System.Exception) {
-					message = nsoftware.core.j2cs.ips62c51l.d(data[1] + ": <not known>");
+					message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": <not known>");
 				}
-				throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), message), nsoftware.core.j2cs.ips62c51l.d(".")));
+				throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 		}
 		/// <summary>
@@ -1016,8 +1016,8 @@ namespace nsoftware.core {
 		private void SendSocks4aConnect() {
 			try {
 				SendSocks4Connect();
-			} catch (ips62c51f ex) {
-				if (ex.b() == 118) {
+			} catch (CoreException ex) {
+				if (ex.GetCode() == 118) {
 					byte[] user = ips62c51aj.t(firewallUser);
 					byte[] address = EncodeAddress(remoteHost);
 					int addressLength = address.Length;
@@ -1070,10 +1070,10 @@ namespace nsoftware.core {
 		/// <summary>
 		/// Returns either {type IPv4, four octets} or {type domain, length, name bytes}.
 		/// </summary>
-		private byte[] EncodeAddress(nsoftware.core.j2cs.ips62c51l host)
+		private byte[] EncodeAddress(nsoftware.core.j2cs.JString host)
 {
 			// Splits the host on dots and parses each part as a byte.
-			nsoftware.core.j2cs.ips62c51c parts = new nsoftware.core.j2cs.ips62c51c(host, nsoftware.core.j2cs.ips62c51l.d("."));
+			nsoftware.core.j2cs.ips62c51c parts = new nsoftware.core.j2cs.ips62c51c(host, nsoftware.core.j2cs.JString.ValueOf("."));
 			byte[] encoded = new byte[5];
 			encoded[0] = AddrTypeIPv4;
 			int index = 1;
@@ -1086,7 +1086,7 @@ namespace nsoftware.core {
 						break;
 					}
 					// The byte cast keeps only the low 8 bits, so "300" is stored as 44.
-					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.ips62c51l.l(parts.d()));
+					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.JString.ToString(parts.d()));
 				} catch (System.FormatException) {
 					index = 6;
 				}
@@ -1096,7 +1096,7 @@ namespace nsoftware.core {
 			if (index == 1 || index == 6) {
 				// The byte cast keeps only the low 8 bits of the length, so a name longer than 255
 				// is cut short.
-				byte hostLength = (byte) host.p();
+				byte hostLength = (byte) host.Length();
 				encoded = new byte[hostLength + 2];
 				encoded[0] = AddrTypeDomain;
 				encoded[1] = hostLength;
@@ -1164,10 +1164,10 @@ namespace nsoftware.core {
 		private void ReadSocks5AddressHeader(byte addressType, byte firstByte)
 {
 			int remaining;
-			nsoftware.core.j2cs.ips62c51l prefix;
+			nsoftware.core.j2cs.JString prefix;
 			switch (addressType) {
 			case 1:
-				prefix = nsoftware.core.j2cs.ips62c51l.d((firstByte & 0xff) + ".");
+				prefix = nsoftware.core.j2cs.JString.ValueOf((firstByte & 0xff) + ".");
 				remaining = 5;
 				break;
 			case 3:
@@ -1176,11 +1176,11 @@ namespace nsoftware.core {
 				remaining = (byte) (firstByte + 2);
 				break;
 			case 4:
-				prefix = nsoftware.core.j2cs.ips62c51l.k(ips62c51aj.o(firstByte), nsoftware.core.j2cs.ips62c51l.d(":"));
+				prefix = nsoftware.core.j2cs.JString.Concat(ips62c51aj.o(firstByte), nsoftware.core.j2cs.JString.ValueOf(":"));
 				remaining = 17;
 				break;
 			default:
-				throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+				throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 			// The reply address is only kept for BIND. When replyAddress stays null,
 			// ReadSocks5Address just completes the connection.
@@ -1205,7 +1205,7 @@ namespace nsoftware.core {
 					int portOffset;
 					// A prefix ending in "." means IPv4: three octets remain and the port starts
 					// at offset 3.
-					if (replyAddress.e(".")) {
+					if (replyAddress.EndsWith(".")) {
 						portOffset = 3;
 						object[] octets = new object[5];
 						octets[0] = data[0] & 0xff;
@@ -1213,8 +1213,8 @@ namespace nsoftware.core {
 						octets[2] = data[1] & 0xff;
 						octets[3] = ".";
 						octets[4] = data[2] & 0xff;
-						replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, nsoftware.core.j2cs.ips62c51l.d(System.String.Concat(octets)));
-					} else if (replyAddress.p() == 0) {
+						replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(System.String.Concat(octets)));
+					} else if (replyAddress.Length() == 0) {
 						portOffset = data.Length - 2;
 						replyAddress = ips62c51aj.al(data, 0, portOffset);
 					} else {
@@ -1222,17 +1222,17 @@ namespace nsoftware.core {
 						// the port starts at offset 15.
 						portOffset = 0;
 						for (; portOffset < 15; portOffset++) {
-							replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, ips62c51aj.o(data[portOffset]));
+							replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, ips62c51aj.o(data[portOffset]));
 							if (portOffset < 14) {
-								replyAddress = nsoftware.core.j2cs.ips62c51l.k(replyAddress, nsoftware.core.j2cs.ips62c51l.d(":"));
+								replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(":"));
 							}
 						}
 					}
 					port = (data[portOffset] & 0xff) << 8 | data[portOffset + 1] & 0xff;
 				} catch (System.Exception) {
-					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.ips62c51l.d(".")));
+					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
-				if (boundHost.p() == 0) {
+				if (boundHost.Length() == 0) {
 					boundHost = replyAddress;
 					boundPort = port;
 					// Stays at step 3 so the second BIND reply is parsed like the first one.
@@ -1262,9 +1262,9 @@ namespace nsoftware.core {
 				} else {
 					if (data[1] == 255) {
 						socks5Step = 0;
-						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Authentication method not accepted by server."));
+						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					} else {
-						throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.d("Firewall error. Authentication method not accepted by server."));
+						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					}
 				}
 				break;
@@ -1274,23 +1274,23 @@ namespace nsoftware.core {
 					SendSocks5Request();
 				} else {
 					socks5Step = 0;
-					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error. User "), firewallUser), nsoftware.core.j2cs.ips62c51l.d(" not accepted.")));
+					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. User "), firewallUser), nsoftware.core.j2cs.JString.ValueOf(" not accepted.")));
 				}
 				break;
 			case 3:
 				if (data[1] == 0) {
 					ReadSocks5AddressHeader(data[3], data[4]);
 				} else {
-					nsoftware.core.j2cs.ips62c51l message;
+					nsoftware.core.j2cs.JString message;
 					try {
 						// Reply codes 1 to 8 index Socks5Errors. Higher codes fall to "Unassigned"
 						// through the catch.
-						message = nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d(data[1] + ": "), Socks5Errors[data[1]]);
+						message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks5Errors[data[1]]);
 					} catch (System.Exception) {
-						message = nsoftware.core.j2cs.ips62c51l.d(data[1] + ": Unassigned");
+						message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": Unassigned");
 					}
 					socks5Step = 0;
-					throw new ips62c51bh(118, nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.k(nsoftware.core.j2cs.ips62c51l.d("Firewall error."), message), nsoftware.core.j2cs.ips62c51l.d(".")));
+					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error."), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
 				break;
 			case 4:
@@ -1303,15 +1303,15 @@ namespace nsoftware.core {
 		/// matches firewallType, or completes directly when no proxy is used. On failure it reports
 		/// the error and ends the connect.
 		/// </summary>
-		internal void r(ips62c51f error)
+		internal void r(CoreException error)
 {
 			if (error != null) {
-				fl(nsoftware.core.j2cs.ips62c51l.d("Connection status"), error);
+				fl(nsoftware.core.j2cs.JString.ValueOf("Connection status"), error);
 				s(error);
 				q(base.a);
 			} else {
 				if (firewallType != 0) {
-					fl(nsoftware.core.j2cs.ips62c51l.d("Firewall connection status"), null);
+					fl(nsoftware.core.j2cs.JString.ValueOf("Firewall connection status"), null);
 				}
 				try {
 					switch (firewallType) {
@@ -1342,14 +1342,14 @@ namespace nsoftware.core {
 						SendSocks5Greeting();
 						break;
 					}
-				} catch (ips62c51f ex) {
+				} catch (CoreException ex) {
 					s(ex);
 					if (waitMode == 1) {
 						state = 0;
 					}
 					try {
 						jc.e1(false, false);
-					} catch (ips62c51f) {
+					} catch (CoreException) {
 					}
 				}
 			}
@@ -1411,14 +1411,14 @@ namespace nsoftware.core {
 						ProcessSocks5Reply(data, complete);
 						break;
 					}
-				} catch (ips62c51f ex) {
+				} catch (CoreException ex) {
 					s(ex);
 					if (waitMode == 1) {
 						state = 0;
 					}
 					try {
 						jc.e1(false, false);
-					} catch (ips62c51f) {
+					} catch (CoreException) {
 					}
 				}
 			}
@@ -1428,18 +1428,18 @@ namespace nsoftware.core {
 		/// connect, with a generic error if none was recorded. Otherwise it is reported as a
 		/// disconnect.
 		/// </summary>
-		internal void p(ips62c51f error)
+		internal void p(CoreException error)
 {
 			if (error != null) {
 				s(error);
 			}
 			if (state == 1) {
-				q(base.a == null ? new ips62c51f() : base.a);
+				q(base.a == null ? new CoreException() : base.a);
 			} else if (state != 0) {
 				o(base.a);
 			}
 		}
-		internal void n(ips62c51f error)
+		internal void n(CoreException error)
 {
 			if (state == 2) {
 				bq(error);
@@ -1488,7 +1488,7 @@ namespace nsoftware.core {
 				try {
 					sslStream.ba(null, handshakeCallback, sslStream);
 				} catch (System.Exception ex) {
-					throw new ips62c51f(ex);
+					throw new CoreException(ex);
 				}
 				// With noTimeout, the 20000 ms limit is skipped. Every call shown here passes
 				// true.
@@ -1496,7 +1496,7 @@ namespace nsoftware.core {
 				// OnHandshakeCompleted, through ff, sets ka to 3. er() pumps events until then.
 				while (ka != 3) {
 					if (!noTimeout && nsoftware.core.j2cs.ips62c51j.a() - started > 20000) {
-						throw new ips62c51f(201);
+						throw new CoreException(201);
 					}
 					er();
 				}
@@ -1525,7 +1525,7 @@ namespace nsoftware.core {
 				try {
 					sslStream.b(asyncResult);
 				} catch (System.Exception ex) {
-					s(new ips62c51f(ex));
+					s(new CoreException(ex));
 				}
 				ff(base.a, handle, sslStream);
 				nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
@@ -1539,7 +1539,7 @@ namespace nsoftware.core {
 		/// </summary>
 		private void CompleteConnection()
 {
-			fl(nsoftware.core.j2cs.ips62c51l.d("Plain connection status"), null);
+			fl(nsoftware.core.j2cs.JString.ValueOf("Plain connection status"), null);
 			try {
 				// Receiving is paused while the SSL or line settings change, so no data is handled
 				// with the old settings.
@@ -1577,12 +1577,12 @@ namespace nsoftware.core {
 					q(null);
 					h(acceptData);
 				}
-			} catch (ips62c51f ex) {
+			} catch (CoreException ex) {
 				s(ex);
 				q(ex);
 				try {
 					jc.e1(false, false);
-				} catch (ips62c51f) {
+				} catch (CoreException) {
 				}
 			}
 		}
@@ -1604,7 +1604,7 @@ namespace nsoftware.core {
 				base.ax();
 				try {
 					e1(false, false);
-				} catch (ips62c51f) {
+				} catch (CoreException) {
 				}
 			} finally {
 				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
@@ -1615,7 +1615,7 @@ namespace nsoftware.core {
 			base.be(disposing);
 			bh(null);
 		}
-		internal void bg(nsoftware.core.j2cs.ips62c51l message)
+		internal void bg(nsoftware.core.j2cs.JString message)
 {
 			// Calls made off the event thread are queued to the dispatcher and waited on, so host
 			// callbacks always run on that thread.
@@ -1623,21 +1623,21 @@ namespace nsoftware.core {
 				dispatcher.h(message);
 				d3();
 			} else {
-				a5(message);
+				OnSSLStatus(message);
 			}
 		}
-		public virtual void a5(nsoftware.core.j2cs.ips62c51l message) {
+		public virtual void OnSSLStatus(nsoftware.core.j2cs.JString message) {
 			if (sslListener != null) {
-				sslListener.a5(message);
+				sslListener.OnSSLStatus(message);
 			}
 		}
-		internal void fv(byte[] certEncoded, nsoftware.core.j2cs.ips62c51l certSubject, nsoftware.core.j2cs.ips62c51l certIssuer, nsoftware.core.j2cs.ips62c51l status, bool[] accept)
+		internal void fv(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept)
 {
 			if (base.f != null && Thread.CurrentThread != base.f) {
 				dispatcher.g(certEncoded, certSubject, certIssuer, status, accept);
 				d3();
 			} else {
-				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.ips62c51l.l(certSubject), nsoftware.core.j2cs.ips62c51l.l(certIssuer), nsoftware.core.j2cs.ips62c51l.l(status), accept);
+				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ToString(certSubject), nsoftware.core.j2cs.JString.ToString(certIssuer), nsoftware.core.j2cs.JString.ToString(status), accept);
 			}
 		}
 		private void FireServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept)
@@ -1645,21 +1645,21 @@ namespace nsoftware.core {
 			// A server certificate is pre-accepted when it matches jr, in DER, base64 or PEM. The
 			// host handler can still change the decision.
 			if (!accept[0]) {
-				accept[0] = jr.Length != 0 ? ips62c51aj.r(ips62c51aj.ad(jr, nsoftware.core.j2cs.ips62c51l.d("CERTIFICATE")), certEncoded) : false;
+				accept[0] = jr.Length != 0 ? ips62c51aj.r(ips62c51aj.ad(jr, nsoftware.core.j2cs.JString.ValueOf("CERTIFICATE")), certEncoded) : false;
 			}
-			a6(certEncoded, nsoftware.core.j2cs.ips62c51l.d(certSubject), nsoftware.core.j2cs.ips62c51l.d(certIssuer), nsoftware.core.j2cs.ips62c51l.d(status), accept);
+			OnSSLServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ValueOf(certSubject), nsoftware.core.j2cs.JString.ValueOf(certIssuer), nsoftware.core.j2cs.JString.ValueOf(status), accept);
 			// Server certificate details are kept only when the certificate was accepted.
 			if (accept[0]) {
 				SetServerCertEncoded(certEncoded);
-				SetServerCertStatus(nsoftware.core.j2cs.ips62c51l.d(status));
+				SetServerCertStatus(nsoftware.core.j2cs.JString.ValueOf(status));
 			}
 		}
-		public virtual void a6(byte[] certEncoded, nsoftware.core.j2cs.ips62c51l certSubject, nsoftware.core.j2cs.ips62c51l certIssuer, nsoftware.core.j2cs.ips62c51l status, bool[] accept) {
+		public virtual void OnSSLServerAuthentication(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept) {
 			if (sslListener != null) {
-				sslListener.a6(certEncoded, certSubject, certIssuer, status, accept);
+				sslListener.OnSSLServerAuthentication(certEncoded, certSubject, certIssuer, status, accept);
 			}
 		}
-		internal void ff(ips62c51f error, object handle, object stream)
+		internal void ff(CoreException error, object handle, object stream)
 {
 			if (base.f != null && Thread.CurrentThread != base.f) {
 				dispatcher.f(error, handle, stream);
@@ -1670,7 +1670,7 @@ namespace nsoftware.core {
 					if (error != null) {
 						s(error);
 					}
-					fl(nsoftware.core.j2cs.ips62c51l.d("SSL connection status"), base.a);
+					fl(nsoftware.core.j2cs.JString.ValueOf("SSL connection status"), base.a);
 					if (base.a == null) {
 						ips62c51bs sslStream = (ips62c51bs) stream;
 						// On success, the SSL stream becomes the active stream. On failure, the
@@ -1683,25 +1683,25 @@ namespace nsoftware.core {
 					} else {
 						try {
 							e1(false, false);
-						} catch (ips62c51f) {
+						} catch (CoreException) {
 						}
 					}
 					ka = 3;
 				}
 			}
 		}
-		public void fl(nsoftware.core.j2cs.ips62c51l description, ips62c51f error)
+		public void fl(nsoftware.core.j2cs.JString description, CoreException error)
 {
 			if (statusFromMainThread && base.f != null && Thread.CurrentThread != base.f) {
 				dispatcher.e(description, error);
 				d3();
 			} else if (error == null) {
-				bn(description, 0, nsoftware.core.j2cs.ips62c51l.d("OK"), ips62c51an.d);
+				bn(description, 0, nsoftware.core.j2cs.JString.ValueOf("OK"), ips62c51an.d);
 			} else {
-				bn(description, error.b(), error.a9(), ips62c51an.d);
+				bn(description, error.GetCode(), error.GetMessage(), ips62c51an.d);
 			}
 		}
-		public virtual void q(ips62c51f error)
+		public virtual void q(CoreException error)
 {
 			if (base.f != null && Thread.CurrentThread != base.f) {
 				dispatcher.a(error);
@@ -1710,13 +1710,13 @@ namespace nsoftware.core {
 				// The connected event also sets the state: 2 on success, 0 on failure.
 				state = error == null ? 2 : 0;
 				if (error != null) {
-					bm(error.b(), error.a9());
+					bm(error.GetCode(), error.GetMessage());
 				} else {
-					bm(0, nsoftware.core.j2cs.ips62c51l.d("OK"));
+					bm(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
 				}
 			}
 		}
-		public virtual void o(ips62c51f error)
+		public virtual void o(CoreException error)
 {
 			if (base.f != null && Thread.CurrentThread != base.f) {
 				dispatcher.b(error);
@@ -1724,70 +1724,70 @@ namespace nsoftware.core {
 			} else {
 				state = 0;
 				if (error != null) {
-					bp(error.b(), error.a9());
+					bp(error.GetCode(), error.GetMessage());
 				} else {
-					bp(0, nsoftware.core.j2cs.ips62c51l.d("OK"));
+					bp(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
 				}
 			}
 		}
-		public virtual void bm(int code, nsoftware.core.j2cs.ips62c51l description)
+		public virtual void bm(int code, nsoftware.core.j2cs.JString description)
 {
 			if (eventSink != null) {
-				eventSink.l(code, description);
+				eventSink.OnConnected(code, description);
 			}
 		}
-		public virtual void bn(nsoftware.core.j2cs.ips62c51l connectionEvent, int code, nsoftware.core.j2cs.ips62c51l description, nsoftware.core.j2cs.ips62c51l extra)
+		public virtual void bn(nsoftware.core.j2cs.JString connectionEvent, int code, nsoftware.core.j2cs.JString description, nsoftware.core.j2cs.JString extra)
 {
 			if (eventSink != null) {
-				eventSink.l(connectionEvent, code, description);
+				eventSink.OnConnectionStatus(connectionEvent, code, description);
 			}
 		}
 		public virtual void a0(byte[] data, bool complete)
 {
 			if (eventSink != null) {
-				eventSink.l(data, complete);
+				eventSink.OnDataIn(data, complete);
 			}
 		}
 		public virtual void s(int code, byte[] data) {
 		}
-		public virtual void bq(ips62c51f error)
+		public virtual void bq(CoreException error)
 {
 			if (eventSink != null) {
-				eventSink.n(error.b(), error.a9());
+				eventSink.OnError(error.GetCode(), error.GetMessage());
 			}
 		}
 		public virtual void t()
 {
 			if (eventSink != null) {
-				eventSink.l();
+				eventSink.OnReadyToSend();
 			}
 		}
-		public virtual void bp(int code, nsoftware.core.j2cs.ips62c51l description)
+		public virtual void bp(int code, nsoftware.core.j2cs.JString description)
 {
 			if (eventSink != null) {
-				eventSink.m(code, description);
+				eventSink.OnDisconnected(code, description);
 			}
 		}
 		static ips62c51ay() {
 			AddrTypeIPv4 = 1;
 			AddrTypeDomain = 3;
-			HttpProtocol = nsoftware.core.j2cs.ips62c51l.d("HTTP/1.0");
-			Socks5Errors = new nsoftware.core.j2cs.ips62c51l[] {
+			HttpProtocol = nsoftware.core.j2cs.JString.ValueOf("HTTP/1.0");
+			Socks5Errors = new nsoftware.core.j2cs.JString[] {
 				ips62c51an.d,
-				nsoftware.core.j2cs.ips62c51l.d("General SOCKS server failure."),
-				nsoftware.core.j2cs.ips62c51l.d("Connection not allowed by ruleset."),
-				nsoftware.core.j2cs.ips62c51l.d("Network unreachable."),
-				nsoftware.core.j2cs.ips62c51l.d("Host unreachable."),
-				nsoftware.core.j2cs.ips62c51l.d("Connection refused."),
-				nsoftware.core.j2cs.ips62c51l.d("TTL expired."),
-				nsoftware.core.j2cs.ips62c51l.d("Command not supported."),
-				nsoftware.core.j2cs.ips62c51l.d("Address type not supported.")
+				nsoftware.core.j2cs.JString.ValueOf("General SOCKS server failure."),
+				nsoftware.core.j2cs.JString.ValueOf("Connection not allowed by ruleset."),
+				nsoftware.core.j2cs.JString.ValueOf("Network unreachable."),
+				nsoftware.core.j2cs.JString.ValueOf("Host unreachable."),
+				nsoftware.core.j2cs.JString.ValueOf("Connection refused."),
+				nsoftware.core.j2cs.JString.ValueOf("TTL expired."),
+				nsoftware.core.j2cs.JString.ValueOf("Command not supported."),
+				nsoftware.core.j2cs.JString.ValueOf("Address type not supported.")
 			};
-			Socks4Errors = new nsoftware.core.j2cs.ips62c51l[] {
+			Socks4Errors = new nsoftware.core.j2cs.JString[] {
 				ips62c51an.d,
-				nsoftware.core.j2cs.ips62c51l.d("Request rejected or failed."),
-				nsoftware.core.j2cs.ips62c51l.d("Request rejected because SOCKS server cannot connect to identd on the client."),
-				nsoftware.core.j2cs.ips62c51l.d("Request rejected because the client program and identd report different user-ids.")
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected or failed."),
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected because the client program and identd report different user-ids.")
 			};
 		}
 	}

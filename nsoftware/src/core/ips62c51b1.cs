@@ -15,12 +15,12 @@ namespace nsoftware.core {
       this.owner = owner;
     }
 
-    internal void a(ips62c51f error) { Add(() => owner.q(error)); }
-    internal void b(ips62c51f error) { Add(() => owner.o(error)); }
-    internal void e(ips62c51l description, ips62c51f error) { Add(() => owner.fl(description, error)); }
-    internal void f(ips62c51f error, object handle, object stream) { Add(() => owner.ff(error, handle, stream)); }
-    internal void g(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept) { Add(() => owner.fv(certEncoded, certSubject, certIssuer, status, accept)); }
-    internal void h(ips62c51l message) { Add(() => owner.bg(message)); }
+    internal void a(CoreException error) { Add(() => owner.q(error)); }
+    internal void b(CoreException error) { Add(() => owner.o(error)); }
+    internal void e(JString description, CoreException error) { Add(() => owner.fl(description, error)); }
+    internal void f(CoreException error, object handle, object stream) { Add(() => owner.ff(error, handle, stream)); }
+    internal void g(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) { Add(() => owner.fv(certEncoded, certSubject, certIssuer, status, accept)); }
+    internal void h(JString message) { Add(() => owner.bg(message)); }
 
     // True when every queued event has run.
     internal bool c() {

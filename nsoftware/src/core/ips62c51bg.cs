@@ -20,22 +20,22 @@ namespace nsoftware.core {
       cipher.Padding = (System.Security.Cryptography.PaddingMode)padding;
     }
 
-    internal ips62c51bv ad(byte[] key, byte[] iv) {
+    internal ICipherTransform ad(byte[] key, byte[] iv) {
       return new Transform(cipher.CreateDecryptor(key, iv));
     }
 
-    private sealed class Transform : ips62c51bv {
+    private sealed class Transform : ICipherTransform {
       private readonly ICryptoTransform transform;
 
       internal Transform(ICryptoTransform transform) {
         this.transform = transform;
       }
 
-      public int bk(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
+      public int TransformBlock(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
         return transform.TransformBlock(input, inputOffset, inputCount, output, outputOffset);
       }
 
-      public byte[] bl(byte[] input, int inputOffset, int inputCount) {
+      public byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount) {
         return transform.TransformFinalBlock(input, inputOffset, inputCount);
       }
 

@@ -4,26 +4,26 @@ namespace nsoftware.core {
   /// <summary>
   /// An error of the transport: its connection state, host, port and firewall.
   /// </summary>
-  internal class ips62c51bh : ips62c51f {
+  internal class ips62c51bh : CoreException {
     internal ips62c51bh(int code) : base(code) {
     }
 
-    internal ips62c51bh(int code, ips62c51l message) : base(code, message) {
+    internal ips62c51bh(int code, JString message) : base(code, message) {
     }
 
-    public override ips62c51l a9() {
+    public override JString GetMessage() {
       if (message == null) {
         switch (code) {
-          case 100: message = ips62c51l.d("The remote port cannot be changed while connected."); break;
-          case 101: message = ips62c51l.d("The remote host cannot be changed while connected."); break;
-          case 104: message = ips62c51l.d("Already connected."); break;
-          case 118: message = ips62c51l.d("Firewall error."); break;
-          case 211: message = ips62c51l.d("Action impossible while connected."); break;
-          case 212: message = ips62c51l.d("Action impossible while connecting or connected."); break;
-          case 1105: message = ips62c51l.d("Already connecting."); break;
-          case 1117: message = ips62c51l.d("Not connected."); break;
-          case 1119: message = ips62c51l.d("The local host cannot be changed while connected."); break;
-          default: base.a9(); break;
+          case 100: message = JString.ValueOf("The remote port cannot be changed while connected."); break;
+          case 101: message = JString.ValueOf("The remote host cannot be changed while connected."); break;
+          case 104: message = JString.ValueOf("Already connected."); break;
+          case 118: message = JString.ValueOf("Firewall error."); break;
+          case 211: message = JString.ValueOf("Action impossible while connected."); break;
+          case 212: message = JString.ValueOf("Action impossible while connecting or connected."); break;
+          case 1105: message = JString.ValueOf("Already connecting."); break;
+          case 1117: message = JString.ValueOf("Not connected."); break;
+          case 1119: message = JString.ValueOf("The local host cannot be changed while connected."); break;
+          default: base.GetMessage(); break;
         }
       }
       return message;

@@ -5,7 +5,7 @@ namespace nsoftware.core {
   /// A certificate or key that could not be loaded; the message tells why.
   /// </summary>
   internal class ips62c51bk : CertificateSelectionError {
-    internal ips62c51bk(int code, ips62c51l message) : base(code, message) {
+    internal ips62c51bk(int code, JString message) : base(code, message) {
     }
   }
 }

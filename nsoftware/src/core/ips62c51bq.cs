@@ -20,7 +20,7 @@ namespace nsoftware.core {
       if ((errors & SslPolicyErrors.RemoteCertificateNameMismatch) != 0) status += "The certificate name does not match the server. ";
       bool[] accept = { errors == SslPolicyErrors.None };
       lock (((ips62c51an)owner).s) {
-        owner.fv(certificate.GetRawCertData(), ips62c51l.d(certificate.Subject), ips62c51l.d(certificate.Issuer), ips62c51l.d(status.Trim()), accept);
+        owner.fv(certificate.GetRawCertData(), JString.ValueOf(certificate.Subject), JString.ValueOf(certificate.Issuer), JString.ValueOf(status.Trim()), accept);
       }
       return accept[0];
     }

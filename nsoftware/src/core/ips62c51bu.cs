@@ -74,9 +74,9 @@ namespace nsoftware.core {
     internal void ci(string parameters) { traceParameters = parameters; }
 
     // The local address: of the connection when there is one, else the one set.
-    internal ips62c51l cp() {
+    internal JString cp() {
       Socket connected = socket;
-      return ips62c51l.d(connected != null && connected.Connected ? ((IPEndPoint)connected.LocalEndPoint).Address.ToString() : localHost);
+      return JString.ValueOf(connected != null && connected.Connected ? ((IPEndPoint)connected.LocalEndPoint).Address.ToString() : localHost);
     }
 
     internal object cr() { return socket; }
@@ -96,7 +96,7 @@ namespace nsoftware.core {
       try {
         link.current.stream.Write(buffer, offset, length);
       } catch (Exception e) {
-        throw new ips62c51f(e);
+        throw new CoreException(e);
       }
     }
 
@@ -126,7 +126,7 @@ namespace nsoftware.core {
     }
 
     private void Connect(int mine, Link own) {
-      ips62c51f error = null;
+      CoreException error = null;
       try {
         if (socket == null || !socket.Connected) {
           IPAddress address = Array.Find(Dns.GetHostAddresses(host), a => a.AddressFamily == AddressFamily.InterNetwork) ?? Dns.GetHostAddresses(host)[0];
@@ -140,7 +140,7 @@ namespace nsoftware.core {
         own.current = new ips62c51bs(new NetworkStream(socket, true));
       } catch (Exception e) {
         socket = null;
-        error = new ips62c51f(e);
+        error = new CoreException(e);
       }
       lock (lockObject) {
         if (mine != generation) return;
@@ -154,7 +154,7 @@ namespace nsoftware.core {
     // Reads the connection's current stream: the socket's, or the SSL stream put over it.
     private void Read(int mine, Link own) {
       byte[] buffer = new byte[inBufferSize];
-      ips62c51f error = null;
+      CoreException error = null;
       try {
         int count;
         while ((count = own.current.stream.Read(buffer, 0, buffer.Length)) > 0) {
@@ -163,13 +163,13 @@ namespace nsoftware.core {
             Array.Copy(pending, joined, pending.Length);
             Array.Copy(buffer, 0, joined, pending.Length, count);
             pending = joined;
-            owner.ce(count);
+            owner.OnStateChanged(count);
             cx();
             Monitor.PulseAll(lockObject);
           }
         }
       } catch (Exception e) {
-        if (closed != mine) error = new ips62c51f(e);
+        if (closed != mine) error = new CoreException(e);
       }
       lock (lockObject) {
         if (mine != generation) return;

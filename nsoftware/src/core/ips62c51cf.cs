@@ -7,7 +7,7 @@ namespace nsoftware.core {
   /// </summary>
   internal interface ips62c51cf {
     int bf();
-    ips62c51l bg();
+    JString bg();
     void bh(object context);
   }
 }

@@ -17,7 +17,7 @@ namespace nsoftware.core {
     }
 
     internal unsafe void e3(byte[] buffer, int offset, int length) {
-      ips62c51x* created = null;
+      CertificateContext* created = null;
       new CryptoProvider().SetCertificate(ref created, ips62c51aj.an(buffer, offset, length));
       context = (IntPtr)created;
     }
@@ -28,7 +28,7 @@ namespace nsoftware.core {
 
     internal unsafe byte[] ct() {
       if (context == IntPtr.Zero) return b;
-      ips62c51x* certificate = (ips62c51x*)context;
+      CertificateContext* certificate = (CertificateContext*)context;
       byte[] der = new byte[certificate->EncodedLength];
       Marshal.Copy((IntPtr)certificate->EncodedData, der, 0, der.Length);
       return der;

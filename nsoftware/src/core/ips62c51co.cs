@@ -2,9 +2,9 @@ using System.Security.Cryptography;
 
 namespace nsoftware.core {
   /// <summary>
-  /// A message digest: u starts it, bk and bl feed it (bl last), e gives the digest.
+  /// A message digest: u starts it, TransformBlock and TransformFinalBlock feed it (TransformFinalBlock last), e gives the digest.
   /// </summary>
-  internal abstract class ips62c51co : ips62c51bv {
+  internal abstract class ips62c51co : ICipherTransform {
     private readonly HashAlgorithm hash;
 
     protected ips62c51co(HashAlgorithm hash) {
@@ -15,11 +15,11 @@ namespace nsoftware.core {
       hash.Initialize();
     }
 
-    public int bk(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
+    public int TransformBlock(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
       return hash.TransformBlock(input, inputOffset, inputCount, output, outputOffset);
     }
 
-    public byte[] bl(byte[] input, int inputOffset, int inputCount) {
+    public byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount) {
       return hash.TransformFinalBlock(input, inputOffset, inputCount);
     }
 

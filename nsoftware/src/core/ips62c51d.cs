@@ -4,8 +4,8 @@ namespace nsoftware.core {
   /// <summary>
   /// A file that could not be read; the message is the system's.
   /// </summary>
-  internal class ips62c51d : ips62c51f {
-    internal ips62c51d(int code, ips62c51l message) : base(code, message) {
+  internal class ips62c51d : CoreException {
+    internal ips62c51d(int code, JString message) : base(code, message) {
     }
   }
 }

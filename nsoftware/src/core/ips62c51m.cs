@@ -51,13 +51,13 @@ namespace nsoftware.core {
         }
         certificates.Add(withKey != null ? withKey : new X509Certificate2(der));
       }
-      return Ssl.BeginAuthenticateAsClient(ips62c51l.l(transport.au()), certificates, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
+      return Ssl.BeginAuthenticateAsClient(JString.ToString(transport.au()), certificates, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
     }
 
     internal void b(IAsyncResult result) {
       Ssl.EndAuthenticateAsClient(result);
       if (progress != null) {
-        progress.bg(ips62c51l.d("Connected with " + Ssl.SslProtocol + ", " + Ssl.CipherAlgorithm + " " + Ssl.CipherStrength + " bits."));
+        progress.bg(JString.ValueOf("Connected with " + Ssl.SslProtocol + ", " + Ssl.CipherAlgorithm + " " + Ssl.CipherStrength + " bits."));
       }
     }
 

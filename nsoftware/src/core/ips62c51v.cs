@@ -2,11 +2,11 @@ using System;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
-  internal class ips62c51v : nsoftware.core.ips62c51an, ips62c51ce {
+  internal class ips62c51v : nsoftware.core.ips62c51an, IStateListener {
     protected internal int c;
     protected internal bool d;
     protected internal long e;
-    protected internal ips62c51f a = null;
+    protected internal CoreException a = null;
     protected internal ips62c51bx b = null;
     protected internal System.Threading.Thread f;
     private nsoftware.core.j2cs.ips62c51k threadStack = new nsoftware.core.j2cs.ips62c51k();
@@ -15,7 +15,7 @@ namespace nsoftware.core {
     internal ips62c51v(Object owner) : base(owner) {
       try {
         q(true);
-      } catch(nsoftware.core.ips62c51f) {
+      } catch(nsoftware.core.CoreException) {
       }
     }
     internal void j(bool value) {
@@ -34,25 +34,25 @@ namespace nsoftware.core {
         threadStack.a(threadStack.d()-1);
       }
     }
-    protected internal override nsoftware.core.j2cs.ips62c51l bj(nsoftware.core.ips62c51as setting) {
-      nsoftware.core.j2cs.ips62c51l result;
-      if (setting.a(nsoftware.core.j2cs.ips62c51l.d("AbsoluteTimeout"))) {
+    protected internal override nsoftware.core.j2cs.JString bj(nsoftware.core.ips62c51as setting) {
+      nsoftware.core.j2cs.JString result;
+      if (setting.a(nsoftware.core.j2cs.JString.ValueOf("AbsoluteTimeout"))) {
         if (!setting.b()) {
           i(setting.e());
           result = nsoftware.core.ips62c51an.d;
         }
         else {
-          result = nsoftware.core.j2cs.ips62c51l.d(string.Concat((object)nsoftware.core.j2cs.ips62c51l.l(nsoftware.core.ips62c51an.d), (object)et()));
+          result = nsoftware.core.j2cs.JString.ValueOf(string.Concat((object)nsoftware.core.j2cs.JString.ToString(nsoftware.core.ips62c51an.d), (object)et()));
         }
       }
       else 
-      if (setting.a(nsoftware.core.j2cs.ips62c51l.d("GuiAvailable"))) {
+      if (setting.a(nsoftware.core.j2cs.JString.ValueOf("GuiAvailable"))) {
         if (!setting.b()) {
           q(setting.e());
           result = nsoftware.core.ips62c51an.d;
         }
         else {
-          result = nsoftware.core.j2cs.ips62c51l.d(string.Concat((object)nsoftware.core.j2cs.ips62c51l.l(nsoftware.core.ips62c51an.d), (object)eq()));
+          result = nsoftware.core.j2cs.JString.ValueOf(string.Concat((object)nsoftware.core.j2cs.JString.ToString(nsoftware.core.ips62c51an.d), (object)eq()));
         }
       }
       else {
@@ -85,7 +85,7 @@ namespace nsoftware.core {
       try {
         es();
         // Clears any pending error along with restarting the timer.
-        a = (ips62c51f)null;
+        a = (CoreException)null;
       } finally {
         nsoftware.core.j2cs.ips62c51d.c(base.s);
       }
@@ -97,7 +97,7 @@ namespace nsoftware.core {
     internal virtual void ax() {
       nsoftware.core.j2cs.ips62c51d.d(base.s);
       try {
-        s(new ips62c51f(301));
+        s(new CoreException(301));
         nsoftware.core.j2cs.ips62c51d.b(base.s);
       } finally {
         nsoftware.core.j2cs.ips62c51d.c(base.s);
@@ -106,7 +106,7 @@ namespace nsoftware.core {
     internal override void be(bool value) {
       ax();
     }
-    internal void s(ips62c51f error) {
+    internal void s(CoreException error) {
       // Only the first pending error is kept; a later error never replaces it. Passing null clears
       // it.
       if ((object)error == null || (object)a == null) {
@@ -125,7 +125,7 @@ namespace nsoftware.core {
       bool result = guiAvailable;
       return result;
     }
-    public void ce(int value) {
+    public void OnStateChanged(int value) {
       // Activity restarts the timer only when the timer is running and AbsoluteTimeout is off;
       // with it on, the deadline stays fixed.
       if (!d && e != 0L) {
@@ -149,7 +149,7 @@ namespace nsoftware.core {
     }
     internal virtual void ae(int timeout) {
       if (timeout < 0) {
-        throw new ips62c51f(201);
+        throw new CoreException(201);
       }
       // A pending error is raised before waiting so a failed operation does not sleep first.
       if ((object)a != null) {

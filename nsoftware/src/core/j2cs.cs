@@ -8,21 +8,21 @@ using nsoftware.core.j2cs;
 namespace nsoftware.core {
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51x {
+  internal struct CertificateContext {
     /// <summary>
     /// Field order and types must follow the native layout, since pointers into native memory are
     /// read through this struct.
     /// </summary>
-    internal int a;
+    internal int EncodingType;
     unsafe internal byte* EncodedData;
     internal uint EncodedLength;
-    unsafe internal CertificateInfo* d;
+    unsafe internal CertificateInfo* Info;
     unsafe internal void *Store;
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51bj {
+  internal struct CertificateChainContext {
     /// <summary>
     /// Size holds the struct's byte size as the native side reports it; Chains points to ChainCount
     /// pointers.
@@ -49,14 +49,14 @@ namespace nsoftware.core {
   [SuppressMessage("Reliability", "CA2007")]
   internal interface IStoredItem : IItemBase {
     /// <summary>
-    /// Names and values pass as ips62c51l, while raw data passes as byte arrays.
+    /// Names and values pass as JString, while raw data passes as byte arrays.
     /// </summary>
-    void SetName(ips62c51l name);
-    ips62c51l GetName();
+    void SetName(JString name);
+    JString GetName();
     void SetData(byte[] data);
     byte[] GetData();
-    void SetValue(ips62c51l value);
-    ips62c51l GetValue();
+    void SetValue(JString value);
+    JString GetValue();
     void SetFlags(int flags);
     int GetFlags();
     void SetMode(int mode);
@@ -102,7 +102,7 @@ namespace nsoftware.core {
   [StructLayout(LayoutKind.Sequential, Size=512)]
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51ba {
+  internal struct KeyProviderInfo {
     unsafe internal char* ContainerName;
     unsafe internal char* ProviderName;
     internal uint ProviderType;
@@ -116,12 +116,12 @@ namespace nsoftware.core {
   [SuppressMessage("Reliability", "CA2007")]
   internal struct CertificateInfo {
     internal uint Version;
-    internal ips62c51br SerialNumber;
+    internal Blob SerialNumber;
     internal AlgorithmIdentifier SignatureAlgorithm;
-    internal ips62c51br Issuer;
+    internal Blob Issuer;
     internal FileTime NotBefore;
     internal FileTime NotAfter;
-    internal ips62c51br g;
+    internal Blob Subject;
     internal PublicKeyInfo SubjectPublicKeyInfo;
     internal BitBlob IssuerUniqueId;
     internal BitBlob SubjectUniqueId;
@@ -145,31 +145,31 @@ namespace nsoftware.core {
     unsafe internal void *TrustListInfo;
   }
 
-  internal interface ips62c18b5 {
-    void g(int statusCode, ips62c51l description);
-    void g(ips62c51l connectionEvent, int statusCode, ips62c51l description);
-    void h(int statusCode, ips62c51l description);
-    void g(int direction);
-    void i(int errorCode, ips62c51l description);
-    void g(ips62c51l field, ips62c51l value);
+  internal interface IHttpEvents {
+    void OnConnected(int statusCode, JString description);
+    void OnConnectionStatus(JString connectionEvent, int statusCode, JString description);
+    void OnDisconnected(int statusCode, JString description);
+    void OnEndTransfer(int direction);
+    void OnError(int errorCode, JString description);
+    void OnHeader(JString field, JString value);
     /// <summary>
     /// The one-element bool array carries a result back; the handler sets accept[0] to allow or
     /// refuse the redirect.
     /// </summary>
-    void g(ips62c51l location, bool[] accept);
-    void g(ips62c51l name, ips62c51l value, ips62c51l expires, ips62c51l domain, ips62c51l path, bool secure);
-    void h(int direction);
-    void h(ips62c51l httpVersion, int statusCode, ips62c51l description);
-    void g(int direction, long bytesTransferred, byte[] text);
+    void OnRedirect(JString location, bool[] accept);
+    void OnSetCookie(JString name, JString value, JString expires, JString domain, JString path, bool secure);
+    void OnStartTransfer(int direction);
+    void OnStatus(JString httpVersion, int statusCode, JString description);
+    void OnTransfer(int direction, long bytesTransferred, byte[] text);
   }
 
-  internal interface ips62c51ai {
-    void a5(ips62c51l message);
+  internal interface ISecureEvents {
+    void OnSSLStatus(JString message);
     /// <summary>
     /// accept is an out parameter in a one-element array; setting accept[0] decides whether the
     /// server certificate is taken.
     /// </summary>
-    void a6(byte[] certEncoded, ips62c51l certSubject, ips62c51l certIssuer, ips62c51l status, bool[] accept);
+    void OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept);
   }
 
   internal interface ITickSource {
@@ -184,13 +184,13 @@ namespace nsoftware.core {
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51br {
+  internal struct Blob {
     /// <summary>
     /// Length counts the bytes at Data; Data is a native-sized pointer so the struct size follows
     /// the process bitness.
     /// </summary>
-    internal int a;
-    internal nint b;
+    internal int Length;
+    internal nint Data;
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
@@ -202,7 +202,7 @@ namespace nsoftware.core {
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51i {
+  internal struct NameValueList {
     internal uint Kind;
     internal uint Count;
     unsafe internal NameValue* Values;
@@ -210,32 +210,32 @@ namespace nsoftware.core {
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51al {
-    internal uint a;
+  internal struct RsaKeyComponents {
+    internal uint PublicExponent;
     /// <summary>
     /// Managed byte arrays make this struct unusable for direct native layout; it holds key parts
     /// only on the managed side.
     /// </summary>
-    internal byte[] b;
-    internal byte[] h;
-    internal byte[] c;
-    internal byte[] d;
-    internal byte[] e;
-    internal byte[] f;
-    internal byte[] g;
+    internal byte[] Modulus;
+    internal byte[] PrivateExponent;
+    internal byte[] Prime1;
+    internal byte[] Prime2;
+    internal byte[] Exponent1;
+    internal byte[] Exponent2;
+    internal byte[] Coefficient;
   }
 
-  internal interface ips62c51a1 {
-    void l(int statusCode, ips62c51l description);
-    void l(ips62c51l connectionEvent, int statusCode, ips62c51l description);
-    void l(byte[] text, bool endOfLine);
-    void m(int statusCode, ips62c51l description);
-    void n(int errorCode, ips62c51l description);
-    void l();
+  internal interface ISocketEvents {
+    void OnConnected(int statusCode, JString description);
+    void OnConnectionStatus(JString connectionEvent, int statusCode, JString description);
+    void OnDataIn(byte[] text, bool endOfLine);
+    void OnDisconnected(int statusCode, JString description);
+    void OnError(int errorCode, JString description);
+    void OnReadyToSend();
   }
 
-  internal interface ips62c51ce {
-    void ce(int state);
+  internal interface IStateListener {
+    void OnStateChanged(int state);
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
@@ -243,14 +243,14 @@ namespace nsoftware.core {
   internal struct CertificateExtension {
     unsafe private byte* objectId;
     private bool critical;
-    private ips62c51br value;
+    private Blob value;
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
   internal struct AlgorithmIdentifier {
     unsafe internal byte* ObjectId;
-    internal ips62c51br Parameters;
+    internal Blob Parameters;
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
@@ -262,7 +262,7 @@ namespace nsoftware.core {
   }
 
   internal interface IMessageSink {
-    void OnMessage(ips62c51l message);
+    void OnMessage(JString message);
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
@@ -274,14 +274,14 @@ namespace nsoftware.core {
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
-  internal struct ips62c51bm {
+  internal struct SecureChannelCredentials {
     internal uint Version;
     internal uint CredentialCount;
     /// <summary>
     /// Credentials points to CredentialCount certificate-context pointers; the other count fields
     /// pair likewise with the pointers before them.
     /// </summary>
-    unsafe internal ips62c51x** Credentials;
+    unsafe internal CertificateContext** Credentials;
     unsafe internal void *RootStore;
     internal uint MapperCount;
     unsafe internal void **Mappers;
@@ -299,13 +299,13 @@ namespace nsoftware.core {
   [SuppressMessage("Interoperability", "SYSLIB1054")]
   [SuppressMessage("Reliability", "CA2007")]
   internal interface ITextSource {
-    ips62c51l GetText();
+    JString GetText();
   }
 
   internal interface IItemBase {
     void SetTag(object tag);
     object GetTag();
-    ips62c51l GetDescription();
+    JString GetDescription();
     int GetKind();
   }
 
@@ -313,20 +313,20 @@ namespace nsoftware.core {
   [SuppressMessage("Reliability", "CA2007")]
   internal struct ChainElement {
     internal int Size;
-    unsafe internal ips62c51x *Certificate;
+    unsafe internal CertificateContext *Certificate;
     internal TrustStatus TrustStatus;
     unsafe internal void *RevocationInfo;
   }
 
-  internal interface ips62c51bv : System.IDisposable {
+  internal interface ICipherTransform : System.IDisposable {
     /// <summary>
     /// Returns the number of bytes written to output starting at outputOffset.
     /// </summary>
-    int bk(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset);
+    int TransformBlock(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset);
     /// <summary>
     /// Handles the last, possibly partial, block and returns a new array.
     /// </summary>
-    byte[] bl(byte[] input, int inputOffset, int inputCount);
+    byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount);
   }
 
   [SuppressMessage("Interoperability", "SYSLIB1054")]

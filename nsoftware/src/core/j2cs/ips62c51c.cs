@@ -6,16 +6,16 @@ namespace nsoftware.core.j2cs {
     private readonly string[] tokens;
     private int next;
 
-    internal ips62c51c(ips62c51l text, ips62c51l delimiters) {
-      tokens = ips62c51l.l(text).Split(ips62c51l.l(delimiters).ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+    internal ips62c51c(JString text, JString delimiters) {
+      tokens = JString.ToString(text).Split(JString.ToString(delimiters).ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
     }
 
     internal bool e() {
       return next < tokens.Length;
     }
 
-    internal ips62c51l d() {
-      return ips62c51l.d(tokens[next++]);
+    internal JString d() {
+      return JString.ValueOf(tokens[next++]);
     }
   }
 }

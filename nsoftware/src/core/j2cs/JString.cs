@@ -2,36 +2,36 @@ namespace nsoftware.core.j2cs {
   /// <summary>
   /// The library's string: an immutable wrapper over System.String; a null string stays null.
   /// </summary>
-  internal sealed class ips62c51l {
+  internal sealed class JString {
     private readonly string value;
 
-    private ips62c51l(string value) {
+    private JString(string value) {
       this.value = value;
     }
 
-    internal static ips62c51l d(string value) {
-      return value == null ? null : new ips62c51l(value);
+    internal static JString ValueOf(string value) {
+      return value == null ? null : new JString(value);
     }
 
-    internal static string l(ips62c51l value) {
+    internal static string ToString(JString value) {
       return value == null ? null : value.value;
     }
 
     // Concatenation; a null part counts as empty.
-    internal static ips62c51l k(ips62c51l first, ips62c51l second) {
-      return new ips62c51l(l(first) + l(second));
+    internal static JString Concat(JString first, JString second) {
+      return new JString(ToString(first) + ToString(second));
     }
 
-    internal bool e(string suffix) {
+    internal bool EndsWith(string suffix) {
       return value.EndsWith(suffix, System.StringComparison.Ordinal);
     }
 
-    internal int p() {
+    internal int Length() {
       return value.Length;
     }
 
     // The bytes of the text, one a character, as the library sends and stores it.
-    internal byte[] r() {
+    internal byte[] GetBytes() {
       return ips62c51aj.Bytes.GetBytes(value);
     }
 

@@ -10,7 +10,7 @@ namespace nsoftware.core {
 			string package,								//   LPWSTR pszPackage
 			int credentialUse,							//   ULONG fCredentialUse
 			void* logonId,								//   void* pvLogonID
-			ips62c51bm* authData,						//   void* pAuthData
+			SecureChannelCredentials* authData,						//   void* pAuthData
 			uint getKeyFn,								//   SEC_GET_KEY_FN pGetKeyFn
 			uint getKeyArgument,						//   void* pvGetKeyArgument
 			ref ulong credential,						//   PCredHandle phCredential
@@ -24,10 +24,10 @@ namespace nsoftware.core {
 			uint contextReq,							//   ULONG fContextReq
 			uint reserved1,								//   ULONG Reserved1
 			uint targetDataRep,							//   ULONG TargetDataRep
-			ips62c51i* input,							//   PSecBufferDesc pInput
+			NameValueList* input,							//   PSecBufferDesc pInput
 			uint reserved2,								//   ULONG Reserved2
 			ref ulong newContext,						//   PCtxtHandle phNewContext
-			ips62c51i* output,							//   PSecBufferDesc pOutput
+			NameValueList* output,							//   PSecBufferDesc pOutput
 			ref uint contextAttr,						//   ULONG *pfContextAttr
 			ref ulong expiry							//   PTimeStamp ptsExpiry
 		);
@@ -35,11 +35,11 @@ namespace nsoftware.core {
 		internal static extern unsafe int AcceptSecurityContext(
 			ref ulong credential,						//   PCredHandle phCredential
 			ulong* context,								//   PCtxtHandle phContext
-			ips62c51i* input,							//   PSecBufferDesc pInput
+			NameValueList* input,							//   PSecBufferDesc pInput
 			uint contextReq,							//   ULONG fContextReq
 			uint targetDataRep,							//   ULONG TargetDataRep
 			ref ulong newContext,						//   PCtxtHandle phNewContext
-			ips62c51i* output,							//   PSecBufferDesc pOutput
+			NameValueList* output,							//   PSecBufferDesc pOutput
 			ref uint contextAttr,						//   ULONG *pfContextAttr
 			ref ulong expiry							//   PTimeStamp ptsExpiry
 		);
@@ -67,9 +67,9 @@ namespace nsoftware.core {
 		[DllImport("secur32.dll", EntryPoint="SealMessage")]
 		internal static extern unsafe int SealMessageNative(ref ulong context, uint qop, void* message, uint sequence);
 		[DllImport("secur32.dll", EntryPoint="ApplyControlToken")]
-		internal static extern int ApplyControlToken_0(ref ulong context, ref ips62c51i input);
+		internal static extern int ApplyControlToken_0(ref ulong context, ref NameValueList input);
 		[DllImport("secur32.dll", EntryPoint="ApplyControlToken")]
-		internal static extern int ApplyControlToken_1(ref ulong context, ref ips62c51i input);
+		internal static extern int ApplyControlToken_1(ref ulong context, ref NameValueList input);
 		[DllImport("crypt32.dll", EntryPoint="CertDuplicateCertificateContext")]
 		internal static extern IntPtr CertDuplicateCertificateContext(IntPtr certContext);
 		[DllImport("crypt32.dll", EntryPoint="CertFreeCertificateContext")]
@@ -77,7 +77,7 @@ namespace nsoftware.core {
 		[DllImport("crypt32.dll", EntryPoint="CertCloseStore")]
 		internal static extern bool CertCloseStore(IntPtr store, int flags);
 		[DllImport("crypt32.dll", EntryPoint="CertNameToStr", CharSet=CharSet.Unicode)]
-		internal static extern unsafe int CertNameToStr(int encodingType, ref ips62c51br name, uint strType, char* psz, int csz);
+		internal static extern unsafe int CertNameToStr(int encodingType, ref Blob name, uint strType, char* psz, int csz);
 		[DllImport("crypt32.dll", EntryPoint="CertFindCertificateInStore")]
 		internal static extern IntPtr CertFindCertificateInStore(IntPtr store /* HANDLE hCertStore */, int encodingType /* DWORD dwCertEncodingType */, int findFlags /* DWORD dwFindFlags */, int findType /* DWORD dwFindType */, IntPtr findPara /* HANDLE pvFindPara */, IntPtr prevCertContext /* HANDLE pPrevCertContext */);
 		[DllImport("crypt32.dll", EntryPoint="CertStrToName", CharSet=CharSet.Unicode)]
@@ -91,13 +91,13 @@ namespace nsoftware.core {
 		[DllImport("crypt32.dll", EntryPoint="CertDeleteCertificateFromStore")]
 		internal static extern bool CertDeleteCertificateFromStore(IntPtr certContext /* PCCERT_CONTEXT  pCertContext */);
 		[DllImport("crypt32.dll", EntryPoint="CertGetCertificateChain")]
-		internal static extern unsafe int CertGetCertificateChain(IntPtr chainEngine /* HCERTCHAINENGINE hChainEngine */, ips62c51x* certContext /* PCCERT_CONTEXT       pCertContext */, IntPtr time /* LPFILETIME          pTime */, void* additionalStore /* HCERTSTORE           hAdditionalStore */, void* chainPara /* PCERT_CHAIN_PARA     pChainPara */, int flags /* DWORD               dwFlags */, IntPtr reserved /* LPVOID              pvReserved */, ref ips62c51bj* chainContext /* PCCERT_CHAIN_CONTEXT *ppChainContext */);
+		internal static extern unsafe int CertGetCertificateChain(IntPtr chainEngine /* HCERTCHAINENGINE hChainEngine */, CertificateContext* certContext /* PCCERT_CONTEXT       pCertContext */, IntPtr time /* LPFILETIME          pTime */, void* additionalStore /* HCERTSTORE           hAdditionalStore */, void* chainPara /* PCERT_CHAIN_PARA     pChainPara */, int flags /* DWORD               dwFlags */, IntPtr reserved /* LPVOID              pvReserved */, ref CertificateChainContext* chainContext /* PCCERT_CHAIN_CONTEXT *ppChainContext */);
 		[DllImport("crypt32.dll", EntryPoint="CertFreeCertificateChain")]
 		internal static extern void CertFreeCertificateChain(IntPtr chainContext /* PCCERT_CHAIN_CONTEXT pChainContext */);
 		[DllImport("crypt32.dll", EntryPoint="CertCreateCertificateContext")]
 		internal static extern unsafe IntPtr CertCreateCertificateContext(int encodingType, void* encoded, int encodedLength);
 		[DllImport("crypt32.dll", EntryPoint="CertGetCertificateContextProperty")]
-		internal static extern unsafe bool CertGetCertificateContextProperty(IntPtr certContext /* PCCERT_CONTEXT  pCertContext */, int propId /* DWORD dwPropId */, ips62c51ba* data /* void* pvData */, ref int dataLength /* DWORD *pcbData */);
+		internal static extern unsafe bool CertGetCertificateContextProperty(IntPtr certContext /* PCCERT_CONTEXT  pCertContext */, int propId /* DWORD dwPropId */, KeyProviderInfo* data /* void* pvData */, ref int dataLength /* DWORD *pcbData */);
 		/// <summary>
 		/// CryptoAPI key calls come from coredll.dll, the Windows CE system library, not advapi32.
 		/// </summary>
@@ -110,11 +110,11 @@ namespace nsoftware.core {
 		[DllImport("coredll.dll", EntryPoint="CryptImportKey")]
 		internal static extern bool CryptImportKey(IntPtr prov, byte[] data, int dataLength, IntPtr pubKey, uint flags, ref IntPtr key);
 		[DllImport("crypt32.dll", EntryPoint="CertAddCertificateContextToStore")]
-		internal static extern unsafe bool CertAddCertificateContextToStore(IntPtr store /* HCERTSTORE     hCertStore */, ips62c51x* certContext /* PCCERT_CONTEXT pCertContext */, int addDisposition /* DWORD           dwAddDisposition */, ips62c51x** storeContext /* PCCERT_CONTEXT *ppStoreContext */);
+		internal static extern unsafe bool CertAddCertificateContextToStore(IntPtr store /* HCERTSTORE     hCertStore */, CertificateContext* certContext /* PCCERT_CONTEXT pCertContext */, int addDisposition /* DWORD           dwAddDisposition */, CertificateContext** storeContext /* PCCERT_CONTEXT *ppStoreContext */);
 		[DllImport("crypt32.dll", EntryPoint="CertSetCertificateContextProperty")]
-		internal static extern unsafe bool CertSetCertificateContextProperty(ips62c51x* certContext /* PCCERT_CONTEXT  pCertContext */, int propId /* DWORD           dwPropId */, int flags /* DWORD           dwFlags */, void* data /* const void      *pvData */);
+		internal static extern unsafe bool CertSetCertificateContextProperty(CertificateContext* certContext /* PCCERT_CONTEXT  pCertContext */, int propId /* DWORD           dwPropId */, int flags /* DWORD           dwFlags */, void* data /* const void      *pvData */);
 		// Generic shims.
-		internal virtual unsafe int AcquireCredentialsHandle(string principal, string package, int credentialUse, void* logonId, ips62c51bm* authData, uint getKeyFn, uint getKeyArgument, ref ulong credential, void* expiry) {
+		internal virtual unsafe int AcquireCredentialsHandle(string principal, string package, int credentialUse, void* logonId, SecureChannelCredentials* authData, uint getKeyFn, uint getKeyArgument, ref ulong credential, void* expiry) {
 			int rv = AcquireCredentialsHandleW(principal, package, credentialUse, logonId, authData, getKeyFn, getKeyArgument, ref credential, expiry);
 			return rv;
 		}
@@ -123,7 +123,7 @@ namespace nsoftware.core {
 			int rv = notWin32NT ? DeleteSecurityContext_0(ref context) : DeleteSecurityContext_1(ref context);
 			return rv;
 		}
-		internal virtual unsafe int InitializeSecurityContext(ref ulong credential, ulong* context, string targetName, uint contextReq, uint reserved1, uint targetDataRep, ips62c51i* input, uint reserved2, ref ulong newContext, ips62c51i* output, ref uint contextAttr, ref ulong expiry) {
+		internal virtual unsafe int InitializeSecurityContext(ref ulong credential, ulong* context, string targetName, uint contextReq, uint reserved1, uint targetDataRep, NameValueList* input, uint reserved2, ref ulong newContext, NameValueList* output, ref uint contextAttr, ref ulong expiry) {
 			int rv = InitializeSecurityContextW(ref credential, context, targetName, contextReq, reserved1, targetDataRep, input, reserved2, ref newContext, output, ref contextAttr, ref expiry);
 			return rv;
 		}
@@ -147,7 +147,7 @@ namespace nsoftware.core {
 			int rv = SealMessageNative(ref context, qop, message, sequence);
 			return rv;
 		}
-		internal int ApplyControlToken(ref ulong context, ref ips62c51i input) {
+		internal int ApplyControlToken(ref ulong context, ref NameValueList input) {
 			int rv = notWin32NT ? ApplyControlToken_0(ref context, ref input) : ApplyControlToken_1(ref context, ref input);
 			return rv;
 		}
