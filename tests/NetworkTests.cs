@@ -28,12 +28,12 @@ public class NetworkTests
     {
         ips62c18a9 engine = new ips62c18a9(null, new object());
         Assert.Equal("Invalid cookie index.", Text(Assert.Throws<HttpException>(() => engine.ar(0))));
-        Assert.Equal("Error decoding.", Text(Assert.Throws<CodecException>(() => ips62c51aj.i(new byte[] { (byte)'!' }))));
+        Assert.Equal("Error decoding.", Text(Assert.Throws<CodecException>(() => TextConvert.FromBase64(new byte[] { (byte)'!' }))));
         Assert.Equal("The certificate could not be found.", Text(new CertificateError(10272)));
         Assert.Equal("No certificate selected.  Please select a certificate first.", Text(new CertificateSelectionError(10144, null)));
         Assert.Equal("The certificate could not be found.", Text(new CertificateSelectionError(10272, null)));   // the base class's code
-        Assert.Equal("Request queue is full.", Text(new ipw61c15l(131)));
-        Assert.Equal("Not connected.", Text(new ips62c51bh(1117)));
+        Assert.Equal("Request queue is full.", Text(new RequestQueueException(131)));
+        Assert.Equal("Not connected.", Text(new TransportException(1117)));
         Assert.Equal("Timeout.", Text(new HttpException(201)));       // a transport code through the base
         Assert.Equal("Error 154.", Text(new HttpException(154)));     // a code with no text
         Assert.Equal("Proxy refused.", Text(new HttpException(151, JString.ValueOf("Proxy refused."))));   // a text given

@@ -6,7 +6,7 @@ using nsoftware.core;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.IPWorksSSL {
-	public class Https : System.ComponentModel.Component, ips62c18bq, IHttpEvents, ISecureEvents {
+	public class Https : System.ComponentModel.Component, ILibraryComponent, IHttpEvents, ISecureEvents {
 		internal ips62c18a9 obj;
 		public class CookieNameIndexer {
 			private ips62c18a9 obj;
@@ -136,9 +136,9 @@ namespace nsoftware.IPWorksSSL {
 				this.obj.aj(0);
 				this.obj.bg(JString.ValueOf(""));
 				this.obj.bz(JString.ValueOf(""));
-				// Sets the initial SSLCertStore bytes. The literal goes through ips62c18j.b before
+				// Sets the initial SSLCertStore bytes. The literal goes through TextConvert.ToBytes before
 				// it is stored, unlike the byte conversion the SSLCertStore string property uses.
-				this.obj.r(ips62c18j.b(JString.ValueOf("MY")));
+				this.obj.r(TextConvert.ToBytes(JString.ValueOf("MY")));
 				this.obj.b9(JString.ValueOf(""));
 				this.obj.av(0);
 				this.obj.t(JString.ValueOf(""));
@@ -981,7 +981,7 @@ namespace nsoftware.IPWorksSSL {
 
 		/// <summary>
 		/// PostDataB and PostData share one store: setting either replaces the other, with
-		/// ips62c18o handling the string and byte conversion.
+		/// Utf8 handling the string and byte conversion.
 		/// </summary>
 		public byte[] PostDataB {
 			get {
@@ -999,12 +999,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string PostData {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.cr());
+				string s = Utf8.GetString((byte[]) this.obj.cr());
 				return s;
 			}
 			set {
 				try {
-					this.obj.y(ips62c18o.a(value));
+					this.obj.y(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1175,12 +1175,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLAcceptServerCert {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.d0());
+				string s = Utf8.GetString((byte[]) this.obj.d0());
 				return s;
 			}
 			set {
 				try {
-					this.obj.ac(ips62c18o.a(value));
+					this.obj.ac(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1213,12 +1213,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertEncoded {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.d6());
+				string s = Utf8.GetString((byte[]) this.obj.d6());
 				return s;
 			}
 			set {
 				try {
-					this.obj.aa(ips62c18o.a(value));
+					this.obj.aa(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1236,7 +1236,7 @@ namespace nsoftware.IPWorksSSL {
 		}
 		/// <summary>
 		/// SSLCertStore and SSLCertStoreB share the value set in the constructor. The string form
-		/// converts through ips62c18o, not through the call used for the initial value.
+		/// converts through Utf8, not through the call used for the initial value.
 		/// </summary>
 		public byte[] SSLCertStoreB {
 			get {
@@ -1254,12 +1254,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertStore {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.s());
+				string s = Utf8.GetString((byte[]) this.obj.s());
 				return s;
 			}
 			set {
 				try {
-					this.obj.r(ips62c18o.a(value));
+					this.obj.r(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1334,7 +1334,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLServerCert {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.ec());
+				string s = Utf8.GetString((byte[]) this.obj.ec());
 				return s;
 			}
 		}
@@ -1370,7 +1370,7 @@ namespace nsoftware.IPWorksSSL {
 		}
 
 		/// <summary>
-		/// Read-only; the string form converts the same bytes through ips62c18o.b.
+		/// Read-only; the string form converts the same bytes through Utf8.GetString.
 		/// </summary>
 		public byte[] TransferredDataB {
 			get {
@@ -1381,7 +1381,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string TransferredData {
 			get {
-				string s = ips62c18o.b((byte[]) this.obj.de());
+				string s = Utf8.GetString((byte[]) this.obj.de());
 				return s;
 			}
 		}

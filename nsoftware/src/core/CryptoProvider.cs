@@ -54,7 +54,7 @@ namespace nsoftware.core {
 
 			// The input may be PEM or raw bytes; der must be non-empty, because indexing der[0]
 			// for the pin throws on an empty array.
-			byte[] der = ips62c51aj.ad(encoded, j2cs.JString.ValueOf("CERTIFICATE"));
+			byte[] der = TextConvert.DecodePem(encoded, j2cs.JString.ValueOf("CERTIFICATE"));
 
 			fixed (byte *pder = &der[0]) {
 				// Create a new cert context.
@@ -63,19 +63,19 @@ namespace nsoftware.core {
 
 			// Make sure we actually got a context.
 			if (certContext == null)
-				throw new ips62c51bk(10280, j2cs.JString.ValueOf("The certificate could not be decoded"));
+				throw new CertificateStoreError(10280, j2cs.JString.ValueOf("The certificate could not be decoded"));
 		}
 
 		internal static RsaKeyComponents ParseRsaPrivateKey(byte[] key, string password) {
 			// Input with no "-----" is taken to be a file path, not key text; an empty array skips
 			// the file branch and goes straight to DecodePem, which returns an empty array.
-			int indexOfDashes = ips62c51b.h(key, ips62c51aj.t(j2cs.JString.ValueOf("-----")));
+			int indexOfDashes = DataBuffer.Find(key, TextConvert.ToBytes(j2cs.JString.ValueOf("-----")));
 			if (key.Length > 0 && indexOfDashes == -1) {
-				if (!File.Exists(j2cs.JString.ToString(ips62c51aj.e(key)))) {
+				if (!File.Exists(j2cs.JString.ToString(TextConvert.ToText(key)))) {
 					throw new Exception("Cannot read RSA private key.");
 				}
 
-				FileInfo finfo = new FileInfo(j2cs.JString.ToString(ips62c51aj.e(key)));
+				FileInfo finfo = new FileInfo(j2cs.JString.ToString(TextConvert.ToText(key)));
 				byte[] readIn = new byte[finfo.Length];
 				Stream stream = finfo.OpenRead();
 				int tmpread = 0, i = 0;
@@ -93,7 +93,7 @@ namespace nsoftware.core {
 			}
 
 			try {
-				ips62c51ax der = new ips62c51ax(DecodePem(key, j2cs.JString.ValueOf(password), "RSA PRIVATE KEY"));
+				DerReader der = new DerReader(DecodePem(key, j2cs.JString.ValueOf(password), "RSA PRIVATE KEY"));
 
 				// RSAPrivateKey ::= SEQUENCE {
 				//    version           Version,
@@ -106,26 +106,26 @@ namespace nsoftware.core {
 				//    exponent2         INTEGER,  -- d mod (q-1)
 				//    coefficient       INTEGER,  -- (inverse of q) mod p
 				//}
-				der.h();
+				der.ReadSequence();
 				// Field 0 is the version and is read only to advance past it; fields 1 to 8 follow
 				// the RSAPrivateKey order shown above.
-				der.b(0);
+				der.GetBytes(0);
 				return new RsaKeyComponents {
-					Modulus = der.b(1),
-					PublicExponent = (uint) der.a(2),
-					PrivateExponent = der.b(3),
-					Prime1 = der.b(4),
-					Prime2 = der.b(5),
-					Exponent1 = der.b(6),
-					Exponent2 = der.b(7),
-					Coefficient = der.b(8)
+					Modulus = der.GetBytes(1),
+					PublicExponent = (uint) der.GetInt(2),
+					PrivateExponent = der.GetBytes(3),
+					Prime1 = der.GetBytes(4),
+					Prime2 = der.GetBytes(5),
+					Exponent1 = der.GetBytes(6),
+					Exponent2 = der.GetBytes(7),
+					Coefficient = der.GetBytes(8)
 				};
 			}
 			catch (CoreException er) {
 				// ASN.1 parse failures are rethrown with the same 10280 load-error code that a bad
 				// certificate uses.
 				string s = string.Format("Error parsing PEM ASN.1 structure: {0}", er.GetMessage());
-				throw new ips62c51bk(10280, j2cs.JString.ValueOf(s));
+				throw new CertificateStoreError(10280, j2cs.JString.ValueOf(s));
 			}
 		}
 
@@ -146,15 +146,15 @@ namespace nsoftware.core {
 			int load_error = 10280;
 			if (data == null || data.Length == 0)
 				return new byte[0];
-			byte[] BeginTag = ips62c51aj.s(j2cs.JString.ValueOf("-----BEGIN " + label.ToUpper() + "-----"));
-			byte[] EndTag = ips62c51aj.s(j2cs.JString.ValueOf("-----END " + label.ToUpper() + "-----"));
-			byte[] ProcType = ips62c51aj.s(j2cs.JString.ValueOf("Proc-Type:"));
-			byte[] Encrypted = ips62c51aj.s(j2cs.JString.ValueOf("4,ENCRYPTED"));
-			byte[] DEKInfo = ips62c51aj.s(j2cs.JString.ValueOf("DEK-Info:"));
-			byte[] DoubleLineFeed = ips62c51aj.s(j2cs.JString.ValueOf("\r\n\r\n"));
-			byte[] DoubleLineFeedUnix = ips62c51aj.s(j2cs.JString.ValueOf("\n\n"));
-			ips62c51b ContentWhole = new ips62c51b().p(data);
-			int indexOfBeginTag = ContentWhole.s(BeginTag);
+			byte[] BeginTag = TextConvert.ToBytes(j2cs.JString.ValueOf("-----BEGIN " + label.ToUpper() + "-----"));
+			byte[] EndTag = TextConvert.ToBytes(j2cs.JString.ValueOf("-----END " + label.ToUpper() + "-----"));
+			byte[] ProcType = TextConvert.ToBytes(j2cs.JString.ValueOf("Proc-Type:"));
+			byte[] Encrypted = TextConvert.ToBytes(j2cs.JString.ValueOf("4,ENCRYPTED"));
+			byte[] DEKInfo = TextConvert.ToBytes(j2cs.JString.ValueOf("DEK-Info:"));
+			byte[] DoubleLineFeed = TextConvert.ToBytes(j2cs.JString.ValueOf("\r\n\r\n"));
+			byte[] DoubleLineFeedUnix = TextConvert.ToBytes(j2cs.JString.ValueOf("\n\n"));
+			DataBuffer ContentWhole = new DataBuffer().Set(data);
+			int indexOfBeginTag = ContentWhole.IndexOf(BeginTag);
 			if (indexOfBeginTag == -1) {
 				indexOfBeginTag = 0;
 			}
@@ -163,13 +163,13 @@ namespace nsoftware.core {
 			}
 			// The END marker is looked up with a different search than the BEGIN marker; if it is
 			// found before the BEGIN marker, the whole rest of the data is used.
-			int indexOfEndTag = ContentWhole.q(EndTag);
+			int indexOfEndTag = ContentWhole.LastIndexOf(EndTag);
 			if (indexOfEndTag < indexOfBeginTag) {
 				indexOfEndTag = data.Length;
 			}
 
 			// Search for Proc-Type.
-			int indexOfProcType = ContentWhole.e(ProcType, indexOfBeginTag);
+			int indexOfProcType = ContentWhole.IndexOf(ProcType, indexOfBeginTag);
 			// Only a Proc-Type found after the BEGIN marker counts; the body then starts after the
 			// first blank line, CRLF form tried before bare LF.
 			if (indexOfProcType >= indexOfBeginTag) {
@@ -177,14 +177,14 @@ namespace nsoftware.core {
 
 				// The encoded body starts after the blank line that ends the headers.
 				int indexOfBody = -1;
-				if ((indexOfBody = ContentWhole.e(DoubleLineFeed, indexOfProcType)) >= indexOfProcType) {
+				if ((indexOfBody = ContentWhole.IndexOf(DoubleLineFeed, indexOfProcType)) >= indexOfProcType) {
 					indexOfBeginTag = indexOfBody + DoubleLineFeed.Length;
 				}
-				else if ((indexOfBody = ContentWhole.e(DoubleLineFeedUnix, indexOfProcType)) >= indexOfProcType) {
+				else if ((indexOfBody = ContentWhole.IndexOf(DoubleLineFeedUnix, indexOfProcType)) >= indexOfProcType) {
 					indexOfBeginTag = indexOfBody + DoubleLineFeedUnix.Length;
 				}
 				else {
-					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid PEM structure."));
+					throw new CertificateStoreError(load_error, j2cs.JString.ValueOf("Invalid PEM structure."));
 				}
 			}
 
@@ -195,15 +195,15 @@ namespace nsoftware.core {
 				for (; char.IsWhiteSpace((char) data[indexOfProcType]); indexOfProcType++)
 					;
 
-				indexOfProcType = ContentWhole.e(Encrypted, indexOfProcType);
+				indexOfProcType = ContentWhole.IndexOf(Encrypted, indexOfProcType);
 				if (indexOfProcType < 0) {
-					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid Proc-Type header in PEM structure."));
+					throw new CertificateStoreError(load_error, j2cs.JString.ValueOf("Invalid Proc-Type header in PEM structure."));
 				}
 
 				// Skip to key cipher.
-				indexOfProcType = ContentWhole.e(DEKInfo, indexOfProcType + Encrypted.Length);
+				indexOfProcType = ContentWhole.IndexOf(DEKInfo, indexOfProcType + Encrypted.Length);
 				if (indexOfProcType < 0) {
-					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Missing DEK-Info header in PEM structure."));
+					throw new CertificateStoreError(load_error, j2cs.JString.ValueOf("Missing DEK-Info header in PEM structure."));
 				}
 				indexOfProcType += DEKInfo.Length;
 
@@ -218,7 +218,7 @@ namespace nsoftware.core {
 					indexOfProcType++;
 				}
 				if (data[indexOfProcType] != ',') {
-					throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Invalid DEK-Info header in PEM structure."));
+					throw new CertificateStoreError(load_error, j2cs.JString.ValueOf("Invalid DEK-Info header in PEM structure."));
 				}
 				indexOfProcType++;
 
@@ -230,37 +230,37 @@ namespace nsoftware.core {
 					;
 				// The IV is also the salt for key derivation, as OpenSSL does for traditional
 				// encrypted PEM.
-				byte[] iv = ips62c51aj.b(8, data, oldIndexOfCipher, indexOfProcType - oldIndexOfCipher);
+				byte[] iv = TextConvert.FromHex(8, data, oldIndexOfCipher, indexOfProcType - oldIndexOfCipher);
 
 				switch (algoId) {
 					case "DES-EDE3-CBC": {
 						// 24 bytes give three-key triple DES; DeriveKey makes them from two MD5
 						// rounds, 16 + 8 bytes.
 						byte[] key = new byte[24];
-						ips62c51bg triDesAlg = new ips62c51a8();
-						triDesAlg.a(CipherMode.CBC);
+						BlockCipher triDesAlg = new TripleDes();
+						triDesAlg.SetMode(CipherMode.CBC);
 
 						// Derive key per: http://www.openssl.org/docs/crypto/pem.html#PASS_PHRASE_HANDLING_
 						DeriveKey(j2cs.JString.ToString(password), iv, 0, key, null);
 
 						// Padding is not removed, so any trailing padding bytes stay on the
 						// returned key data.
-						triDesAlg.g(PaddingMode.None);
-						keyCipher = triDesAlg.ad(key, iv);
+						triDesAlg.SetPadding(PaddingMode.None);
+						keyCipher = triDesAlg.CreateDecryptor(key, iv);
 						break;
 					}
 
 					default:
-						throw new ips62c51bk(load_error, j2cs.JString.ValueOf("Uknown algorithm identifer in PEM structure."));
+						throw new CertificateStoreError(load_error, j2cs.JString.ValueOf("Uknown algorithm identifer in PEM structure."));
 				}
 			}
 
-			data = ContentWhole.b(indexOfBeginTag, indexOfEndTag);
+			data = ContentWhole.Range(indexOfBeginTag, indexOfEndTag);
 
 			// Data that is not already in binary form is treated as base64 and decoded before
 			// decryption.
-			if (!ips62c51aj.f(data)) {
-				data = ips62c51aj.i(data);
+			if (!TextConvert.IsNotBase64(data)) {
+				data = TextConvert.FromBase64(data);
 			}
 
 			if (keyCipher != null) {
@@ -284,16 +284,16 @@ namespace nsoftware.core {
 			int part2len = part2 == null ? 0 : part2.Length;
 
 			int index = 0;
-			ips62c51co md5 = new ips62c51a();
+			MessageDigest md5 = new Md5();
 			byte[] data0 = null;
-			byte[] passwordBytes = password != null ? ips62c51aj.t(j2cs.JString.ValueOf(password)) : new byte[0];
+			byte[] passwordBytes = password != null ? TextConvert.ToBytes(j2cs.JString.ValueOf(password)) : new byte[0];
 			int outIndex = 0;
 			// Each round hashes the previous digest, the password and the salt, then fills part1
 			// and then part2. Example: a 24-byte part1 needs two 16-byte MD5 rounds, using 16 + 8
 			// bytes.
 			while (part1len > 0 || part2len > 0) {
 				// data0 = MD5((data||pass))
-				md5.u();
+				md5.Reset();
 				// The first round has no earlier digest to prepend.
 				if (outIndex > 0) {
 					md5.TransformBlock(data0, 0, data0.Length, data0, 0);
@@ -303,13 +303,13 @@ namespace nsoftware.core {
 					md5.TransformBlock(salt, 0, salt.Length, salt, 0);
 				}
 				md5.TransformFinalBlock(new byte[0], 0, 0);
-				data0 = md5.e();
+				data0 = md5.GetDigest();
 
 				// Final data for output is MD5^n(MD5(password||salt))
 				for (index = 0; index < iterations; index++) {
-					md5.u();
+					md5.Reset();
 					md5.TransformFinalBlock(data0, 0, data0.Length);
-					data0 = md5.e();
+					data0 = md5.GetDigest();
 				}
 
 				index = 0;
@@ -337,7 +337,7 @@ namespace nsoftware.core {
 					fs.Read(content, 0, content.Length);
 				}
 				catch (IOException ex) {
-					throw new ips62c51d(305, j2cs.JString.ValueOf(ex.Message));
+					throw new FileReadException(305, j2cs.JString.ValueOf(ex.Message));
 				}
 			}
 			finally {
@@ -354,7 +354,7 @@ namespace nsoftware.core {
 		}
 
 		private unsafe IntPtr OpenUserStore(string name, bool readOnly) {
-			char[] chars = ips62c51aj.af(name);
+			char[] chars = TextConvert.ToNullTerminated(name);
 			fixed (char* pname = &chars[0]) {
 				// System store provider, current user, open existing (optionally read-only).
 				return CertOpenStore(10, 0, IntPtr.Zero, 0x14000 | (readOnly ? 0x8000 : 0), pname);
@@ -362,7 +362,7 @@ namespace nsoftware.core {
 		}
 
 		private unsafe IntPtr OpenMachineStore(string name, bool readOnly) {
-			char[] chars = ips62c51aj.af(name);
+			char[] chars = TextConvert.ToNullTerminated(name);
 			fixed (char* pname = &chars[0]) {
 				// System store provider, local machine, open existing (optionally read-only).
 				return CertOpenStore(10, 0, IntPtr.Zero, 0x24000 | (readOnly ? 0x8000 : 0), pname);
@@ -379,11 +379,11 @@ namespace nsoftware.core {
 
 			switch (storeType) {
 				case 0:
-					return OpenUserStore(j2cs.JString.ToString(ips62c51aj.e(store)), readOnly);
+					return OpenUserStore(j2cs.JString.ToString(TextConvert.ToText(store)), readOnly);
 				case 1:
-					return OpenMachineStore(j2cs.JString.ToString(ips62c51aj.e(store)), readOnly);
+					return OpenMachineStore(j2cs.JString.ToString(TextConvert.ToText(store)), readOnly);
 				case 2:
-					return LoadStoreFromFile(j2cs.JString.ToString(ips62c51aj.e(store)), password, readOnly);
+					return LoadStoreFromFile(j2cs.JString.ToString(TextConvert.ToText(store)), password, readOnly);
 				case 3:
 					return b(store, password, readOnly);
 				default:
@@ -408,16 +408,16 @@ namespace nsoftware.core {
 			storeHandle = store;
 		}
 
-		internal void LoadCertificate(ips62c51cf settings, j2cs.JString store, ref string subject, bool readOnly) {
+		internal void LoadCertificate(ICertificateStoreSettings settings, j2cs.JString store, ref string subject, bool readOnly) {
 			LoadCertificateFromStore(settings, store.GetBytes(), ref subject, readOnly);
 		}
 
-		internal void LoadCertificateFromStore(ips62c51cf settings, byte[] store, ref string subject, bool readOnly) {
+		internal void LoadCertificateFromStore(ICertificateStoreSettings settings, byte[] store, ref string subject, bool readOnly) {
 			// An empty store or subject is a silent no-op, not an error.
 			if (store == null || store.Length == 0 || subject == null || subject.Length == 0)
 				return;
 
-			IntPtr handle = OpenStore(store, settings.bf(), j2cs.JString.ToString(settings.bg()), readOnly);
+			IntPtr handle = OpenStore(store, settings.GetSSLCertStoreType(), j2cs.JString.ToString(settings.GetSSLCertStorePassword()), readOnly);
 			// A store that fails to open raises error 10271.
 			if (handle == IntPtr.Zero) {
 				throw new CertificateError(10271);

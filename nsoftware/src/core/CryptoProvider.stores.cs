@@ -36,8 +36,8 @@ namespace nsoftware.core {
 		// A PEM key (the text, or a file name): its RSA private key, imported into a key container,
 		// and its certificate, which come first and second.
 		internal IntPtr c(byte[] store, string password, bool readOnly) {
-			if (ips62c51b.h(store, ips62c51aj.t(JString.ValueOf("-----"))) == -1) {
-				store = File.ReadAllBytes(JString.ToString(ips62c51aj.e(store)));
+			if (DataBuffer.Find(store, TextConvert.ToBytes(JString.ValueOf("-----"))) == -1) {
+				store = File.ReadAllBytes(JString.ToString(TextConvert.ToText(store)));
 			}
 			RsaKeyComponents key = ParseRsaPrivateKey(store, password);
 			CspContext container = new CspContext();
@@ -56,7 +56,7 @@ namespace nsoftware.core {
 
 		// The first certificate whose subject holds the text (CERT_FIND_SUBJECT_STR) goes to the
 		// settings; none is error 10272.
-		internal unsafe void ad(ips62c51cf settings, IntPtr store, ref string subject) {
+		internal unsafe void ad(ICertificateStoreSettings settings, IntPtr store, ref string subject) {
 			IntPtr context;
 			fixed (char* text = subject + "\0") {
 				context = CertFindCertificateInStore(store, X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, 0, 0x80007, (IntPtr)text, IntPtr.Zero);
@@ -64,7 +64,7 @@ namespace nsoftware.core {
 			if (context == IntPtr.Zero) {
 				throw new CertificateError(10272);
 			}
-			settings.bh(context);
+			settings.SetCertificateContext(context);
 			CertFreeCertificateContext(context);
 		}
 

@@ -67,7 +67,7 @@ namespace nsoftware.core {
 			// Overwrites keyHandle; a key imported earlier is not destroyed first, and Release
 			// frees only the last one.
 			if (!CryptoProvider.CryptImportKey(provHandle, keyBlob, keyBlob.Length, IntPtr.Zero, flags, ref keyHandle)) {
-				throw new ips62c51a2(CSystem.GetLastError(), "Could not import key.");
+				throw new SystemCallException(CSystem.GetLastError(), "Could not import key.");
 			}
 		}
 

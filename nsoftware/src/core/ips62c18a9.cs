@@ -13,18 +13,18 @@ namespace nsoftware.core {
 		private readonly ISecureEvents sslEvents;
 		private readonly ips62c51ay transport;
 
-		private JString accept = ips62c51an.d, attachedFile = ips62c51an.d, authorization = ips62c51an.d, contentType = ips62c51an.d;
-		private JString from = ips62c51an.d, httpMethod = ips62c51an.d, ifModifiedSince = ips62c51an.d, localFile = ips62c51an.d;
-		private JString otherHeaders = ips62c51an.d, password = ips62c51an.d, pragma = ips62c51an.d, proxyAuthorization = ips62c51an.d;
-		private JString proxyPassword = ips62c51an.d, proxyServer = ips62c51an.d, proxyUser = ips62c51an.d, range = ips62c51an.d;
-		private JString referer = ips62c51an.d, user = ips62c51an.d;
-		private JString urlScheme = ips62c51an.d, urlServer = ips62c51an.d, urlPath = ips62c51an.d;
+		private JString accept = ComponentBase.Empty, attachedFile = ComponentBase.Empty, authorization = ComponentBase.Empty, contentType = ComponentBase.Empty;
+		private JString from = ComponentBase.Empty, httpMethod = ComponentBase.Empty, ifModifiedSince = ComponentBase.Empty, localFile = ComponentBase.Empty;
+		private JString otherHeaders = ComponentBase.Empty, password = ComponentBase.Empty, pragma = ComponentBase.Empty, proxyAuthorization = ComponentBase.Empty;
+		private JString proxyPassword = ComponentBase.Empty, proxyServer = ComponentBase.Empty, proxyUser = ComponentBase.Empty, range = ComponentBase.Empty;
+		private JString referer = ComponentBase.Empty, user = ComponentBase.Empty;
+		private JString urlScheme = ComponentBase.Empty, urlServer = ComponentBase.Empty, urlPath = ComponentBase.Empty;
 		private int urlPort;
 		private int authScheme, followRedirects, proxyPort = 80, proxySSL;
-		private byte[] postData = ips62c51an.b;
+		private byte[] postData = ComponentBase.EmptyBytes;
 		private readonly ArrayList cookieNames = new ArrayList(), cookieValues = new ArrayList();
-		private JString statusLine = ips62c51an.d, transferredHeaders = ips62c51an.d;
-		private byte[] transferredData = ips62c51an.b;
+		private JString statusLine = ComponentBase.Empty, transferredHeaders = ComponentBase.Empty;
+		private byte[] transferredData = ComponentBase.EmptyBytes;
 		private bool busy;
 
 		internal ips62c18a9(object owner, object lockObject) {
@@ -35,7 +35,7 @@ namespace nsoftware.core {
 
 		// Closes the connection and frees the transport's certificate.
 		public void Dispose() {
-			transport.be(true);
+			transport.Dispose(true);
 		}
 
 		// An error thrown by an event handler is ignored when no call is running to take it.
@@ -76,18 +76,18 @@ namespace nsoftware.core {
 		internal void an(int value) { authScheme = value; }
 		internal int c9() { return followRedirects; }
 		internal void ae(int value) { followRedirects = value; }
-		internal int al() { return transport.aw(); }
-		internal void ak(int value) { transport.av(value); }
+		internal int al() { return transport.GetTimeout(); }
+		internal void ak(int value) { transport.SetTimeout(value); }
 
 		internal byte[] cr() { return postData; }
-		internal void y(byte[] value) { postData = ips62c51aj.j(value); }
-		internal void e1(byte[] value, int offset, int length) { postData = ips62c51aj.an(value, offset, length); }
+		internal void y(byte[] value) { postData = TextConvert.Copy(value); }
+		internal void e1(byte[] value, int offset, int length) { postData = TextConvert.Slice(value, offset, length); }
 
 		// The headers of a request, its body and its cookies go back to empty.
 		internal void cq() {
-			accept = attachedFile = authorization = contentType = from = ifModifiedSince = ips62c51an.d;
-			otherHeaders = pragma = range = referer = ips62c51an.d;
-			postData = ips62c51an.b;
+			accept = attachedFile = authorization = contentType = from = ifModifiedSince = ComponentBase.Empty;
+			otherHeaders = pragma = range = referer = ComponentBase.Empty;
+			postData = ComponentBase.EmptyBytes;
 			cookieNames.Clear();
 			cookieValues.Clear();
 		}
@@ -95,14 +95,14 @@ namespace nsoftware.core {
 
 		#region URL
 		internal JString c0() {
-			if (urlServer.Length() == 0) return ips62c51an.d;
+			if (urlServer.Length() == 0) return ComponentBase.Empty;
 			string port = urlPort == DefaultPort(JString.ToString(urlScheme)) ? "" : ":" + urlPort;
 			return JString.ValueOf(JString.ToString(urlScheme) + "://" + JString.ToString(urlServer) + port + JString.ToString(urlPath));
 		}
 
 		// scheme://server[:port][/path]; the port defaults to the scheme's and the path to "/".
 		internal void bc(JString value) {
-			string url = JString.ToString(ips62c51aj.u(value));
+			string url = JString.ToString(TextConvert.Trim(value));
 			int schemeEnd = url.IndexOf("://", StringComparison.Ordinal);
 			string scheme = schemeEnd < 0 ? "http" : url.Substring(0, schemeEnd).ToLowerInvariant();
 			string rest = schemeEnd < 0 ? url : url.Substring(schemeEnd + 3);
@@ -143,8 +143,8 @@ namespace nsoftware.core {
 				cookieValues.RemoveAt(cookieValues.Count - 1);
 			}
 			while (cookieNames.Count < count) {
-				cookieNames.Add(ips62c51an.d);
-				cookieValues.Add(ips62c51an.d);
+				cookieNames.Add(ComponentBase.Empty);
+				cookieValues.Add(ComponentBase.Empty);
 			}
 		}
 
@@ -202,9 +202,9 @@ namespace nsoftware.core {
 		internal byte[] s() { return transport.ar(); }
 		internal void r(byte[] value) { transport.aq(value); }
 		internal void e3(byte[] value, int offset, int length) { transport.e4(value, offset, length); }
-		internal int aa() { return transport.bf(); }
+		internal int aa() { return transport.GetSSLCertStoreType(); }
 		internal void av(int value) { transport.b8(value); }
-		internal JString ab() { return transport.bg(); }
+		internal JString ab() { return transport.GetSSLCertStorePassword(); }
 		internal void b9(JString value) { transport.bf(value); }
 		internal JString u() { return transport.at(); }
 		internal void t(JString value) { transport.@as(value); }
@@ -221,7 +221,7 @@ namespace nsoftware.core {
 
 		// Config: "name=value" sets and "name" reads a setting of the transport.
 		internal JString cc(JString configuration) {
-			JString result = transport.bj(new ips62c51as(configuration));
+			JString result = transport.Config(new ConfigSetting(configuration));
 			if (result == null) throw new CoreException(0, JString.ValueOf("Unknown configuration setting: " + JString.ToString(configuration) + "."));
 			return result;
 		}
@@ -235,11 +235,11 @@ namespace nsoftware.core {
 
 		// Interrupt: the request in progress ends with error 301 and the connection is closed.
 		internal void cs() {
-			if (busy) transport.ax();
+			if (busy) transport.Interrupt();
 		}
 
 		internal void ep() {
-			transport.eu();
+			transport.DoEvents();
 		}
 
 		// Connected: connects to the server of the URL, or disconnects.
@@ -266,10 +266,10 @@ namespace nsoftware.core {
 			if (httpMethod.Length() > 0) method = JString.ToString(httpMethod);
 			byte[] body = attachedFile.Length() > 0 ? System.IO.File.ReadAllBytes(JString.ToString(attachedFile)) : postData;
 			busy = true;
-			j2cs.ips62c51d.d(((ips62c51an)transport).s);
+			j2cs.Locks.Enter(((ComponentBase)transport).lockObject);
 			firewall = Tuple.Create(transport.ep(), transport.ef(), transport.el(), transport.d5(), transport.eo());
 			try {
-				transport.cx();
+				transport.Reset();
 				string digest = null;
 				while (true) {
 					Exchange(method, body, digest);
@@ -285,7 +285,7 @@ namespace nsoftware.core {
 							bc(JString.ValueOf(target));
 							if ((statusCode == 302 || statusCode == 303) && method == "POST") {
 								method = "GET";
-								body = ips62c51an.b;
+								body = ComponentBase.EmptyBytes;
 							}
 							digest = null;
 							continue;
@@ -302,7 +302,7 @@ namespace nsoftware.core {
 				CloseLocalFile();
 				Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
 				busy = false;
-				j2cs.ips62c51d.c(((ips62c51an)transport).s);
+				j2cs.Locks.Exit(((ComponentBase)transport).lockObject);
 			}
 		}
 
@@ -321,7 +321,7 @@ namespace nsoftware.core {
 			if (tunnel) Firewall(1, proxyServer, proxyPort, proxyUser, proxyPassword);
 			else Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
 			transport.e(true);
-			while (!transport.ed()) transport.er();
+			while (!transport.ed()) transport.Wait();
 			transport.ck(RequestHead(method, proxy, body.Length, digest), 0);
 			if (body.Length > 0) {
 				events.OnStartTransfer(0);
@@ -335,7 +335,7 @@ namespace nsoftware.core {
 					Finish();
 					break;
 				}
-				transport.er();
+				transport.Wait();
 			}
 			if (transport.ed()) transport.e(false);
 		}
@@ -383,20 +383,20 @@ namespace nsoftware.core {
 		}
 
 		private static string Md5(string text) {
-			ips62c51a md5 = new ips62c51a();
+			Md5 md5 = new Md5();
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
-			md5.u();
+			md5.Reset();
 			md5.TransformFinalBlock(bytes, 0, bytes.Length);
-			return BitConverter.ToString(md5.e()).Replace("-", "").ToLowerInvariant();
+			return BitConverter.ToString(md5.GetDigest()).Replace("-", "").ToLowerInvariant();
 		}
 
 		// user:password in base64, for Basic authorization.
 		private static string Basic(JString name, JString secret) {
-			ips62c51ci encoder = new ips62c51ci(null, new object());
-			encoder.k = 1;
-			encoder.ab(ips62c51aj.t(JString.Concat(JString.Concat(name, JString.ValueOf(":")), secret)));
-			encoder.bn(4);
-			return "Basic " + JString.ToString(ips62c51aj.d(encoder.cu()));
+			DataEncoder encoder = new DataEncoder(null, new object());
+			encoder.format = 1;
+			encoder.SetInput(TextConvert.ToBytes(JString.Concat(JString.Concat(name, JString.ValueOf(":")), secret)));
+			encoder.Encode(4);
+			return "Basic " + JString.ToString(TextConvert.FromAscii(encoder.GetOutput()));
 		}
 
 		private byte[] RequestHead(string method, bool proxy, int bodyLength, string digest) {
@@ -439,8 +439,8 @@ namespace nsoftware.core {
 		private long contentLength, chunkLeft, received;
 		private int statusCode;
 		private string statusDescription, location, challenge;
-		private readonly ips62c51b input = new ips62c51b();
-		private readonly ips62c51b data = new ips62c51b();
+		private readonly DataBuffer input = new DataBuffer();
+		private readonly DataBuffer data = new DataBuffer();
 		private System.Text.StringBuilder headers = new System.Text.StringBuilder();
 		private System.IO.Stream localStream;
 
@@ -449,11 +449,11 @@ namespace nsoftware.core {
 			phase = StatusLine;
 			closed = chunked = false;
 			contentLength = -1;
-			input.v();
-			data.v();
+			input.Clear();
+			data.Clear();
 			headers = new System.Text.StringBuilder();
-			statusLine = transferredHeaders = ips62c51an.d;
-			transferredData = ips62c51an.b;
+			statusLine = transferredHeaders = ComponentBase.Empty;
+			transferredData = ComponentBase.EmptyBytes;
 			statusCode = 0;
 			location = challenge = null;
 		}
@@ -463,19 +463,19 @@ namespace nsoftware.core {
 		private void Parse() {
 			while (phase != Done) {
 				if (phase == StatusLine || phase == Headers || chunked && chunkLeft <= 0) {
-					byte[] bytes = input.y();
-					int end = ips62c51b.h(bytes, ips62c51an.j);
+					byte[] bytes = input.ToArray();
+					int end = DataBuffer.Find(bytes, ComponentBase.LfBytes);
 					if (end < 0) return;
 					string line = System.Text.Encoding.UTF8.GetString(bytes, 0, end).TrimEnd('\r');
 					Consume(end + 1);
 					if (phase == Body) Chunk(line);
 					else Line(line);
 				} else {
-					byte[] bytes = input.y();
+					byte[] bytes = input.ToArray();
 					long wanted = chunked ? chunkLeft : contentLength >= 0 ? contentLength - received : bytes.Length;
 					int count = (int)Math.Min(wanted, bytes.Length);
 					if (count == 0 && wanted > 0) return;
-					byte[] part = ips62c51aj.an(bytes, 0, count);
+					byte[] part = TextConvert.Slice(bytes, 0, count);
 					Consume(count);
 					if (count > 0) Received(part);
 					if (chunked) {
@@ -569,8 +569,8 @@ namespace nsoftware.core {
 		private void Received(byte[] part) {
 			received += part.Length;
 			if (localStream != null) localStream.Write(part, 0, part.Length);
-			else data.r(part);
-			transferredData = data.y();
+			else data.Append(part);
+			transferredData = data.ToArray();
 			events.OnTransfer(1, received, part);
 		}
 
@@ -588,8 +588,8 @@ namespace nsoftware.core {
 		}
 
 		private void Consume(int count) {
-			byte[] rest = input.b(count, input.u());
-			input.p(rest);
+			byte[] rest = input.Range(count, input.Length());
+			input.Set(rest);
 		}
 		#endregion
 
@@ -598,7 +598,7 @@ namespace nsoftware.core {
 		void ISocketEvents.OnConnectionStatus(JString connectionEvent, int statusCode, JString description) { Fire(() => events.OnConnectionStatus(connectionEvent, statusCode, description)); }
 
 		void ISocketEvents.OnDataIn(byte[] text, bool endOfLine) {
-			input.r(text);
+			input.Append(text);
 			Fire(Parse);
 		}
 
@@ -618,9 +618,9 @@ namespace nsoftware.core {
 			try {
 				action();
 			} catch (CoreException e) {
-				transport.s(e);
+				transport.SetError(e);
 			} catch (Exception e) {
-				transport.s(new CoreException(e));
+				transport.SetError(new CoreException(e));
 			}
 		}
 		#endregion

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using nsoftware.core;
 
 namespace nsoftware.core {
-	internal class ips62c51ay : ips62c51v, ips62c51ac, ISecureEvents, ips62c51bd, IStateListener, ips62c51cf {
+	internal class ips62c51ay : TimedComponent, IHandshakeOwner, ISecureEvents, IConnection, IStateListener, ICertificateStoreSettings {
 		private static byte AddrTypeIPv4;
 		private static byte AddrTypeDomain;
 		private static nsoftware.core.j2cs.JString HttpProtocol;
@@ -17,212 +17,212 @@ namespace nsoftware.core {
 		private int remotePort;
 		private int boundPort;
 		private nsoftware.core.j2cs.JString replyAddress;
-		protected internal ips62c51bu jc;
+		protected internal TransportSocket jc;
 		private int firewallPort;
 		private byte[] httpStatusLine;
-		private ips62c51b1 dispatcher;
+		private EventDispatcher dispatcher;
 		private bool statusFromMainThread;
 		internal unsafe CertificateContext* jp;
 		internal int jw;
 		private System.AsyncCallback handshakeCallback;
-		private ips62c51ac handshakeOwner;
+		private IHandshakeOwner handshakeOwner;
 		private ISecureEvents sslListener;
 		private ISocketEvents eventSink;
 		private int state = 0;
 		private int socks5Step = 0;
 		private bool acceptData = true;
-		private byte[] eol = ips62c51an.b;
+		private byte[] eol = ComponentBase.EmptyBytes;
 		private int maxLineLength = 2048;
-		private nsoftware.core.j2cs.JString remoteHost = ips62c51an.d;
-		private nsoftware.core.j2cs.JString boundHost = ips62c51an.d;
+		private nsoftware.core.j2cs.JString remoteHost = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString boundHost = ComponentBase.Empty;
 		private int firewallType = 0;
-		private nsoftware.core.j2cs.JString firewallHost = ips62c51an.d;
-		private nsoftware.core.j2cs.JString firewallUser = ips62c51an.d;
-		private nsoftware.core.j2cs.JString firewallPassword = ips62c51an.d;
-		private nsoftware.core.j2cs.JString firewallAuth = ips62c51an.d;
-		private byte[] proxyHeaders = ips62c51an.b;
-		private ips62c51b lineBuffer = new ips62c51b();
+		private nsoftware.core.j2cs.JString firewallHost = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallUser = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallPassword = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallAuth = ComponentBase.Empty;
+		private byte[] proxyHeaders = ComponentBase.EmptyBytes;
+		private DataBuffer lineBuffer = new DataBuffer();
 		private bool firewallListener = false;
 		private bool synchronizeEvents = false;
-		internal string jl = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
+		internal string jl = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal string jm = "My";
-		internal string jn = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
+		internal string jn = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal int jo = 0;
 		private CryptoProvider certStore = new CryptoProvider();
-		internal byte[] jr = ips62c51an.b;
-		internal byte[] js = ips62c51an.b;
-		internal string jt = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
+		internal byte[] jr = ComponentBase.EmptyBytes;
+		internal byte[] js = ComponentBase.EmptyBytes;
+		internal string jt = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal int ju = 255;
 		internal int jv = 40;
-		internal string jx = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
+		internal string jx = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		protected internal int ka = 0;
 		private int sslStartMode = 3;
 		protected internal int kc = 3;
 		private bool sslClientMode = true;
-		internal nsoftware.core.j2cs.JString az = ips62c51an.d;
+		internal nsoftware.core.j2cs.JString az = ComponentBase.Empty;
 		public ips62c51ay(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
 			if (owner is ISocketEvents) {
 				eventSink = ((ISocketEvents) owner);
 			}
-			dispatcher = new ips62c51b1(this);
+			dispatcher = new EventDispatcher(this);
 			handshakeCallback = new System.AsyncCallback(OnHandshakeCompleted);
 			if (owner is ISecureEvents) {
 				sslListener = ((ISecureEvents) owner);
 				sslStartMode = 0;
 			}
-			jc = new ips62c51ak(this, socket, lockObject);
+			jc = new NetSocket(this, socket, lockObject);
 		}
 		/// <summary>
 		/// Reads or writes a named setting. option.b() true means a read. Unknown names go to the
 		/// base class.
 		/// </summary>
-		protected internal override nsoftware.core.j2cs.JString bj(ips62c51as option)
+		protected internal override nsoftware.core.j2cs.JString Config(ConfigSetting option)
 {
 			nsoftware.core.j2cs.JString result;
-			if (option.a(nsoftware.core.j2cs.JString.ValueOf("FirewallListener"))) {
-				if (!option.b()) {
-					c(option.e());
-					result = ips62c51an.d;
+			if (option.Is(nsoftware.core.j2cs.JString.ValueOf("FirewallListener"))) {
+				if (!option.IsRead()) {
+					c(option.GetBool());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ea());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ea());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("TcpNoDelay"))) {
-				if (!option.b()) {
-					d(option.e());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("TcpNoDelay"))) {
+				if (!option.IsRead()) {
+					d(option.GetBool());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + eh());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + eh());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("InBufferSize"))) {
-				if (!option.b()) {
-					cd(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("InBufferSize"))) {
+				if (!option.IsRead()) {
+					cd(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + d7());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + d7());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("OutBufferSize"))) {
-				if (!option.b()) {
-					cc(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("OutBufferSize"))) {
+				if (!option.IsRead()) {
+					cc(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ei());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ei());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("MaxLineLength"))) {
-				if (!option.b()) {
-					b7(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MaxLineLength"))) {
+				if (!option.IsRead()) {
+					b7(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ek());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ek());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SocketHandle"))) {
-				if (!option.b()) {
-					ey(option.d());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketHandle"))) {
+				if (!option.IsRead()) {
+					ey(option.GetValue());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + d9());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + d9());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SynchronizeEvents"))) {
-				if (!option.b()) {
-					synchronizeEvents = option.e();
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SynchronizeEvents"))) {
+				if (!option.IsRead()) {
+					synchronizeEvents = option.GetBool();
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + synchronizeEvents);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + synchronizeEvents);
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
-				if (!option.b()) {
-					statusFromMainThread = option.e();
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
+				if (!option.IsRead()) {
+					statusFromMainThread = option.GetBool();
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + statusFromMainThread);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + statusFromMainThread);
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("LocalHost"))) {
-				if (!option.b()) {
-					bc(option.g());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("LocalHost"))) {
+				if (!option.IsRead()) {
+					bc(option.GetTrimmedValue());
+					result = ComponentBase.Empty;
 				} else {
 					result = d6();
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("HF12FireFromMasterThread"))) {
-				if (!option.b()) {
-					j(option.e());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("HF12FireFromMasterThread"))) {
+				if (!option.IsRead()) {
+					SetTrackThreads(option.GetBool());
+					result = ComponentBase.Empty;
 				} else {
-					result = ips62c51an.d;
+					result = ComponentBase.Empty;
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("MustUseThreadPool"))) {
-				if (!option.b()) {
-					jc.an = option.e();
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MustUseThreadPool"))) {
+				if (!option.IsRead()) {
+					jc.useThreadPool = option.GetBool();
+					result = ComponentBase.Empty;
 				} else {
-					result = ips62c51an.d;
+					result = ComponentBase.Empty;
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SocketTraceParams"))) {
-				if (!option.b()) {
-					SetSocketTraceParams(nsoftware.core.j2cs.JString.ToString(option.g()));
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketTraceParams"))) {
+				if (!option.IsRead()) {
+					SetSocketTraceParams(nsoftware.core.j2cs.JString.ToString(option.GetTrimmedValue()));
+					result = ComponentBase.Empty;
 				} else {
-					result = ips62c51an.d;
+					result = ComponentBase.Empty;
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLProvider"))) {
-				if (!option.b()) {
-					ag(option.d());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLProvider"))) {
+				if (!option.IsRead()) {
+					ag(option.GetValue());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.Concat(ips62c51an.d, ai());
+					result = nsoftware.core.j2cs.JString.Concat(ComponentBase.Empty, ai());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLCipherStrength"))) {
-				if (!option.b()) {
-					aj(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLCipherStrength"))) {
+				if (!option.IsRead()) {
+					aj(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ak());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ak());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLEnabledProtocols"))) {
-				if (!option.b()) {
-					al(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLEnabledProtocols"))) {
+				if (!option.IsRead()) {
+					al(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + am());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + am());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLSecurityFlags"))) {
-				if (!option.b()) {
-					an(option.c());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLSecurityFlags"))) {
+				if (!option.IsRead()) {
+					an(option.GetInt());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + ao());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ao());
 				}
-			} else if (option.a(nsoftware.core.j2cs.JString.ValueOf("SSLClientMode"))) {
-				if (!option.b()) {
-					g(option.e());
-					result = ips62c51an.d;
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLClientMode"))) {
+				if (!option.IsRead()) {
+					g(option.GetBool());
+					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ips62c51an.d) + af());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + af());
 				}
 			} else {
-				result = base.bj(option);
+				result = base.Config(option);
 			}
 			return result;
 		}
 		internal void da() {
- 			base.da();
-			if (base.f == null) {
-				dispatcher.d();
+ 			base.PopEventThread();
+			if (base.eventThread == null) {
+				dispatcher.Run();
 			}
 		}
 		/// <summary>
 		/// Once the event thread finishes waiting, it flushes pending I/O and dispatcher calls,
 		/// then rethrows any recorded error.
 		/// </summary>
-		internal override void ae(int timeout)
+		internal override void Wait(int timeout)
 {
 			try {
-				base.ae(timeout);
+				base.Wait(timeout);
 			} finally {
-				if (System.Threading.Thread.CurrentThread == base.f) {
-					jc.cx();
-					dispatcher.d();
-					if (base.a != null) {
-						throw base.a;
+				if (System.Threading.Thread.CurrentThread == base.eventThread) {
+					jc.HandOn();
+					dispatcher.Run();
+					if (base.pendingError != null) {
+						throw base.pendingError;
 					}
 				}
 			}
@@ -233,27 +233,27 @@ namespace nsoftware.core {
 		}
 		public void f(bool value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				lineMode = value;
 				if (state == 2) {
-					jc.a(value);
+					jc.SetLineMode(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public void c(bool value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallListener = value;
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public bool ea() {
@@ -261,18 +261,18 @@ namespace nsoftware.core {
 			return result;
 		}
 		private void SetSocketTraceParams(string parameters) {
-			jc.ci(parameters);
+			jc.SetTraceParameters(parameters);
 		}
 		public void b6(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 1 || state == 2) {
-					throw new ips62c51bh(212);
+					throw new TransportException(212);
 				}
 				sslStartMode = value;
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int eg() {
@@ -297,14 +297,14 @@ namespace nsoftware.core {
 		public void ag(nsoftware.core.j2cs.JString value)
 {
 			// "*" chooses the default Windows security provider name.
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				jx = nsoftware.core.j2cs.JString.ToString(ips62c51aj.u(value));
+				jx = nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value));
 				if (jx.Equals("*")) {
 					jx = "Microsoft Unified Security Protocol Provider";
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public nsoftware.core.j2cs.JString ai() {
@@ -313,11 +313,11 @@ namespace nsoftware.core {
 		}
 		public void af(byte[] value)
 {
-			jr = ips62c51aj.j(value);
+			jr = TextConvert.Copy(value);
 		}
 		public void e5(byte[] buffer, int offset, int length)
 {
-			jr = ips62c51aj.an(buffer, offset, length);
+			jr = TextConvert.Slice(buffer, offset, length);
 		}
 		public byte[] d2() {
 			byte[] result = jr;
@@ -372,9 +372,9 @@ namespace nsoftware.core {
 		/// one is kept. The subject text is refreshed, and stays empty if the name cannot be
 		/// formatted.
 		/// </summary>
-		public unsafe void bh(object context)
+		public unsafe void SetCertificateContext(object context)
 {
-			jl = nsoftware.core.j2cs.JString.ToString(ips62c51an.d);
+			jl = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 			if (jp != null) {
 				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) jp);
 			}
@@ -398,11 +398,11 @@ namespace nsoftware.core {
 		}
 		public void aq(byte[] value)
 {
-			be(ips62c51aj.e(value));
+			be(TextConvert.ToText(value));
 		}
 		public void e4(byte[] buffer, int offset, int length)
 {
-			be(ips62c51aj.am(buffer, offset, length));
+			be(TextConvert.ToText(buffer, offset, length));
 		}
 		/// <summary>
 		/// Changing the store reloads the certificate selection from the current jl subject in that
@@ -410,18 +410,18 @@ namespace nsoftware.core {
 		/// </summary>
 		public void be(nsoftware.core.j2cs.JString value)
 {
-			jm = nsoftware.core.j2cs.JString.ToString(value == null ? ips62c51an.d : value);
+			jm = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
 			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
 		}
 		public byte[] ar() {
-			byte[] result = ips62c51aj.t(nsoftware.core.j2cs.JString.ValueOf(jm));
+			byte[] result = TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(jm));
 			return result;
 		}
 		public void bf(nsoftware.core.j2cs.JString value)
 {
 			jn = nsoftware.core.j2cs.JString.ToString(value);
 		}
-		public nsoftware.core.j2cs.JString bg() {
+		public nsoftware.core.j2cs.JString GetSSLCertStorePassword() {
 			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jn);
 			return result;
 		}
@@ -429,7 +429,7 @@ namespace nsoftware.core {
 {
 			jo = value;
 		}
-		public int bf() {
+		public int GetSSLCertStoreType() {
 			int result = jo;
 			return result;
 		}
@@ -438,7 +438,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void @as(nsoftware.core.j2cs.JString value)
 {
-			jl = nsoftware.core.j2cs.JString.ToString(value == null ? ips62c51an.d : value);
+			jl = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
 			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
 		}
 		public nsoftware.core.j2cs.JString at() {
@@ -446,14 +446,14 @@ namespace nsoftware.core {
 			return result;
 		}
 		public byte[] d8() {
-			ips62c51cm certificate;
+			Certificate certificate;
 			byte[] encoded;
 			if (bi() != null) {
-				certificate = new ips62c51cm(null, ((ips62c51an)this).s);
-				certificate.ey(bi());
-				encoded = certificate.ct();
+				certificate = new Certificate(null, ((ComponentBase)this).lockObject);
+				certificate.SetContext(bi());
+				encoded = certificate.GetEncoded();
 			} else {
-				encoded = ips62c51an.b;
+				encoded = ComponentBase.EmptyBytes;
 			}
 			return encoded;
 		}
@@ -462,37 +462,37 @@ namespace nsoftware.core {
 			if (value != null) {
 				e3(value, 0, value.Length);
 			} else {
-				bh(null);
+				SetCertificateContext(null);
 			}
 		}
 		public void e3(byte[] buffer, int offset, int length)
 {
 			if (buffer != null) {
-				ips62c51cm certificate = new ips62c51cm(null, ((ips62c51an)this).s);
-				certificate.e3(buffer, offset, length);
-				bh(certificate.co());
+				Certificate certificate = new Certificate(null, ((ComponentBase)this).lockObject);
+				certificate.SetEncoded(buffer, offset, length);
+				SetCertificateContext(certificate.GetContext());
 			} else {
-				bh(null);
+				SetCertificateContext(null);
 			}
 		}
 		public void ey(object handle)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state != 0) {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
-				jc.ey(handle);
+				jc.SetSocketHandle(handle);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public object d9() {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				return state == 2 ? jc.cr() : null;
+				return state == 2 ? jc.GetSocket() : null;
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public nsoftware.core.j2cs.JString ef() {
@@ -501,15 +501,15 @@ namespace nsoftware.core {
 		}
 		public void bd(nsoftware.core.j2cs.JString value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					firewallHost = value != null ? value : ips62c51an.d;
+					firewallHost = value != null ? value : ComponentBase.Empty;
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int el() {
@@ -518,15 +518,15 @@ namespace nsoftware.core {
 		}
 		public void ca(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallPort = value;
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int ep() {
@@ -539,7 +539,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void b9(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallType = value;
@@ -547,10 +547,10 @@ namespace nsoftware.core {
 						firewallPort = value == 1 ? 80 : 1080;
 					}
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -559,16 +559,16 @@ namespace nsoftware.core {
 		/// </summary>
 		private void UpdateFirewallAuth() {
 			if (firewallUser.Length() == 0 && firewallPassword.Length() == 0) {
-				firewallAuth = ips62c51an.d;
+				firewallAuth = ComponentBase.Empty;
 			} else {
-				ips62c51ci encoder = new ips62c51ci(null, new object());
-				encoder.k = 1;
-				encoder.ab(ips62c51aj.t(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(firewallUser, nsoftware.core.j2cs.JString.ValueOf(":")), firewallPassword)));
+				DataEncoder encoder = new DataEncoder(null, new object());
+				encoder.format = 1;
+				encoder.SetInput(TextConvert.ToBytes(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(firewallUser, nsoftware.core.j2cs.JString.ValueOf(":")), firewallPassword)));
 				try {
-					encoder.bn(4);
+					encoder.Encode(4);
 				} catch (CoreException) {
 				}
-				firewallAuth = ips62c51aj.d(encoder.cu());
+				firewallAuth = TextConvert.FromAscii(encoder.GetOutput());
 			}
 		}
 		public nsoftware.core.j2cs.JString d5() {
@@ -577,16 +577,16 @@ namespace nsoftware.core {
 		}
 		public void bb(nsoftware.core.j2cs.JString value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					firewallUser = value != null ? value : ips62c51an.d;
+					firewallUser = value != null ? value : ComponentBase.Empty;
 					UpdateFirewallAuth();
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public nsoftware.core.j2cs.JString eo() {
@@ -595,29 +595,29 @@ namespace nsoftware.core {
 		}
 		public void ba(nsoftware.core.j2cs.JString value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					firewallPassword = value != null ? value : ips62c51an.d;
+					firewallPassword = value != null ? value : ComponentBase.Empty;
 					UpdateFirewallAuth();
 				} else {
-					throw new ips62c51bh(211);
+					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public void bc(nsoftware.core.j2cs.JString value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					jc.cg(nsoftware.core.j2cs.JString.ToString(ips62c51aj.u(value)));
+					jc.SetLocalHost(nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value)));
 				} else {
-					throw new ips62c51bh(1119);
+					throw new TransportException(1119);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -625,24 +625,24 @@ namespace nsoftware.core {
 		/// Otherwise the local socket address is used.
 		/// </summary>
 		public nsoftware.core.j2cs.JString d6() {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				return state == 2 && boundHost.Length() > 0 ? boundHost : jc.cp();
+				return state == 2 && boundHost.Length() > 0 ? boundHost : jc.GetLocalAddress();
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public void a9(nsoftware.core.j2cs.JString value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					remoteHost = ips62c51aj.u(value);
+					remoteHost = TextConvert.Trim(value);
 				} else {
-					throw new ips62c51bh(101);
+					throw new TransportException(101);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public nsoftware.core.j2cs.JString au() {
@@ -651,15 +651,15 @@ namespace nsoftware.core {
 		}
 		public void cb(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					remotePort = value;
 				} else {
-					throw new ips62c51bh(100);
+					throw new TransportException(100);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int ej() {
@@ -667,9 +667,9 @@ namespace nsoftware.core {
 			return result;
 		}
 		private void ResetEventThread() {
-			cx();
+			Reset();
 			if (synchronizeEvents) {
-				e9(Thread.CurrentThread);
+				PushEventThread(Thread.CurrentThread);
 			}
 			ka = 0;
 		}
@@ -679,16 +679,16 @@ namespace nsoftware.core {
 		/// </summary>
 		public void e(bool connect)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				// resetThread is true only when a timeout is set and base.e is 0.
-				bool resetThread = base.c > 0 && base.e == 0;
+				bool resetThread = base.timeout > 0 && base.timerStart == 0;
 				if (connect) {
 					if (state == 1) {
-						throw new ips62c51bh(1105);
+						throw new TransportException(1105);
 					}
 					if (state == 2) {
-						throw new ips62c51bh(104);
+						throw new TransportException(104);
 					}
 					if (resetThread) {
 						ResetEventThread();
@@ -697,17 +697,17 @@ namespace nsoftware.core {
 					}
 				}
 				try {
-					e1(connect, base.c != 0 ? true : false);
+					e1(connect, base.timeout != 0 ? true : false);
 				} finally {
 					if (resetThread) {
-						base.e = 0;
+						base.timerStart = 0;
 						if (synchronizeEvents) {
 							da();
 						}
 					}
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -719,22 +719,22 @@ namespace nsoftware.core {
 			if (connect) {
 				r();
 				if (firewallType != 0) {
-					jc.ch(nsoftware.core.j2cs.JString.ToString(firewallHost));
-					jc.bn(firewallPort);
+					jc.SetHost(nsoftware.core.j2cs.JString.ToString(firewallHost));
+					jc.SetPort(firewallPort);
 				} else {
-					jc.ch(nsoftware.core.j2cs.JString.ToString(remoteHost));
-					jc.bn(remotePort);
+					jc.SetHost(nsoftware.core.j2cs.JString.ToString(remoteHost));
+					jc.SetPort(remotePort);
 				}
 				state = 1;
-				s(null);
-				jc.c(true);
+				SetError(null);
+				jc.SetAccept(true);
 			} else if (state == 0) {
-				jc.e1(false, false);
+				jc.Connect(false, false);
 				return;
 			} else {
 				state = 3;
 				if (acceptData) {
-					jc.cx();
+					jc.HandOn();
 				}
 			}
 			waitMode = wait ? 1 : 2;
@@ -742,7 +742,7 @@ namespace nsoftware.core {
 			// or 0, or 3 becomes 0.
 			int startState = state;
 			try {
-				jc.e1(connect, wait);
+				jc.Connect(connect, wait);
 			} catch (CoreException ex) {
 				state = 0;
 				throw ex;
@@ -751,10 +751,10 @@ namespace nsoftware.core {
 {
 				while (startState == state) {
 					try {
-						er();
+						Wait();
 					} catch (CoreException ex) {
 						state = 0;
-						jc.e1(false, false);
+						jc.Connect(false, false);
 						throw ex;
 					}
 				}
@@ -766,14 +766,14 @@ namespace nsoftware.core {
 		}
 		public void h(bool value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				acceptData = value;
 				if (state == 2) {
-					jc.c(value);
+					jc.SetAccept(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public bool d4() {
@@ -782,14 +782,14 @@ namespace nsoftware.core {
 		}
 		public void ae(byte[] value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				eol = ips62c51aj.j(value);
+				eol = TextConvert.Copy(value);
 				if (state == 2) {
-					jc.ad(eol);
+					jc.SetEol(eol);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -798,7 +798,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void aa(byte[] lineEnd, int maxLength, bool mode)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				bool wasAccepting = d4();
 				h(false);
@@ -807,7 +807,7 @@ namespace nsoftware.core {
 				f(mode);
 				h(wasAccepting);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public byte[] ec() {
@@ -820,19 +820,19 @@ namespace nsoftware.core {
 		/// </summary>
 		internal void e6(byte[] buffer, int offset, int length, int flags, int chunkSize)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				while (length > 0) {
 					if (state != 2) {
-						throw new ips62c51bh(1117);
+						throw new TransportException(1117);
 					}
 					int count = length > chunkSize ? chunkSize : length;
-					jc.z(buffer, offset, count, flags);
+					jc.Send(buffer, offset, count, flags);
 					offset += count;
 					length -= count;
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		internal void ck(byte[] buffer, int flags) {
@@ -843,14 +843,14 @@ namespace nsoftware.core {
 		}
 		public void b7(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
 				maxLineLength = value;
 				if (state == 2) {
-					jc.bl(value);
+					jc.SetMaxLength(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int ek() {
@@ -859,55 +859,55 @@ namespace nsoftware.core {
 		}
 		public void d(bool value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				jc.b(value);
+				jc.SetNoDelay(value);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public bool eh() {
-			bool result = jc.cq();
+			bool result = jc.GetNoDelay();
 			return result;
 		}
 		public virtual void cd(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				jc.bk(value);
+				jc.SetInBufferSize(value);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int d7() {
-			int result = jc.c0();
+			int result = jc.GetInBufferSize();
 			return result;
 		}
 		public virtual void cc(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				jc.bm(value);
+				jc.SetOutBufferSize(value);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		public int ei() {
-			int result = jc.ct();
+			int result = jc.GetOutBufferSize();
 			return result;
 		}
-		public override void av(int value)
+		public override void SetTimeout(int value)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				base.c = value;
-				nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
+				base.timeout = value;
+				nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
-		public override int aw() {
-			int result = base.c;
+		public override int GetTimeout() {
+			int result = base.timeout;
 			return result;
 		}
 		/// <summary>
@@ -916,12 +916,12 @@ namespace nsoftware.core {
 		/// next, then a final terminator.
 		/// </summary>
 		private void SendHttpConnect() {
-			nsoftware.core.j2cs.JString request = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("CONNECT "), remoteHost), nsoftware.core.j2cs.JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ips62c51an.g), firewallAuth.Length() > 0 ? nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ips62c51an.g) : ips62c51an.d);
-			jc.ac(ips62c51aj.t(nsoftware.core.j2cs.JString.ValueOf(request.ToString())));
+			nsoftware.core.j2cs.JString request = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("CONNECT "), remoteHost), nsoftware.core.j2cs.JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ComponentBase.CrLf), firewallAuth.Length() > 0 ? nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ComponentBase.CrLf) : ComponentBase.Empty);
+			jc.Send(TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(request.ToString())));
 			if (proxyHeaders.Length > 0) {
-				jc.ac(proxyHeaders);
+				jc.Send(proxyHeaders);
 			}
-			jc.ac(ips62c51an.hd);
+			jc.Send(ComponentBase.CrLfBytes);
 		}
 		/// <summary>
 		/// Collects the proxy's status line, which may arrive over several partial chunks, then
@@ -936,12 +936,12 @@ namespace nsoftware.core {
 					// text.
 					if (data[data.Length - 1] == '\r') {
 						length--;
-						httpStatusLine = lineBuffer.c(data, 0, length).y();
+						httpStatusLine = lineBuffer.Append(data, 0, length).ToArray();
 					} else {
-						httpStatusLine = lineBuffer.u() == 0 ? data : lineBuffer.r(data).y();
+						httpStatusLine = lineBuffer.Length() == 0 ? data : lineBuffer.Append(data).ToArray();
 					}
 				} else {
-					lineBuffer.r(data);
+					lineBuffer.Append(data);
 				}
 			} else if (complete) {
 				// An empty line, or one that starts with a carriage return, ends the headers. Only
@@ -954,10 +954,10 @@ namespace nsoftware.core {
 						if (httpStatusLine[9] == '2') {
 							CompleteConnection();
 						} else {
-							throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+							throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 						}
 					} catch (System.Exception) {
-						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 					}
 				}
 			}
@@ -973,10 +973,10 @@ namespace nsoftware.core {
 					remoteHost = nsoftware.core.j2cs.JString.ValueOf(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.JString.ToString(remoteHost)).AddressList[0].ToString());
 					address = EncodeAddress(remoteHost);
 				} catch (System.Exception) {
-					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
 				}
 			}
-			byte[] user = ips62c51aj.t(firewallUser);
+			byte[] user = TextConvert.ToBytes(firewallUser);
 			// Layout: version 4, command 1 (connect), big-endian port, four address bytes, the
 			// user id, and a NUL terminator. That is 9 bytes plus the user id.
 			byte[] request = new byte[user.Length + 9];
@@ -986,10 +986,10 @@ namespace nsoftware.core {
 			request[2] = (byte) (remotePort >> 8);
 			request[3] = (byte) (remotePort & 0xff);
 			// Offset 1 skips the address-type byte that EncodeAddress puts first.
-			nsoftware.core.j2cs.ips62c51j.b(address, 1, request, 4, 4);
-			nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 8, user.Length);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 1, request, 4, 4);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 			request[request.Length - 1] = 0;
-			jc.ac(request);
+			jc.Send(request);
 		}
 		private void ProcessSocks4Reply(byte[] data, bool complete)
 {
@@ -1006,7 +1006,7 @@ namespace nsoftware.core {
 				} catch (System.Exception) {
 					message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": <not known>");
 				}
-				throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), message), nsoftware.core.j2cs.JString.ValueOf(".")));
+				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 		}
 		/// <summary>
@@ -1018,7 +1018,7 @@ namespace nsoftware.core {
 				SendSocks4Connect();
 			} catch (CoreException ex) {
 				if (ex.GetCode() == 118) {
-					byte[] user = ips62c51aj.t(firewallUser);
+					byte[] user = TextConvert.ToBytes(firewallUser);
 					byte[] address = EncodeAddress(remoteHost);
 					int addressLength = address.Length;
 					// The request size is 8 header bytes, the user id, a NUL, the host name
@@ -1030,11 +1030,11 @@ namespace nsoftware.core {
 					request[3] = (byte) (remotePort & 0xff);
 					request[4] = request[5] = request[6] = 0;
 					request[7] = 1;
-					nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 8, user.Length);
+					nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 					request[8 + user.Length] = 0;
-					nsoftware.core.j2cs.ips62c51j.b(address, 2, request, 9 + user.Length, addressLength - 2);
+					nsoftware.core.j2cs.JSystem.ArrayCopy(address, 2, request, 9 + user.Length, addressLength - 2);
 					request[request.Length - 1] = 0;
-					jc.ac(request);
+					jc.Send(request);
 				} else {
 					throw ex;
 				}
@@ -1050,22 +1050,22 @@ namespace nsoftware.core {
 			greeting[1] = 2;
 			greeting[2] = 0;
 			greeting[3] = 2;
-			jc.ac(greeting);
+			jc.Send(greeting);
 		}
 		/// <summary>
 		/// Username and password subnegotiation, version 1. Each field has a one-byte length
 		/// prefix, so only the low 8 bits of a length over 255 survive the cast.
 		/// </summary>
 		private void SendSocks5Auth() {
-			byte[] user = ips62c51aj.t(firewallUser);
-			byte[] password = ips62c51aj.t(firewallPassword);
+			byte[] user = TextConvert.ToBytes(firewallUser);
+			byte[] password = TextConvert.ToBytes(firewallPassword);
 			byte[] request = new byte[3 + user.Length + password.Length];
 			request[0] = 1;
 			request[1] = (byte) user.Length;
-			nsoftware.core.j2cs.ips62c51j.b(user, 0, request, 2, user.Length);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 2, user.Length);
 			request[2 + user.Length] = (byte) password.Length;
-			nsoftware.core.j2cs.ips62c51j.b(password, 0, request, 3 + user.Length, password.Length);
-			jc.ac(request);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(password, 0, request, 3 + user.Length, password.Length);
+			jc.Send(request);
 		}
 		/// <summary>
 		/// Returns either {type IPv4, four octets} or {type domain, length, name bytes}.
@@ -1073,11 +1073,11 @@ namespace nsoftware.core {
 		private byte[] EncodeAddress(nsoftware.core.j2cs.JString host)
 {
 			// Splits the host on dots and parses each part as a byte.
-			nsoftware.core.j2cs.ips62c51c parts = new nsoftware.core.j2cs.ips62c51c(host, nsoftware.core.j2cs.JString.ValueOf("."));
+			nsoftware.core.j2cs.StringTokenizer parts = new nsoftware.core.j2cs.StringTokenizer(host, nsoftware.core.j2cs.JString.ValueOf("."));
 			byte[] encoded = new byte[5];
 			encoded[0] = AddrTypeIPv4;
 			int index = 1;
-			while (parts.e()) {
+			while (parts.HasMoreTokens()) {
 				try {
 					// More than four parts, or any part that is not a number, sets the sentinel 6,
 					// meaning treat the host as a domain name.
@@ -1086,7 +1086,7 @@ namespace nsoftware.core {
 						break;
 					}
 					// The byte cast keeps only the low 8 bits, so "300" is stored as 44.
-					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.JString.ToString(parts.d()));
+					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.JString.ToString(parts.NextToken()));
 				} catch (System.FormatException) {
 					index = 6;
 				}
@@ -1100,7 +1100,7 @@ namespace nsoftware.core {
 				encoded = new byte[hostLength + 2];
 				encoded[0] = AddrTypeDomain;
 				encoded[1] = hostLength;
-				nsoftware.core.j2cs.ips62c51j.b(ips62c51aj.t(host), 0, encoded, 2, hostLength);
+				nsoftware.core.j2cs.JSystem.ArrayCopy(TextConvert.ToBytes(host), 0, encoded, 2, hostLength);
 			}
 			return encoded;
 		}
@@ -1113,11 +1113,11 @@ namespace nsoftware.core {
 			replyAddress = null;
 			// Reads the fixed 5-byte reply prefix first: version, status, reserved, address type,
 			// and the first address byte. The rest of the length depends on the address type.
-			jc.bl(5);
+			jc.SetMaxLength(5);
 			if (firewallListener) {
-				boundHost = ips62c51an.d;
+				boundHost = ComponentBase.Empty;
 				boundPort = 0;
-				remoteHost = ips62c51an.d;
+				remoteHost = ComponentBase.Empty;
 				remotePort = 0;
 				SendSocks5Bind();
 			} else {
@@ -1135,25 +1135,25 @@ namespace nsoftware.core {
 			request[0] = 5;
 			request[1] = 1;
 			request[2] = 0;
-			nsoftware.core.j2cs.ips62c51j.b(address, 0, request, 3, addressLength);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = (byte) (remotePort >> 8);
 			request[4 + addressLength] = (byte) (remotePort & 0xff);
-			jc.ac(request);
+			jc.Send(request);
 		}
 		/// <summary>
 		/// A BIND request with an empty address and port 0.
 		/// </summary>
 		private void SendSocks5Bind() {
-			byte[] address = EncodeAddress(ips62c51an.d);
+			byte[] address = EncodeAddress(ComponentBase.Empty);
 			int addressLength = address.Length;
 			byte[] request = new byte[addressLength + 5];
 			request[0] = 5;
 			request[1] = 2;
 			request[2] = 0;
-			nsoftware.core.j2cs.ips62c51j.b(address, 0, request, 3, addressLength);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = 0;
 			request[4 + addressLength] = 0;
-			jc.ac(request);
+			jc.Send(request);
 		}
 		/// <summary>
 		/// Uses the address type and the first address byte, both already read, to set how many
@@ -1171,16 +1171,16 @@ namespace nsoftware.core {
 				remaining = 5;
 				break;
 			case 3:
-				prefix = ips62c51an.d;
+				prefix = ComponentBase.Empty;
 				// The cast to byte wraps for names of 254 or 255 bytes.
 				remaining = (byte) (firstByte + 2);
 				break;
 			case 4:
-				prefix = nsoftware.core.j2cs.JString.Concat(ips62c51aj.o(firstByte), nsoftware.core.j2cs.JString.ValueOf(":"));
+				prefix = nsoftware.core.j2cs.JString.Concat(TextConvert.ToHex(firstByte), nsoftware.core.j2cs.JString.ValueOf(":"));
 				remaining = 17;
 				break;
 			default:
-				throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 			// The reply address is only kept for BIND. When replyAddress stays null,
 			// ReadSocks5Address just completes the connection.
@@ -1188,7 +1188,7 @@ namespace nsoftware.core {
 				replyAddress = prefix;
 			}
 			socks5Step = 4;
-			jc.bl(remaining);
+			jc.SetMaxLength(remaining);
 		}
 		/// <summary>
 		/// The first BIND reply gives the proxy's listening endpoint (boundHost/boundPort) and
@@ -1216,13 +1216,13 @@ namespace nsoftware.core {
 						replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(System.String.Concat(octets)));
 					} else if (replyAddress.Length() == 0) {
 						portOffset = data.Length - 2;
-						replyAddress = ips62c51aj.al(data, 0, portOffset);
+						replyAddress = TextConvert.ToText(data, 0, portOffset);
 					} else {
 						// Anything else is IPv6: 15 more bytes are appended, joined by ':', and
 						// the port starts at offset 15.
 						portOffset = 0;
 						for (; portOffset < 15; portOffset++) {
-							replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, ips62c51aj.o(data[portOffset]));
+							replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, TextConvert.ToHex(data[portOffset]));
 							if (portOffset < 14) {
 								replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(":"));
 							}
@@ -1230,7 +1230,7 @@ namespace nsoftware.core {
 					}
 					port = (data[portOffset] & 0xff) << 8 | data[portOffset + 1] & 0xff;
 				} catch (System.Exception) {
-					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), ips62c51aj.h(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
 				if (boundHost.Length() == 0) {
 					boundHost = replyAddress;
@@ -1262,9 +1262,9 @@ namespace nsoftware.core {
 				} else {
 					if (data[1] == 255) {
 						socks5Step = 0;
-						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					} else {
-						throw new ips62c51bh(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					}
 				}
 				break;
@@ -1274,7 +1274,7 @@ namespace nsoftware.core {
 					SendSocks5Request();
 				} else {
 					socks5Step = 0;
-					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. User "), firewallUser), nsoftware.core.j2cs.JString.ValueOf(" not accepted.")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. User "), firewallUser), nsoftware.core.j2cs.JString.ValueOf(" not accepted.")));
 				}
 				break;
 			case 3:
@@ -1290,7 +1290,7 @@ namespace nsoftware.core {
 						message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": Unassigned");
 					}
 					socks5Step = 0;
-					throw new ips62c51bh(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error."), message), nsoftware.core.j2cs.JString.ValueOf(".")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error."), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
 				break;
 			case 4:
@@ -1307,8 +1307,8 @@ namespace nsoftware.core {
 {
 			if (error != null) {
 				fl(nsoftware.core.j2cs.JString.ValueOf("Connection status"), error);
-				s(error);
-				q(base.a);
+				SetError(error);
+				q(base.pendingError);
 			} else {
 				if (firewallType != 0) {
 					fl(nsoftware.core.j2cs.JString.ValueOf("Firewall connection status"), null);
@@ -1321,34 +1321,34 @@ namespace nsoftware.core {
 					case 1:
 						// The HTTP proxy reply is read line by line. Old partial data is cleared
 						// so a reused instance starts with a fresh status line.
-						jc.ad(ips62c51an.j);
-						lineBuffer.v();
+						jc.SetEol(ComponentBase.LfBytes);
+						lineBuffer.Clear();
 						httpStatusLine = null;
 						SendHttpConnect();
 						break;
 					case 2:
 						// A SOCKS4 reply is always 8 bytes.
-						jc.bl(8);
+						jc.SetMaxLength(8);
 						SendSocks4Connect();
 						break;
 					case 4:
-						jc.bl(8);
+						jc.SetMaxLength(8);
 						SendSocks4aConnect();
 						break;
 					case 3:
 						socks5Step = 1;
 						// The SOCKS5 method reply is 2 bytes: version and chosen method.
-						jc.bl(2);
+						jc.SetMaxLength(2);
 						SendSocks5Greeting();
 						break;
 					}
 				} catch (CoreException ex) {
-					s(ex);
+					SetError(ex);
 					if (waitMode == 1) {
 						state = 0;
 					}
 					try {
-						jc.e1(false, false);
+						jc.Connect(false, false);
 					} catch (CoreException) {
 					}
 				}
@@ -1360,13 +1360,13 @@ namespace nsoftware.core {
 		/// </summary>
 		internal void fz(byte[] data, bool complete)
 {
-			if (base.a != null)
+			if (base.pendingError != null)
 {
 			} else if (state == 2) {
 				// When az is null, the first connected chunk is stored in az and receiving is
 				// paused, instead of the chunk being passed on.
 				if (az == null) {
-					az = he.l(data);
+					az = Decoder.Decode(data);
 					h(false);
 				} else {
 					a0(data, complete);
@@ -1379,7 +1379,7 @@ namespace nsoftware.core {
 						byte[][] reply = new byte[1][];
 						bool done = fd(data, complete, reply);
 						if (reply[0] != null) {
-							jc.ac(reply[0]);
+							jc.Send(reply[0]);
 						}
 						if (done) {
 							CompleteConnection();
@@ -1391,9 +1391,9 @@ namespace nsoftware.core {
 						// With no proxy, data can arrive before the connection is marked ready.
 						// This waits in 100 ms steps until state becomes 2, then passes the data
 						// on. It stops if the stream is replaced or the connection is closing.
-						object stream = jc.cs();
-						while (stream == jc.cs() && state != 3) {
-							nsoftware.core.j2cs.ips62c51d.a(((ips62c51an)this).s, 100);
+						object stream = jc.GetStream();
+						while (stream == jc.GetStream() && state != 3) {
+							nsoftware.core.j2cs.Locks.Wait(((ComponentBase)this).lockObject, 100);
 							if (state == 2) {
 								fz(data, complete);
 								break;
@@ -1412,12 +1412,12 @@ namespace nsoftware.core {
 						break;
 					}
 				} catch (CoreException ex) {
-					s(ex);
+					SetError(ex);
 					if (waitMode == 1) {
 						state = 0;
 					}
 					try {
-						jc.e1(false, false);
+						jc.Connect(false, false);
 					} catch (CoreException) {
 					}
 				}
@@ -1431,12 +1431,12 @@ namespace nsoftware.core {
 		internal void p(CoreException error)
 {
 			if (error != null) {
-				s(error);
+				SetError(error);
 			}
 			if (state == 1) {
-				q(base.a == null ? new CoreException() : base.a);
+				q(base.pendingError == null ? new CoreException() : base.pendingError);
 			} else if (state != 0) {
-				o(base.a);
+				o(base.pendingError);
 			}
 		}
 		internal void n(CoreException error)
@@ -1466,50 +1466,50 @@ namespace nsoftware.core {
 		/// </summary>
 		private bool StartSsl(bool noTimeout)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				if (jc.kf != null && jc.kf.a()) {
+				if (jc.ssl != null && jc.ssl.IsAuthenticated()) {
 					return true;
 				}
 				state = 1;
-				ips62c51bs stream = jc.cs();
-				if (stream is ips62c51m) {
+				TransportStream stream = jc.GetStream();
+				if (stream is SslTransportStream) {
 					return true;
 				}
 				if (handshakeOwner == null) {
 					handshakeOwner = this;
 				}
-				ips62c51m sslStream = new ips62c51m(stream, handshakeOwner, this, ((ips62c51an)this).s);
-				sslStream.af(new ips62c51bq(this));
-				if (eq()) {
-					sslStream.ab(this);
+				SslTransportStream sslStream = new SslTransportStream(stream, handshakeOwner, this, ((ComponentBase)this).lockObject);
+				sslStream.SetChecks(new ServerCertificateCheck(this));
+				if (GetGuiAvailable()) {
+					sslStream.SetStatusListener(this);
 				}
-				jc.e2(sslStream);
+				jc.SetStream(sslStream);
 				try {
-					sslStream.ba(null, handshakeCallback, sslStream);
+					sslStream.BeginHandshake(null, handshakeCallback, sslStream);
 				} catch (System.Exception ex) {
 					throw new CoreException(ex);
 				}
 				// With noTimeout, the 20000 ms limit is skipped. Every call shown here passes
 				// true.
-				long started = noTimeout ? 0 : nsoftware.core.j2cs.ips62c51j.a();
+				long started = noTimeout ? 0 : nsoftware.core.j2cs.JSystem.CurrentTimeMillis();
 				// OnHandshakeCompleted, through ff, sets ka to 3. er() pumps events until then.
 				while (ka != 3) {
-					if (!noTimeout && nsoftware.core.j2cs.ips62c51j.a() - started > 20000) {
+					if (!noTimeout && nsoftware.core.j2cs.JSystem.CurrentTimeMillis() - started > 20000) {
 						throw new CoreException(201);
 					}
-					er();
+					Wait();
 				}
 				state = 2;
-				object current = jc.cs();
+				object current = jc.GetStream();
 				// The active stream may be wrapped, so it is unwrapped before being compared with
 				// sslStream.
-				if (current is ips62c51p) {
-					current = ((ips62c51p) current).ln;
+				if (current is WrappedStream) {
+					current = ((WrappedStream) current).inner;
 				}
 				return sslStream == current;
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -1518,19 +1518,19 @@ namespace nsoftware.core {
 		/// </summary>
 		private void OnHandshakeCompleted(System.IAsyncResult asyncResult)
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				ips62c51m sslStream = (ips62c51m) asyncResult.AsyncState;
-				object handle = sslStream.lj;
+				SslTransportStream sslStream = (SslTransportStream) asyncResult.AsyncState;
+				object handle = sslStream.socketHandle;
 				try {
-					sslStream.b(asyncResult);
+					sslStream.EndHandshake(asyncResult);
 				} catch (System.Exception ex) {
-					s(new CoreException(ex));
+					SetError(new CoreException(ex));
 				}
-				ff(base.a, handle, sslStream);
-				nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
+				ff(base.pendingError, handle, sslStream);
+				nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
 		/// <summary>
@@ -1543,7 +1543,7 @@ namespace nsoftware.core {
 			try {
 				// Receiving is paused while the SSL or line settings change, so no data is handled
 				// with the old settings.
-				jc.c(false);
+				jc.SetAccept(false);
 				bool ready = true;
 				switch (kc)
 {
@@ -1561,8 +1561,8 @@ namespace nsoftware.core {
 						// Explicit mode first runs the ka 2 exchange (see fd) and returns. SSL
 						// starts later, when that exchange completes.
 						ka = 2;
-						jc.ad(ips62c51an.hd);
-						jc.c(true);
+						jc.SetEol(ComponentBase.CrLfBytes);
+						jc.SetAccept(true);
 						return;
 					case 2:
 						ready = StartSsl(true);
@@ -1573,15 +1573,15 @@ namespace nsoftware.core {
 				if (ready) {
 					// Line settings are applied before the connected event fires, so the first
 					// data is already framed.
-					jc.aa(eol, maxLineLength, lineMode);
+					jc.SetLineSettings(eol, maxLineLength, lineMode);
 					q(null);
 					h(acceptData);
 				}
 			} catch (CoreException ex) {
-				s(ex);
+				SetError(ex);
 				q(ex);
 				try {
-					jc.e1(false, false);
+					jc.Connect(false, false);
 				} catch (CoreException) {
 				}
 			}
@@ -1592,35 +1592,35 @@ namespace nsoftware.core {
 		/// </summary>
 		internal void d3()
 {
-			nsoftware.core.j2cs.ips62c51d.b(((ips62c51an)this).s);
-			while (base.a == null && !dispatcher.c()) {
-				nsoftware.core.j2cs.ips62c51d.a(((ips62c51an)this).s, 100);
+			nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
+			while (base.pendingError == null && !dispatcher.IsEmpty()) {
+				nsoftware.core.j2cs.Locks.Wait(((ComponentBase)this).lockObject, 100);
 			}
 		}
-		internal override void ax()
+		internal override void Interrupt()
 {
-			nsoftware.core.j2cs.ips62c51d.d(((ips62c51an)this).s);
+			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
 			try {
-				base.ax();
+				base.Interrupt();
 				try {
 					e1(false, false);
 				} catch (CoreException) {
 				}
 			} finally {
-				nsoftware.core.j2cs.ips62c51d.c(((ips62c51an)this).s);
+				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
 			}
 		}
-		internal override void be(bool disposing)
+		internal override void Dispose(bool disposing)
 {
-			base.be(disposing);
-			bh(null);
+			base.Dispose(disposing);
+			SetCertificateContext(null);
 		}
 		internal void bg(nsoftware.core.j2cs.JString message)
 {
 			// Calls made off the event thread are queued to the dispatcher and waited on, so host
 			// callbacks always run on that thread.
-			if (base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.h(message);
+			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportSSLStatus(message);
 				d3();
 			} else {
 				OnSSLStatus(message);
@@ -1633,8 +1633,8 @@ namespace nsoftware.core {
 		}
 		internal void fv(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept)
 {
-			if (base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.g(certEncoded, certSubject, certIssuer, status, accept);
+			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportServerCertificate(certEncoded, certSubject, certIssuer, status, accept);
 				d3();
 			} else {
 				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ToString(certSubject), nsoftware.core.j2cs.JString.ToString(certIssuer), nsoftware.core.j2cs.JString.ToString(status), accept);
@@ -1645,7 +1645,7 @@ namespace nsoftware.core {
 			// A server certificate is pre-accepted when it matches jr, in DER, base64 or PEM. The
 			// host handler can still change the decision.
 			if (!accept[0]) {
-				accept[0] = jr.Length != 0 ? ips62c51aj.r(ips62c51aj.ad(jr, nsoftware.core.j2cs.JString.ValueOf("CERTIFICATE")), certEncoded) : false;
+				accept[0] = jr.Length != 0 ? TextConvert.Equal(TextConvert.DecodePem(jr, nsoftware.core.j2cs.JString.ValueOf("CERTIFICATE")), certEncoded) : false;
 			}
 			OnSSLServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ValueOf(certSubject), nsoftware.core.j2cs.JString.ValueOf(certIssuer), nsoftware.core.j2cs.JString.ValueOf(status), accept);
 			// Server certificate details are kept only when the certificate was accepted.
@@ -1661,25 +1661,25 @@ namespace nsoftware.core {
 		}
 		internal void ff(CoreException error, object handle, object stream)
 {
-			if (base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.f(error, handle, stream);
+			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportHandshake(error, handle, stream);
 				d3();
 			} else {
 				// Results for a socket handle that is no longer current are ignored.
-				if (jc.cr() == handle) {
+				if (jc.GetSocket() == handle) {
 					if (error != null) {
-						s(error);
+						SetError(error);
 					}
-					fl(nsoftware.core.j2cs.JString.ValueOf("SSL connection status"), base.a);
-					if (base.a == null) {
-						ips62c51bs sslStream = (ips62c51bs) stream;
+					fl(nsoftware.core.j2cs.JString.ValueOf("SSL connection status"), base.pendingError);
+					if (base.pendingError == null) {
+						TransportStream sslStream = (TransportStream) stream;
 						// On success, the SSL stream becomes the active stream. On failure, the
 						// connection is closed. In both cases ka is set to 3 so the StartSsl wait
 						// ends.
-						jc.bj(sslStream, false);
-						jc.cl(sslStream);
-						jc.ks = true;
-						jc.cv();
+						jc.SetStream(sslStream, false);
+						jc.UseStream(sslStream);
+						jc.sslStarted = true;
+						jc.OnSslStarted();
 					} else {
 						try {
 							e1(false, false);
@@ -1692,19 +1692,19 @@ namespace nsoftware.core {
 		}
 		public void fl(nsoftware.core.j2cs.JString description, CoreException error)
 {
-			if (statusFromMainThread && base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.e(description, error);
+			if (statusFromMainThread && base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportConnectionStatus(description, error);
 				d3();
 			} else if (error == null) {
-				bn(description, 0, nsoftware.core.j2cs.JString.ValueOf("OK"), ips62c51an.d);
+				bn(description, 0, nsoftware.core.j2cs.JString.ValueOf("OK"), ComponentBase.Empty);
 			} else {
-				bn(description, error.GetCode(), error.GetMessage(), ips62c51an.d);
+				bn(description, error.GetCode(), error.GetMessage(), ComponentBase.Empty);
 			}
 		}
 		public virtual void q(CoreException error)
 {
-			if (base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.a(error);
+			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportConnected(error);
 				d3();
 			} else {
 				// The connected event also sets the state: 2 on success, 0 on failure.
@@ -1718,8 +1718,8 @@ namespace nsoftware.core {
 		}
 		public virtual void o(CoreException error)
 {
-			if (base.f != null && Thread.CurrentThread != base.f) {
-				dispatcher.b(error);
+			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
+				dispatcher.ReportDisconnected(error);
 				d3();
 			} else {
 				state = 0;
@@ -1773,7 +1773,7 @@ namespace nsoftware.core {
 			AddrTypeDomain = 3;
 			HttpProtocol = nsoftware.core.j2cs.JString.ValueOf("HTTP/1.0");
 			Socks5Errors = new nsoftware.core.j2cs.JString[] {
-				ips62c51an.d,
+				ComponentBase.Empty,
 				nsoftware.core.j2cs.JString.ValueOf("General SOCKS server failure."),
 				nsoftware.core.j2cs.JString.ValueOf("Connection not allowed by ruleset."),
 				nsoftware.core.j2cs.JString.ValueOf("Network unreachable."),
@@ -1784,7 +1784,7 @@ namespace nsoftware.core {
 				nsoftware.core.j2cs.JString.ValueOf("Address type not supported.")
 			};
 			Socks4Errors = new nsoftware.core.j2cs.JString[] {
-				ips62c51an.d,
+				ComponentBase.Empty,
 				nsoftware.core.j2cs.JString.ValueOf("Request rejected or failed."),
 				nsoftware.core.j2cs.JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
 				nsoftware.core.j2cs.JString.ValueOf("Request rejected because the client program and identd report different user-ids.")

@@ -32,7 +32,7 @@ namespace nsoftware.core.j2cs {
 
     // The bytes of the text, one a character, as the library sends and stores it.
     internal byte[] GetBytes() {
-      return ips62c51aj.Bytes.GetBytes(value);
+      return TextConvert.Latin1.GetBytes(value);
     }
 
     public override string ToString() {

@@ -1,7 +1,0 @@
-namespace nsoftware.core {
-  /// <summary>
-  /// The owner of an SSL handshake.
-  /// </summary>
-  internal interface ips62c51ac {
-  }
-}

@@ -1,9 +1,0 @@
-namespace nsoftware.core {
-  /// <summary>
-  /// The transport's socket over System.Net.Sockets.
-  /// </summary>
-  internal class ips62c51ak : ips62c51bu {
-    internal ips62c51ak(ips62c51ay owner, System.Net.Sockets.Socket socket, object lockObject) : base(owner, socket, lockObject) {
-    }
-  }
-}

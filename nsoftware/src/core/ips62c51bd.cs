@@ -1,7 +1,0 @@
-namespace nsoftware.core {
-  /// <summary>
-  /// A connection of the transport.
-  /// </summary>
-  internal interface ips62c51bd {
-  }
-}
