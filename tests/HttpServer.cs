@@ -98,10 +98,10 @@ class EventSink : IHttpEvents, ISecureEvents
     }
 
     // The engine as the Https constructor builds it, with this sink for its events.
-    public ips62c18a9 Engine()
+    public HttpsEngine Engine()
     {
-        ips62c18a9 engine = new ips62c18a9(this, this);
-        engine.ak(60);
+        HttpsEngine engine = new HttpsEngine(this, this);
+        engine.SetTimeout(60);
         return engine;
     }
 }

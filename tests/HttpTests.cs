@@ -17,11 +17,11 @@ public class HttpTests
         using (HttpServer server = new HttpServer(request => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 5\r\nX-Test: yes", "hello")))
         {
             EventSink sink = new EventSink();
-            ips62c18a9 engine = sink.Engine();
-            engine.bw(L(server.Url + "/page?x=1"));
-            Assert.Equal("HTTP/1.1 200 OK", S(engine.cw()));
-            Assert.Equal("Content-Length: 5\r\nX-Test: yes\r\n", S(engine.dt()));
-            Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(engine.de()));
+            HttpsEngine engine = sink.Engine();
+            engine.Get(L(server.Url + "/page?x=1"));
+            Assert.Equal("HTTP/1.1 200 OK", S(engine.GetStatusLine()));
+            Assert.Equal("Content-Length: 5\r\nX-Test: yes\r\n", S(engine.GetTransferredHeaders()));
+            Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(engine.GetTransferredData()));
             Assert.StartsWith("GET /page?x=1 HTTP/1.1\r\nHost: 127.0.0.1:" + server.Port + "\r\n", server.Requests[0]);
             Assert.Equal(new[] { "ConnectionStatus Plain connection status", "Connected 0", "Status HTTP/1.1 200 OK", "Header Content-Length: 5", "Header X-Test: yes",
                 "StartTransfer 1", "Transfer 1 5", "EndTransfer 1", "Disconnected 0" }, sink.Events);
@@ -33,7 +33,7 @@ public class HttpRequestTests
 {
     static JString L(string s) => JString.ValueOf(s);
     static string S(JString s) => JString.ToString(s);
-    static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
+    static string Data(HttpsEngine engine) => System.Text.Encoding.UTF8.GetString(engine.GetTransferredData());
 
     // Answers each request with its own method, path, headers and body as the page.
     static HttpServer Echo()
@@ -46,27 +46,27 @@ public class HttpRequestTests
     {
         using (HttpServer server = Echo())
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.bx(L(server.Url + "/"));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.Head(L(server.Url + "/"));
             Assert.StartsWith("HEAD / HTTP/1.1", server.Requests[0]);
             Assert.Equal("", Data(engine));        // a HEAD reply has no body, whatever its length says
 
-            engine.y(System.Text.Encoding.UTF8.GetBytes("a=1&b=2"));
-            engine.bh(L("application/x-www-form-urlencoded"));
-            engine.b0(L(server.Url + "/form"));
+            engine.SetPostData(System.Text.Encoding.UTF8.GetBytes("a=1&b=2"));
+            engine.SetContentType(L("application/x-www-form-urlencoded"));
+            engine.Post(L(server.Url + "/form"));
             Assert.StartsWith("POST /form HTTP/1.1", Data(engine));
             Assert.Contains("Content-Type: application/x-www-form-urlencoded\r\nContent-Length: 7\r\n", Data(engine));
             Assert.EndsWith("\r\n\r\na=1&b=2", Data(engine));
 
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "file body");
-            engine.b2(L(file));
-            engine.ba(L(server.Url + "/upload"));
+            engine.SetAttachedFile(L(file));
+            engine.Put(L(server.Url + "/upload"));
             Assert.StartsWith("PUT /upload HTTP/1.1", Data(engine));
             Assert.EndsWith("\r\n\r\nfile body", Data(engine));
 
-            engine.bj(L("DELETE"));
-            engine.bw(L(server.Url + "/item"));
+            engine.SetHTTPMethod(L("DELETE"));
+            engine.Get(L(server.Url + "/item"));
             Assert.StartsWith("DELETE /item HTTP/1.1", Data(engine));
         }
     }
@@ -76,21 +76,21 @@ public class HttpRequestTests
     {
         using (HttpServer server = Echo())
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.be(L("text/html"));
-            engine.bv(L("Bearer token"));
-            engine.a8(L("me@example.test"));
-            engine.bd(L("Sat, 29 Oct 1994 19:43:31 GMT"));
-            engine.bp(L("no-cache"));
-            engine.bt(L("http://referer.test/"));
-            engine.bq(L("X-One: 1\r\nX-Two: 2"));
-            engine.bw(L(server.Url));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetAccept(L("text/html"));
+            engine.SetAuthorization(L("Bearer token"));
+            engine.SetFrom(L("me@example.test"));
+            engine.SetIfModifiedSince(L("Sat, 29 Oct 1994 19:43:31 GMT"));
+            engine.SetPragma(L("no-cache"));
+            engine.SetReferer(L("http://referer.test/"));
+            engine.SetOtherHeaders(L("X-One: 1\r\nX-Two: 2"));
+            engine.Get(L(server.Url));
             Assert.Contains("Accept: text/html\r\nAuthorization: Bearer token\r\nFrom: me@example.test\r\nIf-Modified-Since: Sat, 29 Oct 1994 19:43:31 GMT\r\nPragma: no-cache\r\nReferer: http://referer.test/\r\nX-One: 1\r\nX-Two: 2\r\n", Data(engine));
 
-            engine.cq();
+            engine.ResetHeaders();
             string file = Path.GetTempFileName();
-            engine.b1(L(file));
-            engine.bw(L(server.Url));
+            engine.SetLocalFile(L(file));
+            engine.Get(L(server.Url));
             Assert.DoesNotContain("Accept:", File.ReadAllText(file));
             Assert.Equal("", Data(engine));       // the page went to LocalFile
         }
@@ -102,10 +102,10 @@ public class HttpRequestTests
         using (HttpServer chunked = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked", "5;x=y\r\nhello\r\n7\r\n, world\r\n0\r\nTrailer: t\r\n\r\n")))
         using (HttpServer toClose = new HttpServer(r => HttpServer.Response("HTTP/1.0 200 OK", "up to the close")))
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.bw(L(chunked.Url));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.Get(L(chunked.Url));
             Assert.Equal("hello, world", Data(engine));
-            engine.bw(L(toClose.Url));
+            engine.Get(L(toClose.Url));
             Assert.Equal("up to the close", Data(engine));
         }
     }
@@ -117,42 +117,42 @@ public class HttpRequestTests
         using (HttpServer whole = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 3", "all")))
         using (HttpServer silent = new HttpServer(r => null))
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            HttpException notFound = Assert.Throws<HttpException>(() => engine.bw(L(missing.Url)));
+            HttpsEngine engine = new EventSink().Engine();
+            HttpException notFound = Assert.Throws<HttpException>(() => engine.Get(L(missing.Url)));
             Assert.Equal(404, notFound.GetCode());
             Assert.Equal("Not Found", S(notFound.GetMessage()));
             Assert.Equal("gone", Data(engine));
 
-            engine.bz(L("0-1"));
-            Assert.Equal(155, Assert.Throws<HttpException>(() => engine.bw(L(whole.Url))).GetCode());   // a range the server did not honour
-            engine.bz(L(""));
+            engine.SetRange(L("0-1"));
+            Assert.Equal(155, Assert.Throws<HttpException>(() => engine.Get(L(whole.Url))).GetCode());   // a range the server did not honour
+            engine.SetRange(L(""));
 
-            Assert.Equal(153, Assert.Throws<HttpException>(() => engine.bw(L("ftp://127.0.0.1/"))).GetCode());
-            Assert.Equal(152, Assert.Throws<HttpException>(() => new EventSink().Engine().bw(L(""))).GetCode());
+            Assert.Equal(153, Assert.Throws<HttpException>(() => engine.Get(L("ftp://127.0.0.1/"))).GetCode());
+            Assert.Equal(152, Assert.Throws<HttpException>(() => new EventSink().Engine().Get(L(""))).GetCode());
 
             EventSink refused = new EventSink();     // a socket error keeps its number (10061 refused)
-            Assert.Equal(10061, Assert.ThrowsAny<CoreException>(() => refused.Engine().bw(L("http://127.0.0.1:1/"))).GetCode());
+            Assert.Equal(10061, Assert.ThrowsAny<CoreException>(() => refused.Engine().Get(L("http://127.0.0.1:1/"))).GetCode());
             Assert.Contains("Connected 10061", refused.Events);
 
-            engine.ak(1);
-            Assert.Equal(201, Assert.ThrowsAny<CoreException>(() => engine.bw(L(silent.Url))).GetCode());
+            engine.SetTimeout(1);
+            Assert.Equal(201, Assert.ThrowsAny<CoreException>(() => engine.Get(L(silent.Url))).GetCode());
 
-            engine.ak(60);
-            new System.Threading.Thread(() => { System.Threading.Thread.Sleep(300); engine.cs(); }).Start();
-            Assert.Equal(301, Assert.ThrowsAny<CoreException>(() => engine.bw(L(silent.Url))).GetCode());   // Interrupt
-            Assert.True(engine.cp());
+            engine.SetTimeout(60);
+            new System.Threading.Thread(() => { System.Threading.Thread.Sleep(300); engine.Interrupt(); }).Start();
+            Assert.Equal(301, Assert.ThrowsAny<CoreException>(() => engine.Get(L(silent.Url))).GetCode());   // Interrupt
+            Assert.True(engine.GetIdle());
         }
     }
 
     // An engine set to go through the firewall, as user "user" with password "pass".
-    static ips62c18a9 Through(int type, FirewallServer firewall)
+    static HttpsEngine Through(int type, FirewallServer firewall)
     {
-        ips62c18a9 engine = new EventSink().Engine();
-        engine.aw(type);
-        engine.b7(L("127.0.0.1"));
-        engine.ax(firewall.Port);
-        engine.b5(L("user"));
-        engine.b4(L("pass"));
+        HttpsEngine engine = new EventSink().Engine();
+        engine.SetFirewallType(type);
+        engine.SetFirewallHost(L("127.0.0.1"));
+        engine.SetFirewallPort(firewall.Port);
+        engine.SetFirewallUser(L("user"));
+        engine.SetFirewallPassword(L("pass"));
         return engine;
     }
 
@@ -166,8 +166,8 @@ public class HttpRequestTests
         using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 2", "ok")))
         using (FirewallServer firewall = new FirewallServer(kind, server.Port))
         {
-            ips62c18a9 engine = Through(type, firewall);
-            engine.bw(L(server.Url + "/"));
+            HttpsEngine engine = Through(type, firewall);
+            engine.Get(L(server.Url + "/"));
             Assert.Equal("ok", Data(engine));
             Assert.Equal(string.Format(asked, server.Port), firewall.Asked);
         }
@@ -179,8 +179,8 @@ public class HttpRequestTests
         using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 2", "ok")))
         using (FirewallServer firewall = new FirewallServer("socks4", server.Port))
         {
-            ips62c18a9 engine = Through(4, firewall);
-            engine.bw(L("http://name.invalid:" + server.Port + "/"));
+            HttpsEngine engine = Through(4, firewall);
+            engine.Get(L("http://name.invalid:" + server.Port + "/"));
             Assert.Equal("ok", Data(engine));
             Assert.Equal("1 " + server.Port + " 0.0.0.1 user name.invalid", firewall.Asked);
         }
@@ -195,8 +195,8 @@ public class HttpRequestTests
     {
         using (FirewallServer firewall = new FirewallServer(kind, 0, refuse: true))
         {
-            ips62c18a9 engine = Through(type, firewall);
-            CoreException error = Assert.ThrowsAny<CoreException>(() => engine.bw(L("http://127.0.0.1:1/")));
+            HttpsEngine engine = Through(type, firewall);
+            CoreException error = Assert.ThrowsAny<CoreException>(() => engine.Get(L("http://127.0.0.1:1/")));
             Assert.Equal(118, error.GetCode());
             Assert.StartsWith(message, S(error.GetMessage()));
         }
@@ -207,7 +207,7 @@ public class HttpSessionTests
 {
     static JString L(string s) => JString.ValueOf(s);
     static string S(JString s) => JString.ToString(s);
-    static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
+    static string Data(HttpsEngine engine) => System.Text.Encoding.UTF8.GetString(engine.GetTransferredData());
     static string Header(string request, string name) => request.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
     static string Md5(string text) => BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
 
@@ -217,15 +217,15 @@ public class HttpSessionTests
         using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nSet-Cookie: session=abc; Expires=Wed, 21 Oct 2037 07:28:00 GMT; Domain=example.test; Path=/app; Secure; HttpOnly\r\nContent-Length: 0", "")))
         {
             EventSink sink = new EventSink();
-            ips62c18a9 engine = sink.Engine();
-            engine.v(L("a"), L("1"));
-            engine.v(L("b"), L("2"));
-            engine.f5(1, L("3"));
-            engine.bw(L(server.Url));
+            HttpsEngine engine = sink.Engine();
+            engine.AddCookie(L("a"), L("1"));
+            engine.AddCookie(L("b"), L("2"));
+            engine.SetCookieValue(1, L("3"));
+            engine.Get(L(server.Url));
             Assert.Equal("a=1; b=3", Header(server.Requests[0], "Cookie"));
             Assert.Contains("SetCookie session=abc;Wed, 21 Oct 2037 07:28:00 GMT;example.test;/app;True", sink.Events);
 
-            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.f6(-1, L("x"))).GetCode());
+            Assert.Equal(156, Assert.Throws<HttpException>(() => engine.SetCookieName(-1, L("x"))).GetCode());
         }
     }
 
@@ -250,29 +250,29 @@ public class HttpSessionTests
         using (HttpServer server = Redirects())
         {
             EventSink sink = new EventSink();
-            ips62c18a9 engine = sink.Engine();
-            engine.ae(1);   // frAlways
-            engine.y(System.Text.Encoding.UTF8.GetBytes("x=1"));
-            engine.b0(L(server.Url + "/a"));
+            HttpsEngine engine = sink.Engine();
+            engine.SetFollowRedirects(1);   // frAlways
+            engine.SetPostData(System.Text.Encoding.UTF8.GetBytes("x=1"));
+            engine.Post(L(server.Url + "/a"));
             Assert.Equal("GET", Data(engine));      // the POST became a GET after the 302
-            Assert.Equal(server.Url + "/c", S(engine.c0()));
+            Assert.Equal(server.Url + "/c", S(engine.GetURL()));
             Assert.Equal(new[] { "Redirect " + server.Url + "/b True", "Redirect " + server.Url + "/c True" }, sink.Events.Where(e => e.StartsWith("Redirect")));
-            engine.bw(L(server.Url + "/dir/go?to=page&back=/x"));
-            Assert.Equal(server.Url + "/dir/page", S(engine.c0()));   // relative to the path, not the query
+            engine.Get(L(server.Url + "/dir/go?to=page&back=/x"));
+            Assert.Equal(server.Url + "/dir/page", S(engine.GetURL()));   // relative to the path, not the query
 
-            engine.ae(0);   // frNever: the redirect ends the request
-            engine.bw(L(server.Url + "/a"));
-            Assert.Equal("HTTP/1.1 302 Found", S(engine.cw()));
+            engine.SetFollowRedirects(0);   // frNever: the redirect ends the request
+            engine.Get(L(server.Url + "/a"));
+            Assert.Equal("HTTP/1.1 302 Found", S(engine.GetStatusLine()));
             Assert.Equal("moved", Data(engine));
 
             sink.RedirectAnswer = location => true;   // the handler overrides frNever
-            engine.bw(L(server.Url + "/a"));
+            engine.Get(L(server.Url + "/a"));
             Assert.Equal("GET", Data(engine));
 
             sink.RedirectAnswer = null;
-            engine.ae(2);   // frSameScheme: not to https
-            engine.bw(L(server.Url + "/other"));
-            Assert.Equal("HTTP/1.1 301 Moved", S(engine.cw()));
+            engine.SetFollowRedirects(2);   // frSameScheme: not to https
+            engine.Get(L(server.Url + "/other"));
+            Assert.Equal("HTTP/1.1 301 Moved", S(engine.GetStatusLine()));
             Assert.Equal("Redirect https://127.0.0.1:1/ False", sink.Events.Last(e => e.StartsWith("Redirect")));
         }
     }
@@ -302,13 +302,13 @@ public class HttpSessionTests
     {
         using (HttpServer server = DigestServer())
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.bo(L("user"));
-            engine.br(L(password));
-            engine.an(1);   // authDigest
-            if (status == 200) engine.bw(L(server.Url + "/private"));
-            else Assert.Equal(401, Assert.Throws<HttpException>(() => engine.bw(L(server.Url + "/private"))).GetCode());
-            Assert.Equal(status, int.Parse(S(engine.cw()).Split(' ')[1]));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetUser(L("user"));
+            engine.SetPassword(L(password));
+            engine.SetAuthScheme(1);   // authDigest
+            if (status == 200) engine.Get(L(server.Url + "/private"));
+            else Assert.Equal(401, Assert.Throws<HttpException>(() => engine.Get(L(server.Url + "/private"))).GetCode());
+            Assert.Equal(status, int.Parse(S(engine.GetStatusLine()).Split(' ')[1]));
             Assert.Equal(2, server.Requests.Count);
         }
     }
@@ -318,13 +318,13 @@ public class HttpSessionTests
     {
         using (HttpServer server = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 0", "")))
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.bo(L("user"));
-            engine.br(L("secret"));
-            engine.bw(L(server.Url));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetUser(L("user"));
+            engine.SetPassword(L("secret"));
+            engine.Get(L(server.Url));
             Assert.Equal("Basic dXNlcjpzZWNyZXQ=", Header(server.Requests[0], "Authorization"));
-            engine.bv(L("Token t"));
-            engine.bw(L(server.Url));
+            engine.SetAuthorization(L("Token t"));
+            engine.Get(L(server.Url));
             Assert.Equal("Token t", Header(server.Requests[1], "Authorization"));
         }
     }
@@ -334,19 +334,19 @@ public class HttpSessionTests
     {
         using (HttpServer proxy = new HttpServer(r => HttpServer.Response("HTTP/1.1 200 OK\r\nContent-Length: 2", "ok")))
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.bi(L("127.0.0.1"));
-            engine.@as(proxy.Port);
-            engine.bw(L("http://target.test:8080/page"));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetProxyServer(L("127.0.0.1"));
+            engine.SetProxyPort(proxy.Port);
+            engine.Get(L("http://target.test:8080/page"));
             Assert.StartsWith("GET http://target.test:8080/page HTTP/1.1\r\nHost: target.test:8080\r\n", proxy.Requests[0]);
             Assert.Null(Header(proxy.Requests[0], "Proxy-Authorization"));
 
-            engine.bg(L("puser"));
-            engine.bb(L("ppass"));
-            engine.bw(L("http://target.test/"));
+            engine.SetProxyUser(L("puser"));
+            engine.SetProxyPassword(L("ppass"));
+            engine.Get(L("http://target.test/"));
             Assert.Equal("Basic cHVzZXI6cHBhc3M=", Header(proxy.Requests[1], "Proxy-Authorization"));
-            engine.bk(L("Custom x"));
-            engine.bw(L("http://target.test/"));
+            engine.SetProxyAuthorization(L("Custom x"));
+            engine.Get(L("http://target.test/"));
             Assert.Equal("Custom x", Header(proxy.Requests[2], "Proxy-Authorization"));
         }
     }
@@ -356,7 +356,7 @@ public class HttpsTests
 {
     static JString L(string s) => JString.ValueOf(s);
     static string S(JString s) => JString.ToString(s);
-    static string Data(ips62c18a9 engine) => System.Text.Encoding.UTF8.GetString(engine.de());
+    static string Data(HttpsEngine engine) => System.Text.Encoding.UTF8.GetString(engine.GetTransferredData());
 
     [Fact]
     public void GetOverSslOnceTheServerCertificateIsAccepted()
@@ -364,13 +364,13 @@ public class HttpsTests
         using (TlsServer server = new TlsServer())
         {
             EventSink sink = new EventSink { ServerAnswer = status => true };
-            ips62c18a9 engine = sink.Engine();
-            engine.bw(L(server.Url));
+            HttpsEngine engine = sink.Engine();
+            engine.Get(L(server.Url));
             Assert.StartsWith("<HTML>", Data(engine));
             Assert.Contains("SSLServerAuthentication CN=localhost True", sink.Events);
             Assert.Contains(sink.Events, e => e.StartsWith("SSLStatus Connected with Tls"));
-            Assert.Equal(server.Certificate, engine.ec());
-            Assert.Equal("The certificate chain is not trusted.", S(engine.d9()));
+            Assert.Equal(server.Certificate, engine.GetSSLServerCert());
+            Assert.Equal("The certificate chain is not trusted.", S(engine.GetSSLServerCertStatus()));
         }
     }
 
@@ -380,17 +380,17 @@ public class HttpsTests
         using (TlsServer server = new TlsServer())
         {
             EventSink sink = new EventSink();
-            ips62c18a9 engine = sink.Engine();
-            Assert.ThrowsAny<CoreException>(() => engine.bw(L(server.Url)));
+            HttpsEngine engine = sink.Engine();
+            Assert.ThrowsAny<CoreException>(() => engine.Get(L(server.Url)));
             Assert.Contains("SSLServerAuthentication CN=localhost False", sink.Events);
-            Assert.False(engine.eb());
+            Assert.False(engine.GetConnected());
 
-            engine.ac(server.Certificate);
-            engine.bw(L(server.Url));
+            engine.SetSSLAcceptServerCert(server.Certificate);
+            engine.Get(L(server.Url));
             Assert.StartsWith("<HTML>", Data(engine));
 
-            engine.ac(server.Bytes("cert.pem"));   // the PEM text, as the string form of the property carries it
-            engine.bw(L(server.Url));
+            engine.SetSSLAcceptServerCert(server.Bytes("cert.pem"));   // the PEM text, as the string form of the property carries it
+            engine.Get(L(server.Url));
             Assert.StartsWith("<HTML>", Data(engine));
         }
     }
@@ -401,13 +401,13 @@ public class HttpsTests
         using (TlsServer server = new TlsServer())
         using (FirewallServer proxy = new FirewallServer("tunnel", server.Port))
         {
-            ips62c18a9 engine = new EventSink { ServerAnswer = status => true }.Engine();
-            engine.bi(L("127.0.0.1"));
-            engine.@as(proxy.Port);
-            engine.bw(L(server.Url));
+            HttpsEngine engine = new EventSink { ServerAnswer = status => true }.Engine();
+            engine.SetProxyServer(L("127.0.0.1"));
+            engine.SetProxyPort(proxy.Port);
+            engine.Get(L(server.Url));
             Assert.StartsWith("<HTML>", Data(engine));
             Assert.StartsWith("CONNECT localhost:" + server.Port + " HTTP/1.0\r\n", proxy.Asked);
-            Assert.Equal(0, engine.en());   // the component's own firewall setting is back
+            Assert.Equal(0, engine.GetFirewallType());   // the component's own firewall setting is back
         }
     }
 }
@@ -418,12 +418,12 @@ public class ClientCertificateTests
     static string S(JString s) => JString.ToString(s);
 
     // An engine whose certificate store is the client's PEM key (key, then certificate).
-    static ips62c18a9 PemKey(TlsServer server, string password)
+    static HttpsEngine PemKey(TlsServer server, string password)
     {
-        ips62c18a9 engine = new EventSink { ServerAnswer = status => true }.Engine();
-        engine.av(4);   // sstPEMKey
-        engine.r(server.Bytes("client-key.pem").Concat(server.Bytes("client.pem")).ToArray());
-        engine.b9(L(password));
+        HttpsEngine engine = new EventSink { ServerAnswer = status => true }.Engine();
+        engine.SetSSLCertStoreType(4);   // sstPEMKey
+        engine.SetSSLCertStore(server.Bytes("client-key.pem").Concat(server.Bytes("client.pem")).ToArray());
+        engine.SetSSLCertStorePassword(L(password));
         return engine;
     }
 
@@ -432,12 +432,12 @@ public class ClientCertificateTests
     {
         using (TlsServer server = new TlsServer("-Verify 1 -CAfile client.pem"))
         {
-            ips62c18a9 engine = PemKey(server, "secret");
-            engine.t(L("CN=client"));
-            Assert.Equal("CN=client, O=Tests", S(engine.u()));
-            Assert.Equal(server.Der("client.pem"), engine.d6());
-            engine.bw(L(server.Url));
-            Assert.Contains("Subject: CN=client, O=Tests", System.Text.Encoding.UTF8.GetString(engine.de()));
+            HttpsEngine engine = PemKey(server, "secret");
+            engine.SetSSLCertSubject(L("CN=client"));
+            Assert.Equal("CN=client, O=Tests", S(engine.GetSSLCertSubject()));
+            Assert.Equal(server.Der("client.pem"), engine.GetSSLCertEncoded());
+            engine.Get(L(server.Url));
+            Assert.Contains("Subject: CN=client, O=Tests", System.Text.Encoding.UTF8.GetString(engine.GetTransferredData()));
         }
     }
 
@@ -446,9 +446,9 @@ public class ClientCertificateTests
     {
         using (TlsServer server = new TlsServer("-CAfile client.pem"))
         {
-            CoreException wrong = Assert.ThrowsAny<CoreException>(() => PemKey(server, "wrong").t(L("CN=client")));
+            CoreException wrong = Assert.ThrowsAny<CoreException>(() => PemKey(server, "wrong").SetSSLCertSubject(L("CN=client")));
             Assert.Equal(10280, wrong.GetCode());
-            CertificateError missing = Assert.Throws<CertificateError>(() => PemKey(server, "secret").t(L("CN=nobody")));
+            CertificateError missing = Assert.Throws<CertificateError>(() => PemKey(server, "secret").SetSSLCertSubject(L("CN=nobody")));
             Assert.Equal("The certificate could not be found.", S(missing.GetMessage()));
         }
     }
@@ -461,12 +461,12 @@ public class ClientCertificateTests
         using (TlsServer server = new TlsServer("-CAfile client.pem"))
         {
             server.Run("pkcs12 -export -in client.pem -inkey client-key.pem -passin pass:secret -passout pass:pfx -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -out client.pfx");
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.av(type);
-            engine.r(type == 2 ? System.Text.Encoding.UTF8.GetBytes(Path.Combine(server.Directory, "client.pfx")) : server.Bytes("client.pfx"));
-            engine.b9(L("pfx"));
-            engine.t(L("client"));
-            Assert.Equal("CN=client, O=Tests", S(engine.u()));
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetSSLCertStoreType(type);
+            engine.SetSSLCertStore(type == 2 ? System.Text.Encoding.UTF8.GetBytes(Path.Combine(server.Directory, "client.pfx")) : server.Bytes("client.pfx"));
+            engine.SetSSLCertStorePassword(L("pfx"));
+            engine.SetSSLCertSubject(L("client"));
+            Assert.Equal("CN=client, O=Tests", S(engine.GetSSLCertSubject()));
         }
     }
 
@@ -475,10 +475,10 @@ public class ClientCertificateTests
     {
         using (TlsServer server = new TlsServer("-CAfile client.pem"))
         {
-            ips62c18a9 engine = new EventSink().Engine();
-            engine.aa(server.Bytes("client.pem"));
-            Assert.Equal("CN=client, O=Tests", S(engine.u()));
-            Assert.Equal(server.Der("client.pem"), engine.d6());
+            HttpsEngine engine = new EventSink().Engine();
+            engine.SetSSLCertEncoded(server.Bytes("client.pem"));
+            Assert.Equal("CN=client, O=Tests", S(engine.GetSSLCertSubject()));
+            Assert.Equal(server.Der("client.pem"), engine.GetSSLCertEncoded());
         }
     }
 }

@@ -26,8 +26,8 @@ public class NetworkTests
     [Fact]
     public void ErrorsGiveTheTextOfTheirCode()
     {
-        ips62c18a9 engine = new ips62c18a9(null, new object());
-        Assert.Equal("Invalid cookie index.", Text(Assert.Throws<HttpException>(() => engine.ar(0))));
+        HttpsEngine engine = new HttpsEngine(null, new object());
+        Assert.Equal("Invalid cookie index.", Text(Assert.Throws<HttpException>(() => engine.GetCookieName(0))));
         Assert.Equal("Error decoding.", Text(Assert.Throws<CodecException>(() => TextConvert.FromBase64(new byte[] { (byte)'!' }))));
         Assert.Equal("The certificate could not be found.", Text(new CertificateError(10272)));
         Assert.Equal("No certificate selected.  Please select a certificate first.", Text(new CertificateSelectionError(10144, null)));
@@ -42,15 +42,15 @@ public class NetworkTests
     [Fact]
     public void ConfigWritesAndReadsTheTransportSettings()
     {
-        ips62c18a9 engine = new ips62c18a9(null, new object());
-        Assert.Equal("2048", JString.ToString(engine.cc(JString.ValueOf("MaxLineLength"))));
-        engine.cc(JString.ValueOf("MaxLineLength=100"));
-        Assert.Equal("100", JString.ToString(engine.cc(JString.ValueOf("maxlinelength"))));
-        engine.cc(JString.ValueOf("AbsoluteTimeout=true"));
-        Assert.Equal("True", JString.ToString(engine.cc(JString.ValueOf("AbsoluteTimeout"))));
-        engine.cc(JString.ValueOf("GuiAvailable=false"));
-        Assert.Equal("False", JString.ToString(engine.cc(JString.ValueOf("GuiAvailable"))));
-        Assert.Throws<CoreException>(() => engine.cc(JString.ValueOf("NoSuchSetting")));
+        HttpsEngine engine = new HttpsEngine(null, new object());
+        Assert.Equal("2048", JString.ToString(engine.Config(JString.ValueOf("MaxLineLength"))));
+        engine.Config(JString.ValueOf("MaxLineLength=100"));
+        Assert.Equal("100", JString.ToString(engine.Config(JString.ValueOf("maxlinelength"))));
+        engine.Config(JString.ValueOf("AbsoluteTimeout=true"));
+        Assert.Equal("True", JString.ToString(engine.Config(JString.ValueOf("AbsoluteTimeout"))));
+        engine.Config(JString.ValueOf("GuiAvailable=false"));
+        Assert.Equal("False", JString.ToString(engine.Config(JString.ValueOf("GuiAvailable"))));
+        Assert.Throws<CoreException>(() => engine.Config(JString.ValueOf("NoSuchSetting")));
     }
 
     static string OpenSsl(string arguments, string directory)

@@ -7,24 +7,24 @@ using nsoftware.core.j2cs;
 
 namespace nsoftware.IPWorksSSL {
 	public class Https : System.ComponentModel.Component, ILibraryComponent, IHttpEvents, ISecureEvents {
-		internal ips62c18a9 obj;
+		internal HttpsEngine obj;
 		public class CookieNameIndexer {
-			private ips62c18a9 obj;
+			private HttpsEngine obj;
 			internal CookieNameIndexer(object obj) { 
-				this.obj = (ips62c18a9) obj;
+				this.obj = (HttpsEngine) obj;
 			}
 
 			public string this[int index] {
 				get {
 					try {
-						return JString.ToString(obj.ar(index));
+						return JString.ToString(obj.GetCookieName(index));
 					} catch (CoreException e) {
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
 				set {
 					try {
-						obj.f6(index, JString.ValueOf(value));
+						obj.SetCookieName(index, JString.ValueOf(value));
 					} catch (CoreException e) { 
 						throw new IPWorksSSLHttpsException(e);
 					}
@@ -42,22 +42,22 @@ namespace nsoftware.IPWorksSSL {
 		}
 
 		public class CookieValueIndexer {
-			private ips62c18a9 obj;
+			private HttpsEngine obj;
 			internal CookieValueIndexer(object obj) { 
-				this.obj = (ips62c18a9) obj;
+				this.obj = (HttpsEngine) obj;
 			}
 
 			public string this[int index] {
 				get {
 					try {
-						return JString.ToString(obj.am(index));
+						return JString.ToString(obj.GetCookieValue(index));
 					} catch (CoreException e) {
 						throw new IPWorksSSLHttpsException(e);
 					}
 				}
 				set {
 					try {
-						obj.f5(index, JString.ValueOf(value));
+						obj.SetCookieValue(index, JString.ValueOf(value));
 					} catch (CoreException e) { 
 						throw new IPWorksSSLHttpsException(e);
 					}
@@ -113,39 +113,39 @@ namespace nsoftware.IPWorksSSL {
 				// The component is passed twice, presumably once for each of the callback
 				// interfaces it implements, so obj can raise the event methods below on this
 				// instance.
-				obj = new ips62c18a9(this, this);
+				obj = new HttpsEngine(this, this);
 				// Both indexers wrap the same obj, so cookie names and values read and write one
 				// shared store rather than a copy.
 				CookieName = new CookieNameIndexer(obj);
 				CookieValue = new CookieValueIndexer(obj);
 				// Sets Accept to empty, through the same setter as the Accept property.
-				this.obj.be(JString.ValueOf(""));
-				this.obj.an(0);
-				this.obj.b7(JString.ValueOf(""));
-				this.obj.b4(JString.ValueOf(""));
-				this.obj.ax(0);
-				this.obj.aw(0);
-				this.obj.b5(JString.ValueOf(""));
-				this.obj.ae(0);
-				this.obj.b1(JString.ValueOf(""));
-				this.obj.br(JString.ValueOf(""));
-				this.obj.bb(JString.ValueOf(""));
+				this.obj.SetAccept(JString.ValueOf(""));
+				this.obj.SetAuthScheme(0);
+				this.obj.SetFirewallHost(JString.ValueOf(""));
+				this.obj.SetFirewallPassword(JString.ValueOf(""));
+				this.obj.SetFirewallPort(0);
+				this.obj.SetFirewallType(0);
+				this.obj.SetFirewallUser(JString.ValueOf(""));
+				this.obj.SetFollowRedirects(0);
+				this.obj.SetLocalFile(JString.ValueOf(""));
+				this.obj.SetPassword(JString.ValueOf(""));
+				this.obj.SetProxyPassword(JString.ValueOf(""));
 				// Sets ProxyPort to 80, matching the DefaultValue attribute on ProxyPort.
-				this.obj.@as(80);
-				this.obj.bi(JString.ValueOf(""));
-				this.obj.aj(0);
-				this.obj.bg(JString.ValueOf(""));
-				this.obj.bz(JString.ValueOf(""));
+				this.obj.SetProxyPort(80);
+				this.obj.SetProxyServer(JString.ValueOf(""));
+				this.obj.SetProxySSL(0);
+				this.obj.SetProxyUser(JString.ValueOf(""));
+				this.obj.SetRange(JString.ValueOf(""));
 				// Sets the initial SSLCertStore bytes. The literal goes through TextConvert.ToBytes before
 				// it is stored, unlike the byte conversion the SSLCertStore string property uses.
-				this.obj.r(TextConvert.ToBytes(JString.ValueOf("MY")));
-				this.obj.b9(JString.ValueOf(""));
-				this.obj.av(0);
-				this.obj.t(JString.ValueOf(""));
+				this.obj.SetSSLCertStore(TextConvert.ToBytes(JString.ValueOf("MY")));
+				this.obj.SetSSLCertStorePassword(JString.ValueOf(""));
+				this.obj.SetSSLCertStoreType(0);
+				this.obj.SetSSLCertSubject(JString.ValueOf(""));
 				// Sets Timeout to 60, matching the DefaultValue attribute on Timeout.
-				this.obj.ak(60);
-				this.obj.bc(JString.ValueOf(""));
-				this.obj.bo(JString.ValueOf(""));
+				this.obj.SetTimeout(60);
+				this.obj.SetURL(JString.ValueOf(""));
+				this.obj.SetUser(JString.ValueOf(""));
 			}
 			catch (CoreException) {
 			}
@@ -403,7 +403,7 @@ namespace nsoftware.IPWorksSSL {
 				connectedHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -422,7 +422,7 @@ namespace nsoftware.IPWorksSSL {
 				connectionStatusHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -440,17 +440,13 @@ namespace nsoftware.IPWorksSSL {
 				disconnectedHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
 
 		}
 
-		/// <summary>
-		/// Single int overload of g is EndTransfer; the single int overload of h is StartTransfer.
-		/// Keep the two distinct.
-		/// </summary>
 		void IHttpEvents.OnEndTransfer(int direction) {
 			if (endTransferHandler == null) {
 				return;
@@ -461,7 +457,7 @@ namespace nsoftware.IPWorksSSL {
 				endTransferHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -479,7 +475,7 @@ namespace nsoftware.IPWorksSSL {
 				errorHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -497,7 +493,7 @@ namespace nsoftware.IPWorksSSL {
 				headerHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -521,7 +517,7 @@ namespace nsoftware.IPWorksSSL {
 				redirectHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -546,7 +542,7 @@ namespace nsoftware.IPWorksSSL {
 				setCookieHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -573,7 +569,7 @@ namespace nsoftware.IPWorksSSL {
 				sslServerAuthenticationHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -592,7 +588,7 @@ namespace nsoftware.IPWorksSSL {
 				sslStatusHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -609,7 +605,7 @@ namespace nsoftware.IPWorksSSL {
 				startTransferHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -628,7 +624,7 @@ namespace nsoftware.IPWorksSSL {
 				statusHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -651,7 +647,7 @@ namespace nsoftware.IPWorksSSL {
 				transferHandler(this, e);
 			} catch (Exception _ex) {
 				CoreException ex = new CoreException(_ex);
-				if (!obj.eu()) {
+				if (!obj.IgnoresHandlerErrors()) {
 					throw ex;
 				}
 			}
@@ -668,12 +664,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Accept {
 			get {
-				string s = (string) JString.ToString(this.obj.dn());
+				string s = (string) JString.ToString(this.obj.GetAccept());
 				return s;
 			}
 			set {
 				try {
-					this.obj.be(JString.ValueOf(value));
+					this.obj.SetAccept(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -683,12 +679,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string AttachedFile {
 			get {
-				string s = (string) JString.ToString(this.obj.dy());
+				string s = (string) JString.ToString(this.obj.GetAttachedFile());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b2(JString.ValueOf(value));
+					this.obj.SetAttachedFile(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -698,12 +694,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Authorization {
 			get {
-				string s = (string) JString.ToString(this.obj.c4());
+				string s = (string) JString.ToString(this.obj.GetAuthorization());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bv(JString.ValueOf(value));
+					this.obj.SetAuthorization(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -713,12 +709,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsAuthSchemes AuthScheme {
 			get {
-				HttpsAuthSchemes n = (HttpsAuthSchemes) this.obj.dc();
+				HttpsAuthSchemes n = (HttpsAuthSchemes) this.obj.GetAuthScheme();
 				return n;
 			}
 			set {
 				try {
-					this.obj.an((int) value);
+					this.obj.SetAuthScheme((int) value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -728,12 +724,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(false)]
 		public bool Connected {
 			get {
-				bool b = (bool) this.obj.eb();
+				bool b = (bool) this.obj.GetConnected();
 				return b;
 			}
 			set {
 				try {
-					this.obj.e(value);
+					this.obj.SetConnected(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -743,12 +739,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ContentType {
 			get {
-				string s = (string) JString.ToString(this.obj.@do());
+				string s = (string) JString.ToString(this.obj.GetContentType());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bh(JString.ValueOf(value));
+					this.obj.SetContentType(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -756,18 +752,18 @@ namespace nsoftware.IPWorksSSL {
 		}
 
 		/// <summary>
-		/// Its setter goes through obj.ao, so CookieCount can be assigned directly as well as read.
+		/// Its setter goes through obj.SetCookieCount, so CookieCount can be assigned directly as well as read.
 		/// Valid indexes for CookieName and CookieValue depend on it.
 		/// </summary>
 		[DefaultValueAttribute(0)]
 		public int CookieCount {
 			get {
-				int i = (int) this.obj.cv();
+				int i = (int) this.obj.GetCookieCount();
 				return i;
 			}
 			set {
 				try {
-					this.obj.ao(value);
+					this.obj.SetCookieCount(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -776,12 +772,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallHost {
 			get {
-				string s = (string) JString.ToString(this.obj.ed());
+				string s = (string) JString.ToString(this.obj.GetFirewallHost());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b7(JString.ValueOf(value));
+					this.obj.SetFirewallHost(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -791,12 +787,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallPassword {
 			get {
-				string s = (string) JString.ToString(this.obj.em());
+				string s = (string) JString.ToString(this.obj.GetFirewallPassword());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b4(JString.ValueOf(value));
+					this.obj.SetFirewallPassword(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -806,12 +802,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public int FirewallPort {
 			get {
-				int i = (int) this.obj.ej();
+				int i = (int) this.obj.GetFirewallPort();
 				return i;
 			}
 			set {
 				try {
-					this.obj.ax(value);
+					this.obj.SetFirewallPort(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -821,12 +817,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsFirewallTypes FirewallType {
 			get {
-				HttpsFirewallTypes n = (HttpsFirewallTypes) this.obj.en();
+				HttpsFirewallTypes n = (HttpsFirewallTypes) this.obj.GetFirewallType();
 				return n;
 			}
 			set {
 				try {
-					this.obj.aw((int) value);
+					this.obj.SetFirewallType((int) value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -836,12 +832,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallUser {
 			get {
-				string s = (string) JString.ToString(this.obj.d3());
+				string s = (string) JString.ToString(this.obj.GetFirewallUser());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b5(JString.ValueOf(value));
+					this.obj.SetFirewallUser(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -851,12 +847,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsFollowRedirects FollowRedirects {
 			get {
-				HttpsFollowRedirects n = (HttpsFollowRedirects) this.obj.c9();
+				HttpsFollowRedirects n = (HttpsFollowRedirects) this.obj.GetFollowRedirects();
 				return n;
 			}
 			set {
 				try {
-					this.obj.ae((int) value);
+					this.obj.SetFollowRedirects((int) value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -866,12 +862,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string From {
 			get {
-				string s = (string) JString.ToString(this.obj.dh());
+				string s = (string) JString.ToString(this.obj.GetFrom());
 				return s;
 			}
 			set {
 				try {
-					this.obj.a8(JString.ValueOf(value));
+					this.obj.SetFrom(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -881,12 +877,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string HTTPMethod {
 			get {
-				string s = (string) JString.ToString(this.obj.dl());
+				string s = (string) JString.ToString(this.obj.GetHTTPMethod());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bj(JString.ValueOf(value));
+					this.obj.SetHTTPMethod(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -899,7 +895,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(true)]
 		public bool Idle {
 			get {
-				bool b = (bool) this.obj.cp();
+				bool b = (bool) this.obj.GetIdle();
 				return b;
 			}
 		}
@@ -907,12 +903,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string IfModifiedSince {
 			get {
-				string s = (string) JString.ToString(this.obj.ct());
+				string s = (string) JString.ToString(this.obj.GetIfModifiedSince());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bd(JString.ValueOf(value));
+					this.obj.SetIfModifiedSince(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -922,12 +918,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalFile {
 			get {
-				string s = (string) JString.ToString(this.obj.dx());
+				string s = (string) JString.ToString(this.obj.GetLocalFile());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b1(JString.ValueOf(value));
+					this.obj.SetLocalFile(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -937,12 +933,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalHost {
 			get {
-				string s = (string) JString.ToString(this.obj.d4());
+				string s = (string) JString.ToString(this.obj.GetLocalHost());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b6(JString.ValueOf(value));
+					this.obj.SetLocalHost(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -952,12 +948,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string OtherHeaders {
 			get {
-				string s = (string) JString.ToString(this.obj.cu());
+				string s = (string) JString.ToString(this.obj.GetOtherHeaders());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bq(JString.ValueOf(value));
+					this.obj.SetOtherHeaders(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -967,12 +963,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Password {
 			get {
-				string s = (string) JString.ToString(this.obj.dp());
+				string s = (string) JString.ToString(this.obj.GetPassword());
 				return s;
 			}
 			set {
 				try {
-					this.obj.br(JString.ValueOf(value));
+					this.obj.SetPassword(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -985,12 +981,12 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] PostDataB {
 			get {
-				byte[] a = (byte[]) this.obj.cr();
+				byte[] a = (byte[]) this.obj.GetPostData();
 				return a;
 			}
 			set {
 				try {
-					this.obj.y(value);
+					this.obj.SetPostData(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -999,12 +995,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string PostData {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.cr());
+				string s = Utf8.GetString((byte[]) this.obj.GetPostData());
 				return s;
 			}
 			set {
 				try {
-					this.obj.y(Utf8.GetBytes(value));
+					this.obj.SetPostData(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1012,11 +1008,11 @@ namespace nsoftware.IPWorksSSL {
 		}
 		/// <summary>
 		/// Sets the post data from a slice of value. With offset 2 and length 3 only value[2] to
-		/// value[4] are used; how a range beyond the array is handled is left to obj.e1.
+		/// value[4] are used; how a range beyond the array is handled is left to obj.SetPostData.
 		/// </summary>
 		public void SetPostData(byte[] value, int offset, int length) {
 			try {
-				obj.e1(value, offset, length);
+				obj.SetPostData(value, offset, length);
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1024,12 +1020,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Pragma {
 			get {
-				string s = (string) JString.ToString(this.obj.dr());
+				string s = (string) JString.ToString(this.obj.GetPragma());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bp(JString.ValueOf(value));
+					this.obj.SetPragma(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1039,12 +1035,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyAuthorization {
 			get {
-				string s = (string) JString.ToString(this.obj.cx());
+				string s = (string) JString.ToString(this.obj.GetProxyAuthorization());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bk(JString.ValueOf(value));
+					this.obj.SetProxyAuthorization(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1054,12 +1050,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyPassword {
 			get {
-				string s = (string) JString.ToString(this.obj.cy());
+				string s = (string) JString.ToString(this.obj.GetProxyPassword());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bb(JString.ValueOf(value));
+					this.obj.SetProxyPassword(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1069,12 +1065,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(80)]
 		public int ProxyPort {
 			get {
-				int i = (int) this.obj.c8();
+				int i = (int) this.obj.GetProxyPort();
 				return i;
 			}
 			set {
 				try {
-					this.obj.@as(value);
+					this.obj.SetProxyPort(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1084,12 +1080,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyServer {
 			get {
-				string s = (string) JString.ToString(this.obj.dk());
+				string s = (string) JString.ToString(this.obj.GetProxyServer());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bi(JString.ValueOf(value));
+					this.obj.SetProxyServer(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1099,12 +1095,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsProxySSLs ProxySSL {
 			get {
-				HttpsProxySSLs n = (HttpsProxySSLs) this.obj.da();
+				HttpsProxySSLs n = (HttpsProxySSLs) this.obj.GetProxySSL();
 				return n;
 			}
 			set {
 				try {
-					this.obj.aj((int) value);
+					this.obj.SetProxySSL((int) value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1114,12 +1110,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyUser {
 			get {
-				string s = (string) JString.ToString(this.obj.c2());
+				string s = (string) JString.ToString(this.obj.GetProxyUser());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bg(JString.ValueOf(value));
+					this.obj.SetProxyUser(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1129,12 +1125,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Range {
 			get {
-				string s = (string) JString.ToString(this.obj.c6());
+				string s = (string) JString.ToString(this.obj.GetRange());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bz(JString.ValueOf(value));
+					this.obj.SetRange(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1144,12 +1140,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Referer {
 			get {
-				string s = (string) JString.ToString(this.obj.c7());
+				string s = (string) JString.ToString(this.obj.GetReferer());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bt(JString.ValueOf(value));
+					this.obj.SetReferer(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1157,16 +1153,17 @@ namespace nsoftware.IPWorksSSL {
 		}
 
 		/// <summary>
-		/// The bytes and string forms share one value through obj.d0 and obj.ac, like PostData.
+		/// The bytes and string forms share one value through obj.GetSSLAcceptServerCert and obj.SetSSLAcceptServerCert, like
+		/// PostData.
 		/// </summary>
 		public byte[] SSLAcceptServerCertB {
 			get {
-				byte[] a = (byte[]) this.obj.d0();
+				byte[] a = (byte[]) this.obj.GetSSLAcceptServerCert();
 				return a;
 			}
 			set {
 				try {
-					this.obj.ac(value);
+					this.obj.SetSSLAcceptServerCert(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1175,12 +1172,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLAcceptServerCert {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.d0());
+				string s = Utf8.GetString((byte[]) this.obj.GetSSLAcceptServerCert());
 				return s;
 			}
 			set {
 				try {
-					this.obj.ac(Utf8.GetBytes(value));
+					this.obj.SetSSLAcceptServerCert(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1192,19 +1189,19 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public void SetSSLAcceptServerCert(byte[] value, int offset, int length) {
 			try {
-				obj.e4(value, offset, length);
+				obj.SetSSLAcceptServerCert(value, offset, length);
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 		public byte[] SSLCertEncodedB {
 			get {
-				byte[] a = (byte[]) this.obj.d6();
+				byte[] a = (byte[]) this.obj.GetSSLCertEncoded();
 				return a;
 			}
 			set {
 				try {
-					this.obj.aa(value);
+					this.obj.SetSSLCertEncoded(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1213,12 +1210,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertEncoded {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.d6());
+				string s = Utf8.GetString((byte[]) this.obj.GetSSLCertEncoded());
 				return s;
 			}
 			set {
 				try {
-					this.obj.aa(Utf8.GetBytes(value));
+					this.obj.SetSSLCertEncoded(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1229,7 +1226,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public void SetSSLCertEncoded(byte[] value, int offset, int length) {
 			try {
-				obj.e2(value, offset, length);
+				obj.SetSSLCertEncoded(value, offset, length);
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1240,12 +1237,12 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] SSLCertStoreB {
 			get {
-				byte[] a = (byte[]) this.obj.s();
+				byte[] a = (byte[]) this.obj.GetSSLCertStore();
 				return a;
 			}
 			set {
 				try {
-					this.obj.r(value);
+					this.obj.SetSSLCertStore(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1254,12 +1251,12 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertStore {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.s());
+				string s = Utf8.GetString((byte[]) this.obj.GetSSLCertStore());
 				return s;
 			}
 			set {
 				try {
-					this.obj.r(Utf8.GetBytes(value));
+					this.obj.SetSSLCertStore(Utf8.GetBytes(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1270,7 +1267,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public void SetSSLCertStore(byte[] value, int offset, int length) {
 			try {
-				obj.e3(value, offset, length);
+				obj.SetSSLCertStore(value, offset, length);
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1278,12 +1275,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLCertStorePassword {
 			get {
-				string s = (string) JString.ToString(this.obj.ab());
+				string s = (string) JString.ToString(this.obj.GetSSLCertStorePassword());
 				return s;
 			}
 			set {
 				try {
-					this.obj.b9(JString.ValueOf(value));
+					this.obj.SetSSLCertStorePassword(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1293,14 +1290,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsSSLCertStoreTypes SSLCertStoreType {
 			get {
-				// Read through obj.aa() with no arguments; the byte[] overload of aa sets
-				// SSLCertEncoded, so keep the two calls apart.
-				HttpsSSLCertStoreTypes n = (HttpsSSLCertStoreTypes) this.obj.aa();
+				HttpsSSLCertStoreTypes n = (HttpsSSLCertStoreTypes) this.obj.GetSSLCertStoreType();
 				return n;
 			}
 			set {
 				try {
-					this.obj.av((int) value);
+					this.obj.SetSSLCertStoreType((int) value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1310,12 +1305,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLCertSubject {
 			get {
-				string s = (string) JString.ToString(this.obj.u());
+				string s = (string) JString.ToString(this.obj.GetSSLCertSubject());
 				return s;
 			}
 			set {
 				try {
-					this.obj.t(JString.ValueOf(value));
+					this.obj.SetSSLCertSubject(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1327,21 +1322,21 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] SSLServerCertB {
 			get {
-				byte[] a = (byte[]) this.obj.ec();
+				byte[] a = (byte[]) this.obj.GetSSLServerCert();
 				return a;
 			}
 		}
 
 		public string SSLServerCert {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.ec());
+				string s = Utf8.GetString((byte[]) this.obj.GetSSLServerCert());
 				return s;
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string SSLServerCertStatus {
 			get {
-				string s = (string) JString.ToString(this.obj.d9());
+				string s = (string) JString.ToString(this.obj.GetSSLServerCertStatus());
 				return s;
 			}
 		}
@@ -1349,7 +1344,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string StatusLine {
 			get {
-				string s = (string) JString.ToString(this.obj.cw());
+				string s = (string) JString.ToString(this.obj.GetStatusLine());
 				return s;
 			}
 		}
@@ -1357,12 +1352,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(60)]
 		public int Timeout {
 			get {
-				int i = (int) this.obj.al();
+				int i = (int) this.obj.GetTimeout();
 				return i;
 			}
 			set {
 				try {
-					this.obj.ak(value);
+					this.obj.SetTimeout(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1374,21 +1369,21 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] TransferredDataB {
 			get {
-				byte[] a = (byte[]) this.obj.de();
+				byte[] a = (byte[]) this.obj.GetTransferredData();
 				return a;
 			}
 		}
 
 		public string TransferredData {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.de());
+				string s = Utf8.GetString((byte[]) this.obj.GetTransferredData());
 				return s;
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string TransferredHeaders {
 			get {
-				string s = (string) JString.ToString(this.obj.dt());
+				string s = (string) JString.ToString(this.obj.GetTransferredHeaders());
 				return s;
 			}
 		}
@@ -1400,12 +1395,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URL {
 			get {
-				string s = (string) JString.ToString(this.obj.c0());
+				string s = (string) JString.ToString(this.obj.GetURL());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bc(JString.ValueOf(value));
+					this.obj.SetURL(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1415,12 +1410,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLPath {
 			get {
-				string s = (string) JString.ToString(this.obj.dd());
+				string s = (string) JString.ToString(this.obj.GetURLPath());
 				return s;
 			}
 			set {
 				try {
-					this.obj.a7(JString.ValueOf(value));
+					this.obj.SetURLPath(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1430,12 +1425,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(443)]
 		public int URLPort {
 			get {
-				int i = (int) this.obj.dg();
+				int i = (int) this.obj.GetURLPort();
 				return i;
 			}
 			set {
 				try {
-					this.obj.ah(value);
+					this.obj.SetURLPort(value);
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1445,12 +1440,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("https")]
 		public string URLScheme {
 			get {
-				string s = (string) JString.ToString(this.obj.dq());
+				string s = (string) JString.ToString(this.obj.GetURLScheme());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bs(JString.ValueOf(value));
+					this.obj.SetURLScheme(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1460,12 +1455,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLServer {
 			get {
-				string s = (string) JString.ToString(this.obj.dj());
+				string s = (string) JString.ToString(this.obj.GetURLServer());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bu(JString.ValueOf(value));
+					this.obj.SetURLServer(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1475,12 +1470,12 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string User {
 			get {
-				string s = (string) JString.ToString(this.obj.c5());
+				string s = (string) JString.ToString(this.obj.GetUser());
 				return s;
 			}
 			set {
 				try {
-					this.obj.bo(JString.ValueOf(value));
+					this.obj.SetUser(JString.ValueOf(value));
 				} catch (CoreException e) { 
 					throw new IPWorksSSLHttpsException(e);
 				}
@@ -1496,7 +1491,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public string Config(string configurationString) {
 			try {
-				return JString.ToString(this.obj.cc(JString.ValueOf(configurationString)));
+				return JString.ToString(this.obj.Config(JString.ValueOf(configurationString)));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1504,7 +1499,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public void AddCookie(string cookieName, string cookieValue) {
 			try {
-				this.obj.v(JString.ValueOf(cookieName), JString.ValueOf(cookieValue));
+				this.obj.AddCookie(JString.ValueOf(cookieName), JString.ValueOf(cookieValue));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1512,7 +1507,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public void DoEvents() {
 			try {
-				this.obj.ep();
+				this.obj.DoEvents();
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1524,7 +1519,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public void Get(string URL) {
 			try {
-				this.obj.bw(JString.ValueOf(URL));
+				this.obj.Get(JString.ValueOf(URL));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1532,7 +1527,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public void Head(string URL) {
 			try {
-				this.obj.bx(JString.ValueOf(URL));
+				this.obj.Head(JString.ValueOf(URL));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1540,7 +1535,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public void Interrupt() {
 			try {
-				this.obj.cs();
+				this.obj.Interrupt();
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1548,7 +1543,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public void Post(string URL) {
 			try {
-				this.obj.b0(JString.ValueOf(URL));
+				this.obj.Post(JString.ValueOf(URL));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
@@ -1556,18 +1551,18 @@ namespace nsoftware.IPWorksSSL {
 
 		public void Put(string URL) {
 			try {
-				this.obj.ba(JString.ValueOf(URL));
+				this.obj.Put(JString.ValueOf(URL));
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}
 		}
 
 		/// <summary>
-		/// Runs through obj.cq; which request fields it resets is decided there.
+		/// Runs through obj.ResetHeaders; which request fields it resets is decided there.
 		/// </summary>
 		public void ResetHeaders() {
 			try {
-				this.obj.cq();
+				this.obj.ResetHeaders();
 			} catch (CoreException e) { 
 				throw new IPWorksSSLHttpsException(e);
 			}

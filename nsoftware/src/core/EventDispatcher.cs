@@ -8,19 +8,19 @@ namespace nsoftware.core {
   /// them here and waits (IsEmpty) until the event thread has run them (Run).
   /// </summary>
   internal class EventDispatcher {
-    private readonly ips62c51ay owner;
+    private readonly Transport owner;
     private readonly Queue queue = new Queue();
 
-    internal EventDispatcher(ips62c51ay owner) {
+    internal EventDispatcher(Transport owner) {
       this.owner = owner;
     }
 
-    internal void ReportConnected(CoreException error) { Add(() => owner.q(error)); }
-    internal void ReportDisconnected(CoreException error) { Add(() => owner.o(error)); }
-    internal void ReportConnectionStatus(JString description, CoreException error) { Add(() => owner.fl(description, error)); }
-    internal void ReportHandshake(CoreException error, object handle, object stream) { Add(() => owner.ff(error, handle, stream)); }
-    internal void ReportServerCertificate(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) { Add(() => owner.fv(certEncoded, certSubject, certIssuer, status, accept)); }
-    internal void ReportSSLStatus(JString message) { Add(() => owner.bg(message)); }
+    internal void ReportConnected(CoreException error) { Add(() => owner.ReportConnected(error)); }
+    internal void ReportDisconnected(CoreException error) { Add(() => owner.ReportDisconnected(error)); }
+    internal void ReportConnectionStatus(JString description, CoreException error) { Add(() => owner.ReportConnectionStatus(description, error)); }
+    internal void ReportHandshake(CoreException error, object handle, object stream) { Add(() => owner.ReportHandshake(error, handle, stream)); }
+    internal void ReportServerCertificate(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) { Add(() => owner.ReportServerCertificate(certEncoded, certSubject, certIssuer, status, accept)); }
+    internal void ReportSSLStatus(JString message) { Add(() => owner.ReportSSLStatus(message)); }
 
     // True when every queued event has run.
     internal bool IsEmpty() {

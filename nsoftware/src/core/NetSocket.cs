@@ -3,7 +3,7 @@ namespace nsoftware.core {
   /// The transport's socket over System.Net.Sockets.
   /// </summary>
   internal class NetSocket : TransportSocket {
-    internal NetSocket(ips62c51ay owner, System.Net.Sockets.Socket socket, object lockObject) : base(owner, socket, lockObject) {
+    internal NetSocket(Transport owner, System.Net.Sockets.Socket socket, object lockObject) : base(owner, socket, lockObject) {
     }
   }
 }

@@ -8,9 +8,9 @@ namespace nsoftware.core {
   /// with the certificate, its subject, its issuer and a status text, and SSLAcceptServerCert.
   /// </summary>
   internal class ServerCertificateCheck {
-    private readonly ips62c51ay owner;
+    private readonly Transport owner;
 
-    internal ServerCertificateCheck(ips62c51ay owner) {
+    internal ServerCertificateCheck(Transport owner) {
       this.owner = owner;
     }
 
@@ -20,7 +20,7 @@ namespace nsoftware.core {
       if ((errors & SslPolicyErrors.RemoteCertificateNameMismatch) != 0) status += "The certificate name does not match the server. ";
       bool[] accept = { errors == SslPolicyErrors.None };
       lock (((ComponentBase)owner).lockObject) {
-        owner.fv(certificate.GetRawCertData(), JString.ValueOf(certificate.Subject), JString.ValueOf(certificate.Issuer), JString.ValueOf(status.Trim()), accept);
+        owner.ReportServerCertificate(certificate.GetRawCertData(), JString.ValueOf(certificate.Subject), JString.ValueOf(certificate.Issuer), JString.ValueOf(status.Trim()), accept);
       }
       return accept[0];
     }

@@ -13,13 +13,13 @@ namespace nsoftware.core {
   internal class SslTransportStream : TransportStream {
     internal object socketHandle;
 
-    private readonly ips62c51ay transport;
+    private readonly Transport transport;
     private ServerCertificateCheck checks;
-    private ips62c51ay statusListener;
+    private Transport statusListener;
 
-    internal SslTransportStream(TransportStream inner, IHandshakeOwner owner, ips62c51ay transport, object lockObject) : base(null) {
+    internal SslTransportStream(TransportStream inner, IHandshakeOwner owner, Transport transport, object lockObject) : base(null) {
       this.transport = transport;
-      socketHandle = transport.jc.GetSocket();
+      socketHandle = transport.socket.GetSocket();
       stream = new SslStream(inner.stream, false, Validate);
     }
 
@@ -35,7 +35,7 @@ namespace nsoftware.core {
       checks = value;
     }
 
-    internal void SetStatusListener(ips62c51ay value) {
+    internal void SetStatusListener(Transport value) {
       statusListener = value;
     }
 
@@ -43,7 +43,7 @@ namespace nsoftware.core {
     // of CryptoProvider gave one, is offered when the server asks for a client certificate.
     internal IAsyncResult BeginHandshake(object state, AsyncCallback callback, object asyncState) {
       X509CertificateCollection certificates = new X509CertificateCollection();
-      byte[] der = transport.d8();
+      byte[] der = transport.GetSSLCertEncoded();
       if (der.Length > 0) {
         X509Certificate2 withKey;
         lock (CryptoProvider.PrivateKeys) {
@@ -51,13 +51,13 @@ namespace nsoftware.core {
         }
         certificates.Add(withKey != null ? withKey : new X509Certificate2(der));
       }
-      return Ssl.BeginAuthenticateAsClient(JString.ToString(transport.au()), certificates, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
+      return Ssl.BeginAuthenticateAsClient(JString.ToString(transport.GetRemoteHost()), certificates, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, callback, asyncState);
     }
 
     internal void EndHandshake(IAsyncResult result) {
       Ssl.EndAuthenticateAsClient(result);
       if (statusListener != null) {
-        statusListener.bg(JString.ValueOf("Connected with " + Ssl.SslProtocol + ", " + Ssl.CipherAlgorithm + " " + Ssl.CipherStrength + " bits."));
+        statusListener.ReportSSLStatus(JString.ValueOf("Connected with " + Ssl.SslProtocol + ", " + Ssl.CipherAlgorithm + " " + Ssl.CipherStrength + " bits."));
       }
     }
 

@@ -9,15 +9,16 @@ namespace nsoftware.core {
   /// The socket of the transport. It connects to the host and port it is given, reads on a
   /// thread of its own and hands the owner what it reads: lines ending in the EOL bytes (longer
   /// ones cut at the maximum length, as incomplete parts) or, with no EOL, pieces of at most that
-  /// length. Receiving can be paused. The owner hears of the connection (r), of data (fz), of its
-  /// end (p), of an error (n) and that it is ready to send (em), each under the owner's lock.
+  /// length. Receiving can be paused. The owner hears of the connection (OnSocketConnected), of
+  /// data (OnSocketData), of its end (OnSocketClosed), of an error (OnSocketError) and that it is
+  /// ready to send (OnSocketReadyToSend), each under the owner's lock.
   /// </summary>
   internal abstract class TransportSocket {
     internal bool useThreadPool;
     internal bool sslStarted;
     internal SslTransportStream ssl;
 
-    private readonly ips62c51ay owner;
+    private readonly Transport owner;
     private readonly object lockObject;
     private Socket socket;
     // The current stream of each connection: the socket's, or the SSL stream put over it.
@@ -37,7 +38,7 @@ namespace nsoftware.core {
     // connection replaced, reports no error, and the replaced one reports nothing.
     private int generation, closed = -1;
 
-    protected TransportSocket(ips62c51ay owner, Socket socket, object lockObject) {
+    protected TransportSocket(Transport owner, Socket socket, object lockObject) {
       this.owner = owner;
       this.socket = socket;
       this.lockObject = lockObject;
@@ -144,8 +145,8 @@ namespace nsoftware.core {
       }
       lock (lockObject) {
         if (mine != generation) return;
-        owner.r(error);
-        if (error == null) owner.em();
+        owner.OnSocketConnected(error);
+        if (error == null) owner.OnSocketReadyToSend();
         Monitor.PulseAll(lockObject);
       }
       if (error == null) Read(mine, own);
@@ -180,8 +181,8 @@ namespace nsoftware.core {
         Socket open = socket;
         socket = null;
         if (open != null) open.Close();
-        if (error != null) owner.n(error);
-        owner.p(error);
+        if (error != null) owner.OnSocketError(error);
+        owner.OnSocketClosed(error);
         Monitor.PulseAll(lockObject);
       }
     }
@@ -211,7 +212,7 @@ namespace nsoftware.core {
       byte[] rest = new byte[pending.Length - length - skip];
       Array.Copy(pending, length + skip, rest, 0, rest.Length);
       pending = rest;
-      owner.fz(data, complete);
+      owner.OnSocketData(data, complete);
     }
   }
 }

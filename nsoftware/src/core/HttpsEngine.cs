@@ -5,13 +5,13 @@ using nsoftware.core.j2cs;
 namespace nsoftware.core {
 	/// <summary>
 	/// The engine of the Https component: its settings, cookies and results, and the requests it
-	/// makes through the transport ips62c51ay, whose owner and event sink it is. The component's
+	/// makes through the Transport, whose owner and event sink it is. The component's
 	/// events go to the owner, which implements IHttpEvents and ISecureEvents.
 	/// </summary>
-	internal class ips62c18a9 : IDisposable, ISocketEvents, ISecureEvents {
+	internal class HttpsEngine : IDisposable, ISocketEvents, ISecureEvents {
 		private readonly IHttpEvents events;
 		private readonly ISecureEvents sslEvents;
-		private readonly ips62c51ay transport;
+		private readonly Transport transport;
 
 		private JString accept = ComponentBase.Empty, attachedFile = ComponentBase.Empty, authorization = ComponentBase.Empty, contentType = ComponentBase.Empty;
 		private JString from = ComponentBase.Empty, httpMethod = ComponentBase.Empty, ifModifiedSince = ComponentBase.Empty, localFile = ComponentBase.Empty;
@@ -27,10 +27,10 @@ namespace nsoftware.core {
 		private byte[] transferredData = ComponentBase.EmptyBytes;
 		private bool busy;
 
-		internal ips62c18a9(object owner, object lockObject) {
+		internal HttpsEngine(object owner, object lockObject) {
 			events = owner as IHttpEvents;
 			sslEvents = owner as ISecureEvents;
-			transport = new ips62c51ay(this, null, lockObject);
+			transport = new Transport(this, null, lockObject);
 		}
 
 		// Closes the connection and frees the transport's certificate.
@@ -39,52 +39,52 @@ namespace nsoftware.core {
 		}
 
 		// An error thrown by an event handler is ignored when no call is running to take it.
-		internal bool eu() {
+		internal bool IgnoresHandlerErrors() {
 			return !busy;
 		}
 
 		#region Request settings
-		internal JString dn() { return accept; }
-		internal void be(JString value) { accept = value; }
-		internal JString dy() { return attachedFile; }
-		internal void b2(JString value) { attachedFile = value; }
-		internal JString c4() { return authorization; }
-		internal void bv(JString value) { authorization = value; }
-		internal JString @do() { return contentType; }
-		internal void bh(JString value) { contentType = value; }
-		internal JString dh() { return from; }
-		internal void a8(JString value) { from = value; }
-		internal JString dl() { return httpMethod; }
-		internal void bj(JString value) { httpMethod = value; }
-		internal JString ct() { return ifModifiedSince; }
-		internal void bd(JString value) { ifModifiedSince = value; }
-		internal JString dx() { return localFile; }
-		internal void b1(JString value) { localFile = value; }
-		internal JString cu() { return otherHeaders; }
-		internal void bq(JString value) { otherHeaders = value; }
-		internal JString dp() { return password; }
-		internal void br(JString value) { password = value; }
-		internal JString dr() { return pragma; }
-		internal void bp(JString value) { pragma = value; }
-		internal JString c6() { return range; }
-		internal void bz(JString value) { range = value; }
-		internal JString c7() { return referer; }
-		internal void bt(JString value) { referer = value; }
-		internal JString c5() { return user; }
-		internal void bo(JString value) { user = value; }
-		internal int dc() { return authScheme; }
-		internal void an(int value) { authScheme = value; }
-		internal int c9() { return followRedirects; }
-		internal void ae(int value) { followRedirects = value; }
-		internal int al() { return transport.GetTimeout(); }
-		internal void ak(int value) { transport.SetTimeout(value); }
+		internal JString GetAccept() { return accept; }
+		internal void SetAccept(JString value) { accept = value; }
+		internal JString GetAttachedFile() { return attachedFile; }
+		internal void SetAttachedFile(JString value) { attachedFile = value; }
+		internal JString GetAuthorization() { return authorization; }
+		internal void SetAuthorization(JString value) { authorization = value; }
+		internal JString GetContentType() { return contentType; }
+		internal void SetContentType(JString value) { contentType = value; }
+		internal JString GetFrom() { return from; }
+		internal void SetFrom(JString value) { from = value; }
+		internal JString GetHTTPMethod() { return httpMethod; }
+		internal void SetHTTPMethod(JString value) { httpMethod = value; }
+		internal JString GetIfModifiedSince() { return ifModifiedSince; }
+		internal void SetIfModifiedSince(JString value) { ifModifiedSince = value; }
+		internal JString GetLocalFile() { return localFile; }
+		internal void SetLocalFile(JString value) { localFile = value; }
+		internal JString GetOtherHeaders() { return otherHeaders; }
+		internal void SetOtherHeaders(JString value) { otherHeaders = value; }
+		internal JString GetPassword() { return password; }
+		internal void SetPassword(JString value) { password = value; }
+		internal JString GetPragma() { return pragma; }
+		internal void SetPragma(JString value) { pragma = value; }
+		internal JString GetRange() { return range; }
+		internal void SetRange(JString value) { range = value; }
+		internal JString GetReferer() { return referer; }
+		internal void SetReferer(JString value) { referer = value; }
+		internal JString GetUser() { return user; }
+		internal void SetUser(JString value) { user = value; }
+		internal int GetAuthScheme() { return authScheme; }
+		internal void SetAuthScheme(int value) { authScheme = value; }
+		internal int GetFollowRedirects() { return followRedirects; }
+		internal void SetFollowRedirects(int value) { followRedirects = value; }
+		internal int GetTimeout() { return transport.GetTimeout(); }
+		internal void SetTimeout(int value) { transport.SetTimeout(value); }
 
-		internal byte[] cr() { return postData; }
-		internal void y(byte[] value) { postData = TextConvert.Copy(value); }
-		internal void e1(byte[] value, int offset, int length) { postData = TextConvert.Slice(value, offset, length); }
+		internal byte[] GetPostData() { return postData; }
+		internal void SetPostData(byte[] value) { postData = TextConvert.Copy(value); }
+		internal void SetPostData(byte[] value, int offset, int length) { postData = TextConvert.Slice(value, offset, length); }
 
 		// The headers of a request, its body and its cookies go back to empty.
-		internal void cq() {
+		internal void ResetHeaders() {
 			accept = attachedFile = authorization = contentType = from = ifModifiedSince = ComponentBase.Empty;
 			otherHeaders = pragma = range = referer = ComponentBase.Empty;
 			postData = ComponentBase.EmptyBytes;
@@ -94,14 +94,14 @@ namespace nsoftware.core {
 		#endregion
 
 		#region URL
-		internal JString c0() {
+		internal JString GetURL() {
 			if (urlServer.Length() == 0) return ComponentBase.Empty;
 			string port = urlPort == DefaultPort(JString.ToString(urlScheme)) ? "" : ":" + urlPort;
 			return JString.ValueOf(JString.ToString(urlScheme) + "://" + JString.ToString(urlServer) + port + JString.ToString(urlPath));
 		}
 
 		// scheme://server[:port][/path]; the port defaults to the scheme's and the path to "/".
-		internal void bc(JString value) {
+		internal void SetURL(JString value) {
 			string url = JString.ToString(TextConvert.Trim(value));
 			int schemeEnd = url.IndexOf("://", StringComparison.Ordinal);
 			string scheme = schemeEnd < 0 ? "http" : url.Substring(0, schemeEnd).ToLowerInvariant();
@@ -119,14 +119,14 @@ namespace nsoftware.core {
 			urlPath = JString.ValueOf(pathStart < 0 ? (url.Length == 0 ? "" : "/") : rest.Substring(pathStart));
 		}
 
-		internal JString dq() { return urlScheme; }
-		internal void bs(JString value) { urlScheme = value; }
-		internal JString dj() { return urlServer; }
-		internal void bu(JString value) { urlServer = value; }
-		internal int dg() { return urlPort; }
-		internal void ah(int value) { urlPort = value; }
-		internal JString dd() { return urlPath; }
-		internal void a7(JString value) { urlPath = value; }
+		internal JString GetURLScheme() { return urlScheme; }
+		internal void SetURLScheme(JString value) { urlScheme = value; }
+		internal JString GetURLServer() { return urlServer; }
+		internal void SetURLServer(JString value) { urlServer = value; }
+		internal int GetURLPort() { return urlPort; }
+		internal void SetURLPort(int value) { urlPort = value; }
+		internal JString GetURLPath() { return urlPath; }
+		internal void SetURLPath(JString value) { urlPath = value; }
 
 		private static int DefaultPort(string scheme) {
 			return string.Equals(scheme, "https", StringComparison.OrdinalIgnoreCase) ? 443 : 80;
@@ -134,10 +134,10 @@ namespace nsoftware.core {
 		#endregion
 
 		#region Cookies
-		internal int cv() { return cookieNames.Count; }
+		internal int GetCookieCount() { return cookieNames.Count; }
 
 		// Resizes the list; new cookies are empty.
-		internal void ao(int count) {
+		internal void SetCookieCount(int count) {
 			while (cookieNames.Count > count) {
 				cookieNames.RemoveAt(cookieNames.Count - 1);
 				cookieValues.RemoveAt(cookieValues.Count - 1);
@@ -148,12 +148,12 @@ namespace nsoftware.core {
 			}
 		}
 
-		internal JString ar(int index) { return (JString)cookieNames[CookieIndex(index)]; }
-		internal void f6(int index, JString value) { cookieNames[CookieIndex(index)] = value; }
-		internal JString am(int index) { return (JString)cookieValues[CookieIndex(index)]; }
-		internal void f5(int index, JString value) { cookieValues[CookieIndex(index)] = value; }
+		internal JString GetCookieName(int index) { return (JString)cookieNames[CookieIndex(index)]; }
+		internal void SetCookieName(int index, JString value) { cookieNames[CookieIndex(index)] = value; }
+		internal JString GetCookieValue(int index) { return (JString)cookieValues[CookieIndex(index)]; }
+		internal void SetCookieValue(int index, JString value) { cookieValues[CookieIndex(index)] = value; }
 
-		internal void v(JString name, JString value) {
+		internal void AddCookie(JString name, JString value) {
 			cookieNames.Add(name);
 			cookieValues.Add(value);
 		}
@@ -165,62 +165,62 @@ namespace nsoftware.core {
 		#endregion
 
 		#region Proxy and firewall
-		internal JString dk() { return proxyServer; }
-		internal void bi(JString value) { proxyServer = value; }
-		internal int c8() { return proxyPort; }
-		internal void @as(int value) { proxyPort = value; }
-		internal JString c2() { return proxyUser; }
-		internal void bg(JString value) { proxyUser = value; }
-		internal JString cy() { return proxyPassword; }
-		internal void bb(JString value) { proxyPassword = value; }
-		internal JString cx() { return proxyAuthorization; }
-		internal void bk(JString value) { proxyAuthorization = value; }
-		internal int da() { return proxySSL; }
-		internal void aj(int value) { proxySSL = value; }
+		internal JString GetProxyServer() { return proxyServer; }
+		internal void SetProxyServer(JString value) { proxyServer = value; }
+		internal int GetProxyPort() { return proxyPort; }
+		internal void SetProxyPort(int value) { proxyPort = value; }
+		internal JString GetProxyUser() { return proxyUser; }
+		internal void SetProxyUser(JString value) { proxyUser = value; }
+		internal JString GetProxyPassword() { return proxyPassword; }
+		internal void SetProxyPassword(JString value) { proxyPassword = value; }
+		internal JString GetProxyAuthorization() { return proxyAuthorization; }
+		internal void SetProxyAuthorization(JString value) { proxyAuthorization = value; }
+		internal int GetProxySSL() { return proxySSL; }
+		internal void SetProxySSL(int value) { proxySSL = value; }
 
-		internal JString ed() { return transport.ef(); }
-		internal void b7(JString value) { transport.bd(value); }
-		internal int ej() { return transport.el(); }
-		internal void ax(int value) { transport.ca(value); }
-		internal int en() { return transport.ep(); }
-		internal void aw(int value) { transport.b9(value); }
-		internal JString d3() { return transport.d5(); }
-		internal void b5(JString value) { transport.bb(value); }
-		internal JString em() { return transport.eo(); }
-		internal void b4(JString value) { transport.ba(value); }
-		internal JString d4() { return transport.d6(); }
-		internal void b6(JString value) { transport.bc(value); }
+		internal JString GetFirewallHost() { return transport.GetFirewallHost(); }
+		internal void SetFirewallHost(JString value) { transport.SetFirewallHost(value); }
+		internal int GetFirewallPort() { return transport.GetFirewallPort(); }
+		internal void SetFirewallPort(int value) { transport.SetFirewallPort(value); }
+		internal int GetFirewallType() { return transport.GetFirewallType(); }
+		internal void SetFirewallType(int value) { transport.SetFirewallType(value); }
+		internal JString GetFirewallUser() { return transport.GetFirewallUser(); }
+		internal void SetFirewallUser(JString value) { transport.SetFirewallUser(value); }
+		internal JString GetFirewallPassword() { return transport.GetFirewallPassword(); }
+		internal void SetFirewallPassword(JString value) { transport.SetFirewallPassword(value); }
+		internal JString GetLocalHost() { return transport.GetLocalHost(); }
+		internal void SetLocalHost(JString value) { transport.SetLocalHost(value); }
 		#endregion
 
 		#region SSL settings (kept by the transport)
-		internal byte[] d0() { return transport.d2(); }
-		internal void ac(byte[] value) { transport.af(value); }
-		internal void e4(byte[] value, int offset, int length) { transport.e5(value, offset, length); }
-		internal byte[] d6() { return transport.d8(); }
-		internal void aa(byte[] value) { transport.ad(value); }
-		internal void e2(byte[] value, int offset, int length) { transport.e3(value, offset, length); }
-		internal byte[] s() { return transport.ar(); }
-		internal void r(byte[] value) { transport.aq(value); }
-		internal void e3(byte[] value, int offset, int length) { transport.e4(value, offset, length); }
-		internal int aa() { return transport.GetSSLCertStoreType(); }
-		internal void av(int value) { transport.b8(value); }
-		internal JString ab() { return transport.GetSSLCertStorePassword(); }
-		internal void b9(JString value) { transport.bf(value); }
-		internal JString u() { return transport.at(); }
-		internal void t(JString value) { transport.@as(value); }
-		internal byte[] ec() { return transport.ee(); }
-		internal JString d9() { return transport.eb(); }
+		internal byte[] GetSSLAcceptServerCert() { return transport.GetSSLAcceptServerCert(); }
+		internal void SetSSLAcceptServerCert(byte[] value) { transport.SetSSLAcceptServerCert(value); }
+		internal void SetSSLAcceptServerCert(byte[] value, int offset, int length) { transport.SetSSLAcceptServerCert(value, offset, length); }
+		internal byte[] GetSSLCertEncoded() { return transport.GetSSLCertEncoded(); }
+		internal void SetSSLCertEncoded(byte[] value) { transport.SetSSLCertEncoded(value); }
+		internal void SetSSLCertEncoded(byte[] value, int offset, int length) { transport.SetSSLCertEncoded(value, offset, length); }
+		internal byte[] GetSSLCertStore() { return transport.GetSSLCertStore(); }
+		internal void SetSSLCertStore(byte[] value) { transport.SetSSLCertStore(value); }
+		internal void SetSSLCertStore(byte[] value, int offset, int length) { transport.SetSSLCertStore(value, offset, length); }
+		internal int GetSSLCertStoreType() { return transport.GetSSLCertStoreType(); }
+		internal void SetSSLCertStoreType(int value) { transport.SetSSLCertStoreType(value); }
+		internal JString GetSSLCertStorePassword() { return transport.GetSSLCertStorePassword(); }
+		internal void SetSSLCertStorePassword(JString value) { transport.SetSSLCertStorePassword(value); }
+		internal JString GetSSLCertSubject() { return transport.GetSSLCertSubject(); }
+		internal void SetSSLCertSubject(JString value) { transport.SetSSLCertSubject(value); }
+		internal byte[] GetSSLServerCert() { return transport.GetServerCertEncoded(); }
+		internal JString GetSSLServerCertStatus() { return transport.GetServerCertStatus(); }
 		#endregion
 
 		#region Results and state
-		internal JString cw() { return statusLine; }
-		internal byte[] de() { return transferredData; }
-		internal JString dt() { return transferredHeaders; }
-		internal bool cp() { return !busy; }
-		internal bool eb() { return transport.ed(); }
+		internal JString GetStatusLine() { return statusLine; }
+		internal byte[] GetTransferredData() { return transferredData; }
+		internal JString GetTransferredHeaders() { return transferredHeaders; }
+		internal bool GetIdle() { return !busy; }
+		internal bool GetConnected() { return transport.IsConnected(); }
 
 		// Config: "name=value" sets and "name" reads a setting of the transport.
-		internal JString cc(JString configuration) {
+		internal JString Config(JString configuration) {
 			JString result = transport.Config(new ConfigSetting(configuration));
 			if (result == null) throw new CoreException(0, JString.ValueOf("Unknown configuration setting: " + JString.ToString(configuration) + "."));
 			return result;
@@ -228,28 +228,28 @@ namespace nsoftware.core {
 		#endregion
 
 		#region Requests
-		internal void bw(JString url) { Request("GET", url); }
-		internal void bx(JString url) { Request("HEAD", url); }
-		internal void b0(JString url) { Request("POST", url); }
-		internal void ba(JString url) { Request("PUT", url); }
+		internal void Get(JString url) { Request("GET", url); }
+		internal void Head(JString url) { Request("HEAD", url); }
+		internal void Post(JString url) { Request("POST", url); }
+		internal void Put(JString url) { Request("PUT", url); }
 
 		// Interrupt: the request in progress ends with error 301 and the connection is closed.
-		internal void cs() {
+		internal void Interrupt() {
 			if (busy) transport.Interrupt();
 		}
 
-		internal void ep() {
+		internal void DoEvents() {
 			transport.DoEvents();
 		}
 
 		// Connected: connects to the server of the URL, or disconnects.
-		internal void e(bool value) {
+		internal void SetConnected(bool value) {
 			if (value) {
-				transport.b6(Secure() ? 1 : 3);
-				transport.a9(urlServer);
-				transport.cb(urlPort);
+				transport.SetSSLStartMode(Secure() ? 1 : 3);
+				transport.SetRemoteHost(urlServer);
+				transport.SetRemotePort(urlPort);
 			}
-			transport.e(value);
+			transport.SetConnected(value);
 		}
 
 		private bool Secure() {
@@ -262,12 +262,12 @@ namespace nsoftware.core {
 		// event accept it.
 		private void Request(string method, JString url) {
 			if (busy) throw new HttpException(143);
-			if (url != null && url.Length() > 0) bc(url);
+			if (url != null && url.Length() > 0) SetURL(url);
 			if (httpMethod.Length() > 0) method = JString.ToString(httpMethod);
 			byte[] body = attachedFile.Length() > 0 ? System.IO.File.ReadAllBytes(JString.ToString(attachedFile)) : postData;
 			busy = true;
 			j2cs.Locks.Enter(((ComponentBase)transport).lockObject);
-			firewall = Tuple.Create(transport.ep(), transport.ef(), transport.el(), transport.d5(), transport.eo());
+			firewall = Tuple.Create(transport.GetFirewallType(), transport.GetFirewallHost(), transport.GetFirewallPort(), transport.GetFirewallUser(), transport.GetFirewallPassword());
 			try {
 				transport.Reset();
 				string digest = null;
@@ -282,7 +282,7 @@ namespace nsoftware.core {
 						bool[] accept = { followRedirects == 1 || followRedirects == 2 && target.StartsWith(JString.ToString(urlScheme) + "://", StringComparison.OrdinalIgnoreCase) };
 						events.OnRedirect(JString.ValueOf(target), accept);
 						if (accept[0]) {
-							bc(JString.ValueOf(target));
+							SetURL(JString.ValueOf(target));
 							if ((statusCode == 302 || statusCode == 303) && method == "POST") {
 								method = "GET";
 								body = ComponentBase.EmptyBytes;
@@ -296,7 +296,7 @@ namespace nsoftware.core {
 				if (statusCode >= 400) throw new HttpException(statusCode, JString.ValueOf(statusDescription));
 				if (range.Length() > 0 && statusCode == 200) throw new HttpException(155);
 			} catch (Exception) {
-				try { transport.e1(false, false); } catch (CoreException) { }
+				try { transport.Connect(false, false); } catch (CoreException) { }
 				throw;
 			} finally {
 				CloseLocalFile();
@@ -315,17 +315,17 @@ namespace nsoftware.core {
 			// tunnel; otherwise the proxy gets the whole URL, over SSL with ProxySSL psAlways.
 			bool tunnel = proxyServer.Length() > 0 && (proxySSL == 3 || proxySSL == 0 && Secure());
 			bool proxy = proxyServer.Length() > 0 && !tunnel;
-			transport.b6((proxy ? proxySSL == 1 : Secure()) ? 1 : 3);
-			transport.a9(proxy ? proxyServer : urlServer);
-			transport.cb(proxy ? proxyPort : urlPort);
+			transport.SetSSLStartMode((proxy ? proxySSL == 1 : Secure()) ? 1 : 3);
+			transport.SetRemoteHost(proxy ? proxyServer : urlServer);
+			transport.SetRemotePort(proxy ? proxyPort : urlPort);
 			if (tunnel) Firewall(1, proxyServer, proxyPort, proxyUser, proxyPassword);
 			else Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
-			transport.e(true);
-			while (!transport.ed()) transport.Wait();
-			transport.ck(RequestHead(method, proxy, body.Length, digest), 0);
+			transport.SetConnected(true);
+			while (!transport.IsConnected()) transport.Wait();
+			transport.Send(RequestHead(method, proxy, body.Length, digest), 0);
 			if (body.Length > 0) {
 				events.OnStartTransfer(0);
-				transport.ck(body, 0);
+				transport.Send(body, 0);
 				events.OnTransfer(0, body.Length, body);
 				events.OnEndTransfer(0);
 			}
@@ -337,24 +337,24 @@ namespace nsoftware.core {
 				}
 				transport.Wait();
 			}
-			if (transport.ed()) transport.e(false);
+			if (transport.IsConnected()) transport.SetConnected(false);
 		}
 
 		// The firewall settings of the component, while a request may put a tunnel in their place.
 		private Tuple<int, JString, int, JString, JString> firewall;
 
 		private void Firewall(int type, JString host, int port, JString name, JString secret) {
-			transport.b9(type);
-			transport.bd(host);
-			transport.ca(port);
-			transport.bb(name);
-			transport.ba(secret);
+			transport.SetFirewallType(type);
+			transport.SetFirewallHost(host);
+			transport.SetFirewallPort(port);
+			transport.SetFirewallUser(name);
+			transport.SetFirewallPassword(secret);
 		}
 
 		// The Location of a redirect as an absolute URL.
 		private string Resolve(string target) {
 			if (target.IndexOf("://", StringComparison.Ordinal) >= 0) return target;
-			string url = JString.ToString(c0());
+			string url = JString.ToString(GetURL());
 			string root = url.Substring(0, url.Length - urlPath.Length());
 			if (target.StartsWith("/")) return root + target;
 			string path = JString.ToString(urlPath).Split('?')[0];
@@ -402,7 +402,7 @@ namespace nsoftware.core {
 		private byte[] RequestHead(string method, bool proxy, int bodyLength, string digest) {
 			System.Text.StringBuilder head = new System.Text.StringBuilder();
 			string port = urlPort == DefaultPort(JString.ToString(urlScheme)) ? "" : ":" + urlPort;
-			head.Append(method).Append(' ').Append(proxy ? JString.ToString(c0()) : (urlPath.Length() > 0 ? JString.ToString(urlPath) : "/")).Append(" HTTP/1.1\r\n");
+			head.Append(method).Append(' ').Append(proxy ? JString.ToString(GetURL()) : (urlPath.Length() > 0 ? JString.ToString(urlPath) : "/")).Append(" HTTP/1.1\r\n");
 			head.Append("Host: ").Append(JString.ToString(urlServer)).Append(port).Append("\r\n");
 			Header(head, "Accept", accept);
 			Header(head, "Authorization", authorization.Length() > 0 ? authorization : digest != null ? JString.ValueOf(digest) : user.Length() > 0 && authScheme == 0 ? JString.ValueOf(Basic(user, password)) : null);

@@ -6,24 +6,24 @@ using System.Windows.Forms;
 using nsoftware.core;
 
 namespace nsoftware.core {
-	internal class ips62c51ay : TimedComponent, IHandshakeOwner, ISecureEvents, IConnection, IStateListener, ICertificateStoreSettings {
+	internal class Transport : TimedComponent, IHandshakeOwner, ISecureEvents, IConnection, IStateListener, ICertificateStoreSettings {
 		private static byte AddrTypeIPv4;
 		private static byte AddrTypeDomain;
-		private static nsoftware.core.j2cs.JString HttpProtocol;
-		private static nsoftware.core.j2cs.JString[] Socks5Errors;
-		private static nsoftware.core.j2cs.JString[] Socks4Errors;
+		private static JString HttpProtocol;
+		private static JString[] Socks5Errors;
+		private static JString[] Socks4Errors;
 		private int waitMode;
 		private bool lineMode;
 		private int remotePort;
 		private int boundPort;
-		private nsoftware.core.j2cs.JString replyAddress;
-		protected internal TransportSocket jc;
+		private JString replyAddress;
+		protected internal TransportSocket socket;
 		private int firewallPort;
 		private byte[] httpStatusLine;
 		private EventDispatcher dispatcher;
 		private bool statusFromMainThread;
-		internal unsafe CertificateContext* jp;
-		internal int jw;
+		internal unsafe CertificateContext* certificate;
+		internal int sslSecurityFlags;
 		private System.AsyncCallback handshakeCallback;
 		private IHandshakeOwner handshakeOwner;
 		private ISecureEvents sslListener;
@@ -33,34 +33,34 @@ namespace nsoftware.core {
 		private bool acceptData = true;
 		private byte[] eol = ComponentBase.EmptyBytes;
 		private int maxLineLength = 2048;
-		private nsoftware.core.j2cs.JString remoteHost = ComponentBase.Empty;
-		private nsoftware.core.j2cs.JString boundHost = ComponentBase.Empty;
+		private JString remoteHost = ComponentBase.Empty;
+		private JString boundHost = ComponentBase.Empty;
 		private int firewallType = 0;
-		private nsoftware.core.j2cs.JString firewallHost = ComponentBase.Empty;
-		private nsoftware.core.j2cs.JString firewallUser = ComponentBase.Empty;
-		private nsoftware.core.j2cs.JString firewallPassword = ComponentBase.Empty;
-		private nsoftware.core.j2cs.JString firewallAuth = ComponentBase.Empty;
+		private JString firewallHost = ComponentBase.Empty;
+		private JString firewallUser = ComponentBase.Empty;
+		private JString firewallPassword = ComponentBase.Empty;
+		private JString firewallAuth = ComponentBase.Empty;
 		private byte[] proxyHeaders = ComponentBase.EmptyBytes;
 		private DataBuffer lineBuffer = new DataBuffer();
 		private bool firewallListener = false;
 		private bool synchronizeEvents = false;
-		internal string jl = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
-		internal string jm = "My";
-		internal string jn = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
-		internal int jo = 0;
+		internal string certSubject = JString.ToString(ComponentBase.Empty);
+		internal string certStoreName = "My";
+		internal string certStorePassword = JString.ToString(ComponentBase.Empty);
+		internal int certStoreType = 0;
 		private CryptoProvider certStore = new CryptoProvider();
-		internal byte[] jr = ComponentBase.EmptyBytes;
-		internal byte[] js = ComponentBase.EmptyBytes;
-		internal string jt = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
-		internal int ju = 255;
-		internal int jv = 40;
-		internal string jx = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
-		protected internal int ka = 0;
+		internal byte[] acceptServerCert = ComponentBase.EmptyBytes;
+		internal byte[] serverCert = ComponentBase.EmptyBytes;
+		internal string serverCertStatus = JString.ToString(ComponentBase.Empty);
+		internal int sslEnabledProtocols = 255;
+		internal int sslCipherStrength = 40;
+		internal string sslProvider = JString.ToString(ComponentBase.Empty);
+		protected internal int sslState = 0;
 		private int sslStartMode = 3;
-		protected internal int kc = 3;
+		protected internal int sslMode = 3;
 		private bool sslClientMode = true;
-		internal nsoftware.core.j2cs.JString az = ComponentBase.Empty;
-		public ips62c51ay(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
+		internal JString firstData = ComponentBase.Empty;
+		public Transport(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
 			if (owner is ISocketEvents) {
 				eventSink = ((ISocketEvents) owner);
 			}
@@ -70,140 +70,140 @@ namespace nsoftware.core {
 				sslListener = ((ISecureEvents) owner);
 				sslStartMode = 0;
 			}
-			jc = new NetSocket(this, socket, lockObject);
+			this.socket = new NetSocket(this, socket, lockObject);
 		}
 		/// <summary>
-		/// Reads or writes a named setting. option.b() true means a read. Unknown names go to the
+		/// Reads or writes a named setting. option.IsRead() true means a read. Unknown names go to the
 		/// base class.
 		/// </summary>
-		protected internal override nsoftware.core.j2cs.JString Config(ConfigSetting option)
+		protected internal override JString Config(ConfigSetting option)
 {
-			nsoftware.core.j2cs.JString result;
-			if (option.Is(nsoftware.core.j2cs.JString.ValueOf("FirewallListener"))) {
+			JString result;
+			if (option.Is(JString.ValueOf("FirewallListener"))) {
 				if (!option.IsRead()) {
-					c(option.GetBool());
+					SetFirewallListener(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ea());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetFirewallListener());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("TcpNoDelay"))) {
+			} else if (option.Is(JString.ValueOf("TcpNoDelay"))) {
 				if (!option.IsRead()) {
-					d(option.GetBool());
+					SetTcpNoDelay(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + eh());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetTcpNoDelay());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("InBufferSize"))) {
+			} else if (option.Is(JString.ValueOf("InBufferSize"))) {
 				if (!option.IsRead()) {
-					cd(option.GetInt());
+					SetInBufferSize(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + d7());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetInBufferSize());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("OutBufferSize"))) {
+			} else if (option.Is(JString.ValueOf("OutBufferSize"))) {
 				if (!option.IsRead()) {
-					cc(option.GetInt());
+					SetOutBufferSize(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ei());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetOutBufferSize());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MaxLineLength"))) {
+			} else if (option.Is(JString.ValueOf("MaxLineLength"))) {
 				if (!option.IsRead()) {
-					b7(option.GetInt());
+					SetMaxLineLength(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ek());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetMaxLineLength());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketHandle"))) {
+			} else if (option.Is(JString.ValueOf("SocketHandle"))) {
 				if (!option.IsRead()) {
-					ey(option.GetValue());
+					SetSocketHandle(option.GetValue());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + d9());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSocketHandle());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SynchronizeEvents"))) {
+			} else if (option.Is(JString.ValueOf("SynchronizeEvents"))) {
 				if (!option.IsRead()) {
 					synchronizeEvents = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + synchronizeEvents);
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + synchronizeEvents);
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
+			} else if (option.Is(JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
 				if (!option.IsRead()) {
 					statusFromMainThread = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + statusFromMainThread);
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + statusFromMainThread);
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("LocalHost"))) {
+			} else if (option.Is(JString.ValueOf("LocalHost"))) {
 				if (!option.IsRead()) {
-					bc(option.GetTrimmedValue());
+					SetLocalHost(option.GetTrimmedValue());
 					result = ComponentBase.Empty;
 				} else {
-					result = d6();
+					result = GetLocalHost();
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("HF12FireFromMasterThread"))) {
+			} else if (option.Is(JString.ValueOf("HF12FireFromMasterThread"))) {
 				if (!option.IsRead()) {
 					SetTrackThreads(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MustUseThreadPool"))) {
+			} else if (option.Is(JString.ValueOf("MustUseThreadPool"))) {
 				if (!option.IsRead()) {
-					jc.useThreadPool = option.GetBool();
+					socket.useThreadPool = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketTraceParams"))) {
+			} else if (option.Is(JString.ValueOf("SocketTraceParams"))) {
 				if (!option.IsRead()) {
-					SetSocketTraceParams(nsoftware.core.j2cs.JString.ToString(option.GetTrimmedValue()));
+					SetSocketTraceParams(JString.ToString(option.GetTrimmedValue()));
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLProvider"))) {
+			} else if (option.Is(JString.ValueOf("SSLProvider"))) {
 				if (!option.IsRead()) {
-					ag(option.GetValue());
+					SetSSLProvider(option.GetValue());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.Concat(ComponentBase.Empty, ai());
+					result = JString.Concat(ComponentBase.Empty, GetSSLProvider());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLCipherStrength"))) {
+			} else if (option.Is(JString.ValueOf("SSLCipherStrength"))) {
 				if (!option.IsRead()) {
-					aj(option.GetInt());
+					SetSSLCipherStrength(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ak());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLCipherStrength());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLEnabledProtocols"))) {
+			} else if (option.Is(JString.ValueOf("SSLEnabledProtocols"))) {
 				if (!option.IsRead()) {
-					al(option.GetInt());
+					SetSSLEnabledProtocols(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + am());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLEnabledProtocols());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLSecurityFlags"))) {
+			} else if (option.Is(JString.ValueOf("SSLSecurityFlags"))) {
 				if (!option.IsRead()) {
-					an(option.GetInt());
+					SetSSLSecurityFlags(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + ao());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLSecurityFlags());
 				}
-			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLClientMode"))) {
+			} else if (option.Is(JString.ValueOf("SSLClientMode"))) {
 				if (!option.IsRead()) {
-					g(option.GetBool());
+					SetSSLClientMode(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + af());
+					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLClientMode());
 				}
 			} else {
 				result = base.Config(option);
 			}
 			return result;
 		}
-		internal void da() {
+		internal void PopEventThread() {
  			base.PopEventThread();
 			if (base.eventThread == null) {
 				dispatcher.Run();
@@ -219,7 +219,7 @@ namespace nsoftware.core {
 				base.Wait(timeout);
 			} finally {
 				if (System.Threading.Thread.CurrentThread == base.eventThread) {
-					jc.HandOn();
+					socket.HandOn();
 					dispatcher.Run();
 					if (base.pendingError != null) {
 						throw base.pendingError;
@@ -227,25 +227,24 @@ namespace nsoftware.core {
 				}
 			}
 		}
-		public bool en() {
-			bool result = lineMode;
-			return result;
+		public bool GetLineMode() {
+			return lineMode;
 		}
-		public void f(bool value)
+		public void SetLineMode(bool value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				lineMode = value;
 				if (state == 2) {
-					jc.SetLineMode(value);
+					socket.SetLineMode(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public void c(bool value)
+		public void SetFirewallListener(bool value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallListener = value;
@@ -253,119 +252,108 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public bool ea() {
-			bool result = firewallListener;
-			return result;
+		public bool GetFirewallListener() {
+			return firewallListener;
 		}
 		private void SetSocketTraceParams(string parameters) {
-			jc.SetTraceParameters(parameters);
+			socket.SetTraceParameters(parameters);
 		}
-		public void b6(int value)
+		public void SetSSLStartMode(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 1 || state == 2) {
 					throw new TransportException(212);
 				}
 				sslStartMode = value;
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int eg() {
-			int result = sslStartMode;
-			return result;
+		public int GetSSLStartMode() {
+			return sslStartMode;
 		}
 		/// <summary>
 		/// A start mode of 0 is treated as 1 here, so this instance always negotiates as if that
 		/// mode were set.
 		/// </summary>
-		internal virtual void r() {
-			kc = sslStartMode == 0 ? 1 : sslStartMode;
+		internal virtual void UseSSLStartMode() {
+			sslMode = sslStartMode == 0 ? 1 : sslStartMode;
 		}
-		public bool af() {
-			bool result = sslClientMode;
-			return result;
+		public bool GetSSLClientMode() {
+			return sslClientMode;
 		}
-		public void g(bool value)
+		public void SetSSLClientMode(bool value)
 {
 			sslClientMode = value;
 		}
-		public void ag(nsoftware.core.j2cs.JString value)
+		public void SetSSLProvider(JString value)
 {
 			// "*" chooses the default Windows security provider name.
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				jx = nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value));
-				if (jx.Equals("*")) {
-					jx = "Microsoft Unified Security Protocol Provider";
+				sslProvider = JString.ToString(TextConvert.Trim(value));
+				if (sslProvider.Equals("*")) {
+					sslProvider = "Microsoft Unified Security Protocol Provider";
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public nsoftware.core.j2cs.JString ai() {
-			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jx);
-			return result;
+		public JString GetSSLProvider() {
+			return JString.ValueOf(sslProvider);
 		}
-		public void af(byte[] value)
+		public void SetSSLAcceptServerCert(byte[] value)
 {
-			jr = TextConvert.Copy(value);
+			acceptServerCert = TextConvert.Copy(value);
 		}
-		public void e5(byte[] buffer, int offset, int length)
+		public void SetSSLAcceptServerCert(byte[] buffer, int offset, int length)
 {
-			jr = TextConvert.Slice(buffer, offset, length);
+			acceptServerCert = TextConvert.Slice(buffer, offset, length);
 		}
-		public byte[] d2() {
-			byte[] result = jr;
-			return result;
+		public byte[] GetSSLAcceptServerCert() {
+			return acceptServerCert;
 		}
 		private void SetServerCertEncoded(byte[] value)
 {
-			js = value;
+			serverCert = value;
 		}
-		public byte[] ee() {
-			byte[] result = js;
-			return result;
+		public byte[] GetServerCertEncoded() {
+			return serverCert;
 		}
-		private void SetServerCertStatus(nsoftware.core.j2cs.JString value)
+		private void SetServerCertStatus(JString value)
 {
-			jt = nsoftware.core.j2cs.JString.ToString(value);
+			serverCertStatus = JString.ToString(value);
 		}
-		public nsoftware.core.j2cs.JString eb() {
-			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jt);
-			return result;
+		public JString GetServerCertStatus() {
+			return JString.ValueOf(serverCertStatus);
 		}
-		public void aj(int value)
+		public void SetSSLCipherStrength(int value)
 {
-			jv = value;
+			sslCipherStrength = value;
 		}
-		public int ak() {
-			int result = jv;
-			return result;
+		public int GetSSLCipherStrength() {
+			return sslCipherStrength;
 		}
-		public void al(int value)
+		public void SetSSLEnabledProtocols(int value)
 {
-			ju = value;
+			sslEnabledProtocols = value;
 		}
-		public int am() {
-			int result = ju;
-			return result;
+		public int GetSSLEnabledProtocols() {
+			return sslEnabledProtocols;
 		}
-		public void an(int value)
+		public void SetSSLSecurityFlags(int value)
 {
-			jw = value;
+			sslSecurityFlags = value;
 		}
-		public int ao() {
-			int result = jw;
-			return result;
+		public int GetSSLSecurityFlags() {
+			return sslSecurityFlags;
 		}
 		public bool ap() {
-			bool result = false;
-			return result;
+			return false;
 		}
 		/// <summary>
 		/// Replaces the held certificate context. The old one is freed and a duplicate of the new
@@ -374,134 +362,128 @@ namespace nsoftware.core {
 		/// </summary>
 		public unsafe void SetCertificateContext(object context)
 {
-			jl = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
-			if (jp != null) {
-				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) jp);
+			certSubject = JString.ToString(ComponentBase.Empty);
+			if (certificate != null) {
+				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) certificate);
 			}
-			jp = (CertificateContext*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
-			if (jp != null) {
+			certificate = (CertificateContext*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
+			if (certificate != null) {
 				char[] name = new char[1001];
 				{
 					fixed (char *namePtr = &name[0]) {
 						// The 1001-character buffer limits the subject string. The flags select
 						// the string format used by CertNameToStr.
-						if (CryptoProvider.CertNameToStr((*jp).EncodingType, ref (*((*jp).Info)).Subject, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
-							jl = new string(namePtr);
+						if (CryptoProvider.CertNameToStr((*certificate).EncodingType, ref (*((*certificate).Info)).Subject, 0x20000000 | 0x0003, namePtr, 1001) != 0) {
+							certSubject = new string(namePtr);
 						}
 					}
 				}
 			}
 		}
-		public unsafe object bi() {
-			object result = (System.IntPtr)(void*) jp;
-			return result;
+		public unsafe object GetCertificateContext() {
+			return (System.IntPtr)(void*) certificate;
 		}
-		public void aq(byte[] value)
+		public void SetSSLCertStore(byte[] value)
 {
-			be(TextConvert.ToText(value));
+			SetSSLCertStore(TextConvert.ToText(value));
 		}
-		public void e4(byte[] buffer, int offset, int length)
+		public void SetSSLCertStore(byte[] buffer, int offset, int length)
 {
-			be(TextConvert.ToText(buffer, offset, length));
+			SetSSLCertStore(TextConvert.ToText(buffer, offset, length));
 		}
 		/// <summary>
-		/// Changing the store reloads the certificate selection from the current jl subject in that
+		/// Changing the store reloads the certificate selection from the current certSubject in that
 		/// store.
 		/// </summary>
-		public void be(nsoftware.core.j2cs.JString value)
+		public void SetSSLCertStore(JString value)
 {
-			jm = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
-			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
+			certStoreName = JString.ToString(value == null ? ComponentBase.Empty : value);
+			certStore.LoadCertificate(this, JString.ValueOf(certStoreName), ref certSubject, true);
 		}
-		public byte[] ar() {
-			byte[] result = TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(jm));
-			return result;
+		public byte[] GetSSLCertStore() {
+			return TextConvert.ToBytes(JString.ValueOf(certStoreName));
 		}
-		public void bf(nsoftware.core.j2cs.JString value)
+		public void SetSSLCertStorePassword(JString value)
 {
-			jn = nsoftware.core.j2cs.JString.ToString(value);
+			certStorePassword = JString.ToString(value);
 		}
-		public nsoftware.core.j2cs.JString GetSSLCertStorePassword() {
-			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jn);
-			return result;
+		public JString GetSSLCertStorePassword() {
+			return JString.ValueOf(certStorePassword);
 		}
-		public void b8(int value)
+		public void SetSSLCertStoreType(int value)
 {
-			jo = value;
+			certStoreType = value;
 		}
 		public int GetSSLCertStoreType() {
-			int result = jo;
-			return result;
+			return certStoreType;
 		}
 		/// <summary>
 		/// Changing the subject reselects the certificate from the current store.
 		/// </summary>
-		public void @as(nsoftware.core.j2cs.JString value)
+		public void SetSSLCertSubject(JString value)
 {
-			jl = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
-			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(jm), ref jl, true);
+			certSubject = JString.ToString(value == null ? ComponentBase.Empty : value);
+			certStore.LoadCertificate(this, JString.ValueOf(certStoreName), ref certSubject, true);
 		}
-		public nsoftware.core.j2cs.JString at() {
-			nsoftware.core.j2cs.JString result = nsoftware.core.j2cs.JString.ValueOf(jl);
-			return result;
+		public JString GetSSLCertSubject() {
+			return JString.ValueOf(certSubject);
 		}
-		public byte[] d8() {
+		public byte[] GetSSLCertEncoded() {
 			Certificate certificate;
 			byte[] encoded;
-			if (bi() != null) {
-				certificate = new Certificate(null, ((ComponentBase)this).lockObject);
-				certificate.SetContext(bi());
+			if (GetCertificateContext() != null) {
+				certificate = new Certificate(null, lockObject);
+				certificate.SetContext(GetCertificateContext());
 				encoded = certificate.GetEncoded();
 			} else {
 				encoded = ComponentBase.EmptyBytes;
 			}
 			return encoded;
 		}
-		public void ad(byte[] value)
+		public void SetSSLCertEncoded(byte[] value)
 {
 			if (value != null) {
-				e3(value, 0, value.Length);
+				SetSSLCertEncoded(value, 0, value.Length);
 			} else {
 				SetCertificateContext(null);
 			}
 		}
-		public void e3(byte[] buffer, int offset, int length)
+		public void SetSSLCertEncoded(byte[] buffer, int offset, int length)
 {
 			if (buffer != null) {
-				Certificate certificate = new Certificate(null, ((ComponentBase)this).lockObject);
+				Certificate certificate = new Certificate(null, lockObject);
 				certificate.SetEncoded(buffer, offset, length);
 				SetCertificateContext(certificate.GetContext());
 			} else {
 				SetCertificateContext(null);
 			}
 		}
-		public void ey(object handle)
+		public void SetSocketHandle(object handle)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state != 0) {
 					throw new TransportException(211);
 				}
-				jc.SetSocketHandle(handle);
+				socket.SetSocketHandle(handle);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public object d9() {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+		public object GetSocketHandle() {
+			Locks.Enter(lockObject);
 			try {
-				return state == 2 ? jc.GetSocket() : null;
+				return state == 2 ? socket.GetSocket() : null;
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public nsoftware.core.j2cs.JString ef() {
-			nsoftware.core.j2cs.JString result = firewallHost;
-			return result;
+		public JString GetFirewallHost() {
+			return firewallHost;
 		}
-		public void bd(nsoftware.core.j2cs.JString value)
+		public void SetFirewallHost(JString value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallHost = value != null ? value : ComponentBase.Empty;
@@ -509,16 +491,15 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int el() {
-			int result = firewallPort;
-			return result;
+		public int GetFirewallPort() {
+			return firewallPort;
 		}
-		public void ca(int value)
+		public void SetFirewallPort(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallPort = value;
@@ -526,20 +507,19 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int ep() {
-			int result = firewallType;
-			return result;
+		public int GetFirewallType() {
+			return firewallType;
 		}
 		/// <summary>
 		/// Setting the type also gives a default proxy port when none is set: 80 for type 1 (HTTP),
 		/// and 1080 for the other types.
 		/// </summary>
-		public void b9(int value)
+		public void SetFirewallType(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallType = value;
@@ -550,7 +530,7 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -563,7 +543,7 @@ namespace nsoftware.core {
 			} else {
 				DataEncoder encoder = new DataEncoder(null, new object());
 				encoder.format = 1;
-				encoder.SetInput(TextConvert.ToBytes(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(firewallUser, nsoftware.core.j2cs.JString.ValueOf(":")), firewallPassword)));
+				encoder.SetInput(TextConvert.ToBytes(JString.Concat(JString.Concat(firewallUser, JString.ValueOf(":")), firewallPassword)));
 				try {
 					encoder.Encode(4);
 				} catch (CoreException) {
@@ -571,13 +551,12 @@ namespace nsoftware.core {
 				firewallAuth = TextConvert.FromAscii(encoder.GetOutput());
 			}
 		}
-		public nsoftware.core.j2cs.JString d5() {
-			nsoftware.core.j2cs.JString result = firewallUser;
-			return result;
+		public JString GetFirewallUser() {
+			return firewallUser;
 		}
-		public void bb(nsoftware.core.j2cs.JString value)
+		public void SetFirewallUser(JString value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallUser = value != null ? value : ComponentBase.Empty;
@@ -586,16 +565,15 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public nsoftware.core.j2cs.JString eo() {
-			nsoftware.core.j2cs.JString result = firewallPassword;
-			return result;
+		public JString GetFirewallPassword() {
+			return firewallPassword;
 		}
-		public void ba(nsoftware.core.j2cs.JString value)
+		public void SetFirewallPassword(JString value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallPassword = value != null ? value : ComponentBase.Empty;
@@ -604,37 +582,37 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public void bc(nsoftware.core.j2cs.JString value)
+		public void SetLocalHost(JString value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					jc.SetLocalHost(nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value)));
+					socket.SetLocalHost(JString.ToString(TextConvert.Trim(value)));
 				} else {
 					throw new TransportException(1119);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
 		/// While connected, the proxy-reported bound address is preferred when there is one.
 		/// Otherwise the local socket address is used.
 		/// </summary>
-		public nsoftware.core.j2cs.JString d6() {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+		public JString GetLocalHost() {
+			Locks.Enter(lockObject);
 			try {
-				return state == 2 && boundHost.Length() > 0 ? boundHost : jc.GetLocalAddress();
+				return state == 2 && boundHost.Length() > 0 ? boundHost : socket.GetLocalAddress();
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public void a9(nsoftware.core.j2cs.JString value)
+		public void SetRemoteHost(JString value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					remoteHost = TextConvert.Trim(value);
@@ -642,16 +620,15 @@ namespace nsoftware.core {
 					throw new TransportException(101);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public nsoftware.core.j2cs.JString au() {
-			nsoftware.core.j2cs.JString result = remoteHost;
-			return result;
+		public JString GetRemoteHost() {
+			return remoteHost;
 		}
-		public void cb(int value)
+		public void SetRemotePort(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					remotePort = value;
@@ -659,29 +636,28 @@ namespace nsoftware.core {
 					throw new TransportException(100);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int ej() {
-			int result = remotePort;
-			return result;
+		public int GetRemotePort() {
+			return remotePort;
 		}
 		private void ResetEventThread() {
 			Reset();
 			if (synchronizeEvents) {
 				PushEventThread(Thread.CurrentThread);
 			}
-			ka = 0;
+			sslState = 0;
 		}
 		/// <summary>
-		/// Public connect and disconnect. With a timeout set (base.c &gt; 0) and no event thread
+		/// Public connect and disconnect. With a timeout set (base.timeout &gt; 0) and no event thread
 		/// yet, the caller's thread becomes the event thread for the call. It is reset afterwards.
 		/// </summary>
-		public void e(bool connect)
+		public void SetConnected(bool connect)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				// resetThread is true only when a timeout is set and base.e is 0.
+				// resetThread is true only when a timeout is set and base.timerStart is 0.
 				bool resetThread = base.timeout > 0 && base.timerStart == 0;
 				if (connect) {
 					if (state == 1) {
@@ -693,48 +669,48 @@ namespace nsoftware.core {
 					if (resetThread) {
 						ResetEventThread();
 					} else {
-						ka = 0;
+						sslState = 0;
 					}
 				}
 				try {
-					e1(connect, base.timeout != 0 ? true : false);
+					Connect(connect, base.timeout != 0 ? true : false);
 				} finally {
 					if (resetThread) {
 						base.timerStart = 0;
 						if (synchronizeEvents) {
-							da();
+							PopEventThread();
 						}
 					}
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
 		/// Starts connecting to the proxy when firewallType is set, or directly to the remote host.
 		/// When wait is true, it pumps events until the state leaves its starting value.
 		/// </summary>
-		internal void e1(bool connect, bool wait)
+		internal void Connect(bool connect, bool wait)
 {
 			if (connect) {
-				r();
+				UseSSLStartMode();
 				if (firewallType != 0) {
-					jc.SetHost(nsoftware.core.j2cs.JString.ToString(firewallHost));
-					jc.SetPort(firewallPort);
+					socket.SetHost(JString.ToString(firewallHost));
+					socket.SetPort(firewallPort);
 				} else {
-					jc.SetHost(nsoftware.core.j2cs.JString.ToString(remoteHost));
-					jc.SetPort(remotePort);
+					socket.SetHost(JString.ToString(remoteHost));
+					socket.SetPort(remotePort);
 				}
 				state = 1;
 				SetError(null);
-				jc.SetAccept(true);
+				socket.SetAccept(true);
 			} else if (state == 0) {
-				jc.Connect(false, false);
+				socket.Connect(false, false);
 				return;
 			} else {
 				state = 3;
 				if (acceptData) {
-					jc.HandOn();
+					socket.HandOn();
 				}
 			}
 			waitMode = wait ? 1 : 2;
@@ -742,7 +718,7 @@ namespace nsoftware.core {
 			// or 0, or 3 becomes 0.
 			int startState = state;
 			try {
-				jc.Connect(connect, wait);
+				socket.Connect(connect, wait);
 			} catch (CoreException ex) {
 				state = 0;
 				throw ex;
@@ -754,161 +730,153 @@ namespace nsoftware.core {
 						Wait();
 					} catch (CoreException ex) {
 						state = 0;
-						jc.Connect(false, false);
+						socket.Connect(false, false);
 						throw ex;
 					}
 				}
 			}
 		}
-		public bool ed() {
-			bool result = state == 2;
-			return result;
+		public bool IsConnected() {
+			return state == 2;
 		}
-		public void h(bool value)
+		public void SetAcceptData(bool value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				acceptData = value;
 				if (state == 2) {
-					jc.SetAccept(value);
+					socket.SetAccept(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public bool d4() {
-			bool result = acceptData;
-			return result;
+		public bool GetAcceptData() {
+			return acceptData;
 		}
-		public void ae(byte[] value)
+		public void SetEol(byte[] value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				eol = TextConvert.Copy(value);
 				if (state == 2) {
-					jc.SetEol(eol);
+					socket.SetEol(eol);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
 		/// Receiving is paused while the line settings change, so no data is framed with a mix of
 		/// old and new settings. The old accept setting is then restored.
 		/// </summary>
-		public void aa(byte[] lineEnd, int maxLength, bool mode)
+		public void SetLineSettings(byte[] lineEnd, int maxLength, bool mode)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				bool wasAccepting = d4();
-				h(false);
-				ae(lineEnd);
-				b7(maxLength);
-				f(mode);
-				h(wasAccepting);
+				bool wasAccepting = GetAcceptData();
+				SetAcceptData(false);
+				SetEol(lineEnd);
+				SetMaxLineLength(maxLength);
+				SetLineMode(mode);
+				SetAcceptData(wasAccepting);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public byte[] ec() {
-			byte[] result = eol;
-			return result;
+		public byte[] GetEol() {
+			return eol;
 		}
 		/// <summary>
 		/// Sends the data in chunks of at most chunkSize bytes. The state is checked before each
 		/// chunk, so a drop mid-send raises an error instead of writing to a closed socket.
 		/// </summary>
-		internal void e6(byte[] buffer, int offset, int length, int flags, int chunkSize)
+		internal void Send(byte[] buffer, int offset, int length, int flags, int chunkSize)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				while (length > 0) {
 					if (state != 2) {
 						throw new TransportException(1117);
 					}
 					int count = length > chunkSize ? chunkSize : length;
-					jc.Send(buffer, offset, count, flags);
+					socket.Send(buffer, offset, count, flags);
 					offset += count;
 					length -= count;
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		internal void ck(byte[] buffer, int flags) {
-			e6(buffer, 0, buffer.Length, flags, 65536);
+		internal void Send(byte[] buffer, int flags) {
+			Send(buffer, 0, buffer.Length, flags, 65536);
 		}
-		internal void y(byte[] buffer, int offset, int length, int flags) {
-			e6(buffer, offset, length, flags, 65536);
+		internal void Send(byte[] buffer, int offset, int length, int flags) {
+			Send(buffer, offset, length, flags, 65536);
 		}
-		public void b7(int value)
+		public void SetMaxLineLength(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				maxLineLength = value;
 				if (state == 2) {
-					jc.SetMaxLength(value);
+					socket.SetMaxLength(value);
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int ek() {
-			int result = maxLineLength;
-			return result;
+		public int GetMaxLineLength() {
+			return maxLineLength;
 		}
-		public void d(bool value)
+		public void SetTcpNoDelay(bool value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				jc.SetNoDelay(value);
+				socket.SetNoDelay(value);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public bool eh() {
-			bool result = jc.GetNoDelay();
-			return result;
+		public bool GetTcpNoDelay() {
+			return socket.GetNoDelay();
 		}
-		public virtual void cd(int value)
+		public virtual void SetInBufferSize(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				jc.SetInBufferSize(value);
+				socket.SetInBufferSize(value);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int d7() {
-			int result = jc.GetInBufferSize();
-			return result;
+		public int GetInBufferSize() {
+			return socket.GetInBufferSize();
 		}
-		public virtual void cc(int value)
+		public virtual void SetOutBufferSize(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				jc.SetOutBufferSize(value);
+				socket.SetOutBufferSize(value);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
-		public int ei() {
-			int result = jc.GetOutBufferSize();
-			return result;
+		public int GetOutBufferSize() {
+			return socket.GetOutBufferSize();
 		}
 		public override void SetTimeout(int value)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				base.timeout = value;
-				nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
+				Locks.PulseAll(lockObject);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		public override int GetTimeout() {
-			int result = base.timeout;
-			return result;
+			return base.timeout;
 		}
 		/// <summary>
 		/// Builds an HTTP/1.0 CONNECT request for remoteHost:remotePort, adding a basic
@@ -916,12 +884,12 @@ namespace nsoftware.core {
 		/// next, then a final terminator.
 		/// </summary>
 		private void SendHttpConnect() {
-			nsoftware.core.j2cs.JString request = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("CONNECT "), remoteHost), nsoftware.core.j2cs.JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ComponentBase.CrLf), firewallAuth.Length() > 0 ? nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ComponentBase.CrLf) : ComponentBase.Empty);
-			jc.Send(TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(request.ToString())));
+			JString request = JString.Concat(JString.Concat(JString.Concat(JString.ValueOf(JString.ToString(JString.Concat(JString.Concat(JString.ValueOf("CONNECT "), remoteHost), JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ComponentBase.CrLf), firewallAuth.Length() > 0 ? JString.Concat(JString.Concat(JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ComponentBase.CrLf) : ComponentBase.Empty);
+			socket.Send(TextConvert.ToBytes(JString.ValueOf(request.ToString())));
 			if (proxyHeaders.Length > 0) {
-				jc.Send(proxyHeaders);
+				socket.Send(proxyHeaders);
 			}
-			jc.Send(ComponentBase.CrLfBytes);
+			socket.Send(ComponentBase.CrLfBytes);
 		}
 		/// <summary>
 		/// Collects the proxy's status line, which may arrive over several partial chunks, then
@@ -954,10 +922,10 @@ namespace nsoftware.core {
 						if (httpStatusLine[9] == '2') {
 							CompleteConnection();
 						} else {
-							throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+							throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
 						}
 					} catch (System.Exception) {
-						throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+						throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
 					}
 				}
 			}
@@ -970,10 +938,10 @@ namespace nsoftware.core {
 			byte[] address = EncodeAddress(remoteHost);
 			if (address[0] != AddrTypeIPv4) {
 				try {
-					remoteHost = nsoftware.core.j2cs.JString.ValueOf(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.JString.ToString(remoteHost)).AddressList[0].ToString());
+					remoteHost = JString.ValueOf(System.Net.Dns.GetHostByName(JString.ToString(remoteHost)).AddressList[0].ToString());
 					address = EncodeAddress(remoteHost);
 				} catch (System.Exception) {
-					throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
+					throw new TransportException(118, JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
 				}
 			}
 			byte[] user = TextConvert.ToBytes(firewallUser);
@@ -986,10 +954,10 @@ namespace nsoftware.core {
 			request[2] = (byte) (remotePort >> 8);
 			request[3] = (byte) (remotePort & 0xff);
 			// Offset 1 skips the address-type byte that EncodeAddress puts first.
-			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 1, request, 4, 4);
-			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
+			JSystem.ArrayCopy(address, 1, request, 4, 4);
+			JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 			request[request.Length - 1] = 0;
-			jc.Send(request);
+			socket.Send(request);
 		}
 		private void ProcessSocks4Reply(byte[] data, bool complete)
 {
@@ -998,15 +966,15 @@ namespace nsoftware.core {
 			if (data[1] == 90) {
 				CompleteConnection();
 			} else {
-				nsoftware.core.j2cs.JString message;
+				JString message;
 				try {
 					// Codes outside the table throw an index or null error, which falls through to
 					// the "<not known>" text.
-					message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks4Errors[data[1] - 90]);
+					message = JString.Concat(JString.ValueOf(data[1] + ": "), Socks4Errors[data[1] - 90]);
 				} catch (System.Exception) {
-					message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": <not known>");
+					message = JString.ValueOf(data[1] + ": <not known>");
 				}
-				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), message), nsoftware.core.j2cs.JString.ValueOf(".")));
+				throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), message), JString.ValueOf(".")));
 			}
 		}
 		/// <summary>
@@ -1030,11 +998,11 @@ namespace nsoftware.core {
 					request[3] = (byte) (remotePort & 0xff);
 					request[4] = request[5] = request[6] = 0;
 					request[7] = 1;
-					nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
+					JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 					request[8 + user.Length] = 0;
-					nsoftware.core.j2cs.JSystem.ArrayCopy(address, 2, request, 9 + user.Length, addressLength - 2);
+					JSystem.ArrayCopy(address, 2, request, 9 + user.Length, addressLength - 2);
 					request[request.Length - 1] = 0;
-					jc.Send(request);
+					socket.Send(request);
 				} else {
 					throw ex;
 				}
@@ -1050,7 +1018,7 @@ namespace nsoftware.core {
 			greeting[1] = 2;
 			greeting[2] = 0;
 			greeting[3] = 2;
-			jc.Send(greeting);
+			socket.Send(greeting);
 		}
 		/// <summary>
 		/// Username and password subnegotiation, version 1. Each field has a one-byte length
@@ -1062,18 +1030,18 @@ namespace nsoftware.core {
 			byte[] request = new byte[3 + user.Length + password.Length];
 			request[0] = 1;
 			request[1] = (byte) user.Length;
-			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 2, user.Length);
+			JSystem.ArrayCopy(user, 0, request, 2, user.Length);
 			request[2 + user.Length] = (byte) password.Length;
-			nsoftware.core.j2cs.JSystem.ArrayCopy(password, 0, request, 3 + user.Length, password.Length);
-			jc.Send(request);
+			JSystem.ArrayCopy(password, 0, request, 3 + user.Length, password.Length);
+			socket.Send(request);
 		}
 		/// <summary>
 		/// Returns either {type IPv4, four octets} or {type domain, length, name bytes}.
 		/// </summary>
-		private byte[] EncodeAddress(nsoftware.core.j2cs.JString host)
+		private byte[] EncodeAddress(JString host)
 {
 			// Splits the host on dots and parses each part as a byte.
-			nsoftware.core.j2cs.StringTokenizer parts = new nsoftware.core.j2cs.StringTokenizer(host, nsoftware.core.j2cs.JString.ValueOf("."));
+			StringTokenizer parts = new StringTokenizer(host, JString.ValueOf("."));
 			byte[] encoded = new byte[5];
 			encoded[0] = AddrTypeIPv4;
 			int index = 1;
@@ -1086,7 +1054,7 @@ namespace nsoftware.core {
 						break;
 					}
 					// The byte cast keeps only the low 8 bits, so "300" is stored as 44.
-					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.JString.ToString(parts.NextToken()));
+					encoded[index++] = (byte) Int32.Parse(JString.ToString(parts.NextToken()));
 				} catch (System.FormatException) {
 					index = 6;
 				}
@@ -1100,7 +1068,7 @@ namespace nsoftware.core {
 				encoded = new byte[hostLength + 2];
 				encoded[0] = AddrTypeDomain;
 				encoded[1] = hostLength;
-				nsoftware.core.j2cs.JSystem.ArrayCopy(TextConvert.ToBytes(host), 0, encoded, 2, hostLength);
+				JSystem.ArrayCopy(TextConvert.ToBytes(host), 0, encoded, 2, hostLength);
 			}
 			return encoded;
 		}
@@ -1113,7 +1081,7 @@ namespace nsoftware.core {
 			replyAddress = null;
 			// Reads the fixed 5-byte reply prefix first: version, status, reserved, address type,
 			// and the first address byte. The rest of the length depends on the address type.
-			jc.SetMaxLength(5);
+			socket.SetMaxLength(5);
 			if (firewallListener) {
 				boundHost = ComponentBase.Empty;
 				boundPort = 0;
@@ -1135,10 +1103,10 @@ namespace nsoftware.core {
 			request[0] = 5;
 			request[1] = 1;
 			request[2] = 0;
-			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
+			JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = (byte) (remotePort >> 8);
 			request[4 + addressLength] = (byte) (remotePort & 0xff);
-			jc.Send(request);
+			socket.Send(request);
 		}
 		/// <summary>
 		/// A BIND request with an empty address and port 0.
@@ -1150,10 +1118,10 @@ namespace nsoftware.core {
 			request[0] = 5;
 			request[1] = 2;
 			request[2] = 0;
-			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
+			JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = 0;
 			request[4 + addressLength] = 0;
-			jc.Send(request);
+			socket.Send(request);
 		}
 		/// <summary>
 		/// Uses the address type and the first address byte, both already read, to set how many
@@ -1164,10 +1132,10 @@ namespace nsoftware.core {
 		private void ReadSocks5AddressHeader(byte addressType, byte firstByte)
 {
 			int remaining;
-			nsoftware.core.j2cs.JString prefix;
+			JString prefix;
 			switch (addressType) {
 			case 1:
-				prefix = nsoftware.core.j2cs.JString.ValueOf((firstByte & 0xff) + ".");
+				prefix = JString.ValueOf((firstByte & 0xff) + ".");
 				remaining = 5;
 				break;
 			case 3:
@@ -1176,11 +1144,11 @@ namespace nsoftware.core {
 				remaining = (byte) (firstByte + 2);
 				break;
 			case 4:
-				prefix = nsoftware.core.j2cs.JString.Concat(TextConvert.ToHex(firstByte), nsoftware.core.j2cs.JString.ValueOf(":"));
+				prefix = JString.Concat(TextConvert.ToHex(firstByte), JString.ValueOf(":"));
 				remaining = 17;
 				break;
 			default:
-				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+				throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
 			}
 			// The reply address is only kept for BIND. When replyAddress stays null,
 			// ReadSocks5Address just completes the connection.
@@ -1188,7 +1156,7 @@ namespace nsoftware.core {
 				replyAddress = prefix;
 			}
 			socks5Step = 4;
-			jc.SetMaxLength(remaining);
+			socket.SetMaxLength(remaining);
 		}
 		/// <summary>
 		/// The first BIND reply gives the proxy's listening endpoint (boundHost/boundPort) and
@@ -1213,7 +1181,7 @@ namespace nsoftware.core {
 						octets[2] = data[1] & 0xff;
 						octets[3] = ".";
 						octets[4] = data[2] & 0xff;
-						replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(System.String.Concat(octets)));
+						replyAddress = JString.Concat(replyAddress, JString.ValueOf(System.String.Concat(octets)));
 					} else if (replyAddress.Length() == 0) {
 						portOffset = data.Length - 2;
 						replyAddress = TextConvert.ToText(data, 0, portOffset);
@@ -1222,15 +1190,15 @@ namespace nsoftware.core {
 						// the port starts at offset 15.
 						portOffset = 0;
 						for (; portOffset < 15; portOffset++) {
-							replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, TextConvert.ToHex(data[portOffset]));
+							replyAddress = JString.Concat(replyAddress, TextConvert.ToHex(data[portOffset]));
 							if (portOffset < 14) {
-								replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(":"));
+								replyAddress = JString.Concat(replyAddress, JString.ValueOf(":"));
 							}
 						}
 					}
 					port = (data[portOffset] & 0xff) << 8 | data[portOffset + 1] & 0xff;
 				} catch (System.Exception) {
-					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
+					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
 				}
 				if (boundHost.Length() == 0) {
 					boundHost = replyAddress;
@@ -1262,9 +1230,9 @@ namespace nsoftware.core {
 				} else {
 					if (data[1] == 255) {
 						socks5Step = 0;
-						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					} else {
-						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					}
 				}
 				break;
@@ -1274,23 +1242,23 @@ namespace nsoftware.core {
 					SendSocks5Request();
 				} else {
 					socks5Step = 0;
-					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. User "), firewallUser), nsoftware.core.j2cs.JString.ValueOf(" not accepted.")));
+					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. User "), firewallUser), JString.ValueOf(" not accepted.")));
 				}
 				break;
 			case 3:
 				if (data[1] == 0) {
 					ReadSocks5AddressHeader(data[3], data[4]);
 				} else {
-					nsoftware.core.j2cs.JString message;
+					JString message;
 					try {
 						// Reply codes 1 to 8 index Socks5Errors. Higher codes fall to "Unassigned"
 						// through the catch.
-						message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks5Errors[data[1]]);
+						message = JString.Concat(JString.ValueOf(data[1] + ": "), Socks5Errors[data[1]]);
 					} catch (System.Exception) {
-						message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": Unassigned");
+						message = JString.ValueOf(data[1] + ": Unassigned");
 					}
 					socks5Step = 0;
-					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error."), message), nsoftware.core.j2cs.JString.ValueOf(".")));
+					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error."), message), JString.ValueOf(".")));
 				}
 				break;
 			case 4:
@@ -1303,15 +1271,15 @@ namespace nsoftware.core {
 		/// matches firewallType, or completes directly when no proxy is used. On failure it reports
 		/// the error and ends the connect.
 		/// </summary>
-		internal void r(CoreException error)
+		internal void OnSocketConnected(CoreException error)
 {
 			if (error != null) {
-				fl(nsoftware.core.j2cs.JString.ValueOf("Connection status"), error);
+				ReportConnectionStatus(JString.ValueOf("Connection status"), error);
 				SetError(error);
-				q(base.pendingError);
+				ReportConnected(base.pendingError);
 			} else {
 				if (firewallType != 0) {
-					fl(nsoftware.core.j2cs.JString.ValueOf("Firewall connection status"), null);
+					ReportConnectionStatus(JString.ValueOf("Firewall connection status"), null);
 				}
 				try {
 					switch (firewallType) {
@@ -1321,24 +1289,24 @@ namespace nsoftware.core {
 					case 1:
 						// The HTTP proxy reply is read line by line. Old partial data is cleared
 						// so a reused instance starts with a fresh status line.
-						jc.SetEol(ComponentBase.LfBytes);
+						socket.SetEol(ComponentBase.LfBytes);
 						lineBuffer.Clear();
 						httpStatusLine = null;
 						SendHttpConnect();
 						break;
 					case 2:
 						// A SOCKS4 reply is always 8 bytes.
-						jc.SetMaxLength(8);
+						socket.SetMaxLength(8);
 						SendSocks4Connect();
 						break;
 					case 4:
-						jc.SetMaxLength(8);
+						socket.SetMaxLength(8);
 						SendSocks4aConnect();
 						break;
 					case 3:
 						socks5Step = 1;
 						// The SOCKS5 method reply is 2 bytes: version and chosen method.
-						jc.SetMaxLength(2);
+						socket.SetMaxLength(2);
 						SendSocks5Greeting();
 						break;
 					}
@@ -1348,7 +1316,7 @@ namespace nsoftware.core {
 						state = 0;
 					}
 					try {
-						jc.Connect(false, false);
+						socket.Connect(false, false);
 					} catch (CoreException) {
 					}
 				}
@@ -1358,28 +1326,28 @@ namespace nsoftware.core {
 		/// Incoming data. Once connected, it goes to the host. Before that, it feeds the proxy or
 		/// SSL negotiation.
 		/// </summary>
-		internal void fz(byte[] data, bool complete)
+		internal void OnSocketData(byte[] data, bool complete)
 {
 			if (base.pendingError != null)
 {
 			} else if (state == 2) {
-				// When az is null, the first connected chunk is stored in az and receiving is
-				// paused, instead of the chunk being passed on.
-				if (az == null) {
-					az = Decoder.Decode(data);
-					h(false);
+				// When firstData is null, the first connected chunk is stored in firstData and
+				// receiving is paused, instead of the chunk being passed on.
+				if (firstData == null) {
+					firstData = Decoder.Decode(data);
+					SetAcceptData(false);
 				} else {
-					a0(data, complete);
+					FireDataIn(data, complete);
 				}
 			} else {
 				try {
-					// ka of 2 means the protocol exchange driven by fd is in progress. Any reply
-					// it produces is sent, and a true result moves on to CompleteConnection.
-					if (ka == 2) {
+					// sslState 2 means the protocol exchange driven by Negotiate is in progress. Any
+					// reply it produces is sent, and a true result moves on to CompleteConnection.
+					if (sslState == 2) {
 						byte[][] reply = new byte[1][];
-						bool done = fd(data, complete, reply);
+						bool done = Negotiate(data, complete, reply);
 						if (reply[0] != null) {
-							jc.Send(reply[0]);
+							socket.Send(reply[0]);
 						}
 						if (done) {
 							CompleteConnection();
@@ -1391,11 +1359,11 @@ namespace nsoftware.core {
 						// With no proxy, data can arrive before the connection is marked ready.
 						// This waits in 100 ms steps until state becomes 2, then passes the data
 						// on. It stops if the stream is replaced or the connection is closing.
-						object stream = jc.GetStream();
-						while (stream == jc.GetStream() && state != 3) {
-							nsoftware.core.j2cs.Locks.Wait(((ComponentBase)this).lockObject, 100);
+						object stream = socket.GetStream();
+						while (stream == socket.GetStream() && state != 3) {
+							Locks.Wait(lockObject, 100);
 							if (state == 2) {
-								fz(data, complete);
+								OnSocketData(data, complete);
 								break;
 							}
 						}
@@ -1417,7 +1385,7 @@ namespace nsoftware.core {
 						state = 0;
 					}
 					try {
-						jc.Connect(false, false);
+						socket.Connect(false, false);
 					} catch (CoreException) {
 					}
 				}
@@ -1428,36 +1396,35 @@ namespace nsoftware.core {
 		/// connect, with a generic error if none was recorded. Otherwise it is reported as a
 		/// disconnect.
 		/// </summary>
-		internal void p(CoreException error)
+		internal void OnSocketClosed(CoreException error)
 {
 			if (error != null) {
 				SetError(error);
 			}
 			if (state == 1) {
-				q(base.pendingError == null ? new CoreException() : base.pendingError);
+				ReportConnected(base.pendingError == null ? new CoreException() : base.pendingError);
 			} else if (state != 0) {
-				o(base.pendingError);
+				ReportDisconnected(base.pendingError);
 			}
 		}
-		internal void n(CoreException error)
+		internal void OnSocketError(CoreException error)
 {
 			if (state == 2) {
-				bq(error);
+				FireError(error);
 			}
 		}
-		internal void em() {
+		internal void OnSocketReadyToSend() {
 			if (state == 2)
 {
-				t();
+				FireReadyToSend();
 			}
 		}
 		/// <summary>
 		/// Default: no extra negotiation is needed, and the exchange is done at once. Subclasses
-		/// override this to drive ka state 2.
+		/// override this to drive sslState 2.
 		/// </summary>
-		internal virtual bool fd(byte[] data, bool complete, byte[][] reply) {
-			bool result = true;
-			return result;
+		internal virtual bool Negotiate(byte[] data, bool complete, byte[][] reply) {
+			return true;
 		}
 		/// <summary>
 		/// Wraps the current stream in the SSL stream and waits for the handshake, unless the
@@ -1466,25 +1433,25 @@ namespace nsoftware.core {
 		/// </summary>
 		private bool StartSsl(bool noTimeout)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
-				if (jc.ssl != null && jc.ssl.IsAuthenticated()) {
+				if (socket.ssl != null && socket.ssl.IsAuthenticated()) {
 					return true;
 				}
 				state = 1;
-				TransportStream stream = jc.GetStream();
+				TransportStream stream = socket.GetStream();
 				if (stream is SslTransportStream) {
 					return true;
 				}
 				if (handshakeOwner == null) {
 					handshakeOwner = this;
 				}
-				SslTransportStream sslStream = new SslTransportStream(stream, handshakeOwner, this, ((ComponentBase)this).lockObject);
+				SslTransportStream sslStream = new SslTransportStream(stream, handshakeOwner, this, lockObject);
 				sslStream.SetChecks(new ServerCertificateCheck(this));
 				if (GetGuiAvailable()) {
 					sslStream.SetStatusListener(this);
 				}
-				jc.SetStream(sslStream);
+				socket.SetStream(sslStream);
 				try {
 					sslStream.BeginHandshake(null, handshakeCallback, sslStream);
 				} catch (System.Exception ex) {
@@ -1492,16 +1459,17 @@ namespace nsoftware.core {
 				}
 				// With noTimeout, the 20000 ms limit is skipped. Every call shown here passes
 				// true.
-				long started = noTimeout ? 0 : nsoftware.core.j2cs.JSystem.CurrentTimeMillis();
-				// OnHandshakeCompleted, through ff, sets ka to 3. er() pumps events until then.
-				while (ka != 3) {
-					if (!noTimeout && nsoftware.core.j2cs.JSystem.CurrentTimeMillis() - started > 20000) {
+				long started = noTimeout ? 0 : JSystem.CurrentTimeMillis();
+				// OnHandshakeCompleted, through ReportHandshake, sets sslState to 3. Wait() pumps
+				// events until then.
+				while (sslState != 3) {
+					if (!noTimeout && JSystem.CurrentTimeMillis() - started > 20000) {
 						throw new CoreException(201);
 					}
 					Wait();
 				}
 				state = 2;
-				object current = jc.GetStream();
+				object current = socket.GetStream();
 				// The active stream may be wrapped, so it is unwrapped before being compared with
 				// sslStream.
 				if (current is WrappedStream) {
@@ -1509,16 +1477,17 @@ namespace nsoftware.core {
 				}
 				return sslStream == current;
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
 		/// Runs on the async callback thread. It ends the handshake, records any failure, and hands
-		/// the result to ff, which moves it to the event thread when needed. It then wakes waiters.
+		/// the result to ReportHandshake, which moves it to the event thread when needed. It then
+		/// wakes waiters.
 		/// </summary>
 		private void OnHandshakeCompleted(System.IAsyncResult asyncResult)
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				SslTransportStream sslStream = (SslTransportStream) asyncResult.AsyncState;
 				object handle = sslStream.socketHandle;
@@ -1527,25 +1496,25 @@ namespace nsoftware.core {
 				} catch (System.Exception ex) {
 					SetError(new CoreException(ex));
 				}
-				ff(base.pendingError, handle, sslStream);
-				nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
+				ReportHandshake(base.pendingError, handle, sslStream);
+				Locks.PulseAll(lockObject);
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
-		/// Ends the proxy stage. Depending on kc (3 means no SSL, 1 means implicit SSL, 2 means
+		/// Ends the proxy stage. Depending on sslMode (3 means no SSL, 1 means implicit SSL, 2 means
 		/// explicit), it may start SSL before the connection is reported as ready.
 		/// </summary>
 		private void CompleteConnection()
 {
-			fl(nsoftware.core.j2cs.JString.ValueOf("Plain connection status"), null);
+			ReportConnectionStatus(JString.ValueOf("Plain connection status"), null);
 			try {
 				// Receiving is paused while the SSL or line settings change, so no data is handled
 				// with the old settings.
-				jc.SetAccept(false);
+				socket.SetAccept(false);
 				bool ready = true;
-				switch (kc)
+				switch (sslMode)
 {
 				case 3:
 					break;
@@ -1553,16 +1522,16 @@ namespace nsoftware.core {
 					ready = StartSsl(true);
 					break;
 				case 2:
-					switch (ka)
+					switch (sslState)
 {
 					case 0:
 						break;
 					case 1:
-						// Explicit mode first runs the ka 2 exchange (see fd) and returns. SSL
-						// starts later, when that exchange completes.
-						ka = 2;
-						jc.SetEol(ComponentBase.CrLfBytes);
-						jc.SetAccept(true);
+						// Explicit mode first runs the sslState 2 exchange (see Negotiate) and
+						// returns. SSL starts later, when that exchange completes.
+						sslState = 2;
+						socket.SetEol(ComponentBase.CrLfBytes);
+						socket.SetAccept(true);
 						return;
 					case 2:
 						ready = StartSsl(true);
@@ -1573,15 +1542,15 @@ namespace nsoftware.core {
 				if (ready) {
 					// Line settings are applied before the connected event fires, so the first
 					// data is already framed.
-					jc.SetLineSettings(eol, maxLineLength, lineMode);
-					q(null);
-					h(acceptData);
+					socket.SetLineSettings(eol, maxLineLength, lineMode);
+					ReportConnected(null);
+					SetAcceptData(acceptData);
 				}
 			} catch (CoreException ex) {
 				SetError(ex);
-				q(ex);
+				ReportConnected(ex);
 				try {
-					jc.Connect(false, false);
+					socket.Connect(false, false);
 				} catch (CoreException) {
 				}
 			}
@@ -1590,24 +1559,24 @@ namespace nsoftware.core {
 		/// Wakes the event thread, then blocks until the dispatcher has run the queued call or an
 		/// error is recorded.
 		/// </summary>
-		internal void d3()
+		internal void WaitForDispatcher()
 {
-			nsoftware.core.j2cs.Locks.PulseAll(((ComponentBase)this).lockObject);
+			Locks.PulseAll(lockObject);
 			while (base.pendingError == null && !dispatcher.IsEmpty()) {
-				nsoftware.core.j2cs.Locks.Wait(((ComponentBase)this).lockObject, 100);
+				Locks.Wait(lockObject, 100);
 			}
 		}
 		internal override void Interrupt()
 {
-			nsoftware.core.j2cs.Locks.Enter(((ComponentBase)this).lockObject);
+			Locks.Enter(lockObject);
 			try {
 				base.Interrupt();
 				try {
-					e1(false, false);
+					Connect(false, false);
 				} catch (CoreException) {
 				}
 			} finally {
-				nsoftware.core.j2cs.Locks.Exit(((ComponentBase)this).lockObject);
+				Locks.Exit(lockObject);
 			}
 		}
 		internal override void Dispose(bool disposing)
@@ -1615,134 +1584,134 @@ namespace nsoftware.core {
 			base.Dispose(disposing);
 			SetCertificateContext(null);
 		}
-		internal void bg(nsoftware.core.j2cs.JString message)
+		internal void ReportSSLStatus(JString message)
 {
 			// Calls made off the event thread are queued to the dispatcher and waited on, so host
 			// callbacks always run on that thread.
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportSSLStatus(message);
-				d3();
+				WaitForDispatcher();
 			} else {
 				OnSSLStatus(message);
 			}
 		}
-		public virtual void OnSSLStatus(nsoftware.core.j2cs.JString message) {
+		public virtual void OnSSLStatus(JString message) {
 			if (sslListener != null) {
 				sslListener.OnSSLStatus(message);
 			}
 		}
-		internal void fv(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept)
+		internal void ReportServerCertificate(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept)
 {
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportServerCertificate(certEncoded, certSubject, certIssuer, status, accept);
-				d3();
+				WaitForDispatcher();
 			} else {
-				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ToString(certSubject), nsoftware.core.j2cs.JString.ToString(certIssuer), nsoftware.core.j2cs.JString.ToString(status), accept);
+				FireServerAuthentication(certEncoded, JString.ToString(certSubject), JString.ToString(certIssuer), JString.ToString(status), accept);
 			}
 		}
 		private void FireServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept)
 {
-			// A server certificate is pre-accepted when it matches jr, in DER, base64 or PEM. The
+			// A server certificate is pre-accepted when it matches acceptServerCert, in DER, base64 or PEM. The
 			// host handler can still change the decision.
 			if (!accept[0]) {
-				accept[0] = jr.Length != 0 ? TextConvert.Equal(TextConvert.DecodePem(jr, nsoftware.core.j2cs.JString.ValueOf("CERTIFICATE")), certEncoded) : false;
+				accept[0] = acceptServerCert.Length != 0 ? TextConvert.Equal(TextConvert.DecodePem(acceptServerCert, JString.ValueOf("CERTIFICATE")), certEncoded) : false;
 			}
-			OnSSLServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ValueOf(certSubject), nsoftware.core.j2cs.JString.ValueOf(certIssuer), nsoftware.core.j2cs.JString.ValueOf(status), accept);
+			OnSSLServerAuthentication(certEncoded, JString.ValueOf(certSubject), JString.ValueOf(certIssuer), JString.ValueOf(status), accept);
 			// Server certificate details are kept only when the certificate was accepted.
 			if (accept[0]) {
 				SetServerCertEncoded(certEncoded);
-				SetServerCertStatus(nsoftware.core.j2cs.JString.ValueOf(status));
+				SetServerCertStatus(JString.ValueOf(status));
 			}
 		}
-		public virtual void OnSSLServerAuthentication(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept) {
+		public virtual void OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) {
 			if (sslListener != null) {
 				sslListener.OnSSLServerAuthentication(certEncoded, certSubject, certIssuer, status, accept);
 			}
 		}
-		internal void ff(CoreException error, object handle, object stream)
+		internal void ReportHandshake(CoreException error, object handle, object stream)
 {
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportHandshake(error, handle, stream);
-				d3();
+				WaitForDispatcher();
 			} else {
 				// Results for a socket handle that is no longer current are ignored.
-				if (jc.GetSocket() == handle) {
+				if (socket.GetSocket() == handle) {
 					if (error != null) {
 						SetError(error);
 					}
-					fl(nsoftware.core.j2cs.JString.ValueOf("SSL connection status"), base.pendingError);
+					ReportConnectionStatus(JString.ValueOf("SSL connection status"), base.pendingError);
 					if (base.pendingError == null) {
 						TransportStream sslStream = (TransportStream) stream;
 						// On success, the SSL stream becomes the active stream. On failure, the
-						// connection is closed. In both cases ka is set to 3 so the StartSsl wait
+						// connection is closed. In both cases sslState is set to 3 so the StartSsl wait
 						// ends.
-						jc.SetStream(sslStream, false);
-						jc.UseStream(sslStream);
-						jc.sslStarted = true;
-						jc.OnSslStarted();
+						socket.SetStream(sslStream, false);
+						socket.UseStream(sslStream);
+						socket.sslStarted = true;
+						socket.OnSslStarted();
 					} else {
 						try {
-							e1(false, false);
+							Connect(false, false);
 						} catch (CoreException) {
 						}
 					}
-					ka = 3;
+					sslState = 3;
 				}
 			}
 		}
-		public void fl(nsoftware.core.j2cs.JString description, CoreException error)
+		public void ReportConnectionStatus(JString description, CoreException error)
 {
 			if (statusFromMainThread && base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportConnectionStatus(description, error);
-				d3();
+				WaitForDispatcher();
 			} else if (error == null) {
-				bn(description, 0, nsoftware.core.j2cs.JString.ValueOf("OK"), ComponentBase.Empty);
+				FireConnectionStatus(description, 0, JString.ValueOf("OK"), ComponentBase.Empty);
 			} else {
-				bn(description, error.GetCode(), error.GetMessage(), ComponentBase.Empty);
+				FireConnectionStatus(description, error.GetCode(), error.GetMessage(), ComponentBase.Empty);
 			}
 		}
-		public virtual void q(CoreException error)
+		public virtual void ReportConnected(CoreException error)
 {
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportConnected(error);
-				d3();
+				WaitForDispatcher();
 			} else {
 				// The connected event also sets the state: 2 on success, 0 on failure.
 				state = error == null ? 2 : 0;
 				if (error != null) {
-					bm(error.GetCode(), error.GetMessage());
+					FireConnected(error.GetCode(), error.GetMessage());
 				} else {
-					bm(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
+					FireConnected(0, JString.ValueOf("OK"));
 				}
 			}
 		}
-		public virtual void o(CoreException error)
+		public virtual void ReportDisconnected(CoreException error)
 {
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportDisconnected(error);
-				d3();
+				WaitForDispatcher();
 			} else {
 				state = 0;
 				if (error != null) {
-					bp(error.GetCode(), error.GetMessage());
+					FireDisconnected(error.GetCode(), error.GetMessage());
 				} else {
-					bp(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
+					FireDisconnected(0, JString.ValueOf("OK"));
 				}
 			}
 		}
-		public virtual void bm(int code, nsoftware.core.j2cs.JString description)
+		public virtual void FireConnected(int code, JString description)
 {
 			if (eventSink != null) {
 				eventSink.OnConnected(code, description);
 			}
 		}
-		public virtual void bn(nsoftware.core.j2cs.JString connectionEvent, int code, nsoftware.core.j2cs.JString description, nsoftware.core.j2cs.JString extra)
+		public virtual void FireConnectionStatus(JString connectionEvent, int code, JString description, JString extra)
 {
 			if (eventSink != null) {
 				eventSink.OnConnectionStatus(connectionEvent, code, description);
 			}
 		}
-		public virtual void a0(byte[] data, bool complete)
+		public virtual void FireDataIn(byte[] data, bool complete)
 {
 			if (eventSink != null) {
 				eventSink.OnDataIn(data, complete);
@@ -1750,44 +1719,44 @@ namespace nsoftware.core {
 		}
 		public virtual void s(int code, byte[] data) {
 		}
-		public virtual void bq(CoreException error)
+		public virtual void FireError(CoreException error)
 {
 			if (eventSink != null) {
 				eventSink.OnError(error.GetCode(), error.GetMessage());
 			}
 		}
-		public virtual void t()
+		public virtual void FireReadyToSend()
 {
 			if (eventSink != null) {
 				eventSink.OnReadyToSend();
 			}
 		}
-		public virtual void bp(int code, nsoftware.core.j2cs.JString description)
+		public virtual void FireDisconnected(int code, JString description)
 {
 			if (eventSink != null) {
 				eventSink.OnDisconnected(code, description);
 			}
 		}
-		static ips62c51ay() {
+		static Transport() {
 			AddrTypeIPv4 = 1;
 			AddrTypeDomain = 3;
-			HttpProtocol = nsoftware.core.j2cs.JString.ValueOf("HTTP/1.0");
-			Socks5Errors = new nsoftware.core.j2cs.JString[] {
+			HttpProtocol = JString.ValueOf("HTTP/1.0");
+			Socks5Errors = new JString[] {
 				ComponentBase.Empty,
-				nsoftware.core.j2cs.JString.ValueOf("General SOCKS server failure."),
-				nsoftware.core.j2cs.JString.ValueOf("Connection not allowed by ruleset."),
-				nsoftware.core.j2cs.JString.ValueOf("Network unreachable."),
-				nsoftware.core.j2cs.JString.ValueOf("Host unreachable."),
-				nsoftware.core.j2cs.JString.ValueOf("Connection refused."),
-				nsoftware.core.j2cs.JString.ValueOf("TTL expired."),
-				nsoftware.core.j2cs.JString.ValueOf("Command not supported."),
-				nsoftware.core.j2cs.JString.ValueOf("Address type not supported.")
+				JString.ValueOf("General SOCKS server failure."),
+				JString.ValueOf("Connection not allowed by ruleset."),
+				JString.ValueOf("Network unreachable."),
+				JString.ValueOf("Host unreachable."),
+				JString.ValueOf("Connection refused."),
+				JString.ValueOf("TTL expired."),
+				JString.ValueOf("Command not supported."),
+				JString.ValueOf("Address type not supported.")
 			};
-			Socks4Errors = new nsoftware.core.j2cs.JString[] {
+			Socks4Errors = new JString[] {
 				ComponentBase.Empty,
-				nsoftware.core.j2cs.JString.ValueOf("Request rejected or failed."),
-				nsoftware.core.j2cs.JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
-				nsoftware.core.j2cs.JString.ValueOf("Request rejected because the client program and identd report different user-ids.")
+				JString.ValueOf("Request rejected or failed."),
+				JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
+				JString.ValueOf("Request rejected because the client program and identd report different user-ids.")
 			};
 		}
 	}
