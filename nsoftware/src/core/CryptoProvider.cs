@@ -349,7 +349,7 @@ namespace nsoftware.core {
 					}
 				}
 			}
-			IntPtr store = b(content, password, readOnly);
+			IntPtr store = OpenPfxStore(content, password, readOnly);
 			return store;
 		}
 
@@ -371,7 +371,7 @@ namespace nsoftware.core {
 
 		/// <summary>
 		/// storeType: 0 user store name, 1 machine store name, 2 file path, 3 in-memory bytes, any
-		/// other value goes to c. A null store gives IntPtr.Zero.
+		/// other value goes to OpenPemKeyStore. A null store gives IntPtr.Zero.
 		/// </summary>
 		internal IntPtr OpenStore(byte[] store, int storeType, string password, bool readOnly) {
 			if (store == null)
@@ -385,9 +385,9 @@ namespace nsoftware.core {
 				case 2:
 					return LoadStoreFromFile(j2cs.JString.ToString(TextConvert.ToText(store)), password, readOnly);
 				case 3:
-					return b(store, password, readOnly);
+					return OpenPfxStore(store, password, readOnly);
 				default:
-					return c(store, password, readOnly);
+					return OpenPemKeyStore(store, password, readOnly);
 			}
 		}
 
@@ -403,7 +403,7 @@ namespace nsoftware.core {
 			// The old handle is released only when asked; with release=false the caller keeps
 			// ownership of it.
 			if (release && storeHandle != IntPtr.Zero) {
-				al(storeHandle);
+				ReleaseStore(storeHandle);
 			}
 			storeHandle = store;
 		}
@@ -422,7 +422,7 @@ namespace nsoftware.core {
 			if (handle == IntPtr.Zero) {
 				throw new CertificateError(10271);
 			}
-			ad(settings, handle, ref subject);
+			SelectCertificate(settings, handle, ref subject);
 		}
 	}
 

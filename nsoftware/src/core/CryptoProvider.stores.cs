@@ -18,7 +18,7 @@ namespace nsoftware.core {
 		internal static readonly Dictionary<string, X509Certificate2> PrivateKeys = new Dictionary<string, X509Certificate2>();
 
 		// A PFX blob, read with System.Security.Cryptography; a wrong password opens no store.
-		internal IntPtr b(byte[] content, string password, bool readOnly) {
+		internal IntPtr OpenPfxStore(byte[] content, string password, bool readOnly) {
 			X509Certificate2Collection certificates = new X509Certificate2Collection();
 			try {
 				certificates.Import(content, password, X509KeyStorageFlags.Exportable);
@@ -35,7 +35,7 @@ namespace nsoftware.core {
 
 		// A PEM key (the text, or a file name): its RSA private key, imported into a key container,
 		// and its certificate, which come first and second.
-		internal IntPtr c(byte[] store, string password, bool readOnly) {
+		internal IntPtr OpenPemKeyStore(byte[] store, string password, bool readOnly) {
 			if (DataBuffer.Find(store, TextConvert.ToBytes(JString.ValueOf("-----"))) == -1) {
 				store = File.ReadAllBytes(JString.ToString(TextConvert.ToText(store)));
 			}
@@ -50,13 +50,13 @@ namespace nsoftware.core {
 			return handle;
 		}
 
-		internal void al(IntPtr store) {
+		internal void ReleaseStore(IntPtr store) {
 			CertCloseStore(store, 0);
 		}
 
 		// The first certificate whose subject holds the text (CERT_FIND_SUBJECT_STR) goes to the
 		// settings; none is error 10272.
-		internal unsafe void ad(ICertificateStoreSettings settings, IntPtr store, ref string subject) {
+		internal unsafe void SelectCertificate(ICertificateStoreSettings settings, IntPtr store, ref string subject) {
 			IntPtr context;
 			fixed (char* text = subject + "\0") {
 				context = CertFindCertificateInStore(store, X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, 0, 0x80007, (IntPtr)text, IntPtr.Zero);
