@@ -121,8 +121,8 @@ namespace SybeVo.Windows.Forms.Palette {
 
         public new Color this[int index]
         {
-            get { return (Color)base[(int)index]; }
-            set { base[(int)index] = value; }
+            get { return (Color)base[index]; }
+            set { base[index] = value; }
         }
 
     }

@@ -80,8 +80,8 @@ namespace SybeVo.Windows.Forms.Palette {
 		}
 
 		public new IPaletteElement this[int index] {
-			get { return (IPaletteElement)base[(int)index]; }
-			set { base[(int)index] = value; }
+			get { return (IPaletteElement)base[index]; }
+			set { base[index] = value; }
 		}
 		/// <summary>
 		/// Index is set to the position the element is about to take, so elements must only be
@@ -144,10 +144,10 @@ namespace SybeVo.Windows.Forms.Palette {
 					new Rectangle(
                         (RowMargin + this[index].Height) * i + x,
                         (ColMargin + this[index].Width) * j + y,
-                        this[(int)index].Width,
-						this[(int)index].Height);
+                        this[index].Width,
+						this[index].Height);
 
-				this[(int)index].Parent = parent;
+				this[index].Parent = parent;
 
                 i++;
                 if (i + 1 > MaxRowSize)

@@ -220,8 +220,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public string About {
 			get {
-				string s = "";
-				return s;
+				return "";
 			}
 			set {
 			}
@@ -397,8 +396,8 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsConnectedEventArgs e = new HttpsConnectedEventArgs();
-			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) JString.ToString(description);
+			e._StatusCode = statusCode;
+			e._Description = JString.ToString(description);
 			try {
 				connectedHandler(this, e);
 			} catch (Exception _ex) {
@@ -415,9 +414,9 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsConnectionStatusEventArgs e = new HttpsConnectionStatusEventArgs();
-			e._ConnectionEvent = (string) JString.ToString(connectionEvent);
-			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) JString.ToString(description);
+			e._ConnectionEvent = JString.ToString(connectionEvent);
+			e._StatusCode = statusCode;
+			e._Description = JString.ToString(description);
 			try {
 				connectionStatusHandler(this, e);
 			} catch (Exception _ex) {
@@ -434,8 +433,8 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsDisconnectedEventArgs e = new HttpsDisconnectedEventArgs();
-			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) JString.ToString(description);
+			e._StatusCode = statusCode;
+			e._Description = JString.ToString(description);
 			try {
 				disconnectedHandler(this, e);
 			} catch (Exception _ex) {
@@ -452,7 +451,7 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsEndTransferEventArgs e = new HttpsEndTransferEventArgs();
-			e._Direction = (Int32) direction;
+			e._Direction = direction;
 			try {
 				endTransferHandler(this, e);
 			} catch (Exception _ex) {
@@ -469,8 +468,8 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsErrorEventArgs e = new HttpsErrorEventArgs();
-			e._ErrorCode = (Int32) errorCode;
-			e._Description = (string) JString.ToString(description);
+			e._ErrorCode = errorCode;
+			e._Description = JString.ToString(description);
 			try {
 				errorHandler(this, e);
 			} catch (Exception _ex) {
@@ -487,8 +486,8 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsHeaderEventArgs e = new HttpsHeaderEventArgs();
-			e._Field = (string) JString.ToString(field);
-			e._Value = (string) JString.ToString(value);
+			e._Field = JString.ToString(field);
+			e._Value = JString.ToString(value);
 			try {
 				headerHandler(this, e);
 			} catch (Exception _ex) {
@@ -511,8 +510,8 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsRedirectEventArgs e = new HttpsRedirectEventArgs();
-			e._Location = (string) JString.ToString(location);
-			e._Accept = (Boolean) accept[0];
+			e._Location = JString.ToString(location);
+			e._Accept = accept[0];
 			try {
 				redirectHandler(this, e);
 			} catch (Exception _ex) {
@@ -523,7 +522,7 @@ namespace nsoftware.IPWorksSSL {
 			}
 			// Written back even when a handler exception was swallowed, so whatever Accept held
 			// when the handler threw takes effect.
-			accept[0] = (bool) e._Accept;
+			accept[0] = e._Accept;
 
 		}
 
@@ -532,12 +531,12 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsSetCookieEventArgs e = new HttpsSetCookieEventArgs();
-			e._Name = (string) JString.ToString(name);
-			e._Value = (string) JString.ToString(value);
-			e._Expires = (string) JString.ToString(expires);
-			e._Domain = (string) JString.ToString(domain);
-			e._Path = (string) JString.ToString(path);
-			e._Secure = (Boolean) secure;
+			e._Name = JString.ToString(name);
+			e._Value = JString.ToString(value);
+			e._Expires = JString.ToString(expires);
+			e._Domain = JString.ToString(domain);
+			e._Path = JString.ToString(path);
+			e._Secure = secure;
 			try {
 				setCookieHandler(this, e);
 			} catch (Exception _ex) {
@@ -560,11 +559,11 @@ namespace nsoftware.IPWorksSSL {
 			HttpsSSLServerAuthenticationEventArgs e = new HttpsSSLServerAuthenticationEventArgs();
 			// The certificate bytes are handed to the handler as the same array obj passed, not a
 			// copy, so changes made by the handler are visible to the caller.
-			e._CertEncodedB = (byte[]) certEncoded;
-			e._CertSubject = (string) JString.ToString(certSubject);
-			e._CertIssuer = (string) JString.ToString(certIssuer);
-			e._Status = (string) JString.ToString(status);
-			e._Accept = (Boolean) accept[0];
+			e._CertEncodedB = certEncoded;
+			e._CertSubject = JString.ToString(certSubject);
+			e._CertIssuer = JString.ToString(certIssuer);
+			e._Status = JString.ToString(status);
+			e._Accept = accept[0];
 			try {
 				sslServerAuthenticationHandler(this, e);
 			} catch (Exception _ex) {
@@ -574,7 +573,7 @@ namespace nsoftware.IPWorksSSL {
 				}
 			}
 			// Written back after the handler even if its exception was swallowed.
-			accept[0] = (bool) e._Accept;
+			accept[0] = e._Accept;
 
 		}
 
@@ -583,7 +582,7 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsSSLStatusEventArgs e = new HttpsSSLStatusEventArgs();
-			e._Message = (string) JString.ToString(message);
+			e._Message = JString.ToString(message);
 			try {
 				sslStatusHandler(this, e);
 			} catch (Exception _ex) {
@@ -600,7 +599,7 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsStartTransferEventArgs e = new HttpsStartTransferEventArgs();
-			e._Direction = (Int32) direction;
+			e._Direction = direction;
 			try {
 				startTransferHandler(this, e);
 			} catch (Exception _ex) {
@@ -617,9 +616,9 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsStatusEventArgs e = new HttpsStatusEventArgs();
-			e._HTTPVersion = (string) JString.ToString(HTTPVersion);
-			e._StatusCode = (Int32) statusCode;
-			e._Description = (string) JString.ToString(description);
+			e._HTTPVersion = JString.ToString(HTTPVersion);
+			e._StatusCode = statusCode;
+			e._Description = JString.ToString(description);
 			try {
 				statusHandler(this, e);
 			} catch (Exception _ex) {
@@ -640,9 +639,9 @@ namespace nsoftware.IPWorksSSL {
 				return;
 			}
 			HttpsTransferEventArgs e = new HttpsTransferEventArgs();
-			e._Direction = (Int32) direction;
-			e._BytesTransferred = (long) bytesTransferred;
-			e._TextB = (byte[]) text;
+			e._Direction = direction;
+			e._BytesTransferred = bytesTransferred;
+			e._TextB = text;
 			try {
 				transferHandler(this, e);
 			} catch (Exception _ex) {
@@ -664,8 +663,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Accept {
 			get {
-				string s = (string) JString.ToString(this.obj.GetAccept());
-				return s;
+				return JString.ToString(this.obj.GetAccept());
 			}
 			set {
 				try {
@@ -679,8 +677,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string AttachedFile {
 			get {
-				string s = (string) JString.ToString(this.obj.GetAttachedFile());
-				return s;
+				return JString.ToString(this.obj.GetAttachedFile());
 			}
 			set {
 				try {
@@ -694,8 +691,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Authorization {
 			get {
-				string s = (string) JString.ToString(this.obj.GetAuthorization());
-				return s;
+				return JString.ToString(this.obj.GetAuthorization());
 			}
 			set {
 				try {
@@ -709,8 +705,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsAuthSchemes AuthScheme {
 			get {
-				HttpsAuthSchemes n = (HttpsAuthSchemes) this.obj.GetAuthScheme();
-				return n;
+				return (HttpsAuthSchemes) this.obj.GetAuthScheme();
 			}
 			set {
 				try {
@@ -724,8 +719,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(false)]
 		public bool Connected {
 			get {
-				bool b = (bool) this.obj.GetConnected();
-				return b;
+				return this.obj.GetConnected();
 			}
 			set {
 				try {
@@ -739,8 +733,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ContentType {
 			get {
-				string s = (string) JString.ToString(this.obj.GetContentType());
-				return s;
+				return JString.ToString(this.obj.GetContentType());
 			}
 			set {
 				try {
@@ -758,8 +751,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public int CookieCount {
 			get {
-				int i = (int) this.obj.GetCookieCount();
-				return i;
+				return this.obj.GetCookieCount();
 			}
 			set {
 				try {
@@ -772,8 +764,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallHost {
 			get {
-				string s = (string) JString.ToString(this.obj.GetFirewallHost());
-				return s;
+				return JString.ToString(this.obj.GetFirewallHost());
 			}
 			set {
 				try {
@@ -787,8 +778,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallPassword {
 			get {
-				string s = (string) JString.ToString(this.obj.GetFirewallPassword());
-				return s;
+				return JString.ToString(this.obj.GetFirewallPassword());
 			}
 			set {
 				try {
@@ -802,8 +792,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public int FirewallPort {
 			get {
-				int i = (int) this.obj.GetFirewallPort();
-				return i;
+				return this.obj.GetFirewallPort();
 			}
 			set {
 				try {
@@ -817,8 +806,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsFirewallTypes FirewallType {
 			get {
-				HttpsFirewallTypes n = (HttpsFirewallTypes) this.obj.GetFirewallType();
-				return n;
+				return (HttpsFirewallTypes) this.obj.GetFirewallType();
 			}
 			set {
 				try {
@@ -832,8 +820,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string FirewallUser {
 			get {
-				string s = (string) JString.ToString(this.obj.GetFirewallUser());
-				return s;
+				return JString.ToString(this.obj.GetFirewallUser());
 			}
 			set {
 				try {
@@ -847,8 +834,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsFollowRedirects FollowRedirects {
 			get {
-				HttpsFollowRedirects n = (HttpsFollowRedirects) this.obj.GetFollowRedirects();
-				return n;
+				return (HttpsFollowRedirects) this.obj.GetFollowRedirects();
 			}
 			set {
 				try {
@@ -862,8 +848,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string From {
 			get {
-				string s = (string) JString.ToString(this.obj.GetFrom());
-				return s;
+				return JString.ToString(this.obj.GetFrom());
 			}
 			set {
 				try {
@@ -877,8 +862,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string HTTPMethod {
 			get {
-				string s = (string) JString.ToString(this.obj.GetHTTPMethod());
-				return s;
+				return JString.ToString(this.obj.GetHTTPMethod());
 			}
 			set {
 				try {
@@ -895,16 +879,14 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(true)]
 		public bool Idle {
 			get {
-				bool b = (bool) this.obj.GetIdle();
-				return b;
+				return this.obj.GetIdle();
 			}
 		}
 
 		[DefaultValueAttribute("")]
 		public string IfModifiedSince {
 			get {
-				string s = (string) JString.ToString(this.obj.GetIfModifiedSince());
-				return s;
+				return JString.ToString(this.obj.GetIfModifiedSince());
 			}
 			set {
 				try {
@@ -918,8 +900,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalFile {
 			get {
-				string s = (string) JString.ToString(this.obj.GetLocalFile());
-				return s;
+				return JString.ToString(this.obj.GetLocalFile());
 			}
 			set {
 				try {
@@ -933,8 +914,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string LocalHost {
 			get {
-				string s = (string) JString.ToString(this.obj.GetLocalHost());
-				return s;
+				return JString.ToString(this.obj.GetLocalHost());
 			}
 			set {
 				try {
@@ -948,8 +928,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string OtherHeaders {
 			get {
-				string s = (string) JString.ToString(this.obj.GetOtherHeaders());
-				return s;
+				return JString.ToString(this.obj.GetOtherHeaders());
 			}
 			set {
 				try {
@@ -963,8 +942,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Password {
 			get {
-				string s = (string) JString.ToString(this.obj.GetPassword());
-				return s;
+				return JString.ToString(this.obj.GetPassword());
 			}
 			set {
 				try {
@@ -981,8 +959,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] PostDataB {
 			get {
-				byte[] a = (byte[]) this.obj.GetPostData();
-				return a;
+				return this.obj.GetPostData();
 			}
 			set {
 				try {
@@ -995,8 +972,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string PostData {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetPostData());
-				return s;
+				return Utf8.GetString(this.obj.GetPostData());
 			}
 			set {
 				try {
@@ -1020,8 +996,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Pragma {
 			get {
-				string s = (string) JString.ToString(this.obj.GetPragma());
-				return s;
+				return JString.ToString(this.obj.GetPragma());
 			}
 			set {
 				try {
@@ -1035,8 +1010,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyAuthorization {
 			get {
-				string s = (string) JString.ToString(this.obj.GetProxyAuthorization());
-				return s;
+				return JString.ToString(this.obj.GetProxyAuthorization());
 			}
 			set {
 				try {
@@ -1050,8 +1024,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyPassword {
 			get {
-				string s = (string) JString.ToString(this.obj.GetProxyPassword());
-				return s;
+				return JString.ToString(this.obj.GetProxyPassword());
 			}
 			set {
 				try {
@@ -1065,8 +1038,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(80)]
 		public int ProxyPort {
 			get {
-				int i = (int) this.obj.GetProxyPort();
-				return i;
+				return this.obj.GetProxyPort();
 			}
 			set {
 				try {
@@ -1080,8 +1052,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyServer {
 			get {
-				string s = (string) JString.ToString(this.obj.GetProxyServer());
-				return s;
+				return JString.ToString(this.obj.GetProxyServer());
 			}
 			set {
 				try {
@@ -1095,8 +1066,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsProxySSLs ProxySSL {
 			get {
-				HttpsProxySSLs n = (HttpsProxySSLs) this.obj.GetProxySSL();
-				return n;
+				return (HttpsProxySSLs) this.obj.GetProxySSL();
 			}
 			set {
 				try {
@@ -1110,8 +1080,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string ProxyUser {
 			get {
-				string s = (string) JString.ToString(this.obj.GetProxyUser());
-				return s;
+				return JString.ToString(this.obj.GetProxyUser());
 			}
 			set {
 				try {
@@ -1125,8 +1094,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Range {
 			get {
-				string s = (string) JString.ToString(this.obj.GetRange());
-				return s;
+				return JString.ToString(this.obj.GetRange());
 			}
 			set {
 				try {
@@ -1140,8 +1108,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string Referer {
 			get {
-				string s = (string) JString.ToString(this.obj.GetReferer());
-				return s;
+				return JString.ToString(this.obj.GetReferer());
 			}
 			set {
 				try {
@@ -1158,8 +1125,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] SSLAcceptServerCertB {
 			get {
-				byte[] a = (byte[]) this.obj.GetSSLAcceptServerCert();
-				return a;
+				return this.obj.GetSSLAcceptServerCert();
 			}
 			set {
 				try {
@@ -1172,8 +1138,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLAcceptServerCert {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetSSLAcceptServerCert());
-				return s;
+				return Utf8.GetString(this.obj.GetSSLAcceptServerCert());
 			}
 			set {
 				try {
@@ -1196,8 +1161,7 @@ namespace nsoftware.IPWorksSSL {
 		}
 		public byte[] SSLCertEncodedB {
 			get {
-				byte[] a = (byte[]) this.obj.GetSSLCertEncoded();
-				return a;
+				return this.obj.GetSSLCertEncoded();
 			}
 			set {
 				try {
@@ -1210,8 +1174,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertEncoded {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetSSLCertEncoded());
-				return s;
+				return Utf8.GetString(this.obj.GetSSLCertEncoded());
 			}
 			set {
 				try {
@@ -1237,8 +1200,7 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] SSLCertStoreB {
 			get {
-				byte[] a = (byte[]) this.obj.GetSSLCertStore();
-				return a;
+				return this.obj.GetSSLCertStore();
 			}
 			set {
 				try {
@@ -1251,8 +1213,7 @@ namespace nsoftware.IPWorksSSL {
 
 		public string SSLCertStore {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetSSLCertStore());
-				return s;
+				return Utf8.GetString(this.obj.GetSSLCertStore());
 			}
 			set {
 				try {
@@ -1275,8 +1236,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLCertStorePassword {
 			get {
-				string s = (string) JString.ToString(this.obj.GetSSLCertStorePassword());
-				return s;
+				return JString.ToString(this.obj.GetSSLCertStorePassword());
 			}
 			set {
 				try {
@@ -1290,8 +1250,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(0)]
 		public HttpsSSLCertStoreTypes SSLCertStoreType {
 			get {
-				HttpsSSLCertStoreTypes n = (HttpsSSLCertStoreTypes) this.obj.GetSSLCertStoreType();
-				return n;
+				return (HttpsSSLCertStoreTypes) this.obj.GetSSLCertStoreType();
 			}
 			set {
 				try {
@@ -1305,8 +1264,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string SSLCertSubject {
 			get {
-				string s = (string) JString.ToString(this.obj.GetSSLCertSubject());
-				return s;
+				return JString.ToString(this.obj.GetSSLCertSubject());
 			}
 			set {
 				try {
@@ -1322,38 +1280,33 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] SSLServerCertB {
 			get {
-				byte[] a = (byte[]) this.obj.GetSSLServerCert();
-				return a;
+				return this.obj.GetSSLServerCert();
 			}
 		}
 
 		public string SSLServerCert {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetSSLServerCert());
-				return s;
+				return Utf8.GetString(this.obj.GetSSLServerCert());
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string SSLServerCertStatus {
 			get {
-				string s = (string) JString.ToString(this.obj.GetSSLServerCertStatus());
-				return s;
+				return JString.ToString(this.obj.GetSSLServerCertStatus());
 			}
 		}
 
 		[DefaultValueAttribute("")]
 		public string StatusLine {
 			get {
-				string s = (string) JString.ToString(this.obj.GetStatusLine());
-				return s;
+				return JString.ToString(this.obj.GetStatusLine());
 			}
 		}
 
 		[DefaultValueAttribute(60)]
 		public int Timeout {
 			get {
-				int i = (int) this.obj.GetTimeout();
-				return i;
+				return this.obj.GetTimeout();
 			}
 			set {
 				try {
@@ -1369,22 +1322,19 @@ namespace nsoftware.IPWorksSSL {
 		/// </summary>
 		public byte[] TransferredDataB {
 			get {
-				byte[] a = (byte[]) this.obj.GetTransferredData();
-				return a;
+				return this.obj.GetTransferredData();
 			}
 		}
 
 		public string TransferredData {
 			get {
-				string s = Utf8.GetString((byte[]) this.obj.GetTransferredData());
-				return s;
+				return Utf8.GetString(this.obj.GetTransferredData());
 			}
 		}
 		[DefaultValueAttribute("")]
 		public string TransferredHeaders {
 			get {
-				string s = (string) JString.ToString(this.obj.GetTransferredHeaders());
-				return s;
+				return JString.ToString(this.obj.GetTransferredHeaders());
 			}
 		}
 
@@ -1395,8 +1345,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URL {
 			get {
-				string s = (string) JString.ToString(this.obj.GetURL());
-				return s;
+				return JString.ToString(this.obj.GetURL());
 			}
 			set {
 				try {
@@ -1410,8 +1359,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLPath {
 			get {
-				string s = (string) JString.ToString(this.obj.GetURLPath());
-				return s;
+				return JString.ToString(this.obj.GetURLPath());
 			}
 			set {
 				try {
@@ -1425,8 +1373,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute(443)]
 		public int URLPort {
 			get {
-				int i = (int) this.obj.GetURLPort();
-				return i;
+				return this.obj.GetURLPort();
 			}
 			set {
 				try {
@@ -1440,8 +1387,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("https")]
 		public string URLScheme {
 			get {
-				string s = (string) JString.ToString(this.obj.GetURLScheme());
-				return s;
+				return JString.ToString(this.obj.GetURLScheme());
 			}
 			set {
 				try {
@@ -1455,8 +1401,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string URLServer {
 			get {
-				string s = (string) JString.ToString(this.obj.GetURLServer());
-				return s;
+				return JString.ToString(this.obj.GetURLServer());
 			}
 			set {
 				try {
@@ -1470,8 +1415,7 @@ namespace nsoftware.IPWorksSSL {
 		[DefaultValueAttribute("")]
 		public string User {
 			get {
-				string s = (string) JString.ToString(this.obj.GetUser());
-				return s;
+				return JString.ToString(this.obj.GetUser());
 			}
 			set {
 				try {

@@ -32,7 +32,7 @@ namespace nsoftware.core {
 		private static Object syncRoot = new Object();
 
 		/// <summary>
-		/// Finalizer passes release=true so a store still held by this instance is handed to al
+		/// Finalizer passes release=true so a store still held by this instance is handed to ReleaseStore
 		/// before the handle is cleared.
 		/// </summary>
 		~CryptoProvider() {
@@ -58,7 +58,7 @@ namespace nsoftware.core {
 
 			fixed (byte *pder = &der[0]) {
 				// Create a new cert context.
-				certContext = (CertificateContext*) (IntPtr) CertCreateCertificateContext(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, pder, der.Length);
+				certContext = (CertificateContext*) CertCreateCertificateContext(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, pder, der.Length);
 			}
 
 			// Make sure we actually got a context.

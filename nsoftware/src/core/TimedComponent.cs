@@ -2,20 +2,20 @@ using System;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
-  internal class TimedComponent : ComponentBase, IStateListener {
+  internal class TimedComponent : nsoftware.core.ComponentBase, IStateListener {
     protected internal int timeout;
     protected internal bool absoluteTimeout;
     protected internal long timerStart;
     protected internal CoreException pendingError = null;
     protected internal EventWorker eventWorker = null;
     protected internal System.Threading.Thread eventThread;
-    private JVector threadStack = new JVector();
+    private nsoftware.core.j2cs.JVector threadStack = new nsoftware.core.j2cs.JVector();
     private bool trackThreads = true;
     private bool guiAvailable;
     internal TimedComponent(Object owner) : base(owner) {
       try {
         SetGuiAvailable(true);
-      } catch(CoreException) {
+      } catch(nsoftware.core.CoreException) {
       }
     }
     internal void SetTrackThreads(bool value) {
@@ -35,25 +35,25 @@ namespace nsoftware.core {
         threadStack.RemoveElementAt(threadStack.Size()-1);
       }
     }
-    protected internal override JString Config(ConfigSetting setting) {
-      JString result;
-      if (setting.Is(JString.ValueOf("AbsoluteTimeout"))) {
+    protected internal override nsoftware.core.j2cs.JString Config(nsoftware.core.ConfigSetting setting) {
+      nsoftware.core.j2cs.JString result;
+      if (setting.Is(nsoftware.core.j2cs.JString.ValueOf("AbsoluteTimeout"))) {
         if (!setting.IsRead()) {
           SetAbsoluteTimeout(setting.GetBool());
-          result = ComponentBase.Empty;
+          result = nsoftware.core.ComponentBase.Empty;
         }
         else {
-          result = JString.ValueOf(string.Concat(JString.ToString(ComponentBase.Empty), GetAbsoluteTimeout()));
+          result = nsoftware.core.j2cs.JString.ValueOf(string.Concat(nsoftware.core.j2cs.JString.ToString(nsoftware.core.ComponentBase.Empty), GetAbsoluteTimeout()));
         }
       }
       else 
-      if (setting.Is(JString.ValueOf("GuiAvailable"))) {
+      if (setting.Is(nsoftware.core.j2cs.JString.ValueOf("GuiAvailable"))) {
         if (!setting.IsRead()) {
           SetGuiAvailable(setting.GetBool());
-          result = ComponentBase.Empty;
+          result = nsoftware.core.ComponentBase.Empty;
         }
         else {
-          result = JString.ValueOf(string.Concat(JString.ToString(ComponentBase.Empty), GetGuiAvailable()));
+          result = nsoftware.core.j2cs.JString.ValueOf(string.Concat(nsoftware.core.j2cs.JString.ToString(nsoftware.core.ComponentBase.Empty), GetGuiAvailable()));
         }
       }
       else {
@@ -68,38 +68,38 @@ namespace nsoftware.core {
       return absoluteTimeout;
     }
     public virtual void SetTimeout(int value) {
-      Locks.Enter(base.lockObject);
+      nsoftware.core.j2cs.Locks.Enter(base.lockObject);
       try {
         timeout = value;
-        Locks.PulseAll(base.lockObject);
+        nsoftware.core.j2cs.Locks.PulseAll(base.lockObject);
       } finally {
-        Locks.Exit(base.lockObject);
+        nsoftware.core.j2cs.Locks.Exit(base.lockObject);
       }
     }
     public virtual int GetTimeout() {
       return timeout;
     }
     internal void Reset() {
-      Locks.Enter(base.lockObject);
+      nsoftware.core.j2cs.Locks.Enter(base.lockObject);
       try {
         StartTimer();
         // Clears any pending error along with restarting the timer.
         pendingError = null;
       } finally {
-        Locks.Exit(base.lockObject);
+        nsoftware.core.j2cs.Locks.Exit(base.lockObject);
       }
     }
     internal virtual void StartTimer() {
       // A zero timeout leaves timerStart at 0, which the other methods read as "no timer running".
-      timerStart = timeout == 0 ? 0L : JSystem.CurrentTimeMillis();
+      timerStart = timeout == 0 ? 0L : nsoftware.core.j2cs.JSystem.CurrentTimeMillis();
     }
     internal virtual void Interrupt() {
-      Locks.Enter(base.lockObject);
+      nsoftware.core.j2cs.Locks.Enter(base.lockObject);
       try {
         SetError(new CoreException(301));
-        Locks.PulseAll(base.lockObject);
+        nsoftware.core.j2cs.Locks.PulseAll(base.lockObject);
       } finally {
-        Locks.Exit(base.lockObject);
+        nsoftware.core.j2cs.Locks.Exit(base.lockObject);
       }
     }
     internal override void Dispose(bool value) {
@@ -113,11 +113,11 @@ namespace nsoftware.core {
       }
     }
     public override void SetGuiAvailable(bool value) {
-      Locks.Enter(base.lockObject);
+      nsoftware.core.j2cs.Locks.Enter(base.lockObject);
       try {
         guiAvailable = value;
       } finally {
-        Locks.Exit(base.lockObject);
+        nsoftware.core.j2cs.Locks.Exit(base.lockObject);
       }
     }
     public bool GetGuiAvailable() {
@@ -131,18 +131,18 @@ namespace nsoftware.core {
       }
     }
     public void DoEvents() {
-      Locks.Enter(base.lockObject);
+      nsoftware.core.j2cs.Locks.Enter(base.lockObject);
       try {
         Wait(50);
       } finally {
-        Locks.Exit(base.lockObject);
+        nsoftware.core.j2cs.Locks.Exit(base.lockObject);
       }
     }
     internal void Wait() {
       // With no running timer this waits a fixed 100. Otherwise it is the time left until the
       // deadline: timerStart=10000, timeout=5 and a now of 13000 give 2000. Once the deadline has
       // passed the value goes negative and Wait raises error 201.
-      int remaining = timerStart == 0L ? 100 : (int)(timerStart + timeout * 1000 - JSystem.CurrentTimeMillis());
+      int remaining = timerStart == 0L ? 100 : (int)(timerStart + timeout * 1000 - nsoftware.core.j2cs.JSystem.CurrentTimeMillis());
       Wait(remaining);
     }
     internal virtual void Wait(int timeout) {
@@ -159,7 +159,7 @@ namespace nsoftware.core {
       if (timeout > 0) {
         try {
           // Each wait lasts at most 20, so an error recorded during the wait surfaces quickly.
-          Locks.Wait(base.lockObject, timeout > 20 ? 20 : timeout);
+          nsoftware.core.j2cs.Locks.Wait(base.lockObject, timeout > 20 ? 20 : timeout);
         }
         catch(System.Exception) {
         }

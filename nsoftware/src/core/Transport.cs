@@ -9,14 +9,14 @@ namespace nsoftware.core {
 	internal class Transport : TimedComponent, IHandshakeOwner, ISecureEvents, IConnection, IStateListener, ICertificateStoreSettings {
 		private static byte AddrTypeIPv4;
 		private static byte AddrTypeDomain;
-		private static JString HttpProtocol;
-		private static JString[] Socks5Errors;
-		private static JString[] Socks4Errors;
+		private static nsoftware.core.j2cs.JString HttpProtocol;
+		private static nsoftware.core.j2cs.JString[] Socks5Errors;
+		private static nsoftware.core.j2cs.JString[] Socks4Errors;
 		private int waitMode;
 		private bool lineMode;
 		private int remotePort;
 		private int boundPort;
-		private JString replyAddress;
+		private nsoftware.core.j2cs.JString replyAddress;
 		protected internal TransportSocket socket;
 		private int firewallPort;
 		private byte[] httpStatusLine;
@@ -33,33 +33,33 @@ namespace nsoftware.core {
 		private bool acceptData = true;
 		private byte[] eol = ComponentBase.EmptyBytes;
 		private int maxLineLength = 2048;
-		private JString remoteHost = ComponentBase.Empty;
-		private JString boundHost = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString remoteHost = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString boundHost = ComponentBase.Empty;
 		private int firewallType = 0;
-		private JString firewallHost = ComponentBase.Empty;
-		private JString firewallUser = ComponentBase.Empty;
-		private JString firewallPassword = ComponentBase.Empty;
-		private JString firewallAuth = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallHost = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallUser = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallPassword = ComponentBase.Empty;
+		private nsoftware.core.j2cs.JString firewallAuth = ComponentBase.Empty;
 		private byte[] proxyHeaders = ComponentBase.EmptyBytes;
 		private DataBuffer lineBuffer = new DataBuffer();
 		private bool firewallListener = false;
 		private bool synchronizeEvents = false;
-		internal string certSubject = JString.ToString(ComponentBase.Empty);
+		internal string certSubject = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal string certStoreName = "My";
-		internal string certStorePassword = JString.ToString(ComponentBase.Empty);
+		internal string certStorePassword = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal int certStoreType = 0;
 		private CryptoProvider certStore = new CryptoProvider();
 		internal byte[] acceptServerCert = ComponentBase.EmptyBytes;
 		internal byte[] serverCert = ComponentBase.EmptyBytes;
-		internal string serverCertStatus = JString.ToString(ComponentBase.Empty);
+		internal string serverCertStatus = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		internal int sslEnabledProtocols = 255;
 		internal int sslCipherStrength = 40;
-		internal string sslProvider = JString.ToString(ComponentBase.Empty);
+		internal string sslProvider = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 		protected internal int sslState = 0;
 		private int sslStartMode = 3;
 		protected internal int sslMode = 3;
 		private bool sslClientMode = true;
-		internal JString firstData = ComponentBase.Empty;
+		internal nsoftware.core.j2cs.JString firstData = ComponentBase.Empty;
 		public Transport(object owner, System.Net.Sockets.Socket socket, object lockObject): base(lockObject) {
 			if (owner is ISocketEvents) {
 				eventSink = ((ISocketEvents) owner);
@@ -76,127 +76,127 @@ namespace nsoftware.core {
 		/// Reads or writes a named setting. option.IsRead() true means a read. Unknown names go to the
 		/// base class.
 		/// </summary>
-		protected internal override JString Config(ConfigSetting option)
+		protected internal override nsoftware.core.j2cs.JString Config(ConfigSetting option)
 {
-			JString result;
-			if (option.Is(JString.ValueOf("FirewallListener"))) {
+			nsoftware.core.j2cs.JString result;
+			if (option.Is(nsoftware.core.j2cs.JString.ValueOf("FirewallListener"))) {
 				if (!option.IsRead()) {
 					SetFirewallListener(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetFirewallListener());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetFirewallListener());
 				}
-			} else if (option.Is(JString.ValueOf("TcpNoDelay"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("TcpNoDelay"))) {
 				if (!option.IsRead()) {
 					SetTcpNoDelay(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetTcpNoDelay());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetTcpNoDelay());
 				}
-			} else if (option.Is(JString.ValueOf("InBufferSize"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("InBufferSize"))) {
 				if (!option.IsRead()) {
 					SetInBufferSize(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetInBufferSize());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetInBufferSize());
 				}
-			} else if (option.Is(JString.ValueOf("OutBufferSize"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("OutBufferSize"))) {
 				if (!option.IsRead()) {
 					SetOutBufferSize(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetOutBufferSize());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetOutBufferSize());
 				}
-			} else if (option.Is(JString.ValueOf("MaxLineLength"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MaxLineLength"))) {
 				if (!option.IsRead()) {
 					SetMaxLineLength(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetMaxLineLength());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetMaxLineLength());
 				}
-			} else if (option.Is(JString.ValueOf("SocketHandle"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketHandle"))) {
 				if (!option.IsRead()) {
 					SetSocketHandle(option.GetValue());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSocketHandle());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetSocketHandle());
 				}
-			} else if (option.Is(JString.ValueOf("SynchronizeEvents"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SynchronizeEvents"))) {
 				if (!option.IsRead()) {
 					synchronizeEvents = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + synchronizeEvents);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + synchronizeEvents);
 				}
-			} else if (option.Is(JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("hf13FireConnectionStatusFromMainThread"))) {
 				if (!option.IsRead()) {
 					statusFromMainThread = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + statusFromMainThread);
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + statusFromMainThread);
 				}
-			} else if (option.Is(JString.ValueOf("LocalHost"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("LocalHost"))) {
 				if (!option.IsRead()) {
 					SetLocalHost(option.GetTrimmedValue());
 					result = ComponentBase.Empty;
 				} else {
 					result = GetLocalHost();
 				}
-			} else if (option.Is(JString.ValueOf("HF12FireFromMasterThread"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("HF12FireFromMasterThread"))) {
 				if (!option.IsRead()) {
 					SetTrackThreads(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(JString.ValueOf("MustUseThreadPool"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("MustUseThreadPool"))) {
 				if (!option.IsRead()) {
 					socket.useThreadPool = option.GetBool();
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(JString.ValueOf("SocketTraceParams"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SocketTraceParams"))) {
 				if (!option.IsRead()) {
-					SetSocketTraceParams(JString.ToString(option.GetTrimmedValue()));
+					SetSocketTraceParams(nsoftware.core.j2cs.JString.ToString(option.GetTrimmedValue()));
 					result = ComponentBase.Empty;
 				} else {
 					result = ComponentBase.Empty;
 				}
-			} else if (option.Is(JString.ValueOf("SSLProvider"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLProvider"))) {
 				if (!option.IsRead()) {
 					SetSSLProvider(option.GetValue());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.Concat(ComponentBase.Empty, GetSSLProvider());
+					result = nsoftware.core.j2cs.JString.Concat(ComponentBase.Empty, GetSSLProvider());
 				}
-			} else if (option.Is(JString.ValueOf("SSLCipherStrength"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLCipherStrength"))) {
 				if (!option.IsRead()) {
 					SetSSLCipherStrength(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLCipherStrength());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetSSLCipherStrength());
 				}
-			} else if (option.Is(JString.ValueOf("SSLEnabledProtocols"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLEnabledProtocols"))) {
 				if (!option.IsRead()) {
 					SetSSLEnabledProtocols(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLEnabledProtocols());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetSSLEnabledProtocols());
 				}
-			} else if (option.Is(JString.ValueOf("SSLSecurityFlags"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLSecurityFlags"))) {
 				if (!option.IsRead()) {
 					SetSSLSecurityFlags(option.GetInt());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLSecurityFlags());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetSSLSecurityFlags());
 				}
-			} else if (option.Is(JString.ValueOf("SSLClientMode"))) {
+			} else if (option.Is(nsoftware.core.j2cs.JString.ValueOf("SSLClientMode"))) {
 				if (!option.IsRead()) {
 					SetSSLClientMode(option.GetBool());
 					result = ComponentBase.Empty;
 				} else {
-					result = JString.ValueOf(JString.ToString(ComponentBase.Empty) + GetSSLClientMode());
+					result = nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty) + GetSSLClientMode());
 				}
 			} else {
 				result = base.Config(option);
@@ -232,19 +232,19 @@ namespace nsoftware.core {
 		}
 		public void SetLineMode(bool value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				lineMode = value;
 				if (state == 2) {
 					socket.SetLineMode(value);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public void SetFirewallListener(bool value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallListener = value;
@@ -252,7 +252,7 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public bool GetFirewallListener() {
@@ -263,14 +263,14 @@ namespace nsoftware.core {
 		}
 		public void SetSSLStartMode(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 1 || state == 2) {
 					throw new TransportException(212);
 				}
 				sslStartMode = value;
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetSSLStartMode() {
@@ -290,21 +290,21 @@ namespace nsoftware.core {
 {
 			sslClientMode = value;
 		}
-		public void SetSSLProvider(JString value)
+		public void SetSSLProvider(nsoftware.core.j2cs.JString value)
 {
 			// "*" chooses the default Windows security provider name.
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
-				sslProvider = JString.ToString(TextConvert.Trim(value));
+				sslProvider = nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value));
 				if (sslProvider.Equals("*")) {
 					sslProvider = "Microsoft Unified Security Protocol Provider";
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public JString GetSSLProvider() {
-			return JString.ValueOf(sslProvider);
+		public nsoftware.core.j2cs.JString GetSSLProvider() {
+			return nsoftware.core.j2cs.JString.ValueOf(sslProvider);
 		}
 		public void SetSSLAcceptServerCert(byte[] value)
 {
@@ -324,12 +324,12 @@ namespace nsoftware.core {
 		public byte[] GetServerCertEncoded() {
 			return serverCert;
 		}
-		private void SetServerCertStatus(JString value)
+		private void SetServerCertStatus(nsoftware.core.j2cs.JString value)
 {
-			serverCertStatus = JString.ToString(value);
+			serverCertStatus = nsoftware.core.j2cs.JString.ToString(value);
 		}
-		public JString GetServerCertStatus() {
-			return JString.ValueOf(serverCertStatus);
+		public nsoftware.core.j2cs.JString GetServerCertStatus() {
+			return nsoftware.core.j2cs.JString.ValueOf(serverCertStatus);
 		}
 		public void SetSSLCipherStrength(int value)
 {
@@ -362,7 +362,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public unsafe void SetCertificateContext(object context)
 {
-			certSubject = JString.ToString(ComponentBase.Empty);
+			certSubject = nsoftware.core.j2cs.JString.ToString(ComponentBase.Empty);
 			if (certificate != null) {
 				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) certificate);
 			}
@@ -395,20 +395,20 @@ namespace nsoftware.core {
 		/// Changing the store reloads the certificate selection from the current certSubject in that
 		/// store.
 		/// </summary>
-		public void SetSSLCertStore(JString value)
+		public void SetSSLCertStore(nsoftware.core.j2cs.JString value)
 {
-			certStoreName = JString.ToString(value == null ? ComponentBase.Empty : value);
-			certStore.LoadCertificate(this, JString.ValueOf(certStoreName), ref certSubject, true);
+			certStoreName = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(certStoreName), ref certSubject, true);
 		}
 		public byte[] GetSSLCertStore() {
-			return TextConvert.ToBytes(JString.ValueOf(certStoreName));
+			return TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(certStoreName));
 		}
-		public void SetSSLCertStorePassword(JString value)
+		public void SetSSLCertStorePassword(nsoftware.core.j2cs.JString value)
 {
-			certStorePassword = JString.ToString(value);
+			certStorePassword = nsoftware.core.j2cs.JString.ToString(value);
 		}
-		public JString GetSSLCertStorePassword() {
-			return JString.ValueOf(certStorePassword);
+		public nsoftware.core.j2cs.JString GetSSLCertStorePassword() {
+			return nsoftware.core.j2cs.JString.ValueOf(certStorePassword);
 		}
 		public void SetSSLCertStoreType(int value)
 {
@@ -420,13 +420,13 @@ namespace nsoftware.core {
 		/// <summary>
 		/// Changing the subject reselects the certificate from the current store.
 		/// </summary>
-		public void SetSSLCertSubject(JString value)
+		public void SetSSLCertSubject(nsoftware.core.j2cs.JString value)
 {
-			certSubject = JString.ToString(value == null ? ComponentBase.Empty : value);
-			certStore.LoadCertificate(this, JString.ValueOf(certStoreName), ref certSubject, true);
+			certSubject = nsoftware.core.j2cs.JString.ToString(value == null ? ComponentBase.Empty : value);
+			certStore.LoadCertificate(this, nsoftware.core.j2cs.JString.ValueOf(certStoreName), ref certSubject, true);
 		}
-		public JString GetSSLCertSubject() {
-			return JString.ValueOf(certSubject);
+		public nsoftware.core.j2cs.JString GetSSLCertSubject() {
+			return nsoftware.core.j2cs.JString.ValueOf(certSubject);
 		}
 		public byte[] GetSSLCertEncoded() {
 			Certificate certificate;
@@ -460,30 +460,30 @@ namespace nsoftware.core {
 		}
 		public void SetSocketHandle(object handle)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state != 0) {
 					throw new TransportException(211);
 				}
 				socket.SetSocketHandle(handle);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public object GetSocketHandle() {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				return state == 2 ? socket.GetSocket() : null;
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public JString GetFirewallHost() {
+		public nsoftware.core.j2cs.JString GetFirewallHost() {
 			return firewallHost;
 		}
-		public void SetFirewallHost(JString value)
+		public void SetFirewallHost(nsoftware.core.j2cs.JString value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallHost = value != null ? value : ComponentBase.Empty;
@@ -491,7 +491,7 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetFirewallPort() {
@@ -499,7 +499,7 @@ namespace nsoftware.core {
 		}
 		public void SetFirewallPort(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallPort = value;
@@ -507,7 +507,7 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetFirewallType() {
@@ -519,7 +519,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void SetFirewallType(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallType = value;
@@ -530,7 +530,7 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -543,7 +543,7 @@ namespace nsoftware.core {
 			} else {
 				DataEncoder encoder = new DataEncoder(null, new object());
 				encoder.format = 1;
-				encoder.SetInput(TextConvert.ToBytes(JString.Concat(JString.Concat(firewallUser, JString.ValueOf(":")), firewallPassword)));
+				encoder.SetInput(TextConvert.ToBytes(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(firewallUser, nsoftware.core.j2cs.JString.ValueOf(":")), firewallPassword)));
 				try {
 					encoder.Encode(4);
 				} catch (CoreException) {
@@ -551,12 +551,12 @@ namespace nsoftware.core {
 				firewallAuth = TextConvert.FromAscii(encoder.GetOutput());
 			}
 		}
-		public JString GetFirewallUser() {
+		public nsoftware.core.j2cs.JString GetFirewallUser() {
 			return firewallUser;
 		}
-		public void SetFirewallUser(JString value)
+		public void SetFirewallUser(nsoftware.core.j2cs.JString value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallUser = value != null ? value : ComponentBase.Empty;
@@ -565,15 +565,15 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public JString GetFirewallPassword() {
+		public nsoftware.core.j2cs.JString GetFirewallPassword() {
 			return firewallPassword;
 		}
-		public void SetFirewallPassword(JString value)
+		public void SetFirewallPassword(nsoftware.core.j2cs.JString value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					firewallPassword = value != null ? value : ComponentBase.Empty;
@@ -582,37 +582,37 @@ namespace nsoftware.core {
 					throw new TransportException(211);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public void SetLocalHost(JString value)
+		public void SetLocalHost(nsoftware.core.j2cs.JString value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
-					socket.SetLocalHost(JString.ToString(TextConvert.Trim(value)));
+					socket.SetLocalHost(nsoftware.core.j2cs.JString.ToString(TextConvert.Trim(value)));
 				} else {
 					throw new TransportException(1119);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
 		/// While connected, the proxy-reported bound address is preferred when there is one.
 		/// Otherwise the local socket address is used.
 		/// </summary>
-		public JString GetLocalHost() {
-			Locks.Enter(lockObject);
+		public nsoftware.core.j2cs.JString GetLocalHost() {
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				return state == 2 && boundHost.Length() > 0 ? boundHost : socket.GetLocalAddress();
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public void SetRemoteHost(JString value)
+		public void SetRemoteHost(nsoftware.core.j2cs.JString value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					remoteHost = TextConvert.Trim(value);
@@ -620,15 +620,15 @@ namespace nsoftware.core {
 					throw new TransportException(101);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
-		public JString GetRemoteHost() {
+		public nsoftware.core.j2cs.JString GetRemoteHost() {
 			return remoteHost;
 		}
 		public void SetRemotePort(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (state == 0 || state == 3) {
 					remotePort = value;
@@ -636,7 +636,7 @@ namespace nsoftware.core {
 					throw new TransportException(100);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetRemotePort() {
@@ -655,7 +655,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void SetConnected(bool connect)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				// resetThread is true only when a timeout is set and base.timerStart is 0.
 				bool resetThread = base.timeout > 0 && base.timerStart == 0;
@@ -683,7 +683,7 @@ namespace nsoftware.core {
 					}
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -695,10 +695,10 @@ namespace nsoftware.core {
 			if (connect) {
 				UseSSLStartMode();
 				if (firewallType != 0) {
-					socket.SetHost(JString.ToString(firewallHost));
+					socket.SetHost(nsoftware.core.j2cs.JString.ToString(firewallHost));
 					socket.SetPort(firewallPort);
 				} else {
-					socket.SetHost(JString.ToString(remoteHost));
+					socket.SetHost(nsoftware.core.j2cs.JString.ToString(remoteHost));
 					socket.SetPort(remotePort);
 				}
 				state = 1;
@@ -741,14 +741,14 @@ namespace nsoftware.core {
 		}
 		public void SetAcceptData(bool value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				acceptData = value;
 				if (state == 2) {
 					socket.SetAccept(value);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public bool GetAcceptData() {
@@ -756,14 +756,14 @@ namespace nsoftware.core {
 		}
 		public void SetEol(byte[] value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				eol = TextConvert.Copy(value);
 				if (state == 2) {
 					socket.SetEol(eol);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -772,7 +772,7 @@ namespace nsoftware.core {
 		/// </summary>
 		public void SetLineSettings(byte[] lineEnd, int maxLength, bool mode)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				bool wasAccepting = GetAcceptData();
 				SetAcceptData(false);
@@ -781,7 +781,7 @@ namespace nsoftware.core {
 				SetLineMode(mode);
 				SetAcceptData(wasAccepting);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public byte[] GetEol() {
@@ -793,7 +793,7 @@ namespace nsoftware.core {
 		/// </summary>
 		internal void Send(byte[] buffer, int offset, int length, int flags, int chunkSize)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				while (length > 0) {
 					if (state != 2) {
@@ -805,7 +805,7 @@ namespace nsoftware.core {
 					length -= count;
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		internal void Send(byte[] buffer, int flags) {
@@ -816,14 +816,14 @@ namespace nsoftware.core {
 		}
 		public void SetMaxLineLength(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				maxLineLength = value;
 				if (state == 2) {
 					socket.SetMaxLength(value);
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetMaxLineLength() {
@@ -831,11 +831,11 @@ namespace nsoftware.core {
 		}
 		public void SetTcpNoDelay(bool value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				socket.SetNoDelay(value);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public bool GetTcpNoDelay() {
@@ -843,11 +843,11 @@ namespace nsoftware.core {
 		}
 		public virtual void SetInBufferSize(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				socket.SetInBufferSize(value);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetInBufferSize() {
@@ -855,11 +855,11 @@ namespace nsoftware.core {
 		}
 		public virtual void SetOutBufferSize(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				socket.SetOutBufferSize(value);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public int GetOutBufferSize() {
@@ -867,12 +867,12 @@ namespace nsoftware.core {
 		}
 		public override void SetTimeout(int value)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				base.timeout = value;
-				Locks.PulseAll(lockObject);
+				nsoftware.core.j2cs.Locks.PulseAll(lockObject);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		public override int GetTimeout() {
@@ -884,8 +884,8 @@ namespace nsoftware.core {
 		/// next, then a final terminator.
 		/// </summary>
 		private void SendHttpConnect() {
-			JString request = JString.Concat(JString.Concat(JString.Concat(JString.ValueOf(JString.ToString(JString.Concat(JString.Concat(JString.ValueOf("CONNECT "), remoteHost), JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ComponentBase.CrLf), firewallAuth.Length() > 0 ? JString.Concat(JString.Concat(JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ComponentBase.CrLf) : ComponentBase.Empty);
-			socket.Send(TextConvert.ToBytes(JString.ValueOf(request.ToString())));
+			nsoftware.core.j2cs.JString request = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(nsoftware.core.j2cs.JString.ToString(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("CONNECT "), remoteHost), nsoftware.core.j2cs.JString.ValueOf(":"))) + remotePort + " "), HttpProtocol), ComponentBase.CrLf), firewallAuth.Length() > 0 ? nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Proxy-authorization: basic "), firewallAuth), ComponentBase.CrLf) : ComponentBase.Empty);
+			socket.Send(TextConvert.ToBytes(nsoftware.core.j2cs.JString.ValueOf(request.ToString())));
 			if (proxyHeaders.Length > 0) {
 				socket.Send(proxyHeaders);
 			}
@@ -922,10 +922,10 @@ namespace nsoftware.core {
 						if (httpStatusLine[9] == '2') {
 							CompleteConnection();
 						} else {
-							throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
+							throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 						}
 					} catch (System.Exception) {
-						throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 					}
 				}
 			}
@@ -938,10 +938,10 @@ namespace nsoftware.core {
 			byte[] address = EncodeAddress(remoteHost);
 			if (address[0] != AddrTypeIPv4) {
 				try {
-					remoteHost = JString.ValueOf(System.Net.Dns.GetHostByName(JString.ToString(remoteHost)).AddressList[0].ToString());
+					remoteHost = nsoftware.core.j2cs.JString.ValueOf(System.Net.Dns.GetHostByName(nsoftware.core.j2cs.JString.ToString(remoteHost)).AddressList[0].ToString());
 					address = EncodeAddress(remoteHost);
 				} catch (System.Exception) {
-					throw new TransportException(118, JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Only resolved ip addresses are accepted."));
 				}
 			}
 			byte[] user = TextConvert.ToBytes(firewallUser);
@@ -954,8 +954,8 @@ namespace nsoftware.core {
 			request[2] = (byte) (remotePort >> 8);
 			request[3] = (byte) (remotePort & 0xff);
 			// Offset 1 skips the address-type byte that EncodeAddress puts first.
-			JSystem.ArrayCopy(address, 1, request, 4, 4);
-			JSystem.ArrayCopy(user, 0, request, 8, user.Length);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 1, request, 4, 4);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 			request[request.Length - 1] = 0;
 			socket.Send(request);
 		}
@@ -966,15 +966,15 @@ namespace nsoftware.core {
 			if (data[1] == 90) {
 				CompleteConnection();
 			} else {
-				JString message;
+				nsoftware.core.j2cs.JString message;
 				try {
 					// Codes outside the table throw an index or null error, which falls through to
 					// the "<not known>" text.
-					message = JString.Concat(JString.ValueOf(data[1] + ": "), Socks4Errors[data[1] - 90]);
+					message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks4Errors[data[1] - 90]);
 				} catch (System.Exception) {
-					message = JString.ValueOf(data[1] + ": <not known>");
+					message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": <not known>");
 				}
-				throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), message), JString.ValueOf(".")));
+				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 		}
 		/// <summary>
@@ -998,9 +998,9 @@ namespace nsoftware.core {
 					request[3] = (byte) (remotePort & 0xff);
 					request[4] = request[5] = request[6] = 0;
 					request[7] = 1;
-					JSystem.ArrayCopy(user, 0, request, 8, user.Length);
+					nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 8, user.Length);
 					request[8 + user.Length] = 0;
-					JSystem.ArrayCopy(address, 2, request, 9 + user.Length, addressLength - 2);
+					nsoftware.core.j2cs.JSystem.ArrayCopy(address, 2, request, 9 + user.Length, addressLength - 2);
 					request[request.Length - 1] = 0;
 					socket.Send(request);
 				} else {
@@ -1030,18 +1030,18 @@ namespace nsoftware.core {
 			byte[] request = new byte[3 + user.Length + password.Length];
 			request[0] = 1;
 			request[1] = (byte) user.Length;
-			JSystem.ArrayCopy(user, 0, request, 2, user.Length);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(user, 0, request, 2, user.Length);
 			request[2 + user.Length] = (byte) password.Length;
-			JSystem.ArrayCopy(password, 0, request, 3 + user.Length, password.Length);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(password, 0, request, 3 + user.Length, password.Length);
 			socket.Send(request);
 		}
 		/// <summary>
 		/// Returns either {type IPv4, four octets} or {type domain, length, name bytes}.
 		/// </summary>
-		private byte[] EncodeAddress(JString host)
+		private byte[] EncodeAddress(nsoftware.core.j2cs.JString host)
 {
 			// Splits the host on dots and parses each part as a byte.
-			StringTokenizer parts = new StringTokenizer(host, JString.ValueOf("."));
+			nsoftware.core.j2cs.StringTokenizer parts = new nsoftware.core.j2cs.StringTokenizer(host, nsoftware.core.j2cs.JString.ValueOf("."));
 			byte[] encoded = new byte[5];
 			encoded[0] = AddrTypeIPv4;
 			int index = 1;
@@ -1054,7 +1054,7 @@ namespace nsoftware.core {
 						break;
 					}
 					// The byte cast keeps only the low 8 bits, so "300" is stored as 44.
-					encoded[index++] = (byte) Int32.Parse(JString.ToString(parts.NextToken()));
+					encoded[index++] = (byte) Int32.Parse(nsoftware.core.j2cs.JString.ToString(parts.NextToken()));
 				} catch (System.FormatException) {
 					index = 6;
 				}
@@ -1068,7 +1068,7 @@ namespace nsoftware.core {
 				encoded = new byte[hostLength + 2];
 				encoded[0] = AddrTypeDomain;
 				encoded[1] = hostLength;
-				JSystem.ArrayCopy(TextConvert.ToBytes(host), 0, encoded, 2, hostLength);
+				nsoftware.core.j2cs.JSystem.ArrayCopy(TextConvert.ToBytes(host), 0, encoded, 2, hostLength);
 			}
 			return encoded;
 		}
@@ -1103,7 +1103,7 @@ namespace nsoftware.core {
 			request[0] = 5;
 			request[1] = 1;
 			request[2] = 0;
-			JSystem.ArrayCopy(address, 0, request, 3, addressLength);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = (byte) (remotePort >> 8);
 			request[4 + addressLength] = (byte) (remotePort & 0xff);
 			socket.Send(request);
@@ -1118,7 +1118,7 @@ namespace nsoftware.core {
 			request[0] = 5;
 			request[1] = 2;
 			request[2] = 0;
-			JSystem.ArrayCopy(address, 0, request, 3, addressLength);
+			nsoftware.core.j2cs.JSystem.ArrayCopy(address, 0, request, 3, addressLength);
 			request[3 + addressLength] = 0;
 			request[4 + addressLength] = 0;
 			socket.Send(request);
@@ -1132,10 +1132,10 @@ namespace nsoftware.core {
 		private void ReadSocks5AddressHeader(byte addressType, byte firstByte)
 {
 			int remaining;
-			JString prefix;
+			nsoftware.core.j2cs.JString prefix;
 			switch (addressType) {
 			case 1:
-				prefix = JString.ValueOf((firstByte & 0xff) + ".");
+				prefix = nsoftware.core.j2cs.JString.ValueOf((firstByte & 0xff) + ".");
 				remaining = 5;
 				break;
 			case 3:
@@ -1144,11 +1144,11 @@ namespace nsoftware.core {
 				remaining = (byte) (firstByte + 2);
 				break;
 			case 4:
-				prefix = JString.Concat(TextConvert.ToHex(firstByte), JString.ValueOf(":"));
+				prefix = nsoftware.core.j2cs.JString.Concat(TextConvert.ToHex(firstByte), nsoftware.core.j2cs.JString.ValueOf(":"));
 				remaining = 17;
 				break;
 			default:
-				throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
+				throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 			}
 			// The reply address is only kept for BIND. When replyAddress stays null,
 			// ReadSocks5Address just completes the connection.
@@ -1181,7 +1181,7 @@ namespace nsoftware.core {
 						octets[2] = data[1] & 0xff;
 						octets[3] = ".";
 						octets[4] = data[2] & 0xff;
-						replyAddress = JString.Concat(replyAddress, JString.ValueOf(System.String.Concat(octets)));
+						replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(System.String.Concat(octets)));
 					} else if (replyAddress.Length() == 0) {
 						portOffset = data.Length - 2;
 						replyAddress = TextConvert.ToText(data, 0, portOffset);
@@ -1190,15 +1190,15 @@ namespace nsoftware.core {
 						// the port starts at offset 15.
 						portOffset = 0;
 						for (; portOffset < 15; portOffset++) {
-							replyAddress = JString.Concat(replyAddress, TextConvert.ToHex(data[portOffset]));
+							replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, TextConvert.ToHex(data[portOffset]));
 							if (portOffset < 14) {
-								replyAddress = JString.Concat(replyAddress, JString.ValueOf(":"));
+								replyAddress = nsoftware.core.j2cs.JString.Concat(replyAddress, nsoftware.core.j2cs.JString.ValueOf(":"));
 							}
 						}
 					}
 					port = (data[portOffset] & 0xff) << 8 | data[portOffset + 1] & 0xff;
 				} catch (System.Exception) {
-					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), JString.ValueOf(".")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. "), TextConvert.LineText(httpStatusLine)), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
 				if (boundHost.Length() == 0) {
 					boundHost = replyAddress;
@@ -1230,9 +1230,9 @@ namespace nsoftware.core {
 				} else {
 					if (data[1] == 255) {
 						socks5Step = 0;
-						throw new TransportException(118, JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					} else {
-						throw new TransportException(118, JString.ValueOf("Firewall error. Authentication method not accepted by server."));
+						throw new TransportException(118, nsoftware.core.j2cs.JString.ValueOf("Firewall error. Authentication method not accepted by server."));
 					}
 				}
 				break;
@@ -1242,23 +1242,23 @@ namespace nsoftware.core {
 					SendSocks5Request();
 				} else {
 					socks5Step = 0;
-					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error. User "), firewallUser), JString.ValueOf(" not accepted.")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error. User "), firewallUser), nsoftware.core.j2cs.JString.ValueOf(" not accepted.")));
 				}
 				break;
 			case 3:
 				if (data[1] == 0) {
 					ReadSocks5AddressHeader(data[3], data[4]);
 				} else {
-					JString message;
+					nsoftware.core.j2cs.JString message;
 					try {
 						// Reply codes 1 to 8 index Socks5Errors. Higher codes fall to "Unassigned"
 						// through the catch.
-						message = JString.Concat(JString.ValueOf(data[1] + ": "), Socks5Errors[data[1]]);
+						message = nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf(data[1] + ": "), Socks5Errors[data[1]]);
 					} catch (System.Exception) {
-						message = JString.ValueOf(data[1] + ": Unassigned");
+						message = nsoftware.core.j2cs.JString.ValueOf(data[1] + ": Unassigned");
 					}
 					socks5Step = 0;
-					throw new TransportException(118, JString.Concat(JString.Concat(JString.ValueOf("Firewall error."), message), JString.ValueOf(".")));
+					throw new TransportException(118, nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.Concat(nsoftware.core.j2cs.JString.ValueOf("Firewall error."), message), nsoftware.core.j2cs.JString.ValueOf(".")));
 				}
 				break;
 			case 4:
@@ -1274,12 +1274,12 @@ namespace nsoftware.core {
 		internal void OnSocketConnected(CoreException error)
 {
 			if (error != null) {
-				ReportConnectionStatus(JString.ValueOf("Connection status"), error);
+				ReportConnectionStatus(nsoftware.core.j2cs.JString.ValueOf("Connection status"), error);
 				SetError(error);
 				ReportConnected(base.pendingError);
 			} else {
 				if (firewallType != 0) {
-					ReportConnectionStatus(JString.ValueOf("Firewall connection status"), null);
+					ReportConnectionStatus(nsoftware.core.j2cs.JString.ValueOf("Firewall connection status"), null);
 				}
 				try {
 					switch (firewallType) {
@@ -1361,7 +1361,7 @@ namespace nsoftware.core {
 						// on. It stops if the stream is replaced or the connection is closing.
 						object stream = socket.GetStream();
 						while (stream == socket.GetStream() && state != 3) {
-							Locks.Wait(lockObject, 100);
+							nsoftware.core.j2cs.Locks.Wait(lockObject, 100);
 							if (state == 2) {
 								OnSocketData(data, complete);
 								break;
@@ -1433,7 +1433,7 @@ namespace nsoftware.core {
 		/// </summary>
 		private bool StartSsl(bool noTimeout)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				if (socket.ssl != null && socket.ssl.IsAuthenticated()) {
 					return true;
@@ -1459,11 +1459,11 @@ namespace nsoftware.core {
 				}
 				// With noTimeout, the 20000 ms limit is skipped. Every call shown here passes
 				// true.
-				long started = noTimeout ? 0 : JSystem.CurrentTimeMillis();
+				long started = noTimeout ? 0 : nsoftware.core.j2cs.JSystem.CurrentTimeMillis();
 				// OnHandshakeCompleted, through ReportHandshake, sets sslState to 3. Wait() pumps
 				// events until then.
 				while (sslState != 3) {
-					if (!noTimeout && JSystem.CurrentTimeMillis() - started > 20000) {
+					if (!noTimeout && nsoftware.core.j2cs.JSystem.CurrentTimeMillis() - started > 20000) {
 						throw new CoreException(201);
 					}
 					Wait();
@@ -1477,7 +1477,7 @@ namespace nsoftware.core {
 				}
 				return sslStream == current;
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -1487,7 +1487,7 @@ namespace nsoftware.core {
 		/// </summary>
 		private void OnHandshakeCompleted(System.IAsyncResult asyncResult)
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				SslTransportStream sslStream = (SslTransportStream) asyncResult.AsyncState;
 				object handle = sslStream.socketHandle;
@@ -1497,9 +1497,9 @@ namespace nsoftware.core {
 					SetError(new CoreException(ex));
 				}
 				ReportHandshake(base.pendingError, handle, sslStream);
-				Locks.PulseAll(lockObject);
+				nsoftware.core.j2cs.Locks.PulseAll(lockObject);
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		/// <summary>
@@ -1508,7 +1508,7 @@ namespace nsoftware.core {
 		/// </summary>
 		private void CompleteConnection()
 {
-			ReportConnectionStatus(JString.ValueOf("Plain connection status"), null);
+			ReportConnectionStatus(nsoftware.core.j2cs.JString.ValueOf("Plain connection status"), null);
 			try {
 				// Receiving is paused while the SSL or line settings change, so no data is handled
 				// with the old settings.
@@ -1561,14 +1561,14 @@ namespace nsoftware.core {
 		/// </summary>
 		internal void WaitForDispatcher()
 {
-			Locks.PulseAll(lockObject);
+			nsoftware.core.j2cs.Locks.PulseAll(lockObject);
 			while (base.pendingError == null && !dispatcher.IsEmpty()) {
-				Locks.Wait(lockObject, 100);
+				nsoftware.core.j2cs.Locks.Wait(lockObject, 100);
 			}
 		}
 		internal override void Interrupt()
 {
-			Locks.Enter(lockObject);
+			nsoftware.core.j2cs.Locks.Enter(lockObject);
 			try {
 				base.Interrupt();
 				try {
@@ -1576,7 +1576,7 @@ namespace nsoftware.core {
 				} catch (CoreException) {
 				}
 			} finally {
-				Locks.Exit(lockObject);
+				nsoftware.core.j2cs.Locks.Exit(lockObject);
 			}
 		}
 		internal override void Dispose(bool disposing)
@@ -1584,7 +1584,7 @@ namespace nsoftware.core {
 			base.Dispose(disposing);
 			SetCertificateContext(null);
 		}
-		internal void ReportSSLStatus(JString message)
+		internal void ReportSSLStatus(nsoftware.core.j2cs.JString message)
 {
 			// Calls made off the event thread are queued to the dispatcher and waited on, so host
 			// callbacks always run on that thread.
@@ -1595,18 +1595,18 @@ namespace nsoftware.core {
 				OnSSLStatus(message);
 			}
 		}
-		public virtual void OnSSLStatus(JString message) {
+		public virtual void OnSSLStatus(nsoftware.core.j2cs.JString message) {
 			if (sslListener != null) {
 				sslListener.OnSSLStatus(message);
 			}
 		}
-		internal void ReportServerCertificate(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept)
+		internal void ReportServerCertificate(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept)
 {
 			if (base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportServerCertificate(certEncoded, certSubject, certIssuer, status, accept);
 				WaitForDispatcher();
 			} else {
-				FireServerAuthentication(certEncoded, JString.ToString(certSubject), JString.ToString(certIssuer), JString.ToString(status), accept);
+				FireServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ToString(certSubject), nsoftware.core.j2cs.JString.ToString(certIssuer), nsoftware.core.j2cs.JString.ToString(status), accept);
 			}
 		}
 		private void FireServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept)
@@ -1614,16 +1614,16 @@ namespace nsoftware.core {
 			// A server certificate is pre-accepted when it matches acceptServerCert, in DER, base64 or PEM. The
 			// host handler can still change the decision.
 			if (!accept[0]) {
-				accept[0] = acceptServerCert.Length != 0 ? TextConvert.Equal(TextConvert.DecodePem(acceptServerCert, JString.ValueOf("CERTIFICATE")), certEncoded) : false;
+				accept[0] = acceptServerCert.Length != 0 ? TextConvert.Equal(TextConvert.DecodePem(acceptServerCert, nsoftware.core.j2cs.JString.ValueOf("CERTIFICATE")), certEncoded) : false;
 			}
-			OnSSLServerAuthentication(certEncoded, JString.ValueOf(certSubject), JString.ValueOf(certIssuer), JString.ValueOf(status), accept);
+			OnSSLServerAuthentication(certEncoded, nsoftware.core.j2cs.JString.ValueOf(certSubject), nsoftware.core.j2cs.JString.ValueOf(certIssuer), nsoftware.core.j2cs.JString.ValueOf(status), accept);
 			// Server certificate details are kept only when the certificate was accepted.
 			if (accept[0]) {
 				SetServerCertEncoded(certEncoded);
-				SetServerCertStatus(JString.ValueOf(status));
+				SetServerCertStatus(nsoftware.core.j2cs.JString.ValueOf(status));
 			}
 		}
-		public virtual void OnSSLServerAuthentication(byte[] certEncoded, JString certSubject, JString certIssuer, JString status, bool[] accept) {
+		public virtual void OnSSLServerAuthentication(byte[] certEncoded, nsoftware.core.j2cs.JString certSubject, nsoftware.core.j2cs.JString certIssuer, nsoftware.core.j2cs.JString status, bool[] accept) {
 			if (sslListener != null) {
 				sslListener.OnSSLServerAuthentication(certEncoded, certSubject, certIssuer, status, accept);
 			}
@@ -1639,7 +1639,7 @@ namespace nsoftware.core {
 					if (error != null) {
 						SetError(error);
 					}
-					ReportConnectionStatus(JString.ValueOf("SSL connection status"), base.pendingError);
+					ReportConnectionStatus(nsoftware.core.j2cs.JString.ValueOf("SSL connection status"), base.pendingError);
 					if (base.pendingError == null) {
 						TransportStream sslStream = (TransportStream) stream;
 						// On success, the SSL stream becomes the active stream. On failure, the
@@ -1659,13 +1659,13 @@ namespace nsoftware.core {
 				}
 			}
 		}
-		public void ReportConnectionStatus(JString description, CoreException error)
+		public void ReportConnectionStatus(nsoftware.core.j2cs.JString description, CoreException error)
 {
 			if (statusFromMainThread && base.eventThread != null && Thread.CurrentThread != base.eventThread) {
 				dispatcher.ReportConnectionStatus(description, error);
 				WaitForDispatcher();
 			} else if (error == null) {
-				FireConnectionStatus(description, 0, JString.ValueOf("OK"), ComponentBase.Empty);
+				FireConnectionStatus(description, 0, nsoftware.core.j2cs.JString.ValueOf("OK"), ComponentBase.Empty);
 			} else {
 				FireConnectionStatus(description, error.GetCode(), error.GetMessage(), ComponentBase.Empty);
 			}
@@ -1681,7 +1681,7 @@ namespace nsoftware.core {
 				if (error != null) {
 					FireConnected(error.GetCode(), error.GetMessage());
 				} else {
-					FireConnected(0, JString.ValueOf("OK"));
+					FireConnected(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
 				}
 			}
 		}
@@ -1695,17 +1695,17 @@ namespace nsoftware.core {
 				if (error != null) {
 					FireDisconnected(error.GetCode(), error.GetMessage());
 				} else {
-					FireDisconnected(0, JString.ValueOf("OK"));
+					FireDisconnected(0, nsoftware.core.j2cs.JString.ValueOf("OK"));
 				}
 			}
 		}
-		public virtual void FireConnected(int code, JString description)
+		public virtual void FireConnected(int code, nsoftware.core.j2cs.JString description)
 {
 			if (eventSink != null) {
 				eventSink.OnConnected(code, description);
 			}
 		}
-		public virtual void FireConnectionStatus(JString connectionEvent, int code, JString description, JString extra)
+		public virtual void FireConnectionStatus(nsoftware.core.j2cs.JString connectionEvent, int code, nsoftware.core.j2cs.JString description, nsoftware.core.j2cs.JString extra)
 {
 			if (eventSink != null) {
 				eventSink.OnConnectionStatus(connectionEvent, code, description);
@@ -1731,7 +1731,7 @@ namespace nsoftware.core {
 				eventSink.OnReadyToSend();
 			}
 		}
-		public virtual void FireDisconnected(int code, JString description)
+		public virtual void FireDisconnected(int code, nsoftware.core.j2cs.JString description)
 {
 			if (eventSink != null) {
 				eventSink.OnDisconnected(code, description);
@@ -1740,23 +1740,23 @@ namespace nsoftware.core {
 		static Transport() {
 			AddrTypeIPv4 = 1;
 			AddrTypeDomain = 3;
-			HttpProtocol = JString.ValueOf("HTTP/1.0");
-			Socks5Errors = new JString[] {
+			HttpProtocol = nsoftware.core.j2cs.JString.ValueOf("HTTP/1.0");
+			Socks5Errors = new nsoftware.core.j2cs.JString[] {
 				ComponentBase.Empty,
-				JString.ValueOf("General SOCKS server failure."),
-				JString.ValueOf("Connection not allowed by ruleset."),
-				JString.ValueOf("Network unreachable."),
-				JString.ValueOf("Host unreachable."),
-				JString.ValueOf("Connection refused."),
-				JString.ValueOf("TTL expired."),
-				JString.ValueOf("Command not supported."),
-				JString.ValueOf("Address type not supported.")
+				nsoftware.core.j2cs.JString.ValueOf("General SOCKS server failure."),
+				nsoftware.core.j2cs.JString.ValueOf("Connection not allowed by ruleset."),
+				nsoftware.core.j2cs.JString.ValueOf("Network unreachable."),
+				nsoftware.core.j2cs.JString.ValueOf("Host unreachable."),
+				nsoftware.core.j2cs.JString.ValueOf("Connection refused."),
+				nsoftware.core.j2cs.JString.ValueOf("TTL expired."),
+				nsoftware.core.j2cs.JString.ValueOf("Command not supported."),
+				nsoftware.core.j2cs.JString.ValueOf("Address type not supported.")
 			};
-			Socks4Errors = new JString[] {
+			Socks4Errors = new nsoftware.core.j2cs.JString[] {
 				ComponentBase.Empty,
-				JString.ValueOf("Request rejected or failed."),
-				JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
-				JString.ValueOf("Request rejected because the client program and identd report different user-ids.")
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected or failed."),
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected because SOCKS server cannot connect to identd on the client."),
+				nsoftware.core.j2cs.JString.ValueOf("Request rejected because the client program and identd report different user-ids.")
 			};
 		}
 	}
