@@ -745,8 +745,8 @@ namespace nsoftware.IPWorksSSL {
 		}
 
 		/// <summary>
-		/// Its setter goes through obj.SetCookieCount, so CookieCount can be assigned directly as well as read.
-		/// Valid indexes for CookieName and CookieValue depend on it.
+		/// Its setter goes through obj.SetCookieCount, so CookieCount can be assigned directly as
+		/// well as read. Valid indexes for CookieName and CookieValue depend on it.
 		/// </summary>
 		[DefaultValueAttribute(0)]
 		public int CookieCount {

@@ -5,7 +5,7 @@ namespace nsoftware.core
     internal class CodecException : CoreException
     {
         /// <summary>
-        /// No message is given here; ae supplies text for the known codes.
+        /// No message is given here; GetMessage supplies text for the known codes.
         /// </summary>
         internal CodecException(int id) : base(id, (JString)null)
         {
@@ -39,7 +39,7 @@ namespace nsoftware.core
                     }
 
 
-                    // Codes without text here are left to base.ae.
+                    // Codes without text here are left to base.GetMessage.
                     default: {
                         base.GetMessage();
                         break;
