@@ -6,11 +6,11 @@ namespace nsoftware.core {
     /// </summary>
     internal interface IDataHandler
     {
-        void Handle (int A_0, JString A_1);
-        void Handle (JString A_0, int A_1, JString A_2);
-        void Handle (byte[] A_0, bool A_1);
-        void HandleStart (int A_0, JString A_1);
-        void HandleEnd (int A_0, JString A_1);
+        void Handle (int statusCode, JString description);
+        void Handle (JString connectionEvent, int statusCode, JString description);
+        void Handle (byte[] text, bool endOfLine);
+        void HandleStart (int statusCode, JString description);
+        void HandleEnd (int errorCode, JString description);
         void Handle ();
     }
 }

@@ -5,6 +5,6 @@ namespace nsoftware.core {
     /// With no access modifier, this interface defaults to internal visibility.
     /// </summary>
     interface IValueReceiver {
-        void Receive(JString A_0);
+        void Receive(JString message);
     }
 }
