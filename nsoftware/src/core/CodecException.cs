@@ -7,7 +7,7 @@ namespace nsoftware.core
         /// <summary>
         /// No message is given here; GetMessage supplies text for the known codes.
         /// </summary>
-        internal CodecException(int id) : base(id, (JString)null)
+        internal CodecException(int id) : base(id, null)
         {
         }
 
@@ -46,8 +46,7 @@ namespace nsoftware.core
                     }
                 }
             }
-            JString retVal = this.message;
-            return retVal;
+            return this.message;
         }
     }
 }

@@ -349,8 +349,7 @@ namespace nsoftware.core {
 					}
 				}
 			}
-			IntPtr store = OpenPfxStore(content, password, readOnly);
-			return store;
+			return OpenPfxStore(content, password, readOnly);
 		}
 
 		private unsafe IntPtr OpenUserStore(string name, bool readOnly) {

@@ -115,45 +115,35 @@ namespace nsoftware.core {
 		internal static extern unsafe bool CertSetCertificateContextProperty(CertificateContext* certContext /* PCCERT_CONTEXT  pCertContext */, int propId /* DWORD           dwPropId */, int flags /* DWORD           dwFlags */, void* data /* const void      *pvData */);
 		// Generic shims.
 		internal virtual unsafe int AcquireCredentialsHandle(string principal, string package, int credentialUse, void* logonId, SecureChannelCredentials* authData, uint getKeyFn, uint getKeyArgument, ref ulong credential, void* expiry) {
-			int rv = AcquireCredentialsHandleW(principal, package, credentialUse, logonId, authData, getKeyFn, getKeyArgument, ref credential, expiry);
-			return rv;
+			return AcquireCredentialsHandleW(principal, package, credentialUse, logonId, authData, getKeyFn, getKeyArgument, ref credential, expiry);
 		}
 		internal virtual int DeleteSecurityContext(ref ulong context /* PCtxtHandle phContext */) {
 			// Both branches call the same secur32 entry.
-			int rv = notWin32NT ? DeleteSecurityContext_0(ref context) : DeleteSecurityContext_1(ref context);
-			return rv;
+			return notWin32NT ? DeleteSecurityContext_0(ref context) : DeleteSecurityContext_1(ref context);
 		}
 		internal virtual unsafe int InitializeSecurityContext(ref ulong credential, ulong* context, string targetName, uint contextReq, uint reserved1, uint targetDataRep, NameValueList* input, uint reserved2, ref ulong newContext, NameValueList* output, ref uint contextAttr, ref ulong expiry) {
-			int rv = InitializeSecurityContextW(ref credential, context, targetName, contextReq, reserved1, targetDataRep, input, reserved2, ref newContext, output, ref contextAttr, ref expiry);
-			return rv;
+			return InitializeSecurityContextW(ref credential, context, targetName, contextReq, reserved1, targetDataRep, input, reserved2, ref newContext, output, ref contextAttr, ref expiry);
 		}
 		internal virtual unsafe int FreeContextBuffer(void* contextBuffer /* void* pvContextBuffer */) {
-			int rv = notWin32NT ? FreeContextBuffer_0(contextBuffer) : FreeContextBuffer_1(contextBuffer);
-			return rv;
+			return notWin32NT ? FreeContextBuffer_0(contextBuffer) : FreeContextBuffer_1(contextBuffer);
 		}
 		internal virtual int FreeCredentialsHandle(ref ulong credential /* PCredHandle phCredential */) {
-			int rv = notWin32NT ? FreeCredentialsHandle_0(ref credential) : FreeCredentialsHandle_1(ref credential);
-			return rv;
+			return notWin32NT ? FreeCredentialsHandle_0(ref credential) : FreeCredentialsHandle_1(ref credential);
 		}
 		internal virtual unsafe int QueryContextAttributes(ref ulong context /* PCtxtHandle phContext */, uint attribute /* ULONG ulAttribute */, void* buffer /* void* pBuffer */) {
-			int rc = notWin32NT ? QueryContextAttributes_0(ref context, attribute, buffer) : QueryContextAttributes_1(ref context, attribute, buffer);
-			return rc;
+			return notWin32NT ? QueryContextAttributes_0(ref context, attribute, buffer) : QueryContextAttributes_1(ref context, attribute, buffer);
 		}
 		internal virtual unsafe int UnsealMessage(ref ulong context, void* message, uint sequence, int* qop) {
-			int rv = UnsealMessageNative(ref context, message, sequence, qop);
-			return rv;
+			return UnsealMessageNative(ref context, message, sequence, qop);
 		}
 		internal virtual unsafe int SealMessage(ref ulong context, uint qop, void* message, uint sequence) {
-			int rv = SealMessageNative(ref context, qop, message, sequence);
-			return rv;
+			return SealMessageNative(ref context, qop, message, sequence);
 		}
 		internal int ApplyControlToken(ref ulong context, ref NameValueList input) {
-			int rv = notWin32NT ? ApplyControlToken_0(ref context, ref input) : ApplyControlToken_1(ref context, ref input);
-			return rv;
+			return notWin32NT ? ApplyControlToken_0(ref context, ref input) : ApplyControlToken_1(ref context, ref input);
 		}
 		internal static bool AcquireContext(ref IntPtr prov, string container, string provider, uint providerType, uint flags) {
-			bool rv = CryptAcquireContextW(ref prov, container, provider, providerType, flags);
-			return rv;
+			return CryptAcquireContextW(ref prov, container, provider, providerType, flags);
 		}
 	}
 }
