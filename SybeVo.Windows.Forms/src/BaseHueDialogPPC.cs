@@ -235,7 +235,7 @@ namespace SybeVo.Windows.Forms {
 			BaseHue_B_Label.Font = this.Font;
 			BaseHue_TypicalColor.Font = this.Font;
 			// Applies the caller's Index over the 0 set in the constructor.
-			BaseHue_Value.Value = (decimal)Index;
+			BaseHue_Value.Value = Index;
 
 			//
 			// Choose to adjust the layout.

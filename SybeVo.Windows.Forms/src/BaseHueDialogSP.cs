@@ -60,7 +60,7 @@ namespace SybeVo.Windows.Forms {
     private void Form_Load(object sender, EventArgs e) {
       BaseHue_Label.Font = this.Font;
       // Shows the caller's Index; the sample is painted even when it is the box's own 0.
-      BaseHue_Value.Value = (decimal)Index;
+      BaseHue_Value.Value = Index;
       BaseHue_Color.BackColor = BaseHueIndex.Get(Index);
 
       int width = Screen.PrimaryScreen.Bounds.Width;

@@ -13,7 +13,7 @@ namespace nsoftware.core
 		/// <summary>
 		/// With no message given, GetMessage picks the text from the code.
 		/// </summary>
-		internal CertificateError(int code):base(code,(nsoftware.core.j2cs.JString) null)
+		internal CertificateError(int code):base(code, null)
 		{
 		}
 		

@@ -11,10 +11,10 @@ namespace nsoftware.core {
     internal int code;
     internal JString message;
 
-    internal CoreException() : this(0, (JString)null) {
+    internal CoreException() : this(0, null) {
     }
 
-    internal CoreException(int code) : this(code, (JString)null) {
+    internal CoreException(int code) : this(code, null) {
     }
 
     internal CoreException(int code, JString message) {

@@ -12,7 +12,7 @@ namespace nsoftware.core
 		/// <summary>
 		/// A null message lets GetMessage pick the text by code.
 		/// </summary>
-		internal HttpException(int code):base(code, (JString)null)
+		internal HttpException(int code):base(code, null)
 		{
 		}
 

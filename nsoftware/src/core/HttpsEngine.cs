@@ -266,7 +266,7 @@ namespace nsoftware.core {
 			if (httpMethod.Length() > 0) method = JString.ToString(httpMethod);
 			byte[] body = attachedFile.Length() > 0 ? System.IO.File.ReadAllBytes(JString.ToString(attachedFile)) : postData;
 			busy = true;
-			j2cs.Locks.Enter(((ComponentBase)transport).lockObject);
+			j2cs.Locks.Enter(transport.lockObject);
 			firewall = Tuple.Create(transport.GetFirewallType(), transport.GetFirewallHost(), transport.GetFirewallPort(), transport.GetFirewallUser(), transport.GetFirewallPassword());
 			try {
 				transport.Reset();
@@ -302,7 +302,7 @@ namespace nsoftware.core {
 				CloseLocalFile();
 				Firewall(firewall.Item1, firewall.Item2, firewall.Item3, firewall.Item4, firewall.Item5);
 				busy = false;
-				j2cs.Locks.Exit(((ComponentBase)transport).lockObject);
+				j2cs.Locks.Exit(transport.lockObject);
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace nsoftware.core {
       if ((errors & SslPolicyErrors.RemoteCertificateChainErrors) != 0) status += "The certificate chain is not trusted. ";
       if ((errors & SslPolicyErrors.RemoteCertificateNameMismatch) != 0) status += "The certificate name does not match the server. ";
       bool[] accept = { errors == SslPolicyErrors.None };
-      lock (((ComponentBase)owner).lockObject) {
+      lock (owner.lockObject) {
         owner.ReportServerCertificate(certificate.GetRawCertData(), JString.ValueOf(certificate.Subject), JString.ValueOf(certificate.Issuer), JString.ValueOf(status.Trim()), accept);
       }
       return accept[0];

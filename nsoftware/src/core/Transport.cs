@@ -366,7 +366,7 @@ namespace nsoftware.core {
 			if (certificate != null) {
 				CryptoProvider.CertFreeCertificateContext((System.IntPtr)(void*) certificate);
 			}
-			certificate = (CertificateContext*)(context == null ? null : (void *) (System.IntPtr) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
+			certificate = (CertificateContext*)(context == null ? null : (void *) CryptoProvider.CertDuplicateCertificateContext((System.IntPtr) context));
 			if (certificate != null) {
 				char[] name = new char[1001];
 				{
